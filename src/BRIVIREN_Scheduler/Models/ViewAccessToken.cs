@@ -1,0 +1,8 @@
+using MicroMvvm;
+
+namespace JW_Scheduler.Models
+{
+    public class ViewAccessToken : ObservableObject
+    {
+    }
+}

@@ -1,0 +1,105 @@
+using Google.Api.Gax;
+using Google.Cloud.Firestore;
+using JW_Scheduler.Export_Import;
+using JW_Scheduler.Helper;
+using JW_Scheduler.Models;
+using JW_Scheduler.Modules;
+using JW_Scheduler.Modules.Auth;
+using JW_Scheduler.Modules.Auth.Google;
+using JW_Scheduler.Pages.Assignments;
+using JW_Scheduler.Pages.Events;
+using JW_Scheduler.State;
+using JW_Scheduler.UI.Dialogs;
+using JW_Scheduler.UI.Theme;
+using JW_Scheduler.UI.Windows;
+using MicroMvvm;
+using System;
+using System.Dynamic;
+using System.Net.NetworkInformation;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace JW_Scheduler.DataConnection
+{
+    public static partial class AppObjectCreator
+    {
+        private static ExpandoObject CreateContactInformationObject(JWSchedulerDataObject JWSchedulerDataObject, Person person)
+        {
+            dynamic contactInformation = new ExpandoObject();
+            try
+            {
+
+
+                contactInformation.pID = person.PersonID.ToString();
+
+                if (!string.IsNullOrEmpty(person.FirstName))
+                    contactInformation.fN = person.FirstName.Trim();
+
+                if (!string.IsNullOrEmpty(person.MiddleName))
+                {
+                    contactInformation.mN = person.MiddleName.Trim();
+                }
+
+                if (!string.IsNullOrEmpty(person.LastName))
+                {
+                    contactInformation.lN = person.LastName.Trim();
+                }
+
+                if (!string.IsNullOrEmpty(person.Suffix))
+                {
+                    contactInformation.s = person.Suffix.Trim();
+                }
+                string address = "";
+                if (person.LinkAddressToFamily && !person.FamilyHead)
+                {
+                    var familyHead = JWSchedulerDataObject.GetFamilyHead(person);
+                    if (familyHead != null)
+                    {
+                        if (!string.IsNullOrEmpty(familyHead.Address))
+                        {
+                            address = familyHead.Address.Trim();
+                        }
+                    }
+                }
+                else if (!string.IsNullOrEmpty(person.Address))
+                {
+                    address = person.Address.Trim();
+                }
+
+                if (!string.IsNullOrWhiteSpace(address))
+                {
+                    contactInformation.a = address;
+                }
+                if (!string.IsNullOrWhiteSpace(person.PhoneHome))
+                {
+                    contactInformation.h = person.PhoneHome.Trim();
+                }
+                if (!string.IsNullOrWhiteSpace(person.PhoneMobile))
+                {
+                    contactInformation.m = person.PhoneMobile.Trim();
+                }
+                if (!string.IsNullOrWhiteSpace(person.PhoneWork))
+                {
+                    contactInformation.w = person.PhoneWork.Trim();
+                }
+                if (!string.IsNullOrWhiteSpace(person.Email))
+                {
+                    contactInformation.e = person.Email.Trim();
+                }
+                if (person.FamilyHead)
+                    contactInformation.fH = person.FamilyHead;
+
+                if (!string.IsNullOrEmpty(person.FamilyName))
+                {
+                    contactInformation.faN = person.FamilyName.Trim();
+                }
+                return contactInformation;
+            }
+            catch (Exception e)
+            {
+                LogWriter.WriteErrorLog("Error AppConnector() - CreateContactInformationObject: " + e.ToString());
+                return contactInformation;
+            }
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace JW_Scheduler.Models
+{
+    public class PublicTalkHistory
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace JW_Scheduler.ViewModels.CongregationViewModels
+{
+    internal class TerritoryMapViewModel
+    {
+        public TerritoryMapViewModel()
+        {
+
+        }
+    }
+}

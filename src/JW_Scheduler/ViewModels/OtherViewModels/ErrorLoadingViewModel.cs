@@ -1,0 +1,15 @@
+using JW_Scheduler.UI;
+using JW_Scheduler.Utilities.LanguageUtilities;
+
+namespace JW_Scheduler.ViewModels.OtherViewModels
+{
+    /// <summary>
+    /// ViewModel for ErrorLoadingView xaml
+    /// </summary>
+    internal class ErrorLoadingViewModel : MicroMvvm.ObservableObject
+    {
+        public ErrorLoadingViewModel()
+        {
+        }
+    }
+}

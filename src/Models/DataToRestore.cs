@@ -1,0 +1,8 @@
+namespace JW_Scheduler.Models
+{
+    public class DataToRestore
+    {
+        public string Name { get; set; }
+        public int Count { get; set; }
+    }
+}

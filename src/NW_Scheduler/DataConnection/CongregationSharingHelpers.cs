@@ -1,0 +1,124 @@
+namespace JW_Scheduler.DataConnection
+{
+    static partial class CongregationSharingHelpers
+    {
+        public static long GetLocalDataTimestamp(UI_Objects.Enums.SharedDataTypes sharedDataType, Models.JWSchedulerDataObject JWSchedulerDataObject)
+        {
+            switch (sharedDataType)
+            {
+                case UI_Objects.Enums.SharedDataTypes.Congregation:
+                    return JWSchedulerDataObject.DataTimestamps.CongregationTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.CongregationApp:
+                    return JWSchedulerDataObject.DataTimestamps.CongregationAppTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.CongregationSchedule:
+                    return JWSchedulerDataObject.DataTimestamps.CongregationScheduleTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.CongregationTerritory:
+                    return JWSchedulerDataObject.DataTimestamps.CongregationTerritoryTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.CongregationAnnouncement:
+                    return JWSchedulerDataObject.DataTimestamps.CongregationAnnouncementsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.CongregationDocument:
+                    return JWSchedulerDataObject.DataTimestamps.CongregationDocumentsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.CongregationEvent:
+                    return JWSchedulerDataObject.DataTimestamps.CongregationEventsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.CongregationFieldServiceReport:
+                    return JWSchedulerDataObject.DataTimestamps.CongregationFieldServiceReportsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.FieldServiceGroup:
+                    return JWSchedulerDataObject.DataTimestamps.FieldServiceGroupsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.OtherGroup:
+                    return JWSchedulerDataObject.DataTimestamps.OtherGroupsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.Family:
+                    return JWSchedulerDataObject.DataTimestamps.FamiliesTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.Circuit:
+                    return JWSchedulerDataObject.DataTimestamps.CircuitsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.PublicSpeakerCongregation:
+                    return JWSchedulerDataObject.DataTimestamps.PublicSpeakerCongregationsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.PublicSpeaker:
+                    return JWSchedulerDataObject.DataTimestamps.PublicSpeakersTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.PublicSpeakerRequest:
+                    return JWSchedulerDataObject.DataTimestamps.PublicSpeakerRequestsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.MeetingAttendanceRecord:
+                    return JWSchedulerDataObject.DataTimestamps.MeetingAttendanceRecordsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.LiteratureRequest:
+                    return JWSchedulerDataObject.DataTimestamps.LiteratureRequestsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.LiteratureItem:
+                    return JWSchedulerDataObject.DataTimestamps.LiteratureItemsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.Person:
+                    return JWSchedulerDataObject.DataTimestamps.PersonsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.AwayPeriod:
+                    return JWSchedulerDataObject.DataTimestamps.UnavailablePeriodsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.EmergencyContact:
+                    return JWSchedulerDataObject.DataTimestamps.EmergencyContactsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.PublisherReport:
+                    return JWSchedulerDataObject.DataTimestamps.PublisherReportsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.CLMSchedule:
+                    return JWSchedulerDataObject.DataTimestamps.CLMSchedulesTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.CLMAssignment:
+                    return JWSchedulerDataObject.DataTimestamps.CLMAssignmentsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.LocalNeed:
+                    return JWSchedulerDataObject.DataTimestamps.LocalNeedsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.WeekendMeetingSchedule:
+                    return JWSchedulerDataObject.DataTimestamps.WeekendMeetingSchedulesTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.AssignmentPublicTalk:
+                    return JWSchedulerDataObject.DataTimestamps.AssignmentsPTTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.AssignmentWeekend:
+                    return JWSchedulerDataObject.DataTimestamps.AssignmentsWeekendTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.AssignmentFieldService:
+                    return JWSchedulerDataObject.DataTimestamps.AssignmentsFieldServiceTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.Duty:
+                    return JWSchedulerDataObject.DataTimestamps.DutiesTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.FieldServiceLocation:
+                    return JWSchedulerDataObject.DataTimestamps.FieldServiceLocationsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.FieldServiceMeeting:
+                    return JWSchedulerDataObject.DataTimestamps.FieldServiceMeetingsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.FieldServiceTemplate:
+                    return JWSchedulerDataObject.DataTimestamps.FieldServiceTemplatesTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.PublicWitnessingLocation:
+                    return JWSchedulerDataObject.DataTimestamps.PublicWitnessingLocationsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.PublicWitnessingReservation:
+                    return JWSchedulerDataObject.DataTimestamps.PublicWitnessingReservationsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.PublicWitnessingTemplate:
+                    return JWSchedulerDataObject.DataTimestamps.PublicWitnessingTemplatesTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.MaintenanceTaskCategory:
+                    return JWSchedulerDataObject.DataTimestamps.MaintenanceTaskCategoriesTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.MaintenanceTask:
+                    return JWSchedulerDataObject.DataTimestamps.MaintenanceTasksTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.COVisitActivity:
+                    return JWSchedulerDataObject.DataTimestamps.COVisitActivitiesTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.Territory1:
+                    return JWSchedulerDataObject.DataTimestamps.Territories1Timestamp;
+                case UI_Objects.Enums.SharedDataTypes.Territory2:
+                    return JWSchedulerDataObject.DataTimestamps.Territories2Timestamp;
+                case UI_Objects.Enums.SharedDataTypes.Territory3:
+                    return JWSchedulerDataObject.DataTimestamps.Territories3Timestamp;
+                case UI_Objects.Enums.SharedDataTypes.TerritoryAddress1:
+                    return JWSchedulerDataObject.DataTimestamps.TerritoryAddresses1Timestamp;
+                case UI_Objects.Enums.SharedDataTypes.TerritoryAddress2:
+                    return JWSchedulerDataObject.DataTimestamps.TerritoryAddresses2Timestamp;
+                case UI_Objects.Enums.SharedDataTypes.TerritoryAddress3:
+                    return JWSchedulerDataObject.DataTimestamps.TerritoryAddresses3Timestamp;
+                case UI_Objects.Enums.SharedDataTypes.TerritoryAddressApartment1:
+                    return JWSchedulerDataObject.DataTimestamps.TerritoryAddressApartments1Timestamp;
+                case UI_Objects.Enums.SharedDataTypes.TerritoryAddressApartment2:
+                    return JWSchedulerDataObject.DataTimestamps.TerritoryAddressApartments2Timestamp;
+                case UI_Objects.Enums.SharedDataTypes.TerritoryAddressApartment3:
+                    return JWSchedulerDataObject.DataTimestamps.TerritoryAddressApartments3Timestamp;
+                case UI_Objects.Enums.SharedDataTypes.TerritoryAssignment:
+                    return JWSchedulerDataObject.DataTimestamps.TerritoryAssignmentsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.TerritoryCampaign:
+                    return JWSchedulerDataObject.DataTimestamps.TerritoryCampaignsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.TerritoryCategory:
+                    return JWSchedulerDataObject.DataTimestamps.TerritoryCategoriesTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.TerritoryArea:
+                    return JWSchedulerDataObject.DataTimestamps.TerritoryAreasTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.TerritoryLabel:
+                    return JWSchedulerDataObject.DataTimestamps.TerritoryLabelsTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.TaskUser:
+                    return JWSchedulerDataObject.DataTimestamps.TasksUserTimestamp;
+                case UI_Objects.Enums.SharedDataTypes.EmailTemplate:
+                    return JWSchedulerDataObject.DataTimestamps.EmailTemplatesTimestamp;
+                default:
+                    return 0;
+            }
+        }
+    }
+}

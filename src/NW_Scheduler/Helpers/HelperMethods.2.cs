@@ -1,0 +1,68 @@
+using System;
+using System.Dynamic;
+using System.Globalization;
+using System.Net;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading.Tasks;
+using System.Windows;
+using JW_Scheduler.Models;
+using Newtonsoft.Json;
+
+namespace JW_Scheduler.Helpers
+{
+    public static class HelperMethods
+    {
+
+        internal static async Task<(string, string, TerritoryAddress)> PerformReverseGeocodingQueryMapboxAsync(JWSchedulerDataObject JWSchedulerDataObject, double X, double Y)
+        {
+            TerritoryAddress territoryAddress = null;
+
+            string PrivateKey = JWSchedulerDataObject.GetMapboxGeocodingNextAPIKey();
+            string X1 = Convert.ToString(X, CultureInfo.InvariantCulture);
+            string Y1 = Convert.ToString(Y, CultureInfo.InvariantCulture);
+            string uri = $"https://api.mapbox.com/search/geocode/v6/reverse" +
+                $"?access_token={PrivateKey}" +
+                $"&latitude={X1}" +
+                $"&longitude={Y1}";
+
+            try
+            {
+                WebClient client = new WebClient();
+                client.Encoding = Encoding.UTF8;
+                var data = await client.DownloadStringTaskAsync(uri);
+                dynamic weatherData = JsonConvert.DeserializeObject(data);
+
+                Console.WriteLine("result jsonObject: " + weatherData);
+
+                territoryAddress = new TerritoryAddress()
+                {
+                    ID = JWSchedulerDataObject.TerritoryAddressesNextID(),
+                    Latitude = X,
+                    Longitude = Y
+                };
+
+                if (weatherData["features"][0]["properties"]["context"] != null)
+                {
+                    string StreetNumber;
+                    if (string.IsNullOrWhiteSpace(StreetNumber = (string)weatherData["features"][0]["properties"]["context"]["address"].address_number) == false) { territoryAddress.Number = StreetNumber; }
+                    string StreetName;
+                    if (string.IsNullOrWhiteSpace(StreetName = (string)weatherData["features"][0]["properties"]["context"]["address"].street_name) == false) { territoryAddress.Street = StreetName; }
+                    string Locality;
+                    if (string.IsNullOrWhiteSpace(Locality = (string)weatherData["features"][0]["properties"]["context"]["locality"].name) == false) { territoryAddress.Suburb = Locality; }
+                    else if (string.IsNullOrWhiteSpace(Locality = (string)weatherData["features"][0]["properties"]["context"]["place"].name) == false) { territoryAddress.Suburb = Locality; }
+                    string State;
+                    if (string.IsNullOrWhiteSpace(State = (string)weatherData["features"][0]["properties"]["context"]["region"].region_code) == false) { territoryAddress.State = State; }
+                    string PostCode;
+                    if (string.IsNullOrWhiteSpace(PostCode = (string)weatherData["features"][0]["properties"]["context"]["postcode"].name) == false) { territoryAddress.PostalCode = PostCode; }
+                }
+
+                return ("", "", territoryAddress);
+            }
+            catch (WebException ex) { return (JWSchedulerDataObject.ProgramUI.ConnectionError + " - Mapbox - Performing Reverse Geocoding Query", ex.ToString(), territoryAddress); }
+            catch (Exception ex) { return (JWSchedulerDataObject.ProgramUI.Error + " - Mapbox - Performing Reverse Geocoding Query", ex.ToString(), territoryAddress); }
+        }
+
+    }
+
+}

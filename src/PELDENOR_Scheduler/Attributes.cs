@@ -1,0 +1,6 @@
+using System;
+
+namespace Microsoft.CodeAnalysis
+{
+    sealed class EmbeddedAttribute : Attribute { }
+}

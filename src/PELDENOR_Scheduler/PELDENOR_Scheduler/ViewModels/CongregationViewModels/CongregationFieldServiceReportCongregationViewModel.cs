@@ -1,0 +1,6 @@
+namespace JW_Scheduler.ViewModels.CongregationViewModels
+{
+    class CongregationFieldServiceReportCongregationViewModel
+    {
+    }
+}

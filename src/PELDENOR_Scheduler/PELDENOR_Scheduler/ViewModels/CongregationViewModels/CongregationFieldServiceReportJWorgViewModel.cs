@@ -1,0 +1,9 @@
+using JW_Scheduler.Models;
+using MicroMvvm;
+
+namespace JW_Scheduler.ViewModels.CongregationViewModels
+{
+    class CongregationFieldServiceReportJWorgViewModel
+    {
+    }
+}

@@ -1,0 +1,27 @@
+using System.Windows;
+using System.Windows.Input;
+
+namespace JW_Scheduler.Views.OtherViews
+{
+    /// <summary>
+    /// Interaktionslogik für CustomErrorSmallView.xaml
+    /// </summary>
+    public partial class CustomErrorSmallView : Window
+    {
+
+        public CustomErrorSmallView(string message1, string message2 = "")
+        {
+            InitializeComponent();
+            Message1.Text = message1;
+            Message2.Text = message2;
+
+        }
+
+        protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
+        {
+            base.OnMouseLeftButtonDown(e);
+
+            DragMove();
+        }
+    }
+}

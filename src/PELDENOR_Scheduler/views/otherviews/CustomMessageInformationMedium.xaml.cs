@@ -1,0 +1,33 @@
+using System.Windows;
+using System.Windows.Input;
+
+namespace JW_Scheduler.Views.OtherViews;
+
+public partial class CustomMessageInformationMedium
+{
+    public CustomMessageInformationMedium(string message1, string message2 = "", string message3 = "")
+    {
+        InitializeComponent();
+
+        Message1.Text = message1;
+
+        if (!string.IsNullOrWhiteSpace(message2))
+        {
+            Message2.Text = message2;
+            Message2.Visibility = Visibility.Visible;
+        }
+
+        if (!string.IsNullOrWhiteSpace(message3))
+        {
+            Message3.Text = message3;
+            Message3.Visibility = Visibility.Visible;
+        }
+    }
+
+    protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
+    {
+        base.OnMouseLeftButtonDown(e);
+        DragMove();
+    }
+
+}

@@ -1,0 +1,12 @@
+namespace JW_Scheduler.ViewModels.OtherViewModels
+{
+    /// <summary>
+    /// ViewModel for GettingStartedView xaml
+    /// </summary>
+    internal class GettingStartedViewModel
+    {
+        public GettingStartedViewModel()
+        {
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using JW_Scheduler.Adapters;
+using JW_Scheduler.Converters;
+using JW_Scheduler.Helpers;
+using JW_Scheduler.Models;
+using JW_Scheduler.UI_Objects.Enums;
+using MicroMvvm;
+
+namespace JW_Scheduler.ViewModels.CongregationViewModels
+{
+    class CircuitsCongregationsAndSpeakersCircuitsViewModel
+    {
+        public CircuitsCongregationsAndSpeakersCircuitsViewModel()
+        {
+        }
+    }
+}

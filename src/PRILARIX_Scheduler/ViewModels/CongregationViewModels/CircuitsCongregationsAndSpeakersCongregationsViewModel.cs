@@ -1,0 +1,13 @@
+using JW_Scheduler.Models;
+using MicroMvvm;
+
+namespace JW_Scheduler.ViewModels.CongregationViewModels
+{
+    class CircuitsCongregationsAndSpeakersCongregationsViewModel
+    {
+        public CircuitsCongregationsAndSpeakersCongregationsViewModel()
+        {
+
+        }
+    }
+}

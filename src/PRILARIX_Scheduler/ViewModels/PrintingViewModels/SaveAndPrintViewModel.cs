@@ -1,0 +1,925 @@
+using JW_Scheduler.Classes.FireStore;
+using JW_Scheduler.Classes.Popups;
+using JW_Scheduler.Enums;
+using JW_Scheduler.Models;
+using JW_Scheduler.ReportPrinters.CircuitOverseer;
+using JW_Scheduler.ReportPrinters.Congregation;
+using JW_Scheduler.ReportPrinters.Duties;
+using JW_Scheduler.ReportPrinters.FieldService;
+using JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting;
+using JW_Scheduler.ReportPrinters.Maintenance;
+using JW_Scheduler.ReportPrinters.Persons;
+using JW_Scheduler.ReportPrinters.PublicTalks;
+using JW_Scheduler.ReportPrinters.Secretary;
+using JW_Scheduler.ReportPrinters.TerritoryPrinters;
+using JW_Scheduler.UI_Objects.Enums;
+using JW_Scheduler.Views.FullPages.Printing;
+using JW_Scheduler.Views.OtherViews;
+using MicroMvvm;
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Windows;
+using Task = System.Threading.Tasks.Task;
+
+namespace JW_Scheduler.ViewModels.PrintingViewModels
+{
+    internal partial class SaveAndPrintViewModel : ObservableObject
+    {
+        #region Methods
+        /// <summary>
+        /// Process the report for printing
+        /// </summary>
+        private bool ProcessReport(string outputFile, ReportFileFormats fileFormat)
+        {
+            if (SelectedPersonObjects.Count > 0)
+            {
+                SelectedPersonsToPrint.Clear();
+                foreach (Person selectedItem in SelectedPersonObjects)
+                {
+                    SelectedPersonsToPrint.Add(item: selectedItem);
+                }
+            }
+            if (SelectedTerritoryObjects.Count > 0)
+            {
+                SelectedTerritorysToPrint.Clear();
+                foreach (Territory selectedItem in SelectedTerritoryObjects)
+                {
+                    SelectedTerritorysToPrint.Add(item: selectedItem);
+                }
+            }
+            bool result = false;
+            if (File.Exists(SelectedTemplate.FilePath))
+            {
+                SaveDefaultTemplate(name: SelectedTemplate.Name);
+                JWSchedulerDataObject.PersonsWithPart = [];
+                if (JWSchedulerDataObject.IsSingleGroupSelected || !CanSeparateByGroup)
+                {
+                    SeparateByGroup = false;
+                }
+                switch (SelectedReportType)
+                {
+                    case ReportTypes.WeeklyOverview:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new WeeklyOverviewPrinter(data: JWSchedulerDataObject).SaveSchedule(languageGroup: SelectedLanguageGroup, weeks: Weeks.Where(predicate: x => x.IsSelected).ToList(), includeFieldService: IncludeFieldService, includeAddresses: IncludeAddresses, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, template: SelectedTemplate, filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.FieldServiceGroups:
+                        result = new FieldServiceGroupsPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            groupByFamily: GroupByFamily,
+                            showTotals: IncludeTotals,
+                            showFieldServiceMeetings: IncludeFieldServiceMeetings,
+                            showAddresses: IncludeAddresses,
+                            showPrivilegeTags: IncludePrivilegeTags,
+                            showUnassigned: ShowUnassigned,
+                            showFamilyHeadsOnly: ShowFamilyHeadsOnly,
+                            showInactive: IncludeInactive,
+                            showChildren: IncludeChildren,
+                            showCLMStudents: IncludeCLMStudents,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.OtherGroups:
+                        result = new OtherGroupsPrinter(data: JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.CongregationAnnouncements:
+                        result = new CongregationAnnouncementsPrinter(data: JWSchedulerDataObject).Save(templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        JWSchedulerDataObject.DiagnosticsReport.CongregationAnnouncements = true;
+                        break;
+                    case ReportTypes.CongregationEvents:
+                        result = new CongregationEventsPrinter(data: JWSchedulerDataObject).Save(startMonth: SelectedStartMonth, endMonth: SelectedEndMonth, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        JWSchedulerDataObject.DiagnosticsReport.CongregationEvents = true;
+                        break;
+                    case ReportTypes.CongregationSummary:
+                        result = new CongregationSummaryPrinter(data: JWSchedulerDataObject).SaveSchedule(selectedMonth: SelectedMonth, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.CongregationResponsibilities:
+                        result = new CongregationResponsibilitiesPrinter(data: JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.S88MeetingAttendanceRecord:
+                        if (IncludeGraphs)
+                        {
+                            Application.Current.Dispatcher.Invoke(callback: delegate
+                            {
+                                var midweekChart = _chartGenerator.CreateMidweekMeetingAttendanceChart(meetingAttendanceTypes: SelectedMeetingAttendanceType, language: SelectedLanguageGroup, startMonth: YearsList.Where(predicate: x => x.IsSelected).FirstOrDefault().Number);
+                                var weekendChart = _chartGenerator.CreateWeekendMeetingAttendanceChart(meetingAttendanceTypes: SelectedMeetingAttendanceType, language: SelectedLanguageGroup, startMonth: YearsList.Where(predicate: x => x.IsSelected).FirstOrDefault().Number);
+                                result = new S88MeetingAttendancePrinter(data: JWSchedulerDataObject).SaveSchedule(
+                                    midweekMeetingAttendanceType: SelectedMeetingAttendanceType,
+                                    languageGroup: SelectedLanguageGroup,
+                                    selectedYear: YearsList.Where(predicate: x => x.IsSelected).FirstOrDefault(),
+                                    midweekChart: midweekChart,
+                                    weekendChart: weekendChart,
+                                    combinedMeetingAttendance: CombinedMeetingAttendance,
+                                    templateFile: SelectedTemplate.FilePath,
+                                    filePath: outputFile,
+                                    fileFormat: fileFormat);
+                            });
+                        }
+                        else
+                        {
+                            result = new S88MeetingAttendancePrinter(data: JWSchedulerDataObject).SaveSchedule(
+                                        midweekMeetingAttendanceType: SelectedMeetingAttendanceType,
+                                        languageGroup: SelectedLanguageGroup,
+                                        selectedYear: YearsList.Where(predicate: x => x.IsSelected).FirstOrDefault(),
+                                        midweekChart: Array.Empty<byte>(),
+                                        weekendChart: Array.Empty<byte>(),
+                                        combinedMeetingAttendance: CombinedMeetingAttendance,
+                                        templateFile: SelectedTemplate.FilePath,
+                                        filePath: outputFile,
+                                        fileFormat: fileFormat);
+                        }
+                        break;
+                    case ReportTypes.LiteratureRequests:
+                        result = new LiteratureRequestsPrinter(data: JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.LiteratureRequestsRecurring:
+                        result = new LiteratureRequestsRecurringPrinter(data: JWSchedulerDataObject).Save(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.AllAssignmentsAndDutiesByPerson:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new AllAssignmentsAndDutiesByPersonPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            persons: SelectedPersonsToPrint,
+                            startDate: SelectedStartMonth,
+                            endDate: SelectedEndMonth,
+                            sendIndividually: SendIndividually,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.S10CongregationAnalysisReport:
+                        result = new S10CongregationAnalysisReportPrinter(data: JWSchedulerDataObject).SaveSchedule(selectedYear: SelectedYear, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.S21PublisherCards:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new PublisherCardsPrinter(data: JWSchedulerDataObject).SavePublisherCards(
+                            SelectedPersonsToPrint.OrderBy(keySelector: x => x.FullNameReverse).ToList(),
+                            yearsList: YearsList.Where(predicate: x => x.IsSelected).ToList(),
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            combineInto1File: CombineInto1File,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.S21PublisherCardsForCO:
+                        result = new PublisherCardsPrinter(data: JWSchedulerDataObject).SavePublisherCardsForCO(
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            combineInto1File: CombineInto1File,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.CongregationFieldServiceSummary:
+                        if (IncludeGraphs)
+                        {
+                            Application.Current.Dispatcher.Invoke(callback: delegate
+                            {
+                                var chart = _chartGenerator.CreateFieldServiceBibleStudiesChart(date: SelectedMonth.Date);
+                                result = new CongregationFieldServiceSummaryPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                                    selectedMonth: SelectedMonth,
+                                    bibleStudiesChart: chart,
+                                    templateFile: SelectedTemplate.FilePath,
+                                    filePath: outputFile,
+                                    fileFormat: fileFormat);
+                            });
+                        }
+                        else
+                        {
+                            result = new CongregationFieldServiceSummaryPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                                    selectedMonth: SelectedMonth,
+                                    bibleStudiesChart: Array.Empty<byte>(),
+                                    templateFile: SelectedTemplate.FilePath,
+                                    filePath: outputFile,
+                                    fileFormat: fileFormat);
+                        }
+                        break;
+                    case ReportTypes.GroupFieldServiceSummary:
+                        FieldServiceGroup group = new()
+                        {
+                            ID = 0,
+                        };
+                        if (JWSchedulerDataObject.FieldServiceGroupsList.ElementAtOrDefault(index: SelectedFieldServiceGroupIndex) != null)
+                        {
+                            group = group = JWSchedulerDataObject.FieldServiceGroupsList.ElementAtOrDefault(index: SelectedFieldServiceGroupIndex);
+                        }
+                        result = new GroupFieldServiceSummaryPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            selectedMonth: SelectedMonth,
+                            group: group,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.PublishersFieldServiceSummary:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new PublishersFieldServiceSummaryPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            selectedMonth: SelectedMonth,
+                            persons: SelectedPersonsToPrint.ToList(),
+                            selectedFilterText: GetSelectedFilterText(censor: true),
+                            separateByGroup: SeparateByGroup,
+                            sendIndividually: SendIndividually,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.JWOrgSummary:
+                        result = new JWOrgSummaryPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            selectedMonth: SelectedMonth,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.GroupFieldServiceReportsCollection:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new GroupFieldServiceReportsCollectionPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            selectedMonth: SelectedMonth,
+                            sendIndividually: SendIndividually,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.MissingReports:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new MissingReportsPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            onePagePerGroup: OnePagePerGroup,
+                            includeInactive: IncludeInactive,
+                            sendIndividually: SendIndividually,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.Pioneers:
+                        result = new PioneersPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            selectedMonth: SelectedMonth,
+                            showDetails: ShowDetails,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.RegularPioneerHours:
+                        result = new RegularPioneerHoursPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            selectedYear: SelectedYear,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.Baptised1Year:
+                        result = new Baptised1YearPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.PersonList:
+                        result = new PersonListPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            SelectedPersonsToPrint.ToList(),
+                            GetSelectedFilterText(censor: true),
+                            includePrivilegeTags: IncludePrivilegeTags,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.PersonContactInformation:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new PersonContactInformationPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            SelectedPersonsToPrint.ToList(),
+                            GetSelectedFilterText(censor: true),
+                            separateByGroup: SeparateByGroup,
+                            groupByFamily: GroupByFamily,
+                            sendIndividually: SendIndividually,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.PersonDetailedInformation:
+                        if (JWSchedulerDataObject.UserAccess.PersonSpiritualAccess == SecurityAccess.None)
+                        {
+                            IncludeSpiritual = false;
+                        }
+                        if (JWSchedulerDataObject.UserAccess.PersonAssignAccess == SecurityAccess.None)
+                        {
+                            IncludeAssign = false;
+                        }
+                        result = new PersonDetailedInformationPrinter(data: JWSchedulerDataObject).SaveSchedule(persons: SelectedPersonsToPrint.ToList(), includeSpiritual: IncludeSpiritual, includeAssign: IncludeAssign, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.PersonInformationCheck:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new PersonInformationCheckPrinter(data: JWSchedulerDataObject).SaveSchedule(SelectedPersonsToPrint.ToList(), sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.PersonsMissingInformation:
+                        result = new PersonsMissingInformationPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.EmergencyContactList:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new EmergencyContactListPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            SelectedPersonsToPrint.ToList(),
+                            includeCoordinates: IncludeCoordinates,
+                            GetSelectedFilterText(censor: true),
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            separateByGroup: SeparateByGroup,
+                            groupByFamily: GroupByFamily,
+                            sendIndividually: SendIndividually,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.EmergencyContactListCondensed:
+                        result = new EmergencyContactListCondensedPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            SelectedPersonsToPrint.ToList(),
+                            includeCoordinates: IncludeCoordinates,
+                            GetSelectedFilterText(censor: true),
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            separateByGroup: SeparateByGroup,
+                            groupByFamily: GroupByFamily,
+                            includeAddresses: IncludeAddresses,
+                            showNotes: ShowEmergencyNotes,
+                            showFirstEmergencyContactOnly: ShowFirstEmergencyContactOnly,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.PersonsSpiritualSummary:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new PersonsSpiritualSummaryPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            SelectedPersonsToPrint.ToList(),
+                            GetSelectedFilterText(censor: true),
+                            separateByGroup: SeparateByGroup,
+                            groupByFamily: GroupByFamily,
+                            sendIndividually: SendIndividually,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.PersonAwayPeriods:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new PersonAwayPeriodsPrinter(data: JWSchedulerDataObject).SaveSchedule(persons: SelectedPersonsToPrint.ToList(), showAwayPeriodConflicts: ShowAwayPeriodConflicts, selectedFilterText: GetSelectedFilterText(censor: true), separateByGroup: SeparateByGroup, groupByFamily: GroupByFamily, sendIndividually: SendIndividually, useShortDateFormat: UseShortDateFormat, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.LastVisited:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new LastVisitedPrinter(data: JWSchedulerDataObject).Save(SelectedPersonsToPrint.ToList(), selectedFilterText: GetSelectedFilterText(censor: true), separateByGroup: SeparateByGroup, sendIndividually: SendIndividually, useShortDateFormat: UseShortDateFormat, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.AppPersons:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new AppPersonsPrinter(data: JWSchedulerDataObject).SaveSchedule(SelectedPersonsToPrint.ToList(), selectedFilterText: GetSelectedFilterText(censor: true), separateByGroup: SeparateByGroup, sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.PersonsWithPrintedPublications:
+                        result = new PersonsWithPrintedPublicationsPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            groupByFieldServiceGroup: GroupByFieldServiceGroup,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.PersonsWithKingdomHallKey:
+                        result = new PersonsWithKingdomHallKeyPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.CongregationResponsibilitiesByPerson:
+                        result = new CongregationResponsibilitiesByPersonPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            SelectedPersonsToPrint.ToList(),
+                            GetSelectedFilterText(censor: false),
+                            includeGroupResponsibilities: IncludeGroupResponsibilities,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.UserAccess:
+                        result = new UserAccessPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.ApprovedAssignmentsAndDutiesByPerson:
+                        result = new ApprovedAssignmentsAndDutiesByPersonPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            SelectedPersonsToPrint.ToList(),
+                            GetSelectedFilterText(censor: true),
+                            separateByGroup: SeparateByGroup,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.LifeAndMinistrySchedule:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new LifeAndMinistrySchedulePrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            languageGroup: SelectedLanguageGroup,
+                            weeks: Weeks.Where(predicate: x => x.IsSelected).ToList(),
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            template: SelectedTemplate,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.ChairmanOutline:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new ChairmanOutlinePrinter(data: JWSchedulerDataObject).SaveSchedule(languageGroup: SelectedLanguageGroup, weeks: Weeks.Where(predicate: x => x.IsSelected).ToList(), sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.AssignmentSlips:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new AssignmentSlipsPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            languageGroup: SelectedLanguageGroup,
+                            weeks: Weeks.Where(predicate: x => x.IsSelected).ToList(),
+                            slipOption: (SlipOptions)SelectedSlipOption,
+                            showContactDetails: ShowContactDetails,
+                            sendIndividually: SendIndividually,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.SchoolWorksheets:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new SchoolWorksheetsPrinter(data: JWSchedulerDataObject).SaveSchedule(languageGroup: SelectedLanguageGroup, weeks: Weeks.Where(predicate: x => x.IsSelected).ToList(), sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.ApprovedCLMAssignmentsByPerson:
+                        result = new ApprovedCLMAssignmentsByPerson(data: JWSchedulerDataObject).SaveSchedule(
+                            SelectedPersonsToPrint.ToList(),
+                            GetSelectedFilterText(censor: true),
+                            separateByGroup: SeparateByGroup,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.SchoolUsageHistory:
+                        result = new SchoolUsageHistoryPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            startDate: SelectedStartMonth,
+                            endDate: SelectedEndMonth,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.NonSchoolUsageHistory:
+                        result = new NonSchoolUsageHistoryPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            startDate: SelectedStartMonth,
+                            endDate: SelectedEndMonth,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.LocalNeeds:
+                        result = new LocalNeedsPrinter(data: JWSchedulerDataObject).Save(
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.PublicTalkSchedule:
+                        if (SelectedTemplate.FilePath.Contains(value: "Alternate"))
+                        {
+                            result = new PublicTalkSchedulePrinter(data: JWSchedulerDataObject).SaveAlternateSchedule(
+                                languageGroup: SelectedLanguageGroup,
+                                startMonth: SelectedStartMonth,
+                                endMonth: SelectedEndMonth,
+                                showOutlineNumbers: ShowOutlineNumbers,
+                                includeHospitality: IncludeHospitality,
+                                includeAwaySpeakers: IncludeAwaySpeakers,
+                                nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                                templateFile: SelectedTemplate.FilePath,
+                                filePath: outputFile,
+                                fileFormat: fileFormat);
+                        }
+                        else
+                        {
+                            result = new PublicTalkSchedulePrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            languageGroup: SelectedLanguageGroup,
+                            startMonth: SelectedStartMonth,
+                            endMonth: SelectedEndMonth,
+                            showOutlineNumbers: ShowOutlineNumbers,
+                            includeHospitality: IncludeHospitality,
+                            includeAwaySpeakers: IncludeAwaySpeakers,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        }
+                        break;
+                    case ReportTypes.PublicTalkAssignments:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new PublicTalkAssignmentsPrinter(data: JWSchedulerDataObject).SaveSchedule(startDate: SelectedStartMonth, endDate: SelectedEndMonth, sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.AwayPublicTalksList:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new AwayPublicTalksListPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            includeContactDetails: ShowContactDetails,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.PublicSpeakersList:
+                        _selectedPublicSpeakerCongregations = JWSchedulerDataObject.PublicSpeakerCongregationsWithSelf.Where(predicate: x => x.ID == SelectedPublicSpeakerCongregationID).ToList();
+                        if (SelectedPublicSpeakerCongregationID == "ALL")
+                        {
+                            _selectedPublicSpeakerCongregations = JWSchedulerDataObject.PublicSpeakerCongregationsWithSelf;
+                        }
+                        result = new PublicSpeakersListPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            selectedPublicSpeakerCongregations: _selectedPublicSpeakerCongregations,
+                            includeLocalCongregation: IncludeLocalSpeakers,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.PublicSpeakersAvailability:
+                        result = new PublicSpeakersAvailabilityPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            month: SelectedMonth.Date,
+                            includeLocalCongregation: IncludeLocalSpeakers,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.UpcomingPublicSpeakers:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new UpcomingPublicSpeakersPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            startMonth: SelectedStartMonth,
+                            endMonth: SelectedEndMonth,
+                            visitingSpeakersOnly: VisitingSpeakersOnly,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.VisitingSpeakerInvitations:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new VisitingSpeakerInvitationsPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            startMonth: SelectedStartMonth,
+                            endMonth: SelectedEndMonth,
+                            includeOnlineMeetingDetails: IncludeOnlineMeetingDetails,
+                            includeOtherSpeakers: IncludeOtherSpeakers,
+                            sendIndividually: SendIndividually,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.PublicTalkHistory:
+                        result = new PublicTalkHistoryPrinter(
+                            data: JWSchedulerDataObject).SaveSchedule(
+                            languageGroup: SelectedLanguageGroup,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.PublicTalkHistoryByPerson:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new PublicTalkHistoryByPersonPrinter(
+                            data: JWSchedulerDataObject).SaveSchedule(
+                            persons: SelectedPersonsToPrint.ToList(),
+                            sendIndividually: SendIndividually,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.PublicSpeakersExchangeSummary:
+                        PublicSpeakerCongregation publicSpeakerCongregation = JWSchedulerDataObject.PublicSpeakerCongregationsList.FirstOrDefault(x => x.ID == SelectedPublicSpeakerCongregationID);
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new PublicSpeakersExchangeSummaryPrinter(data: JWSchedulerDataObject).SaveSchedule(publicSpeakerCongregation, ShowContactDetails, (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.PublicSpeakersExchangeHistory:
+                        _selectedPublicSpeakerCongregations = JWSchedulerDataObject.PublicSpeakerCongregationsList.Where(x => x.ID == SelectedPublicSpeakerCongregationID).ToList();
+                        if (SelectedPublicSpeakerCongregationID == "ALL")
+                        {
+                            _selectedPublicSpeakerCongregations = JWSchedulerDataObject.PublicSpeakerCongregationsList.ToList();
+                        }
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new PublicSpeakersExchangeHistoryPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            _selectedPublicSpeakerCongregations,
+                            FutureDatesOnly,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.PublicTalkOutlineAvailability:
+                        result = new PublicTalkOutlineAvailabilityPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.WeekendAssignmentsPersonList:
+                        result = new WeekendAssignmentsPersonListPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.FieldServiceSchedule:
+                        if (SelectedTemplate.FilePath.Contains(value: "1 Week"))
+                        {
+                            (result, JWSchedulerDataObject.PersonsWithPart) = new FieldServiceSchedulePrinter(data: JWSchedulerDataObject).SaveScheduleWeek(weeks: Weeks.Where(predicate: x => x.IsSelected).OrderBy(keySelector: x => x.Date).ToList(), includeTerritories: IncludeTerritories, includeAddresses: IncludeAddresses, simplifyGroupArrangements: SimplifyGroupArrangements, hideGroupArrangements: HideGroupArrangements, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        }
+                        else if (SelectedTemplate.FilePath.Contains(value: "Monthly"))
+                        {
+                            (result, JWSchedulerDataObject.PersonsWithPart) = new FieldServiceSchedulePrinter(data: JWSchedulerDataObject).SaveScheduleMonth(selectedMonth: SelectedMonth, weeks: null, includeTerritories: IncludeTerritories, includeAddresses: IncludeAddresses, simplifyGroupArrangements: SimplifyGroupArrangements, hideGroupArrangements: HideGroupArrangements, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        }
+                        else
+                        {
+                            (result, JWSchedulerDataObject.PersonsWithPart) = new FieldServiceSchedulePrinter(data: JWSchedulerDataObject).SaveScheduleMonth(weeks: Weeks.Where(predicate: x => x.IsSelected).OrderBy(keySelector: x => x.Date).ToList(), selectedMonth: null, includeTerritories: IncludeTerritories, includeAddresses: IncludeAddresses, simplifyGroupArrangements: SimplifyGroupArrangements, hideGroupArrangements: HideGroupArrangements, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        }
+                        break;
+                    case ReportTypes.PublicWitnessingSchedule:
+                        if (SelectedTemplate.FilePath.Contains(value: "1 Week"))
+                        {
+                            (result, JWSchedulerDataObject.PersonsWithPart) = new PublicWitnessingSchedulePrinter(data: JWSchedulerDataObject).SaveScheduleWeek(
+                                weeks: Weeks.Where(predicate: x => x.IsSelected).OrderBy(keySelector: x => x.Date).ToList(),
+                                showReservedShiftsOnly: ShowReservedShiftsOnly,
+                                nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                                templateFile: SelectedTemplate.FilePath, filePath: outputFile,
+                                fileFormat: fileFormat);
+                        }
+                        else if (SelectedTemplate.FilePath.Contains(value: "Month"))
+                        {
+                            (result, JWSchedulerDataObject.PersonsWithPart) = new PublicWitnessingSchedulePrinter(data: JWSchedulerDataObject).SaveScheduleMonth(selectedMonth: SelectedMonth, showReservedShiftsOnly: ShowReservedShiftsOnly, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        }
+                        else
+                        {
+                            (result, JWSchedulerDataObject.PersonsWithPart) = new PublicWitnessingSchedulePrinter(data: JWSchedulerDataObject).SaveScheduleWeeks(
+                                weeks: Weeks.Where(predicate: x => x.IsSelected).OrderBy(keySelector: x => x.Date).ToList(),
+                                showReservedShiftsOnly: ShowReservedShiftsOnly,
+                                nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                                templateFile: SelectedTemplate.FilePath,
+                                filePath: outputFile,
+                                fileFormat: fileFormat);
+                        }
+                        break;
+                    case ReportTypes.PublicWitnessingLocationsUtilization:
+                        result = new PublicWitnessingLocationsUtilizationPrinter(data: JWSchedulerDataObject).Save(
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.PublicWitnessingPublishersReservations:
+                        result = new PublicWitnessingPublishersReservationsPrinter(data: JWSchedulerDataObject).Save(
+                            SelectedPersonsToPrint.ToList(),
+                            GetSelectedFilterText(censor: true),
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.TerritoryAssignmentRecords:
+                        result = new TerritoryAssignmentRecordsPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            selectedYears: YearsList.Where(predicate: x => x.IsSelected).OrderBy(keySelector: x => x.Number).ToList(),
+                            selectedTerritoryType: SelectedTerritoryTypeIndex,
+                            selectedTerritoryCategory: SelectedTerritoryCategory,
+                            selectedTerritoryCategoryType: SelectedTerritoryAreaIndex,
+                            useActualLastCompletedDate: UseActualLastCompletedDate,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.TerritoriesAssigned:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new TerritoriesAssignedPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            sendIndividually: SendIndividually,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.AvailableTerritories:
+                        result = new AvailableTerritoriesPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.TerritoryCoverage:
+                        if (IncludeGraphs)
+                        {
+                            Application.Current.Dispatcher.Invoke(callback: delegate
+                            {
+                                var chart = _chartGenerator.CreateTerritoryCoverageChart();
+                                result = new TerritoryCoveragePrinter(data: JWSchedulerDataObject).SaveSchedule(
+                                    territoryCoverageChart: chart,
+                                    selectedTerritoryType: SelectedTerritoryTypeIndex,
+                                    selectedTerritoryCategory: SelectedTerritoryCategory,
+                                    selectedTerritoryCategoryType: SelectedTerritoryAreaIndex,
+                                    templateFile: SelectedTemplate.FilePath,
+                                    filePath: outputFile,
+                                    fileFormat: fileFormat);
+                            });
+                        }
+                        else
+                        {
+                            result = new TerritoryCoveragePrinter(data: JWSchedulerDataObject).SaveSchedule(
+                                territoryCoverageChart: Array.Empty<byte>(),
+                                selectedTerritoryType: SelectedTerritoryTypeIndex,
+                                selectedTerritoryCategory: SelectedTerritoryCategory,
+                                selectedTerritoryCategoryType: SelectedTerritoryAreaIndex,
+                                templateFile: SelectedTemplate.FilePath,
+                                filePath: outputFile,
+                                fileFormat: fileFormat);
+                        }
+                        break;
+                    case ReportTypes.TerritoryCards:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new TerritoryCardsPrinter(data: JWSchedulerDataObject).Save(
+                            SelectedTerritorysToPrint, 
+                            includeTerritoryCardsNotes1: IncludeTerritoryCardsNotes1, 
+                            includeTerritoryCardsNotes2: IncludeTerritoryCardsNotes2, 
+                            includeAddresses: IncludeAddresses, 
+                            territoryAddressStatusType: TerritoryAddressStatusTypeIndex, 
+                            showAddressStatus: ShowAddressStatus, 
+                            showAddressNotes: ShowAddressNotes, 
+                            showCitySuburb: ShowCitySuburb, 
+                            showPostalCode: ShowPostalCode, 
+                            showStateProvince: ShowStateProvince, 
+                            showName: ShowName, 
+                            showPhone: ShowPhone, 
+                            showQRCode: IncludeTerritoryCardsQRCode, 
+                            sendIndividually: SendIndividually, 
+                            templateFile: SelectedTemplate.FilePath, 
+                            filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.TerritoryAddresses:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new TerritoryAddressesPrinter(data: JWSchedulerDataObject).Save(
+                            SelectedTerritorysToPrint, 
+                            territoryAddressStatusType: TerritoryAddressStatusTypeIndex, 
+                            includeTerritoryCardsNotes1: IncludeTerritoryCardsNotes1, 
+                            includeTerritoryCardsNotes2: IncludeTerritoryCardsNotes2, 
+                            showAddressStatus: ShowAddressStatus, 
+                            showAddressNotes: ShowAddressNotes, 
+                            showCitySuburb: ShowCitySuburb, 
+                            showPostalCode: ShowPostalCode, 
+                            showStateProvince: ShowStateProvince, 
+                            showName: ShowName, 
+                            showPhone: ShowPhone, 
+                            includeNotHomeAndHomeColumns: IncludeNotHomeAndHomeColumns, 
+                            sendIndividually: SendIndividually, 
+                            templateFile: SelectedTemplate.FilePath, 
+                            filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.LetterWritingMaps:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new TerritoryLetterWritingMapsPrinter(data: JWSchedulerDataObject).Save(
+                            SelectedTerritorysToPrint, 
+                            includeTerritoryCardsNotes1: IncludeTerritoryCardsNotes1, 
+                            includeTerritoryCardsNotes2: IncludeTerritoryCardsNotes2, 
+                            showAddressStatus: ShowAddressStatus, 
+                            showAddressNotes: ShowAddressNotes, 
+                            showCitySuburb: ShowCitySuburb, 
+                            showPostalCode: ShowPostalCode, 
+                            showStateProvince: ShowStateProvince, 
+                            showName: ShowName, 
+                            showPhone: ShowPhone, 
+                            sendIndividually: SendIndividually, 
+                            templateFile: SelectedTemplate.FilePath, 
+                            filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.PhoneWitnessingMaps:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new TerritoryPhoneWitnessingMapsPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            SelectedTerritorysToPrint, 
+                            includeTerritoryCardsNotes1: IncludeTerritoryCardsNotes1, 
+                            includeTerritoryCardsNotes2: IncludeTerritoryCardsNotes2, 
+                            sendIndividually: SendIndividually, 
+                            templateFile: SelectedTemplate.FilePath, 
+                            filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.TerritoryNotes:
+                        result = new TerritoryNotesPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            SelectedTerritorysToPrint, 
+                            notesAreAboutTerritories: SelectedTerritoryNotesType == 0, 
+                            templateFile: SelectedTemplate.FilePath, 
+                            filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.AddressNotesFromPublishers:
+                        result = new AddressNotesFromPublishersPrinter(data: JWSchedulerDataObject).Save(
+                            templateFile: SelectedTemplate.FilePath, 
+                            filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.Campaigns:
+                        result = new TerritoryCampaignsPrinter(data: JWSchedulerDataObject).Save(
+                            templateFile: SelectedTemplate.FilePath, 
+                            filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.FieldServiceAssignmentsPersonList:
+                        result = new FieldServiceAssignmentsPersonListPrinter(data: JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.DutiesSchedule:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new DutiesSchedulePrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            startDate: SelectedStartMonth,
+                            endDate: SelectedEndMonth,
+                            showDayNames: ShowDayNames,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.CleaningSchedule:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new CleaningSchedulePrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            startDate: SelectedStartMonth,
+                            endDate: SelectedEndMonth,
+                            includeCleaningDescription: IncludeCleaningDescription,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.GardenCareSchedule:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new GardenCareSchedulePrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            startDate: SelectedStartMonth,
+                            endDate: SelectedEndMonth,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.DutiesPersonList:
+                        result = new DutiesPersonListPrinter(data: JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.DutiesUsageHistory:
+                        result = new DutiesUsageHistoryPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            startDate: SelectedStartMonth,
+                            endDate: SelectedEndMonth,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.MaintenanceCalendar:
+                        result = new MaintenanceCalendarPrinter(data: JWSchedulerDataObject).SaveSchedule(year: SelectedYear.Number, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.MaintenanceScheduleYearly:
+                        result = new MaintenanceScheduleYearlyPrinter(data: JWSchedulerDataObject).SaveSchedule(year: SelectedYear.Number, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.MaintenanceScheduleMonthly:
+                        result = new MaintenanceScheduleMonthlyPrinter(data: JWSchedulerDataObject).SaveSchedule(month: SelectedMonth.Date, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.MaintenanceDutiesByPerson:
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new MaintenanceDutiesByPersonPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            startDate: SelectedStartMonth,
+                            endDate: SelectedEndMonth,
+                            sendIndividually: SendIndividually,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.CircuitOverseerReport:
+                        Application.Current.Dispatcher.Invoke(callback: delegate
+                        {
+                            var meetingChart = _chartGenerator.CreateMeetingAttendanceChart(meetingAttendance: JWSchedulerDataObject.LanguageGroupsAll.FirstOrDefault());
+                            var fieldServiceChart = _chartGenerator.CreateFieldServiceBibleStudiesChart(date: SelectedMonth.Date);
+                            result = new CircuitOverseerReportPrinter(data: JWSchedulerDataObject).Save(
+                            startDate: SelectedStartMonth.Date,
+                            endDate: SelectedEndMonth.Date,
+                            congregationChart: meetingChart,
+                            fieldServiceChart: fieldServiceChart,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        });
+                        break;
+                    case ReportTypes.CircuitOverseerVisitSchedule:
+                        if (SelectedTemplate.FilePath.Contains(value: "Alternate"))
+                        {
+                            result = new COVisitSchedulePrinter(data: JWSchedulerDataObject).SaveScheduleAlternate(
+                            COVisit: NextCOVisit,
+                            includeAddresses: IncludeAddresses,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        }
+                        else
+                        {
+                            result = new COVisitSchedulePrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            COVisit: NextCOVisit,
+                            includeAddresses: IncludeAddresses,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        }
+                        break;
+                    case ReportTypes.CODetailsHostShepherdingMeals:
+                        result = new CODetailsHostShepherdingMealsPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            COVisit: NextCOVisit,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                    case ReportTypes.COListScheduledFieldMinistry:
+                        result = new COListScheduledFieldMinistryPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            COVisit: NextCOVisit,
+                            nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
+                            templateFile: SelectedTemplate.FilePath,
+                            filePath: outputFile,
+                            fileFormat: fileFormat);
+                        break;
+                }
+            }
+            else
+            {
+                Application.Current.Dispatcher.Invoke(callback: delegate
+                {
+                    _ = new CustomErrorSmallView(reason: $"{JWSchedulerDataObject.ProgramUI.TemplateNotExist} {JWSchedulerDataObject.ProgramUI.Expecting}: {SelectedTemplate.FilePath}", solution: "")
+                    {
+                        Owner = Application.Current.MainWindow,
+                        DataContext = this,
+                    }.ShowDialog();
+                });
+            }
+
+            return result;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,19 @@
+using JW_Scheduler.Helpers;
+using JW_Scheduler.Models;
+using JW_Scheduler.UI_Objects;
+using JW_Scheduler.UI_Objects.Enums;
+using JW_Scheduler.Views;
+using JW_Scheduler.Views.OtherViews;
+using MicroMvvm;
+using System.Windows;
+
+namespace JW_Scheduler.ViewModels.CongregationViewModels
+{
+    internal class LiteratureRequestsViewModel
+    {
+        public LiteratureRequestsViewModel()
+        {
+
+        }
+    }
+}

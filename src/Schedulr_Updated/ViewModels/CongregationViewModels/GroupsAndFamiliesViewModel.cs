@@ -1,0 +1,9 @@
+using MicroMvvm;
+
+namespace JW_Scheduler.ViewModels.CongregationViewModels
+{
+    class GroupsAndFamiliesViewModel : ObservableObject
+    {
+
+    }
+}

@@ -1,0 +1,14 @@
+using JW_Scheduler.Models;
+
+namespace JW_Scheduler.ViewModels.MeViewModels
+{
+    class TasksViewModel : MicroMvvm.ObservableObject
+    {
+        public JWSchedulerDataObject JWSchedulerDataObject { get; }
+
+        public TasksViewModel(JWSchedulerDataObject jwSchedulerDataObject)
+        {
+            JWSchedulerDataObject = jwSchedulerDataObject;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using JW_Scheduler.Models;
+using MicroMvvm;
+
+namespace JW_Scheduler.ViewModels.TerritoriesViewModels
+{
+    internal class TerritoryThinkGeoMapViewModel
+    {
+
+    }
+}
