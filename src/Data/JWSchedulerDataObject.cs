@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.UI_Objects;
+using Enums = JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using Person = JW_Scheduler.Models.Person;
 

@@ -1,9 +1,10 @@
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
+using Enums = JW_Scheduler.UI_Objects.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static JW_Scheduler.UI_Objects.Enums;
+using JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.Helpers
 {

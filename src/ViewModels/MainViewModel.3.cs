@@ -1,4 +1,4 @@
-using JW_Scheduler.Enums;
+using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects.Enums;

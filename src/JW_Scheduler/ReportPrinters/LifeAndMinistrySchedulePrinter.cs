@@ -1065,7 +1065,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                 templateDocument.Replace(regex, "");
 
                 //Save To File
-                if (fileFormat == ReportFileFormats.DOC)
+                if (fileFormat == ReportFileFormats.Word)
                 {
                     templateDocument.SaveToFile(outputFile, FileFormat.Docx);
                 }

@@ -1130,45 +1130,45 @@ namespace JW_Scheduler.Models
 
 
             Duty duty1P1 = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Type == DutyTypes.Duty1P1 &&
-                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == DutyAssignedToTypes.Person);
+                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == ScheduleAssignToTypes.Person);
             Duty duty1P2 = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Type == DutyTypes.Duty1P2 &&
-                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == DutyAssignedToTypes.Person);
+                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == ScheduleAssignToTypes.Person);
             Duty duty2P1 = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Type == DutyTypes.Duty2P1 &&
-                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == DutyAssignedToTypes.Person);
+                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == ScheduleAssignToTypes.Person);
             Duty duty2P2 = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Type == DutyTypes.Duty2P2 &&
-                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == DutyAssignedToTypes.Person);
+                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == ScheduleAssignToTypes.Person);
             Duty duty3P1 = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Type == DutyTypes.Duty3P1 &&
-                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == DutyAssignedToTypes.Person);
+                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == ScheduleAssignToTypes.Person);
             Duty duty3P2 = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Type == DutyTypes.Duty3P2 &&
-                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == DutyAssignedToTypes.Person);
+                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == ScheduleAssignToTypes.Person);
             Duty duty4P1 = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Type == DutyTypes.Duty4P1 &&
-                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == DutyAssignedToTypes.Person);
+                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == ScheduleAssignToTypes.Person);
             Duty duty4P2 = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Type == DutyTypes.Duty4P2 &&
-                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == DutyAssignedToTypes.Person);
+                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == ScheduleAssignToTypes.Person);
             Duty duty4P3 = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Type == DutyTypes.Duty4P3 &&
-                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == DutyAssignedToTypes.Person);
+                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == ScheduleAssignToTypes.Person);
             Duty duty4P4 = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Type == DutyTypes.Duty4P4 &&
-                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == DutyAssignedToTypes.Person);
+                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == ScheduleAssignToTypes.Person);
             Duty duty5P1 = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Type == DutyTypes.Duty5P1 &&
-                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == DutyAssignedToTypes.Person);
+                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == ScheduleAssignToTypes.Person);
             Duty duty5P2 = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Type == DutyTypes.Duty5P2 &&
-                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == DutyAssignedToTypes.Person);
+                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == ScheduleAssignToTypes.Person);
             Duty duty6P1 = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Type == DutyTypes.Duty6P1 &&
-                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == DutyAssignedToTypes.Person);
+                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == ScheduleAssignToTypes.Person);
             Duty duty6P2 = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Type == DutyTypes.Duty6P2 &&
-                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == DutyAssignedToTypes.Person);
+                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == ScheduleAssignToTypes.Person);
             Duty duty7P1 = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Type == DutyTypes.Duty7P1 &&
-                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == DutyAssignedToTypes.Person);
+                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == ScheduleAssignToTypes.Person);
             Duty duty7P2 = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Type == DutyTypes.Duty7P2 &&
-                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == DutyAssignedToTypes.Person);
+                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == ScheduleAssignToTypes.Person);
             Duty duty8P1 = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Type == DutyTypes.Duty8P1 &&
-                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == DutyAssignedToTypes.Person);
+                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == ScheduleAssignToTypes.Person);
             Duty duty8P2 = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Type == DutyTypes.Duty8P2 &&
-                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == DutyAssignedToTypes.Person);
+                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == ScheduleAssignToTypes.Person);
             Duty duty9P1 = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Type == DutyTypes.Duty9P1 &&
-                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == DutyAssignedToTypes.Person);
+                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == ScheduleAssignToTypes.Person);
             Duty duty9P2 = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Type == DutyTypes.Duty9P2 &&
-                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == DutyAssignedToTypes.Person);
+                                                                                x.Date.Date == dutyDate.Date && x.UserID > 0 && x.AssignTo == ScheduleAssignToTypes.Person);
 
             Duty1P1Name = (duty1P1 != null) ? JWSchedulerDataObject.GetPersonName(duty1P1.UserID, NameFormats.DisplayName) : "";
             Duty1P2Name = (duty1P2 != null) ? JWSchedulerDataObject.GetPersonName(duty1P2.UserID, NameFormats.DisplayName) : "";
@@ -1232,15 +1232,15 @@ namespace JW_Scheduler.Models
 
             if (cleaningType1U1Duty != null)
             {
-                if (cleaningType1U1Duty.AssignTo == DutyAssignedToTypes.Person)
+                if (cleaningType1U1Duty.AssignTo == ScheduleAssignToTypes.Person)
                 {
                     CleaningType1U1Name = JWSchedulerDataObject.GetPersonName(cleaningType1U1Duty.UserID, NameFormats.DisplayName);
                 }
-                else if (cleaningType1U1Duty.AssignTo == DutyAssignedToTypes.FieldServiceGroup)
+                else if (cleaningType1U1Duty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                 {
                     CleaningType1U1Name = JWSchedulerDataObject.GetFieldServiceGroupName(cleaningType1U1Duty.UserID);
                 }
-                else if (cleaningType1U1Duty.AssignTo == DutyAssignedToTypes.OtherGroup)
+                else if (cleaningType1U1Duty.AssignTo == ScheduleAssignToTypes.OtherGroup)
                 {
                     CleaningType1U1Name = JWSchedulerDataObject.GetOtherGroupName(cleaningType1U1Duty.UserID);
                 }
@@ -1258,15 +1258,15 @@ namespace JW_Scheduler.Models
 
             if (cleaningType1U2Duty != null)
             {
-                if (cleaningType1U2Duty.AssignTo == DutyAssignedToTypes.Person)
+                if (cleaningType1U2Duty.AssignTo == ScheduleAssignToTypes.Person)
                 {
                     CleaningType1U2Name = JWSchedulerDataObject.GetPersonName(cleaningType1U2Duty.UserID, NameFormats.DisplayName);
                 }
-                else if (cleaningType1U2Duty.AssignTo == DutyAssignedToTypes.FieldServiceGroup)
+                else if (cleaningType1U2Duty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                 {
                     CleaningType1U2Name += JWSchedulerDataObject.GetFieldServiceGroupName(cleaningType1U2Duty.UserID);
                 }
-                else if (cleaningType1U2Duty.AssignTo == DutyAssignedToTypes.OtherGroup)
+                else if (cleaningType1U2Duty.AssignTo == ScheduleAssignToTypes.OtherGroup)
                 {
                     CleaningType1U2Name += JWSchedulerDataObject.GetOtherGroupName(cleaningType1U2Duty.UserID);
                 }
@@ -1285,15 +1285,15 @@ namespace JW_Scheduler.Models
 
             if (cleaningType2U1Duty != null)
             {
-                if (cleaningType2U1Duty.AssignTo == DutyAssignedToTypes.Person)
+                if (cleaningType2U1Duty.AssignTo == ScheduleAssignToTypes.Person)
                 {
                     CleaningType2U1Name = JWSchedulerDataObject.GetPersonName(cleaningType2U1Duty.UserID, NameFormats.DisplayName);
                 }
-                else if (cleaningType2U1Duty.AssignTo == DutyAssignedToTypes.FieldServiceGroup)
+                else if (cleaningType2U1Duty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                 {
                     CleaningType2U1Name = JWSchedulerDataObject.GetFieldServiceGroupName(cleaningType2U1Duty.UserID);
                 }
-                else if (cleaningType2U1Duty.AssignTo == DutyAssignedToTypes.OtherGroup)
+                else if (cleaningType2U1Duty.AssignTo == ScheduleAssignToTypes.OtherGroup)
                 {
                     CleaningType2U1Name = JWSchedulerDataObject.GetOtherGroupName(cleaningType2U1Duty.UserID);
                 }
@@ -1311,15 +1311,15 @@ namespace JW_Scheduler.Models
 
             if (cleaningType2U2Duty != null)
             {
-                if (cleaningType2U2Duty.AssignTo == DutyAssignedToTypes.Person)
+                if (cleaningType2U2Duty.AssignTo == ScheduleAssignToTypes.Person)
                 {
                     CleaningType2U2Name = JWSchedulerDataObject.GetPersonName(cleaningType2U2Duty.UserID, NameFormats.DisplayName);
                 }
-                else if (cleaningType2U2Duty.AssignTo == DutyAssignedToTypes.FieldServiceGroup)
+                else if (cleaningType2U2Duty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                 {
                     CleaningType2U2Name += JWSchedulerDataObject.GetFieldServiceGroupName(cleaningType2U2Duty.UserID);
                 }
-                else if (cleaningType2U2Duty.AssignTo == DutyAssignedToTypes.OtherGroup)
+                else if (cleaningType2U2Duty.AssignTo == ScheduleAssignToTypes.OtherGroup)
                 {
                     CleaningType2U2Name += JWSchedulerDataObject.GetOtherGroupName(cleaningType2U2Duty.UserID);
                 }
@@ -1338,15 +1338,15 @@ namespace JW_Scheduler.Models
 
             if (cleaningType3U1Duty != null)
             {
-                if (cleaningType3U1Duty.AssignTo == DutyAssignedToTypes.Person)
+                if (cleaningType3U1Duty.AssignTo == ScheduleAssignToTypes.Person)
                 {
                     CleaningType3U1Name = JWSchedulerDataObject.GetPersonName(cleaningType3U1Duty.UserID, NameFormats.DisplayName);
                 }
-                else if (cleaningType3U1Duty.AssignTo == DutyAssignedToTypes.FieldServiceGroup)
+                else if (cleaningType3U1Duty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                 {
                     CleaningType3U1Name = JWSchedulerDataObject.GetFieldServiceGroupName(cleaningType3U1Duty.UserID);
                 }
-                else if (cleaningType3U1Duty.AssignTo == DutyAssignedToTypes.OtherGroup)
+                else if (cleaningType3U1Duty.AssignTo == ScheduleAssignToTypes.OtherGroup)
                 {
                     CleaningType3U1Name = JWSchedulerDataObject.GetOtherGroupName(cleaningType3U1Duty.UserID);
                 }
@@ -1364,15 +1364,15 @@ namespace JW_Scheduler.Models
 
             if (cleaningType3U2Duty != null)
             {
-                if (cleaningType3U2Duty.AssignTo == DutyAssignedToTypes.Person)
+                if (cleaningType3U2Duty.AssignTo == ScheduleAssignToTypes.Person)
                 {
                     CleaningType3U2Name = JWSchedulerDataObject.GetPersonName(cleaningType3U2Duty.UserID, NameFormats.DisplayName);
                 }
-                else if (cleaningType3U2Duty.AssignTo == DutyAssignedToTypes.FieldServiceGroup)
+                else if (cleaningType3U2Duty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                 {
                     CleaningType3U2Name += JWSchedulerDataObject.GetFieldServiceGroupName(cleaningType3U2Duty.UserID);
                 }
-                else if (cleaningType3U2Duty.AssignTo == DutyAssignedToTypes.OtherGroup)
+                else if (cleaningType3U2Duty.AssignTo == ScheduleAssignToTypes.OtherGroup)
                 {
                     CleaningType3U2Name += JWSchedulerDataObject.GetOtherGroupName(cleaningType3U2Duty.UserID);
                 }
@@ -1391,15 +1391,15 @@ namespace JW_Scheduler.Models
 
             if (cleaningType4U1Duty != null)
             {
-                if (cleaningType4U1Duty.AssignTo == DutyAssignedToTypes.Person)
+                if (cleaningType4U1Duty.AssignTo == ScheduleAssignToTypes.Person)
                 {
                     CleaningType4U1Name = JWSchedulerDataObject.GetPersonName(cleaningType4U1Duty.UserID, NameFormats.DisplayName);
                 }
-                else if (cleaningType4U1Duty.AssignTo == DutyAssignedToTypes.FieldServiceGroup)
+                else if (cleaningType4U1Duty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                 {
                     CleaningType4U1Name = JWSchedulerDataObject.GetFieldServiceGroupName(cleaningType4U1Duty.UserID);
                 }
-                else if (cleaningType4U1Duty.AssignTo == DutyAssignedToTypes.OtherGroup)
+                else if (cleaningType4U1Duty.AssignTo == ScheduleAssignToTypes.OtherGroup)
                 {
                     CleaningType4U1Name = JWSchedulerDataObject.GetOtherGroupName(cleaningType4U1Duty.UserID);
                 }
@@ -1418,15 +1418,15 @@ namespace JW_Scheduler.Models
 
             if (cleaningType4U2Duty != null)
             {
-                if (cleaningType4U2Duty.AssignTo == DutyAssignedToTypes.Person)
+                if (cleaningType4U2Duty.AssignTo == ScheduleAssignToTypes.Person)
                 {
                     CleaningType4U2Name = JWSchedulerDataObject.GetPersonName(cleaningType4U2Duty.UserID, NameFormats.DisplayName);
                 }
-                else if (cleaningType4U2Duty.AssignTo == DutyAssignedToTypes.FieldServiceGroup)
+                else if (cleaningType4U2Duty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                 {
                     CleaningType4U2Name += JWSchedulerDataObject.GetFieldServiceGroupName(cleaningType4U2Duty.UserID);
                 }
-                else if (cleaningType4U2Duty.AssignTo == DutyAssignedToTypes.OtherGroup)
+                else if (cleaningType4U2Duty.AssignTo == ScheduleAssignToTypes.OtherGroup)
                 {
                     CleaningType4U2Name += JWSchedulerDataObject.GetOtherGroupName(cleaningType4U2Duty.UserID);
                 }
@@ -1476,22 +1476,22 @@ namespace JW_Scheduler.Models
 
             if (gardenCareType1U1Duty != null)
             {
-                if (gardenCareType1U1Duty.AssignTo == DutyAssignedToTypes.Person)
+                if (gardenCareType1U1Duty.AssignTo == ScheduleAssignToTypes.Person)
                 {
                     GardenCareType1U1Name = JWSchedulerDataObject.GetPersonName(gardenCareType1U1Duty.UserID, NameFormats.DisplayName);
                     GardenCareType1U1ID = gardenCareType1U1Duty.UserID;
                 }
-                else if (gardenCareType1U1Duty.AssignTo == DutyAssignedToTypes.FieldServiceGroup)
+                else if (gardenCareType1U1Duty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                 {
                     GardenCareType1U1Name = JWSchedulerDataObject.GetFieldServiceGroupName(gardenCareType1U1Duty.UserID);
                     GardenCareType1U1ID = gardenCareType1U1Duty.UserID;
                 }
-                else if (gardenCareType1U1Duty.AssignTo == DutyAssignedToTypes.OtherGroup)
+                else if (gardenCareType1U1Duty.AssignTo == ScheduleAssignToTypes.OtherGroup)
                 {
                     GardenCareType1U1Name = JWSchedulerDataObject.GetOtherGroupName(gardenCareType1U1Duty.UserID);
                     GardenCareType1U1ID = gardenCareType1U1Duty.UserID;
                 }
-                else if (gardenCareType1U1Duty.AssignTo == DutyAssignedToTypes.NeighborCongregation) // neighbour cong
+                else if (gardenCareType1U1Duty.AssignTo == ScheduleAssignToTypes.NeighborCongregation) // neighbour cong
                 {
                     GardenCareType1U1Name = JWSchedulerDataObject.GetPublicSpeakerCongregationName(gardenCareType1U1Duty.NeighborCongregationID);
                 }
@@ -1499,22 +1499,22 @@ namespace JW_Scheduler.Models
 
             if (gardenCareType1U2Duty != null)
             {
-                if (gardenCareType1U2Duty.AssignTo == DutyAssignedToTypes.Person)
+                if (gardenCareType1U2Duty.AssignTo == ScheduleAssignToTypes.Person)
                 {
                     GardenCareType1U2Name = JWSchedulerDataObject.GetPersonName(gardenCareType1U2Duty.UserID, NameFormats.DisplayName);
                     GardenCareType1U2ID = gardenCareType1U2Duty.UserID;
                 }
-                else if (gardenCareType1U2Duty.AssignTo == DutyAssignedToTypes.FieldServiceGroup)
+                else if (gardenCareType1U2Duty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                 {
                     GardenCareType1U2Name = JWSchedulerDataObject.GetFieldServiceGroupName(gardenCareType1U2Duty.UserID);
                     GardenCareType1U2ID = gardenCareType1U2Duty.UserID;
                 }
-                else if (gardenCareType1U2Duty.AssignTo == DutyAssignedToTypes.OtherGroup)
+                else if (gardenCareType1U2Duty.AssignTo == ScheduleAssignToTypes.OtherGroup)
                 {
                     GardenCareType1U2Name = JWSchedulerDataObject.GetOtherGroupName(gardenCareType1U2Duty.UserID);
                     GardenCareType1U2ID = gardenCareType1U2Duty.UserID;
                 }
-                else if (gardenCareType1U2Duty.AssignTo == DutyAssignedToTypes.NeighborCongregation) // neighbour cong
+                else if (gardenCareType1U2Duty.AssignTo == ScheduleAssignToTypes.NeighborCongregation) // neighbour cong
                 {
                     GardenCareType1U2Name = JWSchedulerDataObject.GetPublicSpeakerCongregationName(gardenCareType1U2Duty.NeighborCongregationID);
                 }
@@ -1522,22 +1522,22 @@ namespace JW_Scheduler.Models
 
             if (gardenCareType2U1Duty != null)
             {
-                if (gardenCareType2U1Duty.AssignTo == DutyAssignedToTypes.Person)
+                if (gardenCareType2U1Duty.AssignTo == ScheduleAssignToTypes.Person)
                 {
                     GardenCareType2U1Name = JWSchedulerDataObject.GetPersonName(gardenCareType2U1Duty.UserID, NameFormats.DisplayName);
                     GardenCareType2U1ID = gardenCareType2U1Duty.UserID;
                 }
-                else if (gardenCareType2U1Duty.AssignTo == DutyAssignedToTypes.FieldServiceGroup)
+                else if (gardenCareType2U1Duty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                 {
                     GardenCareType2U1Name = JWSchedulerDataObject.GetFieldServiceGroupName(gardenCareType2U1Duty.UserID);
                     GardenCareType2U1ID = gardenCareType2U1Duty.UserID;
                 }
-                else if (gardenCareType2U1Duty.AssignTo == DutyAssignedToTypes.OtherGroup)
+                else if (gardenCareType2U1Duty.AssignTo == ScheduleAssignToTypes.OtherGroup)
                 {
                     GardenCareType2U1Name = JWSchedulerDataObject.GetOtherGroupName(gardenCareType2U1Duty.UserID);
                     GardenCareType2U1ID = gardenCareType2U1Duty.UserID;
                 }
-                else if (gardenCareType2U1Duty.AssignTo == DutyAssignedToTypes.NeighborCongregation) // neighbour cong
+                else if (gardenCareType2U1Duty.AssignTo == ScheduleAssignToTypes.NeighborCongregation) // neighbour cong
                 {
                     GardenCareType2U1Name = JWSchedulerDataObject.GetPublicSpeakerCongregationName(gardenCareType2U1Duty.NeighborCongregationID);
                 }
@@ -1545,22 +1545,22 @@ namespace JW_Scheduler.Models
 
             if (gardenCareType2U2Duty != null)
             {
-                if (gardenCareType2U2Duty.AssignTo == DutyAssignedToTypes.Person)
+                if (gardenCareType2U2Duty.AssignTo == ScheduleAssignToTypes.Person)
                 {
                     GardenCareType2U2Name = JWSchedulerDataObject.GetPersonName(gardenCareType2U2Duty.UserID, NameFormats.DisplayName);
                     GardenCareType2U2ID = gardenCareType2U2Duty.UserID;
                 }
-                else if (gardenCareType2U2Duty.AssignTo == DutyAssignedToTypes.FieldServiceGroup)
+                else if (gardenCareType2U2Duty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                 {
                     GardenCareType2U2Name = JWSchedulerDataObject.GetFieldServiceGroupName(gardenCareType2U2Duty.UserID);
                     GardenCareType2U2ID = gardenCareType2U2Duty.UserID;
                 }
-                else if (gardenCareType2U2Duty.AssignTo == DutyAssignedToTypes.OtherGroup)
+                else if (gardenCareType2U2Duty.AssignTo == ScheduleAssignToTypes.OtherGroup)
                 {
                     GardenCareType2U2Name = JWSchedulerDataObject.GetOtherGroupName(gardenCareType2U2Duty.UserID);
                     GardenCareType2U2ID = gardenCareType2U2Duty.UserID;
                 }
-                else if (gardenCareType2U2Duty.AssignTo == DutyAssignedToTypes.NeighborCongregation) // neighbour cong
+                else if (gardenCareType2U2Duty.AssignTo == ScheduleAssignToTypes.NeighborCongregation) // neighbour cong
                 {
                     GardenCareType2U2Name = JWSchedulerDataObject.GetPublicSpeakerCongregationName(gardenCareType2U2Duty.NeighborCongregationID);
                 }

@@ -1,6 +1,7 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
+using Enums = JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using MicroMvvm;
 using System;
@@ -397,7 +398,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         private bool CanNewCongregationEventExecute()
         {
-            return JWSchedulerDataObject.Congregation.ID != "" && JWSchedulerDataObject.ProgramStatus != Enums.ProgramStatus.Offline && JWSchedulerDataObject.UserAccess.CongregationEventsAccess == Enums.ViewAccessTypes.Edit;
+            return JWSchedulerDataObject.Congregation.ID != "" && JWSchedulerDataObject.ProgramStatus != Enums.ProgramStatusTypes.Offline && JWSchedulerDataObject.UserAccess.CongregationEventsAccess == Enums.ViewAccessTypes.Edit;
         }
 
         public void NewCongregationEventExecute()
@@ -419,7 +420,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         private bool CanDeleteCongregationEventExecute()
         {
-            return SelectedCongregationEvent is not null && JWSchedulerDataObject.ProgramStatus != Enums.ProgramStatus.Offline && JWSchedulerDataObject.UserAccess.CongregationEventsAccess == Enums.ViewAccessTypes.Edit;
+            return SelectedCongregationEvent is not null && JWSchedulerDataObject.ProgramStatus != Enums.ProgramStatusTypes.Offline && JWSchedulerDataObject.UserAccess.CongregationEventsAccess == Enums.ViewAccessTypes.Edit;
         }
 
         private void DeleteCongregationEventExecute()

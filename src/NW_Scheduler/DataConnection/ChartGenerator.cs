@@ -9,7 +9,7 @@ using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
-using static JW_Scheduler.UI_Objects.Enums;
+using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.UI_Objects;
 
 namespace JW_Scheduler.DataConnection

@@ -1,5 +1,6 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.UI_Objects;
+using Enums = JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using Newtonsoft.Json;
 using System;

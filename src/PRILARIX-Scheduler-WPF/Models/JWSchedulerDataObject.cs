@@ -10,7 +10,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
-using static JW_Scheduler.UI_Objects.Enums;
+using JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.Models
 {

@@ -12,6 +12,7 @@ using System.Net.Http;
 using Google.Cloud.Firestore;
 using Newtonsoft.Json;
 using JW_Scheduler.UI_Objects;
+using Enums = JW_Scheduler.UI_Objects.Enums;
 using System.IO.Compression;
 using Syncfusion.Windows.Shared;
 

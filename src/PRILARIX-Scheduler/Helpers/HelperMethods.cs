@@ -6,7 +6,7 @@ namespace JW_Scheduler.Helpers
 {
     using FontAwesome6;
     using JW_Scheduler.Classes;
-    using JW_Scheduler.Enums;
+    using JW_Scheduler.UI_Objects.Enums;
     using JW_Scheduler.Helpers;
     using JW_Scheduler.Logging;
     using JW_Scheduler.LocalDatabase;

@@ -4,7 +4,7 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 using JW_Scheduler.UI_Objects;
-using static JW_Scheduler.UI_Objects.Enums;
+using JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.Models
 {

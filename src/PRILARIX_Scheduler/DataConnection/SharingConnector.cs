@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
-using static JW_Scheduler.UI_Objects.Enums;
+using JW_Scheduler.UI_Objects.Enums;
 using static JW_Scheduler.UI_Objects.ProgramConstants;
 
 namespace JW_Scheduler.DataConnection

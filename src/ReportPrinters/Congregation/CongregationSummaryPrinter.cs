@@ -618,7 +618,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
 
 
-                if (fileFormat == ReportFileFormats.DOCX)
+                if (fileFormat == ReportFileFormats.Word)
                 {
                     wordDoc.SaveToFile(outputFile, FileFormat.Docx);
                 }

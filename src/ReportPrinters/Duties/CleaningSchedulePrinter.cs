@@ -379,7 +379,7 @@ namespace JW_Scheduler.ReportPrinters.Duties
                     doc.Sections[0].Tables.RemoveAt(2);
                 }
 
-                if (fileFormat == ReportFileFormats.Doc)
+                if (fileFormat == ReportFileFormats.Word)
                 {
                     doc.SaveToFile(outputFile, FileFormat.Docx);
                 }

@@ -425,7 +425,7 @@ internal class DutiesSchedulePrinter
             Regex removeRegex = new("<.*?>");
             spireDocument.Replace(removeRegex, "");
 
-            if (fileFormat == ReportFileFormats.DOCX)
+            if (fileFormat == ReportFileFormats.Word)
                 spireDocument.SaveToFile(outputFile, FileFormat.Docx);
             else if (fileFormat == ReportFileFormats.PDF)
                 spireDocument.SaveToFile(outputFile, FileFormat.PDF);

@@ -1,4 +1,5 @@
 using JW_Scheduler.UI_Objects;
+using Enums = JW_Scheduler.UI_Objects.Enums;
 using Spire.Doc;
 using System;
 using System.Collections.Generic;
@@ -148,7 +149,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
 
                             switch (fileFormat)
                             {
-                                case Enums.ReportFileFormats.MSWord:
+                                case Enums.ReportFileFormats.Word:
                                     templateDocument.SaveToFile(outputFile, Spire.Doc.FileFormat.Docx);
                                     break;
 
@@ -177,7 +178,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                 {
                     switch (fileFormat)
                     {
-                        case Enums.ReportFileFormats.MSWord:
+                        case Enums.ReportFileFormats.Word:
                             templateDocument.SaveToFile(outputFile, Spire.Doc.FileFormat.Docx);
                             break;
                         case Enums.ReportFileFormats.PDF:

@@ -78,7 +78,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks {
                         dataTable.Rows[i].Cells.RemoveAt(4);
                     }
                 }
-                if (fileFormat == ReportFileFormats.WORD) {
+                if (fileFormat == ReportFileFormats.Word) {
                     doc.SaveToFile(outputFile, FileFormat.Rtf);
                 } else if (fileFormat == ReportFileFormats.PDF) {
                     doc.SaveToFile(outputFile, FileFormat.PDF);

@@ -84,7 +84,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks {
                         congsToEmail.Add(publicSpeakerCongregation.ID);
                     }
                 }
-                if (fileFormat == ReportFileFormats.WORD) {
+                if (fileFormat == ReportFileFormats.Word) {
                     doc.SaveToFile(outputFile, FileFormat.Rtf);
                 } else if (fileFormat == ReportFileFormats.PDF) {
                     doc.SaveToFile(outputFile, FileFormat.PDF);

@@ -90,7 +90,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks {
                     }
                     if (sendIndividually) {
                         outputFile = ProgramConstants.ATTACHMENTS_FOLDER + person.ID + "_" + person.DisplayName + " " + JWSchedulerDataObject.CongregationLanguageUI.PublicTalks + HelperMethods.GetAttachmentExtension(fileFormat);
-                        if (fileFormat == ReportFileFormats.WORD) {
+                        if (fileFormat == ReportFileFormats.Word) {
                             doc.SaveToFile(outputFile, FileFormat.Rtf);
                         } else if (fileFormat == ReportFileFormats.PDF) {
                             doc.SaveToFile(outputFile, FileFormat.PDF);
@@ -105,7 +105,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks {
 
                 }
                 if (!sendIndividually) {
-                    if (fileFormat == ReportFileFormats.WORD) {
+                    if (fileFormat == ReportFileFormats.Word) {
                         doc.SaveToFile(outputFile, FileFormat.Rtf);
                     } else if (fileFormat == ReportFileFormats.PDF) {
                         doc.SaveToFile(outputFile, FileFormat.PDF);

@@ -1,5 +1,6 @@
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
+using Enums = JW_Scheduler.UI_Objects.Enums;
 using Spire.Doc;
 using System;
 using System.Linq;
@@ -129,7 +130,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
 
                 switch (fileFormat)
                 {
-                    case Enums.ReportFileFormats.MSWord:
+                    case Enums.ReportFileFormats.Word:
                         templateDocument.SaveToFile(outputFile, Spire.Doc.FileFormat.Docx);
                         break;
 

@@ -7,7 +7,7 @@ using Spire.Doc.Fields;
 using System;
 using System.Drawing.Imaging;
 using System.Linq;
-using static JW_Scheduler.UI_Objects.Enums;
+using JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.ReportPrinters.Secretary
 {
@@ -110,7 +110,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
 
 
 
-                if (fileFormat == ReportFileFormats.DOCX)
+                if (fileFormat == ReportFileFormats.Word)
                 {
                     doc.SaveToFile(outputFile, Spire.Doc.FileFormat.Docx);
                 }

@@ -7,7 +7,7 @@ using System;
 using System.Drawing.Imaging;
 using System.Linq;
 using System.Windows;
-using static JW_Scheduler.UI_Objects.Enums;
+using JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.ReportPrinters.Secretary
 {
@@ -75,7 +75,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                 }
 
 
-                if (fileFormat == ReportFileFormats.DOCX)
+                if (fileFormat == ReportFileFormats.Word)
                 {
                     doc.SaveToFile(outputFile, Spire.Doc.FileFormat.Docx);
                 }

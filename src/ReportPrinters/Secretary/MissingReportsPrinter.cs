@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.Drawing.Imaging;
 using System.Linq;
 using System.Text.RegularExpressions;
-using static JW_Scheduler.UI_Objects.Enums;
+using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Models;
 
 namespace JW_Scheduler.ReportPrinters.Secretary
@@ -23,7 +23,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
             JWSchedulerDataObject = jwSchedulerDataObject;
         }
 
-        public (bool, List<string>) SaveSchedule(bool onePagePerGroup, bool includeInactive, bool sendIndividually, NameFormats nameFormat, string templateFilePath, string outputFile, ReportFileFormats fileFormat = ReportFileFormats.Document)
+        public (bool, List<string>) SaveSchedule(bool onePagePerGroup, bool includeInactive, bool sendIndividually, NameFormats nameFormat, string templateFilePath, string outputFile, ReportFileFormats fileFormat = ReportFileFormats.Word)
         {
             List<string> APersonIDs = new List<string>();
             try
@@ -110,7 +110,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                             string file_name = HelperMethods.CleanFileName(APerson.ID + "_" + group.Name + " " + JWSchedulerDataObject.CongregationLanguageUI.MissingReports + " " + per_page.ToString()) + HelperMethods.GetAttachmentExtension(fileFormat);
                             outputFile = ProgramConstants.ATTACHMENTS_FOLDER + file_name;
 
-                            if (fileFormat == ReportFileFormats.DOCX)
+                            if (fileFormat == ReportFileFormats.Word)
                             {
                                 doc.SaveToFile(outputFile, Spire.Doc.FileFormat.Docx);
                             }
@@ -139,7 +139,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                     if (doc != null)
                     {
                         doc.Replace(regex, "");
-                        if (fileFormat == ReportFileFormats.DOCX)
+                        if (fileFormat == ReportFileFormats.Word)
                         {
                             doc.SaveToFile(outputFile, Spire.Doc.FileFormat.Docx);
                         }

@@ -83,7 +83,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
 
                     string pdfFileName = outputFolder + DateTime.Now.ToString("yyyy MMMM") + " " + HelperMethods.CleanFileName(JWSchedulerDataObject.Congregation.Name) + " S-21" + HelperMethods.GetAttachmentExtension(fileFormat);
 
-                    if (combineInto1File && fileFormat == ReportFileFormats.WORD)
+                    if (combineInto1File && fileFormat == ReportFileFormats.Word)
                     {
                         lastDocument.SaveToFile(pdfFileName, FileFormat.Docx_2013);
                     }
@@ -298,7 +298,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
 
                     string pdfFileName = outputFolder + DateTime.Now.ToString("yyyy MMMM") + " " + HelperMethods.CleanFileName(JWSchedulerDataObject.Congregation.Name) + " S-21" + HelperMethods.GetAttachmentExtension(fileFormat);
 
-                    if (combineInto1File && fileFormat == ReportFileFormats.WORD)
+                    if (combineInto1File && fileFormat == ReportFileFormats.Word)
                     {
                         lastDocument.SaveToFile(pdfFileName, FileFormat.Docx_2013);
                     }
@@ -374,7 +374,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
 
                         table = templateDocument.Sections[sectionIndex].Tables[0] as Spire.Doc.Table;
                         // Gender:
-                        if(person.Gender == Gender.male)
+                        if(person.Gender == Gender.Male)
                         {
                             table[1, 2].Paragraphs[0].AppendText('þ'.ToString());
                             table[1, 4].Paragraphs[0].AppendText('¨'.ToString());
@@ -647,7 +647,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                         var run = paragraph.AppendText(JWSchedulerDataObject.CongregationLanguageUI.PersonPrivileges[(int)person.Privilege]);
                         run.CharacterFormat.Bold = true;
 
-                        if (person.Gender == Gender.male)
+                        if (person.Gender == Gender.Male)
                         {
                             run.CharacterFormat.TextColor = Color.DarkBlue;
                         }
@@ -692,7 +692,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                         var run = paragraph.AppendText(JWSchedulerDataObject.CongregationLanguageUI.PersonPrivileges[(int)person.Privilege]);
                         run.CharacterFormat.Bold = true;
 
-                        if(person.Gender == Gender.male)
+                        if(person.Gender == Gender.Male)
                         {
                             run.CharacterFormat.TextColor = Color.DarkBlue;
                         }

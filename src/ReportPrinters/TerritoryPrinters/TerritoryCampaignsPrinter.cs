@@ -67,7 +67,7 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
                     row++;
                 }
 
-                if (fileFormat == ReportFileFormats.DOCX)
+                if (fileFormat == ReportFileFormats.Word)
                 {
                     document.SaveToFile(outputFile, FileFormat.Docx);
                 }

@@ -92,7 +92,7 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
                     ((Body)(document.Sections[0].Tables[2] as Table).Rows[0].Cells[0]).Paragraphs[0].AppendPicture(Image.FromStream(new MemoryStream(territoryCoverageChart)));
                 }
 
-                if (fileFormat == ReportFileFormats.DOC)
+                if (fileFormat == ReportFileFormats.Word)
                 {
                     document.SaveToFile(outputFile, Spire.Doc.FileFormat.Docx);
                 }

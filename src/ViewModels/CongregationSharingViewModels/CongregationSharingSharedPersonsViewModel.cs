@@ -259,7 +259,7 @@ namespace JW_Scheduler.ViewModels.CongregationSharingViewModels
         }
         private bool CanAddSharedPersonExecute()
         {
-            return (JWSchedulerDataObject.ProgramStatus != ProgramStatus.Loading && JWSchedulerDataObject.UserAccess != null && JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit);
+            return (JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Loading && JWSchedulerDataObject.UserAccess != null && JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit);
         }
         private void AddSharedPersonExecute()
         {
@@ -344,7 +344,7 @@ namespace JW_Scheduler.ViewModels.CongregationSharingViewModels
         }
         private bool CanBackupSharedPersonsExecute()
         {
-            return (JWSchedulerDataObject.ProgramStatus != ProgramStatus.Loading && JWSchedulerDataObject.UserAccess != null && JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit);
+            return (JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Loading && JWSchedulerDataObject.UserAccess != null && JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit);
         }
         private void BackupSharedPersonsExecuteAsync()
         {
@@ -417,7 +417,7 @@ namespace JW_Scheduler.ViewModels.CongregationSharingViewModels
         }
         private bool CanRestoreSharedPersonsExecute()
         {
-            return (JWSchedulerDataObject.ProgramStatus != ProgramStatus.Loading && JWSchedulerDataObject.UserAccess != null && JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit);
+            return (JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Loading && JWSchedulerDataObject.UserAccess != null && JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit);
         }
         private void RestoreSharedPersonsExecuteAsync()
         {
@@ -448,7 +448,7 @@ namespace JW_Scheduler.ViewModels.CongregationSharingViewModels
         }
         private bool CanRestoreSharedPersonsFromAutomaticBackupExecute()
         {
-            return (JWSchedulerDataObject.ProgramStatus != ProgramStatus.Loading && JWSchedulerDataObject.UserAccess != null && JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit);
+            return (JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Loading && JWSchedulerDataObject.UserAccess != null && JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit);
         }
         private void RestoreSharedPersonsFromAutomaticBackupExecuteAsync()
         {
@@ -532,7 +532,7 @@ namespace JW_Scheduler.ViewModels.CongregationSharingViewModels
         }
         private bool CanRestoreSharedPersonsFromFileExecute()
         {
-            return (JWSchedulerDataObject.ProgramStatus != ProgramStatus.Loading && JWSchedulerDataObject.UserAccess != null && JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit);
+            return (JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Loading && JWSchedulerDataObject.UserAccess != null && JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit);
         }
         private void RestoreSharedPersonsFromFileExecuteAsync()
         {
@@ -654,7 +654,7 @@ namespace JW_Scheduler.ViewModels.CongregationSharingViewModels
 
         private bool CanSaveUserAccessExecute()
         {
-            return UserAccessChanged == true && SelectedSharedPerson != null && !SelectedSharedPerson.RemotelyDeleteData && JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit && JWSchedulerDataObject.ProgramStatus != ProgramStatus.Loading;
+            return UserAccessChanged == true && SelectedSharedPerson != null && !SelectedSharedPerson.RemotelyDeleteData && JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Loading;
         }
 
         private void SaveUserAccessExecute()
@@ -709,7 +709,7 @@ namespace JW_Scheduler.ViewModels.CongregationSharingViewModels
 
         private bool CanResetUserAccessExecute()
         {
-            return UserAccessChanged == true && JWSchedulerDataObject.ProgramStatus != ProgramStatus.Loading && SelectedSharedPerson != null && !SelectedSharedPerson.RemotelyDeleteData && JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit;
+            return UserAccessChanged == true && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Loading && SelectedSharedPerson != null && !SelectedSharedPerson.RemotelyDeleteData && JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit;
         }
 
         private void ResetUserAccessExecute()
@@ -737,7 +737,7 @@ namespace JW_Scheduler.ViewModels.CongregationSharingViewModels
 
         private bool CanRemoveSharedPersonExecute()
         {
-            return (JWSchedulerDataObject.ProgramStatus != ProgramStatus.Loading && JWSchedulerDataObject.UserAccess != null && JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit && SelectedSharedPerson != null && (SelectedSharedPerson.ID != JWSchedulerDataObject.Settings.SharedPersonID));
+            return (JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Loading && JWSchedulerDataObject.UserAccess != null && JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit && SelectedSharedPerson != null && (SelectedSharedPerson.ID != JWSchedulerDataObject.Settings.SharedPersonID));
         }
         private void RemoveSharedPersonExecute()
         {

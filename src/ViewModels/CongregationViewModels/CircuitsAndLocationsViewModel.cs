@@ -164,9 +164,9 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
             }
         }
 
-        public bool IsSelectedCircuitShared => SelectedCircuit is { Status: not CircuitStatus.NotRequested };
+        public bool IsSelectedCircuitShared => SelectedCircuit is { Status: not CircuitSharedCongregationStatuses.NotRequested };
 
-        public bool CanChangeCircuitID => SelectedCongregation != null && SelectedCongregation.ID != JWSchedulerDataObject.Congregation.ID && JWSchedulerDataObject.ProgramStatus != ProgramStatus.ViewOnly && JWSchedulerDataObject.UserAccess.CongregationLocationsCircuitsAccess == ViewAccessTypes.Edit;
+        public bool CanChangeCircuitID => SelectedCongregation != null && SelectedCongregation.ID != JWSchedulerDataObject.Congregation.ID && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.ViewOnly && JWSchedulerDataObject.UserAccess.CongregationLocationsCircuitsAccess == ViewAccessTypes.Edit;
 
         public string SelectedCircuitID
         {
@@ -205,7 +205,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         public bool CanEditCircuit => SelectedCircuit != null && SelectedCircuit.ID != "0000-0000" && (CircuitLocked == false || JWSchedulerDataObject.Congregation.PublicSpeakerSharingEnabled == false);
 
-        public bool CanDeleteCircuit => SelectedCircuit != null && SelectedCircuit.ID != "0000-0000" && (CircuitLocked == false || JWSchedulerDataObject.Congregation.PublicSpeakerSharingEnabled == false || SelectedCircuit.Status == CircuitStatus.NotRequested);
+        public bool CanDeleteCircuit => SelectedCircuit != null && SelectedCircuit.ID != "0000-0000" && (CircuitLocked == false || JWSchedulerDataObject.Congregation.PublicSpeakerSharingEnabled == false || SelectedCircuit.Status == CircuitSharedCongregationStatuses.NotRequested);
 
         public bool ShowUnlock => SelectedCircuit != null && CircuitLocked && JWSchedulerDataObject.Congregation.PublicSpeakerSharingEnabled;
         public bool ShowLock => SelectedCircuit != null && CircuitLocked == false && JWSchedulerDataObject.Congregation.PublicSpeakerSharingEnabled;
@@ -243,7 +243,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         private bool CanNewCircuitExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != ProgramStatus.ViewOnly && JWSchedulerDataObject.UserAccess.CongregationLocationsCircuitsAccess == ViewAccessTypes.Edit;
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.ViewOnly && JWSchedulerDataObject.UserAccess.CongregationLocationsCircuitsAccess == ViewAccessTypes.Edit;
         }
 
         private void NewCircuitExecute()
@@ -260,7 +260,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         private bool CanNewLocationExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != ProgramStatus.ViewOnly && JWSchedulerDataObject.UserAccess.CongregationLocationsCircuitsAccess == ViewAccessTypes.Edit;
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.ViewOnly && JWSchedulerDataObject.UserAccess.CongregationLocationsCircuitsAccess == ViewAccessTypes.Edit;
         }
 
         private void NewLocationExecute()
@@ -277,7 +277,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         private bool CanDeleteCircuitExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != ProgramStatus.ViewOnly && JWSchedulerDataObject.UserAccess.CongregationLocationsCircuitsAccess == ViewAccessTypes.Edit && SelectedCircuit != null && SelectedCircuit.ID != "0000-0000";
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.ViewOnly && JWSchedulerDataObject.UserAccess.CongregationLocationsCircuitsAccess == ViewAccessTypes.Edit && SelectedCircuit != null && SelectedCircuit.ID != "0000-0000";
         }
 
         private void DeleteCircuitExecute()
@@ -299,7 +299,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         private bool CanDeleteLocationExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != ProgramStatus.ViewOnly && JWSchedulerDataObject.UserAccess.CongregationLocationsCircuitsAccess == ViewAccessTypes.Edit;
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.ViewOnly && JWSchedulerDataObject.UserAccess.CongregationLocationsCircuitsAccess == ViewAccessTypes.Edit;
         }
 
         private void DeleteLocationExecute()

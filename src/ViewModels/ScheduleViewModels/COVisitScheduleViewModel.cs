@@ -1181,7 +1181,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
         public ICommand OpenLocations { get { return new RelayCommand(OpenLocationsExecute, CanOpenLocationsExecute); } }
         private bool CanOpenLocationsExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != ProgramStatuses.Viewing
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Viewing
                 && JWSchedulerDataObject.UserAccess.ScheduleFieldServiceAccess == ViewAccessTypes.Edit;
         }
         private void OpenLocationsExecute()
@@ -1193,7 +1193,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
         public ICommand NewLocation { get { return new RelayCommand(NewLocationExecute, CanNewLocationExecute); } }
         private bool CanNewLocationExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != ProgramStatuses.Viewing
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Viewing
                 && JWSchedulerDataObject.UserAccess.ScheduleFieldServiceAccess == ViewAccessTypes.Edit;
         }
         private void NewLocationExecute()
@@ -1211,7 +1211,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
         private bool CanDeleteLocationExecute()
         {
             return IsEditableLocationSelected
-                && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.Viewing
+                && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Viewing
                 && JWSchedulerDataObject.UserAccess.ScheduleFieldServiceAccess == ViewAccessTypes.Edit;
         }
         private void DeleteLocationExecute()

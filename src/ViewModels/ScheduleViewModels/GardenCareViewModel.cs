@@ -626,7 +626,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
 
         private bool CanSelectGardenType1U1Execute()
         {
-            return SelectedDisplayGardenCareSchedule != null && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.NotConnected ? true : false;
+            return SelectedDisplayGardenCareSchedule != null && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.NotConnected ? true : false;
         }
 
         private void SelectGardenType1U1Execute()
@@ -679,7 +679,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
 
         private bool CanSelectGardenType1U2Execute()
         {
-            return SelectedDisplayGardenCareSchedule != null && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.NotConnected ? true : false;
+            return SelectedDisplayGardenCareSchedule != null && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.NotConnected ? true : false;
         }
 
         private void SelectGardenType1U2Execute()
@@ -728,7 +728,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
 
         private bool CanSelectGardenType2U1Execute()
         {
-            return SelectedDisplayGardenCareSchedule != null && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.NotConnected ? true : false;
+            return SelectedDisplayGardenCareSchedule != null && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.NotConnected ? true : false;
         }
 
         private void SelectGardenType2U1Execute()
@@ -777,7 +777,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
 
         private bool CanSelectGardenType2U2Execute()
         {
-            return SelectedDisplayGardenCareSchedule != null && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.NotConnected ? true : false;
+            return SelectedDisplayGardenCareSchedule != null && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.NotConnected ? true : false;
         }
 
         private void SelectGardenType2U2Execute()
@@ -848,7 +848,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
 
         private bool CanAutoAssignExecute()
         {
-            return SelectedDisplayGardenCareSchedule != null && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.NotConnected && JWSchedulerDataObject.UserAccess.ScheduleCleaningAccess == ViewAccessTypes.Edit ? true : false;
+            return SelectedDisplayGardenCareSchedule != null && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.NotConnected && JWSchedulerDataObject.UserAccess.ScheduleCleaningAccess == ViewAccessTypes.Edit ? true : false;
         }
 
         private void AutoAssignExecute()
@@ -868,7 +868,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
 
         private bool CanClearAllExecute()
         {
-            return SelectedDisplayGardenCareSchedule != null && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.NotConnected && JWSchedulerDataObject.UserAccess.ScheduleCleaningAccess == ViewAccessTypes.Edit ? true : false;
+            return SelectedDisplayGardenCareSchedule != null && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.NotConnected && JWSchedulerDataObject.UserAccess.ScheduleCleaningAccess == ViewAccessTypes.Edit ? true : false;
         }
 
         private void ClearAllExecute()

@@ -3,6 +3,7 @@ using JW_Scheduler.DataConnection;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
+using Enums = JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Windows;
 using Microsoft.WindowsAPICodePack.Dialogs;

@@ -66,7 +66,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
 
             if (SelectedTerritory is not null
                    && SelectedTerritoryAddress is not null
-                   && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.Unloaded
+                   && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Unloaded
                    && JWSchedulerDataObject.UserAccess.TerritoriesAccess == ViewAccessTypes.Edit)
             {
                 Results = true;
@@ -132,7 +132,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
 
             if (SelectedTerritory is not null
                    && SelectedTerritoryAddress is not null
-                   && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.Unloaded
+                   && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Unloaded
                    && JWSchedulerDataObject.UserAccess.TerritoriesAccess == ViewAccessTypes.Edit)
             {
                 Results = true;
@@ -228,7 +228,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
 
             if (SelectedTerritory is not null
                     && SelectedTerritoryAddress is not null
-                    && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.Unloaded
+                    && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Unloaded
                     && JWSchedulerDataObject.UserAccess.TerritoriesAccess == ViewAccessTypes.Edit)
             {
                 Results = true;
@@ -274,7 +274,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
             if (SelectedTerritory is not null
                     && SelectedTerritoryAddress is not null
                     && SelectedTerritoryAddressApartmentRange > 0
-                    && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.Unloaded
+                    && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Unloaded
                     && JWSchedulerDataObject.UserAccess.TerritoriesAccess == ViewAccessTypes.Edit)
             {
                 Results = true;
@@ -338,7 +338,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
 
             if (SelectedTerritoryAddress is not null
                     && SelectedTerritoryAddressApartment is not null
-                    && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.Unloaded
+                    && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Unloaded
                     && JWSchedulerDataObject.UserAccess.TerritoriesAccess == ViewAccessTypes.Edit)
             {
                 Results = true;
@@ -376,7 +376,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
 
             if (SelectedTerritory is not null
                     && SelectedTerritoryAddress is not null
-                    && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.Unloaded
+                    && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Unloaded
                     && JWSchedulerDataObject.UserAccess.TerritoriesAccess == ViewAccessTypes.Edit)
             {
                 Results = true;
@@ -423,7 +423,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
             if (SelectedTerritory is not null
                     && SelectedTerritoryAddress is not null
                     && SelectedTerritoryAddressApartmentRange > 0
-                    && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.Unloaded
+                    && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Unloaded
                     && JWSchedulerDataObject.UserAccess.TerritoriesAccess == ViewAccessTypes.Edit)
             {
                 Results = true;
@@ -487,7 +487,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
 
             if (SelectedTerritoryAddress is not null
                     && SelectedTerritoryAddressApartment is not null
-                    && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.Unloaded
+                    && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Unloaded
                     && JWSchedulerDataObject.UserAccess.TerritoriesAccess == ViewAccessTypes.Edit)
             {
                 Results = true;
@@ -601,7 +601,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
             bool Results = false;
 
             if (SelectedTerritory is not null
-                    && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.Unloaded
+                    && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Unloaded
                     && JWSchedulerDataObject.UserAccess.TerritoriesAccess == ViewAccessTypes.Edit)
             {
                 Results = true;

@@ -485,7 +485,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
             var person = JWSchedulerDataObject.PersonsList.FirstOrDefault(x => x.ID == personID);
             if (person != null)
             {
-                if (person.Gender != Genders.Male)
+                if (person.Gender != Gender.Male)
                 {
                     return JWSchedulerDataObject.CongregationLanguageUI.Sister;
                 }

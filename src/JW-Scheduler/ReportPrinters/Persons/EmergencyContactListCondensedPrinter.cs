@@ -236,7 +236,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                     }
                 }
 
-                if (fileFormat == ReportFileFormats.Document)
+                if (fileFormat == ReportFileFormats.Word)
                 {
                     document.SaveToFile(outputFile, FileFormat.Docx);
                 }

@@ -159,7 +159,7 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
 
 				var regex = new System.Text.RegularExpressions.Regex("<.*?>");
 				templateDocument.Replace(regex, "");
-				if (fileFormat == UI_Objects.Enums.ReportFileFormats.DOCX) {
+				if (fileFormat == UI_Objects.Enums.ReportFileFormats.Word) {
 					templateDocument.SaveToFile(outputFile, Spire.Doc.FileFormat.Docx);
 				} else if (fileFormat == UI_Objects.Enums.ReportFileFormats.PDF) {
 					templateDocument.SaveToFile(outputFile, Spire.Doc.FileFormat.PDF);
@@ -327,7 +327,7 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
 
 				var regex = new System.Text.RegularExpressions.Regex("<.*?>");
 				templateDocument.Replace(regex, "");
-				if (fileFormat == UI_Objects.Enums.ReportFileFormats.DOCX) {
+				if (fileFormat == UI_Objects.Enums.ReportFileFormats.Word) {
 					templateDocument.SaveToFile(outputFile, Spire.Doc.FileFormat.Docx);
 				} else if (fileFormat == UI_Objects.Enums.ReportFileFormats.PDF) {
 					templateDocument.SaveToFile(outputFile, Spire.Doc.FileFormat.PDF);

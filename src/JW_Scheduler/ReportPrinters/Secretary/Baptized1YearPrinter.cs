@@ -101,7 +101,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                     rowIndex++;
                 }
 
-                if (fileFormat == UI_Objects.Enums.ReportFileFormats.DOCX)
+                if (fileFormat == UI_Objects.Enums.ReportFileFormats.Word)
                 {
                     document.SaveToFile(outputFile, FileFormat.Docx);
                 }

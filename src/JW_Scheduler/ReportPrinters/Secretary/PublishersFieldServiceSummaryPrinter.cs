@@ -299,7 +299,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                         {
                             string fileTitle = HelperMethods.CleanFileName($"{overseer.ID}_{dateText}_{group.Name} {JWSchedulerDataObject.CongregationLanguageUI.PublishersFieldServiceSummary}");
                             outputFile = ProgramConstants.ATTACHMENTS_FOLDER + fileTitle + HelperMethods.GetAttachmentExtension(fileFormat);
-                            if (fileFormat == ReportFileFormats.Docx) doc.SaveToFile(outputFile, Spire.Doc.FileFormat.Docx);
+                            if (fileFormat == ReportFileFormats.Word) doc.SaveToFile(outputFile, Spire.Doc.FileFormat.Docx);
                             else if (fileFormat == ReportFileFormats.PDF) doc.SaveToFile(outputFile, Spire.Doc.FileFormat.PDF);
                             else if (fileFormat == ReportFileFormats.XPS) doc.SaveToFile(outputFile, Spire.Doc.FileFormat.XPS);
                             else if (fileFormat == ReportFileFormats.Image) doc.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
@@ -312,7 +312,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
 
                 if (!sendIndividually)
                 {
-                    if (fileFormat == ReportFileFormats.Docx) doc.SaveToFile(outputFile, Spire.Doc.FileFormat.Docx);
+                    if (fileFormat == ReportFileFormats.Word) doc.SaveToFile(outputFile, Spire.Doc.FileFormat.Docx);
                     else if (fileFormat == ReportFileFormats.PDF) doc.SaveToFile(outputFile, Spire.Doc.FileFormat.PDF);
                     else if (fileFormat == ReportFileFormats.XPS) doc.SaveToFile(outputFile, Spire.Doc.FileFormat.XPS);
                     else if (fileFormat == ReportFileFormats.Image) doc.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);

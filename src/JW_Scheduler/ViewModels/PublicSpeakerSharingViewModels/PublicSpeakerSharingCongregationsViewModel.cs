@@ -149,7 +149,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
         {
             get
             {
-                var filteredData = PublicSpeakerCongregations.OrderByDescending(x => x.Status == CircuitStatus.Requested)
+                var filteredData = PublicSpeakerCongregations.OrderByDescending(x => x.Status == CircuitSharedCongregationStatuses.Requested)
                     .ThenBy(x => x.Name).ToList();
 
                 return filteredData;
@@ -174,7 +174,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
         {
             get
             {
-                var filteredData = PublicSpeakerGuestCongregations.OrderByDescending(x => x.Status == CircuitStatus.Requested)
+                var filteredData = PublicSpeakerGuestCongregations.OrderByDescending(x => x.Status == CircuitSharedCongregationStatuses.Requested)
                     .ThenBy(x => x.Name).ToList();
 
                 return filteredData;
@@ -276,7 +276,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
                 if (sharingStatus != PublicSpeakerSharingStatus.Error)
                 {
                     // Sync OUr Data
-                    if (circuit.Status == CircuitStatus.Approved || circuit.Status == CircuitStatus.Guest)
+                    if (circuit.Status == CircuitSharedCongregationStatuses.Approved || circuit.Status == CircuitSharedCongregationStatuses.Guest)
                     {
                         (PublicSpeakerSharingStatus SharingStatus, string ErrorMessage) resultSync = await JWSchedulerDataObject.PublicSpeakerSharingConnector.SyncPublicSpeakerSharingData(circuit);
                         sharingStatus = resultSync.SharingStatus;
@@ -391,7 +391,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
 
         private bool CanCreateMyCircuitExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != ProgramStatuses.NoAccess
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.NoAccess
                 && JWSchedulerDataObject.UserAccess.PublicSpeakerSharingAccess == ViewAccessTypes.Edit
                 && SelectedLocationID != 0;
         }
@@ -423,7 +423,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
                 view.ShowDialog();
                 return;
             }
-            if (JWSchedulerDataObject.Circuits.Count(x => x.Status == CircuitStatus.Approved || x.Status == CircuitStatus.Guest || x.Status == CircuitStatus.Requested || x.Status == CircuitStatus.Denied) >= ProgramConstants.MAX_PUBLIC_SPEAKER_SHARING_JOIN_CIRCUITS)
+            if (JWSchedulerDataObject.Circuits.Count(x => x.Status == CircuitSharedCongregationStatuses.Approved || x.Status == CircuitSharedCongregationStatuses.Guest || x.Status == CircuitSharedCongregationStatuses.Requested || x.Status == CircuitSharedCongregationStatuses.Denied) >= ProgramConstants.MAX_PUBLIC_SPEAKER_SHARING_JOIN_CIRCUITS)
             {
                 var view = new CustomErrorView(JWSchedulerDataObject.ProgramUI.JoinedMaximumCircuits);
                 view.Owner = System.Windows.Application.Current.MainWindow;
@@ -443,7 +443,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
 
             if (dialogResult == true)
             {
-                myCircuit.Status = CircuitStatus.Create;
+                myCircuit.Status = CircuitSharedCongregationStatuses.Create;
                 CreateMyCircuitAsync(myCircuit, JWSchedulerDataObject.MyPublicSpeakerCongregation);
             }
         }
@@ -460,15 +460,15 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
         private bool CanRequestToJoinExecute()
         {
             return SelectedCircuit != null
-                && SelectedCircuit.Status == CircuitStatus.NotRequested
-                && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.NoAccess
+                && SelectedCircuit.Status == CircuitSharedCongregationStatuses.NotRequested
+                && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.NoAccess
                 && JWSchedulerDataObject.UserAccess.PublicSpeakerSharingAccess == ViewAccessTypes.Edit;
         }
 
         private async void RequestToJoinExecuteAsync()
         {
             // Check to see if we are not already in too many circuits
-            if (JWSchedulerDataObject.Circuits.Count(x => x.Status == CircuitStatus.Approved || x.Status == CircuitStatus.Guest || x.Status == CircuitStatus.Requested || x.Status == CircuitStatus.Denied) >= ProgramConstants.MAX_PUBLIC_SPEAKER_SHARING_JOIN_CIRCUITS)
+            if (JWSchedulerDataObject.Circuits.Count(x => x.Status == CircuitSharedCongregationStatuses.Approved || x.Status == CircuitSharedCongregationStatuses.Guest || x.Status == CircuitSharedCongregationStatuses.Requested || x.Status == CircuitSharedCongregationStatuses.Denied) >= ProgramConstants.MAX_PUBLIC_SPEAKER_SHARING_JOIN_CIRCUITS)
             {
                 var view = new CustomErrorView(JWSchedulerDataObject.ProgramUI.JoinedMaximumCircuits);
                 view.Owner = System.Windows.Application.Current.MainWindow;
@@ -484,7 +484,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
                 }.ShowDialog();
                 if (dialogResult == true)
                 {
-                    SelectedCircuit.Status = CircuitStatus.Requested;
+                    SelectedCircuit.Status = CircuitSharedCongregationStatuses.Requested;
 
                     dialogResult = new CustomQuestionMediumView(
                         JWSchedulerDataObject.ProgramUI.IsYourCongregationInCircuit,
@@ -502,7 +502,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
                         {
                             if (existingCircuit != null)
                             {
-                                if (existingCircuit.Status == CircuitStatus.Approved || existingCircuit.Status == CircuitStatus.Requested)
+                                if (existingCircuit.Status == CircuitSharedCongregationStatuses.Approved || existingCircuit.Status == CircuitSharedCongregationStatuses.Requested)
                                 {
                                     var view = new CustomWarningInformationView("Sorry, your Congregation is already in another Shared Circuit. Please leave this Circuit first. (" + existingCircuit.Name + ")");
                                     view.Owner = System.Windows.Application.Current.MainWindow;
@@ -572,17 +572,17 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
         private bool CanLeaveCircuitButtonExecute()
         {
             return SelectedCircuit != null
-                && SelectedCircuit.Status != CircuitStatus.NotRequested
-                && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.NoAccess
+                && SelectedCircuit.Status != CircuitSharedCongregationStatuses.NotRequested
+                && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.NoAccess
                 && JWSchedulerDataObject.UserAccess.PublicSpeakerSharingAccess == ViewAccessTypes.Edit;
         }
 
         private void LeaveCircuitButtonExecute()
         {
             // The last approved congregation has to delete the circuit instead
-            if (SelectedCircuit.Status == CircuitStatus.Approved)
+            if (SelectedCircuit.Status == CircuitSharedCongregationStatuses.Approved)
             {
-                if (PublicSpeakerCongregations.Count(x => x.Status == CircuitStatus.Approved) == 1)
+                if (PublicSpeakerCongregations.Count(x => x.Status == CircuitSharedCongregationStatuses.Approved) == 1)
                 {
                     System.Windows.Application.Current.Dispatcher.Invoke(() =>
                     {
@@ -622,7 +622,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
             if (dialogResult == true)
             {
                 bool deleteData = false;
-                if (SelectedCircuit.Status == CircuitStatus.Approved && SelectedCircuit.ID == JWSchedulerDataObject.Congregation.CircuitID)
+                if (SelectedCircuit.Status == CircuitSharedCongregationStatuses.Approved && SelectedCircuit.ID == JWSchedulerDataObject.Congregation.CircuitID)
                 {
                     // Delete data remotely
                     dialogResult = new CustomQuestionMediumView(
@@ -641,10 +641,10 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
                 ErrorMessage = resultLeave.ErrorMessage;
 
                 // Update UI
-                SelectedCircuit.Status = CircuitStatus.NotRequested;
+                SelectedCircuit.Status = CircuitSharedCongregationStatuses.NotRequested;
                 Circuit myCircuit = JWSchedulerDataObject.Circuits.FirstOrDefault(x => x.ID == SelectedCircuit.ID);
                 if (myCircuit != null)
-                    myCircuit.Status = CircuitStatus.NotRequested;
+                    myCircuit.Status = CircuitSharedCongregationStatuses.NotRequested;
 
                 foreach (var request in JWSchedulerDataObject.PublicSpeakerRequests.Where(x => x.CircuitID == SelectedCircuit.ID && x.Status != PublicSpeakerRequestStatus.Cancelled))
                 {
@@ -659,7 +659,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
                 foreach (var congregation in JWSchedulerDataObject.PublicSpeakerCongregations.Where(x => x.CircuitID == SelectedCircuit.ID))
                 {
                     congregation.Shared = false;
-                    congregation.Status = CircuitStatus.NotRequested;
+                    congregation.Status = CircuitSharedCongregationStatuses.NotRequested;
                 }
 
                 // Get Congregations List
@@ -681,12 +681,12 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
         private bool CanApproveCongregationExecute()
         {
             return SelectedCircuit != null
-                && SelectedCircuit.Status == CircuitStatus.Approved
+                && SelectedCircuit.Status == CircuitSharedCongregationStatuses.Approved
                 && SelectedCongregation != null
-                && SelectedCongregation.Status != CircuitStatus.Approved
-                && SelectedCongregation.Status != CircuitStatus.Guest
+                && SelectedCongregation.Status != CircuitSharedCongregationStatuses.Approved
+                && SelectedCongregation.Status != CircuitSharedCongregationStatuses.Guest
                 && SelectedCongregation.ID != JWSchedulerDataObject.Congregation.ID
-                && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.NoAccess
+                && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.NoAccess
                 && JWSchedulerDataObject.UserAccess.PublicSpeakerSharingAccess == ViewAccessTypes.Edit;
         }
 
@@ -724,9 +724,9 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
         private bool CanDenyCongregationExecute()
         {
             return SelectedCircuit != null
-                && SelectedCircuit.Status == CircuitStatus.Approved
+                && SelectedCircuit.Status == CircuitSharedCongregationStatuses.Approved
                 && SelectedCongregation != null
-                && SelectedCongregation.Status != CircuitStatus.Denied
+                && SelectedCongregation.Status != CircuitSharedCongregationStatuses.Denied
                 && SelectedCongregation.ID != JWSchedulerDataObject.Congregation.ID
                 && JWSchedulerDataObject.UserAccess.PublicSpeakerSharingAccess == ViewAccessTypes.Edit;
         }
@@ -743,7 +743,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
             if (dialogResult == true)
             {
                 // The other Congregation was already approved, confirm again
-                if (SelectedCongregation.Status == CircuitStatus.Approved || SelectedCongregation.Status == CircuitStatus.Guest)
+                if (SelectedCongregation.Status == CircuitSharedCongregationStatuses.Approved || SelectedCongregation.Status == CircuitSharedCongregationStatuses.Guest)
                 {
                     dialogResult = new CustomWarningView(JWSchedulerDataObject.ProgramUI.PublicSpeakerSharingCongregationAlreadyApproved, JWSchedulerDataObject.ProgramUI.AreYouSure)
                     {
@@ -840,13 +840,13 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
         private bool CanDeleteCircuitExecute()
         {
             return SelectedCircuit != null
-                && SelectedCircuit.Status == CircuitStatus.Approved
+                && SelectedCircuit.Status == CircuitSharedCongregationStatuses.Approved
                 && JWSchedulerDataObject.UserAccess.PublicSpeakerSharingAccess == ViewAccessTypes.Edit;
         }
 
         private async void DeleteCircuitExecuteAsync()
         {
-            if (PublicSpeakerCongregations.Count(x => x.Status == CircuitStatus.Approved) > 1)
+            if (PublicSpeakerCongregations.Count(x => x.Status == CircuitSharedCongregationStatuses.Approved) > 1)
             {
                 var view = new CustomErrorView(JWSchedulerDataObject.ProgramUI.CircuitStillHasApprovedCongregations);
                 view.Owner = System.Windows.Application.Current.MainWindow;
@@ -883,12 +883,12 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
                     foreach (var congregation in JWSchedulerDataObject.PublicSpeakerCongregations.Where(x => x.CircuitID == SelectedCircuit.ID && x.Shared).ToList())
                     {
                         congregation.Shared = false;
-                        congregation.Status = CircuitStatus.NotRequested;
+                        congregation.Status = CircuitSharedCongregationStatuses.NotRequested;
                     }
 
                     Circuit myCircuit = JWSchedulerDataObject.Circuits.FirstOrDefault(x => x.ID == SelectedCircuit.ID);
                     if (myCircuit != null)
-                        myCircuit.Status = CircuitStatus.NotRequested;
+                        myCircuit.Status = CircuitSharedCongregationStatuses.NotRequested;
 
                     SelectedCircuit = null;
 

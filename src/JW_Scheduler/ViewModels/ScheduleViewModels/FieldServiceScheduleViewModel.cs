@@ -1594,7 +1594,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
         }
         private bool CanOpenLocationsExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != ProgramStatuses.CongregationIDError && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.FieldServiceMeeting);
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.CongregationIDError && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.FieldServiceMeeting);
         }
         private void OpenLocationsExecute()
         {
@@ -1612,7 +1612,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
         }
         private bool CanNewLocationExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != ProgramStatuses.CongregationIDError && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.FieldServiceMeeting);
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.CongregationIDError && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.FieldServiceMeeting);
         }
         private void NewLocationExecute()
         {
@@ -1631,7 +1631,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
         }
         private bool CanDeleteLocationExecute()
         {
-            return IsEditableLocationSelected && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.CongregationIDError && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.FieldServiceMeeting);
+            return IsEditableLocationSelected && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.CongregationIDError && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.FieldServiceMeeting);
         }
         private void DeleteLocationExecute()
         {
@@ -1657,7 +1657,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
         }
         private bool CanSelectConductorExecute()
         {
-            return SelectedFieldServiceMeeting != null && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.CongregationIDError && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.FieldServiceMeeting);
+            return SelectedFieldServiceMeeting != null && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.CongregationIDError && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.FieldServiceMeeting);
         }
         private void SelectConductorExecute()
         {
@@ -1681,7 +1681,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
         }
         private bool CanSelectCustomExecute()
         {
-            return SelectedFieldServiceMeeting != null && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.CongregationIDError && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.FieldServiceMeeting);
+            return SelectedFieldServiceMeeting != null && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.CongregationIDError && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.FieldServiceMeeting);
         }
         private void SelectCustomExecute()
         {

@@ -16,7 +16,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using static JW_Scheduler.Globals.TerritoryUtilities;
-using static JW_Scheduler.UI_Objects.Enums;
+using JW_Scheduler.UI_Objects.Enums;
 using static JW_Scheduler.UI_Objects.ProgramConstants;
 
 namespace JW_Scheduler.ViewModels.TerritoriesViewModels

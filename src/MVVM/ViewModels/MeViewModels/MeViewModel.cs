@@ -5,6 +5,7 @@ using MicroMvvm;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Enums = JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.ViewModels.MeViewModels
 {

@@ -54,7 +54,7 @@ namespace JW_Scheduler.ViewModels.OtherViewModels
 
 		private bool CanNewAutomaticTaskExecute()
 		{
-			return JWSchedulerDataObject.ProgramStatus != ProgramStatuses.NotLoaded;
+			return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.NotLoaded;
 		}
 
 		public void NewAutomaticTaskExecute()
@@ -75,7 +75,7 @@ namespace JW_Scheduler.ViewModels.OtherViewModels
 
 		private bool CanDeleteAutomaticTaskExecute()
 		{
-			return SelectedTask != null && SelectedTask.UserCreated && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.NotLoaded;
+			return SelectedTask != null && SelectedTask.UserCreated && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.NotLoaded;
 		}
 
 		private void DeleteAutomaticTaskExecute()

@@ -111,7 +111,7 @@ namespace JW_Scheduler.ViewModels.OtherViewModels
 
         private bool CanNewTaskExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != ProgramStatuses.NotLoaded &&
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.NotLoaded &&
                    JWSchedulerDataObject.UserAccess.TasksAccess == ViewAccessTypes.Edit;
         }
 
@@ -133,7 +133,7 @@ namespace JW_Scheduler.ViewModels.OtherViewModels
 
         private bool CanDeleteTaskExecute()
         {
-            return SelectedTask != null && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.NotLoaded &&
+            return SelectedTask != null && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.NotLoaded &&
                    JWSchedulerDataObject.UserAccess.TasksAccess == ViewAccessTypes.Edit;
         }
 

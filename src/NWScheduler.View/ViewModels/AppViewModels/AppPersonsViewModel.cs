@@ -10,6 +10,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using JW_Scheduler.Helpers;
+using Enums = JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.ViewModels.AppViewModels
 {
@@ -149,7 +150,7 @@ namespace JW_Scheduler.ViewModels.AppViewModels
 
         #region RefreshPerson Command
         public ICommand RefreshPerson => new RelayCommand(RefreshPersonExecute, CanRefreshPersonExecute);
-        private bool CanRefreshPersonExecute() { return (SelectedPerson != null && SelectedPerson.PersonID != 1000000 && JWSchedulerDataObject.ProgramStatus != Enums.ProgramStatus.Processing && JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit); }
+        private bool CanRefreshPersonExecute() { return (SelectedPerson != null && SelectedPerson.PersonID != 1000000 && JWSchedulerDataObject.ProgramStatus != Enums.ProgramStatusTypes.Processing && JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit); }
         private void RefreshPersonExecute()
         {
             CustomQuestionMediumView customQuestionMediumView = new(JWSchedulerDataObject.ProgramUI.AreYouSure, JWSchedulerDataObject.ProgramUI.AppRefreshPersonMessage + Environment.NewLine + Environment.NewLine + JWSchedulerDataObject.ProgramUI.AppNotDoneOftenMessage, "")
@@ -179,7 +180,7 @@ namespace JW_Scheduler.ViewModels.AppViewModels
 
         #region ResetPersonPIN Command
         public ICommand ResetPersonPIN => new RelayCommand(ResetPersonPINExecute, CanResetPersonPINExecute);
-        private bool CanResetPersonPINExecute() { return (SelectedPerson != null && JWSchedulerDataObject.ProgramStatus != Enums.ProgramStatus.Processing && JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit); }
+        private bool CanResetPersonPINExecute() { return (SelectedPerson != null && JWSchedulerDataObject.ProgramStatus != Enums.ProgramStatusTypes.Processing && JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit); }
         private void ResetPersonPINExecute()
         {
             CustomQuestionMediumView customQuestionMediumView = new(JWSchedulerDataObject.ProgramUI.AreYouSure, JWSchedulerDataObject.ProgramUI.AppResetPINMessage + Environment.NewLine + Environment.NewLine + JWSchedulerDataObject.ProgramUI.AppNotDoneOftenMessage, "")
@@ -229,7 +230,7 @@ namespace JW_Scheduler.ViewModels.AppViewModels
         {
             return (SelectedPerson != null &&
                     SelectedPerson.PersonID != 1000000 &&
-                    JWSchedulerDataObject.ProgramStatus != Enums.ProgramStatus.Processing &&
+                    JWSchedulerDataObject.ProgramStatus != Enums.ProgramStatusTypes.Processing &&
                     JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit);
         }
 

@@ -110,7 +110,7 @@ namespace JW_Scheduler.ReportPrinters.FieldService
                     templateDocument.Replace(regex, "");
                 }
 
-                if (fileFormat == ReportFileFormats.DOCX) { templateDocument.SaveToFile(outputFile, FileFormat.Docx); }
+                if (fileFormat == ReportFileFormats.Word) { templateDocument.SaveToFile(outputFile, FileFormat.Docx); }
                 else if (fileFormat == ReportFileFormats.PDF) { templateDocument.SaveToFile(outputFile, FileFormat.PDF); }
                 else if (fileFormat == ReportFileFormats.XPS) { templateDocument.SaveToFile(outputFile, FileFormat.XPS); }
                 else if (fileFormat == ReportFileFormats.Image) 
@@ -371,7 +371,7 @@ namespace JW_Scheduler.ReportPrinters.FieldService
                 Regex regex = new Regex("<.*?>");
                 templateDocument.Replace(regex, "");
 
-                if (fileFormat == ReportFileFormats.DOCX) { templateDocument.SaveToFile(outputFile, FileFormat.Docx); }
+                if (fileFormat == ReportFileFormats.Word) { templateDocument.SaveToFile(outputFile, FileFormat.Docx); }
                 else if (fileFormat == ReportFileFormats.PDF) { templateDocument.SaveToFile(outputFile, FileFormat.PDF); }
                 else if (fileFormat == ReportFileFormats.XPS) { templateDocument.SaveToFile(outputFile, FileFormat.XPS); }
                 else if (fileFormat == ReportFileFormats.Image)

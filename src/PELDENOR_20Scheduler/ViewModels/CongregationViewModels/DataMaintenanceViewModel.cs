@@ -6,6 +6,7 @@ using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
+using Enums = JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.ViewModels.CongregationViewModels
 {
@@ -82,7 +83,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         private bool CanDetectDataProblemsExecute()
         {
-            return JWSchedulerDataObject.RegistrationProcessor.ProgramStatus != Enums.ProgramStatuses.PendingRegistration;
+            return JWSchedulerDataObject.RegistrationProcessor.ProgramStatus != Enums.ProgramStatusTypes.PendingRegistration;
         }
 
         private void DetectDataProblemsExecuteAsync()
@@ -103,7 +104,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         private bool CanRemoveProblemDataExecute()
         {
-            return JWSchedulerDataObject.RegistrationProcessor.ProgramStatus != Enums.ProgramStatuses.PendingRegistration
+            return JWSchedulerDataObject.RegistrationProcessor.ProgramStatus != Enums.ProgramStatusTypes.PendingRegistration
                    && !string.IsNullOrWhiteSpace(DataProblemsLog);
         }
 

@@ -1,6 +1,6 @@
 using JW_Scheduler.Classes.FireStore;
 using JW_Scheduler.Classes.Popups;
-using JW_Scheduler.Enums;
+using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Models;
 using JW_Scheduler.ReportPrinters.CircuitOverseer;
 using JW_Scheduler.ReportPrinters.Congregation;

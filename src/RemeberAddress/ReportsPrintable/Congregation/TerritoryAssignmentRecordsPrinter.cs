@@ -191,7 +191,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                 docx.Replace(this.regex, "");
 
-                if (fileFormat == ReportFileFormats.DOCX)
+                if (fileFormat == ReportFileFormats.Word)
                 {
                     docx.SaveToFile(outputFile, FileFormat.Docx);
                 }

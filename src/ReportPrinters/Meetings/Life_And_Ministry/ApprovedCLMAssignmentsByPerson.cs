@@ -356,7 +356,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                     document.Replace("<COUNT>", personsToPrint.Where(x => x.CLMStudent).Count().ToString() + " " + JWSchedulerDataObject.CongregationLanguageUI.CLMStudent, true, true);
                 }
 
-                if (fileFormat == ReportFileFormats.DOC)
+                if (fileFormat == ReportFileFormats.Word)
                 {
                     document.SaveToFile(outputFile, FileFormat.Docx);
                 }

@@ -2,7 +2,7 @@ using System;
 using System.Drawing.Imaging;
 using System.Linq;
 using System.Text.RegularExpressions;
-using JW_Scheduler.Enums;
+using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects.Enums;
@@ -133,7 +133,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 document.Replace(re, "");
 
                 // Save the output file
-                if (fileFormat == ReportFileFormats.DOCX) document.SaveToFile(outputFile, FileFormat.Docx);
+                if (fileFormat == ReportFileFormats.Word) document.SaveToFile(outputFile, FileFormat.Docx);
                 else if (fileFormat == ReportFileFormats.PDF) document.SaveToFile(outputFile, FileFormat.PDF);
                 else if (fileFormat == ReportFileFormats.XPS) document.SaveToFile(outputFile, FileFormat.XPS);
                 else if (fileFormat == ReportFileFormats.Image)

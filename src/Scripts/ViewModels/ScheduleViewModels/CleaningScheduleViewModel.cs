@@ -1142,7 +1142,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
         }
         private bool CanClearAllExecute()
         {
-            return (SelectedDisplayCleaningSchedule != null && JWSchedulerDataObject.ProgramStatus != ProgramStatuses.Registration && JWSchedulerDataObject.UserAccess.ScheduleCleaningAccess == ViewAccessTypes.Edit);
+            return (SelectedDisplayCleaningSchedule != null && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Registration && JWSchedulerDataObject.UserAccess.ScheduleCleaningAccess == ViewAccessTypes.Edit);
         }
         private void ClearAllExecute()
         {

@@ -188,7 +188,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
 
       private bool CanAddLocalNeedExecute()
       {
-         bool enable = JWSchedulerDataObject.ProgramStatus != ProgramStatuses.ProgramNotInitialized && // Program run check
+         bool enable = JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.ProgramNotInitialized && // Program run check
                        JWSchedulerDataObject.UserAccess != null && //Security check
                        JWSchedulerDataObject.UserAccess.ScheduleLocalNeedsAccess == ViewAccessTypes.Edit; // Page security check
 
@@ -218,7 +218,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
       {
          bool enable = SelectedLocalNeed != null &&
                        JWSchedulerDataObject.UserAccess != null && JWSchedulerDataObject.UserAccess.ScheduleLocalNeedsAccess == ViewAccessTypes.Edit && //User Access Check
-                        JWSchedulerDataObject.ProgramStatus != ProgramStatuses.ProgramNotInitialized; // Program run check
+                        JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.ProgramNotInitialized; // Program run check
 
 
          return enable;

@@ -1,6 +1,7 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
+using Enums = JW_Scheduler.UI_Objects.Enums;
 using Spire.Doc;
 using Spire.Doc.Documents;
 using Spire.Doc.Interface;
@@ -9,7 +10,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Linq;
-using static JW_Scheduler.UI_Objects.Enums;
+using JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.ReportPrinters.Maintenance
 {

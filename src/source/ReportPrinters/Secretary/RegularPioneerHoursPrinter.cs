@@ -152,7 +152,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                 }
 
 
-                if (fileFormat == ReportFileFormats.Word_Formats)
+                if (fileFormat == ReportFileFormats.Word)
                 {
                     document.SaveToFile(outputFile, FileFormat.Docx);
                 }

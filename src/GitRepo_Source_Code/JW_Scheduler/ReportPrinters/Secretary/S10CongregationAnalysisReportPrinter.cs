@@ -139,7 +139,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
 
                 document.Replace(r, "");
 
-                if (fileFormat == ReportFileFormats.WORD)
+                if (fileFormat == ReportFileFormats.Word)
                     document.SaveToFile(outputFile, Spire.Doc.FileFormat.Docx);
                 else if (fileFormat == ReportFileFormats.PDF)
                     document.SaveToFile(outputFile, Spire.Doc.FileFormat.PDF);

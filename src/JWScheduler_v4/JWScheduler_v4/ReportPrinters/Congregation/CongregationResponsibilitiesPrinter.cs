@@ -284,7 +284,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                     document.Replace(regex, "");
 
                     //Save the file
-                    if (fileFormat == ReportFileFormats.Word97_2010)
+                    if (fileFormat == ReportFileFormats.Word)
                     {
                         // Save the file as .docx
                         document.SaveToFile(outputFile, FileFormat.Docx);

@@ -406,7 +406,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         private bool CanAddPublicSpeakerCongregationExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != ProgramStatusEnum.Inactive && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Inactive && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
         }
 
         private void AddPublicSpeakerCongregationExecute()
@@ -434,7 +434,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         private bool CanDeletePublicSpeakerCongregationExecute()
         {
-            return SelectedPublicSpeakerCongregation != null && SelectedPublicSpeakerCongregation.ID != JWSchedulerDataObject.Congregation.ID && JWSchedulerDataObject.ProgramStatus != ProgramStatusEnum.Inactive && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
+            return SelectedPublicSpeakerCongregation != null && SelectedPublicSpeakerCongregation.ID != JWSchedulerDataObject.Congregation.ID && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Inactive && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
         }
 
         private void DeletePublicSpeakerCongregationExecute()
@@ -464,7 +464,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         private bool CanAddPublicSpeakerExecute()
         {
-            return SelectedPublicSpeakerCongregation != null && SelectedPublicSpeakerCongregation.ID != JWSchedulerDataObject.Congregation.ID && JWSchedulerDataObject.ProgramStatus != ProgramStatusEnum.Inactive && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
+            return SelectedPublicSpeakerCongregation != null && SelectedPublicSpeakerCongregation.ID != JWSchedulerDataObject.Congregation.ID && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Inactive && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
         }
 
         private void AddPublicSpeakerExecute()
@@ -490,7 +490,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         private bool CanDeletePublicSpeakerExecute()
         {
-            return SelectedPublicSpeaker != null && SelectedPublicSpeakerCongregation != null && SelectedPublicSpeakerCongregation.ID != JWSchedulerDataObject.Congregation.ID && JWSchedulerDataObject.ProgramStatus != ProgramStatusEnum.Inactive && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
+            return SelectedPublicSpeaker != null && SelectedPublicSpeakerCongregation != null && SelectedPublicSpeakerCongregation.ID != JWSchedulerDataObject.Congregation.ID && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Inactive && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
         }
 
         private void DeletePublicSpeakerExecute()

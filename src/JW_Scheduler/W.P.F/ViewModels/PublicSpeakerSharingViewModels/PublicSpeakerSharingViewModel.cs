@@ -1,6 +1,7 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
+using Enums = JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
 using MicroMvvm;
 using System;

@@ -122,7 +122,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                     }
                 }
 
-                if (fileFormat == ReportFileFormats.WordDocument)
+                if (fileFormat == ReportFileFormats.Word)
                 {
                     templateDocument.SaveToFile(outputFile, FileFormat.Docx);
                 }

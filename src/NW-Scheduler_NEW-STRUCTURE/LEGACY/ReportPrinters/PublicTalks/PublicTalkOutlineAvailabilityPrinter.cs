@@ -129,7 +129,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                     table1.Rows[i + 1].Cells[1].CellFormat.BackColor = bgColour;
                 }
 
-                if (fileFormat == ReportFileFormats.WordDocument)
+                if (fileFormat == ReportFileFormats.Word)
                 {
                     templateDocument.SaveToFile(outputFile, FileFormat.Docx);
                 }

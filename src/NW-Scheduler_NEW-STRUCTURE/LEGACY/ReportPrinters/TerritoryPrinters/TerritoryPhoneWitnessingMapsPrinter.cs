@@ -133,7 +133,7 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
                                 personIDs.Add(owner.ID);
                                 var individualFilename = HelperMethods.CleanFileName(owner.ID + "_" + owner.DisplayName + " " + territoryCode + " " + JWSchedulerDataObject.CongregationLanguageUI.PhoneWitnessing) + HelperMethods.GetAttachmentExtension(fileFormat);
                                 outputFile = ProgramConstants.ATTACHMENTS_FOLDER + individualFilename;
-                                if (fileFormat == ReportFileFormats.WordDocument)
+                                if (fileFormat == ReportFileFormats.Word)
                                 {
                                     templateDocument.SaveToFile(outputFile, FileFormat.Docx);
                                 }
@@ -159,7 +159,7 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
                 {
                     // remove tags left behind
                     templateDocument.Replace(regex, "");
-                    if (fileFormat == ReportFileFormats.WordDocument)
+                    if (fileFormat == ReportFileFormats.Word)
                     {
                         templateDocument.SaveToFile(outputFile, FileFormat.Docx);
                     }

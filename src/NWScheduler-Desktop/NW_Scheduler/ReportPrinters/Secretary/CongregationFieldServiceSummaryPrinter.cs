@@ -336,7 +336,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
         }
 
         // Save the file to desired format
-        if (fileFormat == ReportFileFormats.DOCX)
+        if (fileFormat == ReportFileFormats.Word)
         {
           WordDoc.SaveToFile(outputFile, FileFormat.Docx);
         }

@@ -294,7 +294,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                                 string attachmentFile = HelperMethods.CleanFileName(groupOverseer.ID + "_" + group.Name + " " + JWSchedulerDataObject.CongregationLanguageUI.EmergencyContactList) + HelperMethods.GetAttachmentExtension(fileFormat);
                                 outputFile = ProgramConstants.ATTACHMENTS_FOLDER + attachmentFile;
 
-                                if (fileFormat == ReportFileFormats.WORD)
+                                if (fileFormat == ReportFileFormats.Word)
                                 {
                                     wordDocument.SaveToFile(outputFile, FileFormat.Docx);
                                 }
@@ -319,7 +319,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
 
                 if (!sendIndividually)
                 {
-                    if (fileFormat == ReportFileFormats.WORD)
+                    if (fileFormat == ReportFileFormats.Word)
                     {
                         wordDocument.SaveToFile(outputFile, FileFormat.Docx);
                     }

@@ -256,7 +256,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                     if (personIfAny != null)
                                     {
                                         outputFile = ProgramConstants.ATTACHMENTS_FOLDER + personIfAny.ID + "_" + meetingDateIfAny.ToString("yyyyMMdd") + "_" + personIfAny.DisplayName + " " + currentUI.SchoolWorksheets + HelperMethods.GetAttachmentExtension(fileFormat);
-                                        if (fileFormat == ReportFileFormats.WORD)
+                                        if (fileFormat == ReportFileFormats.Word)
                                         {
                                             templateDocument.SaveToFile(outputFile, Spire.Doc.FileFormat.Docx);
                                         }
@@ -301,7 +301,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
 
                 if (!sendIndividually)
                 {
-                    if (fileFormat == ReportFileFormats.WORD)
+                    if (fileFormat == ReportFileFormats.Word)
                     {
                         templateDocument.SaveToFile(outputFile, Spire.Doc.FileFormat.Docx);
                     }

@@ -54,7 +54,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         public bool CanEditSelectedOtherGroup
         {
-            get { return SelectedOtherGroup != null && JWSchedulerDataObject.ProgramStatus != CongregationProgramStatuses.StartUp && JWSchedulerDataObject.UserAccess.CongregationOtherGroupsAccess == ViewAccessTypes.Edit; }
+            get { return SelectedOtherGroup != null && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.StartUp && JWSchedulerDataObject.UserAccess.CongregationOtherGroupsAccess == ViewAccessTypes.Edit; }
         }
 
         public Person SelectedPerson
@@ -301,7 +301,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
         }
         private bool CanNewOtherGroupExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != CongregationProgramStatuses.StartUp && JWSchedulerDataObject.UserAccess.CongregationOtherGroupsAccess == ViewAccessTypes.Edit;
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.StartUp && JWSchedulerDataObject.UserAccess.CongregationOtherGroupsAccess == ViewAccessTypes.Edit;
         }
         private void NewOtherGroupExecute()
         {
@@ -316,7 +316,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
         }
         private bool CanDeleteOtherGroupExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != CongregationProgramStatuses.StartUp && JWSchedulerDataObject.UserAccess.CongregationOtherGroupsAccess == ViewAccessTypes.Edit && SelectedOtherGroup != null;
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.StartUp && JWSchedulerDataObject.UserAccess.CongregationOtherGroupsAccess == ViewAccessTypes.Edit && SelectedOtherGroup != null;
         }
         private void DeleteOtherGroupExecute()
         {
@@ -405,7 +405,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
         }
         private bool CanOpenLanguageGroupInformationExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != CongregationProgramStatuses.StartUp && SelectedOtherGroup != null && SelectedOtherGroup.IsLanguageGroup == true;
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.StartUp && SelectedOtherGroup != null && SelectedOtherGroup.IsLanguageGroup == true;
         }
         private void OpenLanguageGroupInformationExecute()
         {
@@ -423,7 +423,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
         }
         private bool CanAddPersonToGroupExecute()
         {
-            if (SelectedOtherGroup != null && SelectedPerson != null && !SelectedOtherGroup.PersonsInGroup.Any(x => x == SelectedPerson.ID) && JWSchedulerDataObject.ProgramStatus != CongregationProgramStatuses.StartUp && JWSchedulerDataObject.UserAccess.CongregationOtherGroupsAccess == ViewAccessTypes.Edit)
+            if (SelectedOtherGroup != null && SelectedPerson != null && !SelectedOtherGroup.PersonsInGroup.Any(x => x == SelectedPerson.ID) && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.StartUp && JWSchedulerDataObject.UserAccess.CongregationOtherGroupsAccess == ViewAccessTypes.Edit)
             {
                 return true;
             }
@@ -443,7 +443,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
         }
         private bool CanAddAllPersonsToGroupExecute()
         {
-            if (SelectedOtherGroup != null && JWSchedulerDataObject.PersonsAssignFilteredBySearch.Count > 0 && JWSchedulerDataObject.ProgramStatus != CongregationProgramStatuses.StartUp && JWSchedulerDataObject.UserAccess.CongregationOtherGroupsAccess == ViewAccessTypes.Edit)
+            if (SelectedOtherGroup != null && JWSchedulerDataObject.PersonsAssignFilteredBySearch.Count > 0 && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.StartUp && JWSchedulerDataObject.UserAccess.CongregationOtherGroupsAccess == ViewAccessTypes.Edit)
             {
                 return true;
             }
@@ -476,7 +476,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
         }
         private bool CanRemovePersonFromGroupExecute()
         {
-            if (SelectedPersonInGroup != null && SelectedOtherGroup != null && JWSchedulerDataObject.ProgramStatus != CongregationProgramStatuses.StartUp && JWSchedulerDataObject.UserAccess.CongregationOtherGroupsAccess == ViewAccessTypes.Edit)
+            if (SelectedPersonInGroup != null && SelectedOtherGroup != null && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.StartUp && JWSchedulerDataObject.UserAccess.CongregationOtherGroupsAccess == ViewAccessTypes.Edit)
             {
                 return true;
             }
@@ -511,7 +511,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
         }
         private bool CanRemoveAllPersonsFromGroupExecute()
         {
-            if (PersonsInOtherGroup.Count > 0 && SelectedOtherGroup != null && JWSchedulerDataObject.ProgramStatus != CongregationProgramStatuses.StartUp && JWSchedulerDataObject.UserAccess.CongregationOtherGroupsAccess == ViewAccessTypes.Edit)
+            if (PersonsInOtherGroup.Count > 0 && SelectedOtherGroup != null && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.StartUp && JWSchedulerDataObject.UserAccess.CongregationOtherGroupsAccess == ViewAccessTypes.Edit)
             {
                 return true;
             }

@@ -504,7 +504,7 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                 table = document.Sections[0].Tables[9] as Spire.Doc.Table;
                 table.Rows[0].Cells[0].Paragraphs[0].AppendPicture(System.Drawing.Image.FromStream(new MemoryStream(bibleStudiesChart)));
 
-                if(fileFormat == ReportFileFormats.DOC)
+                if(fileFormat == ReportFileFormats.Word)
                 {
                     document.SaveToFile(outputFile, Spire.Doc.FileFormat.Docx);
                 }

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace JW_Scheduler
+{
+    public partial class App : Application
+    {
+    }
+}
