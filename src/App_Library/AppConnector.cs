@@ -1,15 +1,9 @@
 using ImageResizer;
 using JW_Scheduler.DataConnection;
-using JW_Scheduler.FieldService;
-using JW_Scheduler.FileListBox;
 using JW_Scheduler.Helpers;
-using JW_Scheduler.Helpers.HelperModels;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.ViewModels.FieldServiceTab;
-using JW_Scheduler.ViewModels.PersonDetailsTab;
-using JW_Scheduler.Views.Windows;
 using Newtonsoft.Json.Bson;
 using Newtonsoft.Json.Linq;
 using Syncfusion.Windows.Shared;

@@ -1,7 +1,5 @@
 using Google.Cloud.Firestore;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.UI_Objects.Tools.Firestore;
-using JW_Scheduler.Updater;
 using MicroMvvm;
 using Newtonsoft.Json;
 using System;

@@ -4,7 +4,6 @@ using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.UIComponents;
 using JW_Scheduler.Views;
 using MicroMvvm;
 using Newtonsoft.Json;

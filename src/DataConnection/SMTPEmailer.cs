@@ -7,7 +7,6 @@ using System.Net.Mime;
 using System.Runtime.CompilerServices;
 
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Controls.Credit_Cards;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
 

@@ -14,16 +14,13 @@ using Firebase.Storage;
 using Newtonsoft.Json;
 using System.IO.Compression;
 using System.Net;
-using JW_Scheduler.Custom_Controls;
 using System.Net.NetworkInformation;
 using Firebase.Auth;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.UI;
 using JW_Scheduler.UI_Objects;
 using System.Windows.Threading;
 using JW_Scheduler.Models;
 using MicroMvvm;
-using JW_Scheduler.UI_Objects.UI_Elements;
 using Grpc.Core;
 
 namespace JW_Scheduler.DataConnection

@@ -1,6 +1,4 @@
 using JW_Scheduler.DataConnection;
-using JW_Scheduler.UI_Controls;
-using JW_Scheduler.UI_Controls.Credit_Cards;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
 using System.Windows.Controls;

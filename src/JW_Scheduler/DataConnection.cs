@@ -1,17 +1,6 @@
 using Google.Api.Gax;
 using Google.Cloud.Firestore;
-using JW_Scheduler.Export_Import;
-using JW_Scheduler.Helper;
 using JW_Scheduler.Models;
-using JW_Scheduler.Modules;
-using JW_Scheduler.Modules.Auth;
-using JW_Scheduler.Modules.Auth.Google;
-using JW_Scheduler.Pages.Assignments;
-using JW_Scheduler.Pages.Events;
-using JW_Scheduler.State;
-using JW_Scheduler.UI.Dialogs;
-using JW_Scheduler.UI.Theme;
-using JW_Scheduler.UI.Windows;
 using MicroMvvm;
 using System;
 using System.Dynamic;

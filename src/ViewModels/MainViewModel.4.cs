@@ -2,8 +2,6 @@ using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.View;
-using JW_Scheduler.ViewModels.PersonsViewModels;
 using JW_Scheduler.ViewModels.PrintingViewModels;
 using JW_Scheduler.ViewModels.ScheduleViewModels;
 using JW_Scheduler.ViewModels.TerritoriesViewModels;

@@ -9,7 +9,6 @@ using JW_Scheduler.UI_Objects;
 using JW_Scheduler.Views.OtherViews;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.DataConnection;
-using JW_Scheduler.ViewModels.UIViewModels;
 using System.Threading.Tasks;
 using JW_Scheduler.UI_Objects.Enums;
 using System.Windows.Controls;

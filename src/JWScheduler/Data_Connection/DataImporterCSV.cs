@@ -1,7 +1,5 @@
 using CsvHelper;
 using Google.Cloud.Firestore;
-using JW_Scheduler.ClassExtensions;
-using JW_Scheduler.Dialogs;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using JW_Scheduler.UI_Objects.SharedDataCrud;
 
 namespace JW_Scheduler.DataConnection
 {

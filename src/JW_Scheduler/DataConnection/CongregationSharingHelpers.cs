@@ -1,9 +1,5 @@
 using JW_Scheduler.Models;
-using JW_Scheduler.Models.HighLevelModels;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.UI_Objects.Helpers;
-using JW_Scheduler.UnderlyingLogic;
-using JW_Scheduler.UnderlyingLogic.DBLogic;
 using MicroMvvm;
 using Newtonsoft.Json;
 using System.Collections.Generic;

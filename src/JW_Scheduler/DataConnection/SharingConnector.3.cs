@@ -10,7 +10,6 @@ using System.Text.RegularExpressions;
 using ThinkGeo.Core;
 using System.Windows;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UI_Objects.Editors;
 using System.Windows.Media.Media3D;
 using System.IO.Compression;
 using System.ComponentModel.DataAnnotations;

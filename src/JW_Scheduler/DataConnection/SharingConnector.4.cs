@@ -2,7 +2,6 @@ using Google.Cloud.Firestore;
 using Google.Cloud.Firestore.V1;
 using Grpc.Core;
 using JW_Scheduler.Models;
-using JW_Scheduler.Storage;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;

@@ -2,7 +2,6 @@ using Google.Cloud.Firestore;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.UI_Objects.Interface;
 using MicroMvvm;
 using Newtonsoft.Json;
 using Spire.Doc;

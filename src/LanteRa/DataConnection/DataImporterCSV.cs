@@ -1,6 +1,5 @@
 using CsvHelper;
 using CsvHelper.Configuration;
-using JW_Scheduler.Extensions;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using Microsoft.WindowsAPICodePack.Dialogs;

@@ -4,9 +4,7 @@ using System.Linq;
 using System.IO;
 using System.Dynamic;
 using JW_Scheduler.Helpers;
-using JW_Scheduler.EDM_Data_Access;
 using JW_Scheduler.Models;
-using JW_Scheduler.MVVM.ViewModels;
 
 namespace JW_Scheduler.DataConnection
 {

@@ -10,8 +10,6 @@ using System;
 using System.Diagnostics;
 using System.Windows;
 using System.Windows.Threading;
-using JW_Scheduler.ServerSharingAndLicensing.Responses;
-using JW_Scheduler.ServerSharingAndLicensing;
 using Newtonsoft.Json;
 
 namespace JW_Scheduler.DataConnection

@@ -1,8 +1,6 @@
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.Helpers;
-using JW_Scheduler.ObjectsAndHelpers;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.ViewsPresenters;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

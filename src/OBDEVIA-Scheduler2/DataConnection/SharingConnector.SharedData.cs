@@ -1,6 +1,5 @@
 using Google.Cloud.Firestore;
 using JW_Scheduler.Models;
-using JW_Scheduler.Time;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
 using Microsoft.Win32;

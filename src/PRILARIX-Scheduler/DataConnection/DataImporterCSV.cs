@@ -3,7 +3,6 @@ using CsvHelper.Configuration;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.UserControls;
 using System;
 using System.Collections.Generic;
 using System.Dynamic;

@@ -12,7 +12,6 @@ using JW_Scheduler.ViewModels.OtherViewModels;
 using JW_Scheduler.ViewModels.CongregationViewModels;
 using JW_Scheduler.ViewModels.PrintingViewModels;
 using JW_Scheduler.Views.OtherViews;
-using JW_Scheduler.Views.PrintingViews;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.UI_Objects;
 using System.Threading.Tasks;

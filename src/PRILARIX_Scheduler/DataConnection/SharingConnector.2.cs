@@ -5,8 +5,6 @@ using Google.Cloud.Firestore;
 using Google.Cloud.Firestore.V1;
 using Grpc.Core;
 using JW_Scheduler.Helpers;
-using JW_Scheduler.Helpers.SharingConverters;
-using JW_Scheduler.LocalData.SharedData;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;

@@ -1,6 +1,5 @@
 using Google.Apis.Auth.OAuth2;
 using Google.Apis.Auth.OAuth2.Flows;
-using JW_Scheduler.Commands;
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;

@@ -1,5 +1,4 @@
 using JW_Scheduler.DataConnection;
-using JW_Scheduler.Events;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;

@@ -1,9 +1,6 @@
 #region ======================================================================= USING DIRECTIVES
 
 using JW_Scheduler.Models;
-using JW_Scheduler.Models_PublisherReports;
-using JW_Scheduler.UI_Objects.CustomEventArgs;
-using JW_Scheduler.UI_Objects.Extensions;
 using MicroMvvm;
 using System;
 using System.Collections.Generic;

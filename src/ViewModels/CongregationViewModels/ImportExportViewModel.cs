@@ -2,7 +2,6 @@ using CsvHelper;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.Views.ExportViews;
 using JW_Scheduler.Views.OtherViews;
 using Microsoft.Win32;
 using MicroMvvm;

@@ -4,13 +4,9 @@ using System.Linq;
 using System.Reflection.Emit;
 using System.Windows;
 using System.Windows.Media.Media3D;
-using JW_Scheduler.Classes;
-using JW_Scheduler.Classes.BibleBooksMapping;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.ViewModels.MainPageViewModel.Territories;
-using JW_Scheduler.Views.Printing;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using MicroMvvm;
 

@@ -1,14 +1,10 @@
 using CsvHelper;
 using Flurl.Http;
 using ImageResizer;
-using JW_Scheduler.Controls;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using Enums = JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.Views.MainPages;
-using JW_Scheduler.ViewModels.MainPagesViewModels;
-using JW_Scheduler.Views.OtherViews.TerritoriesViews;
 using JW_Scheduler.Views.OtherViews;
 using MicroMvvm;
 using Newtonsoft.Json;

@@ -1,6 +1,5 @@
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.Views.TerritoriesViews;
 using JW_Scheduler.Views.OtherViews;
 using MicroMvvm;
 using System;

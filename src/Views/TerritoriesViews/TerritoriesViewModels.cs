@@ -8,10 +8,8 @@ using System.Diagnostics;
 using System.IO;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.Data.FileManagement;
 using JW_Scheduler.Models;
 using JW_Scheduler.Views.OtherViews;
-using JW_Scheduler.Views.TerritoriesViews;
 using System.Runtime.CompilerServices;
 using System.Windows.Threading;
 

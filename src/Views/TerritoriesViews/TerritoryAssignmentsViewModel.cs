@@ -2,7 +2,6 @@ using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
-using JW_Scheduler.Views.TerritoriesViews;
 using MicroMvvm;
 using System.Windows;
 

@@ -2,7 +2,6 @@ using System.Windows;
 using MicroMvvm;
 using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.Data.FileManagement;
 using JW_Scheduler.Models;
 using System.Runtime.CompilerServices;
 

@@ -5,7 +5,6 @@ using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using Enums = JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.Windows;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using Newtonsoft.Json;
 using System;

@@ -3,7 +3,6 @@ using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.ViewModels.OtherViewModels;
-using JW_Scheduler.ViewModels.PersonsViewModels;
 using JW_Scheduler.ViewModels.PrintingViewModels;
 using JW_Scheduler.Views.MeViews;
 using MicroMvvm;

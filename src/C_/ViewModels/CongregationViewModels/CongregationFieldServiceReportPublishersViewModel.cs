@@ -1,9 +1,5 @@
 using JW_Scheduler.Models;
-using JW_Scheduler.ViewModels.BrothersViewModels;
-using JW_Scheduler.ViewModels.CheckBoxViewModels;
-using JW_Scheduler.ViewModels.ComboBoxViewModels;
 using JW_Scheduler.ViewModels.OtherViewModels;
-using JW_Scheduler.ViewModels.ZipCodesViewModels;
 using JW_Scheduler.Views.OtherViews;
 using MicroMvvm;
 using System.Collections.Generic;

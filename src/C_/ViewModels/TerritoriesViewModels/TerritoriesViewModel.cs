@@ -1,9 +1,7 @@
 using CsvHelper;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.Views.MessageBoxes;
 using JW_Scheduler.Views.OtherViews;
-using JW_Scheduler.Views.TerritoriesViews;
 using Microsoft.Win32;
 using MicroMvvm;
 using System;
@@ -17,10 +15,7 @@ using System.Windows;
 using System.Windows.Input;
 using ThinkGeo.UI.Wpf;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.Services.StatementCreation;
-using JW_Scheduler.UI_Objects.CustomControls;
 using System.IO;
-using JW_Scheduler.Services.Firebase;
 using System.Media;
 
 namespace JW_Scheduler.ViewModels.TerritoriesViewModels

@@ -1,5 +1,4 @@
 using JW_Scheduler.Helpers;
-using JW_Scheduler.Helpers.AppSettings;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using System;

@@ -1,13 +1,7 @@
-using JW_Scheduler.DataConnection_Objects.CloudFirestore_Objects;
-using JW_Scheduler.DataConnection_Objects.Firebase_Objects;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
-using JW_Scheduler.PublicTalks;
-using JW_Scheduler.TalkScripts.Interfaces;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.UI_Objects.UI_Controls;
-using JW_Scheduler.UI_Objects.UI_Windows;
 using MicroMvvm;
 using Newtonsoft.Json;
 using System;

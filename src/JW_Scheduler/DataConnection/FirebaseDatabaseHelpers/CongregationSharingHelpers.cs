@@ -5,7 +5,6 @@ using Google.Cloud.Firestore;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.Utility.LogTools;
 
 namespace JW_Scheduler.DataConnection
 {

@@ -3,8 +3,6 @@ using System.Linq;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.UI_Objects.Objects;
-using JW_Scheduler.Views.Preferences;
 using MicroMvvm;
 
 namespace JW_Scheduler.ViewModels.MeViewModels

@@ -1,5 +1,3 @@
-using JW_Scheduler.UI;
-using JW_Scheduler.Utilities.LanguageUtilities;
 
 namespace JW_Scheduler.ViewModels.OtherViewModels
 {

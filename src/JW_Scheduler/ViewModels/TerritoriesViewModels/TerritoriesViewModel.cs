@@ -1,10 +1,8 @@
-using JW_Scheduler.Database;
 using JW_Scheduler.Globals;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.ViewModels.CongregationViewModels;
 using JW_Scheduler.Views.OtherViews;
-using JW_Scheduler.Views.SubViews;
 using MicroMvvm;
 using System;
 using System.Collections.Generic;

@@ -1,11 +1,9 @@
 using JW_Scheduler.DataConnection;
-using JW_Scheduler.Framework;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
-using JW_Scheduler.Views.TerritoriesViews;
 using MicroMvvm;
 using Syncfusion.UI.Xaml.Grid;
 using System;

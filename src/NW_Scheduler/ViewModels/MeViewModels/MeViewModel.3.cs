@@ -12,7 +12,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using CsvHelper.Configuration;
-using JW_Scheduler.Dialogs;
 using System.Linq.Expressions;
 
 namespace JW_Scheduler.ViewModels.MeViewModels

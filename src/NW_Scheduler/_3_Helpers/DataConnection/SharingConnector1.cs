@@ -12,7 +12,6 @@ using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
-using JW_Scheduler.Views.UserControls.UserControlSpecific;
 using MicroMvvm;
 using Newtonsoft.Json;
 using System;

@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using JW_Scheduler.UI_Objects.Collections;
 using System.Drawing;
 using System.Windows.Controls;
 

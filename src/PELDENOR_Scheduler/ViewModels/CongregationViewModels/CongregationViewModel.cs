@@ -1,7 +1,5 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
-using JW_Scheduler.Services.DropBox;
-using JW_Scheduler.Services.Outlook;
 using MicroMvvm;
 
 using System.Resources;

@@ -1,4 +1,3 @@
-using JW_Scheduler.Data;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects.Enums;
 using System;

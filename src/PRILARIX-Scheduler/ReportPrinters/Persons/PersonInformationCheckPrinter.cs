@@ -1,4 +1,3 @@
-using JW_Scheduler.Classes;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;

@@ -1,5 +1,3 @@
-using JW_Scheduler.Adapters;
-using JW_Scheduler.Converters;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects.Enums;

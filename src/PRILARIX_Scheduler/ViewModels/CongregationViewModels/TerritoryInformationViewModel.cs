@@ -1,13 +1,10 @@
 using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
-using JW_Scheduler.Converters;
 using System.Windows;
 using Google.Api.Gax;
 using System.Windows.Controls;
-using JW_Scheduler.Views.AssignmentViews;
 using JW_Scheduler.Views.OtherViews;
-using JW_Scheduler.Adapters;
 using Google.Cloud.Firestore;
 using MicroMvvm;
 using System.Windows.Threading;

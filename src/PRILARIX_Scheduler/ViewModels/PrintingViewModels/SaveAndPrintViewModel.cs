@@ -1,5 +1,3 @@
-using JW_Scheduler.Classes.FireStore;
-using JW_Scheduler.Classes.Popups;
 using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Models;
 using JW_Scheduler.ReportPrinters.CircuitOverseer;
@@ -13,7 +11,6 @@ using JW_Scheduler.ReportPrinters.PublicTalks;
 using JW_Scheduler.ReportPrinters.Secretary;
 using JW_Scheduler.ReportPrinters.TerritoryPrinters;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.Views.FullPages.Printing;
 using JW_Scheduler.Views.OtherViews;
 using MicroMvvm;
 using System;

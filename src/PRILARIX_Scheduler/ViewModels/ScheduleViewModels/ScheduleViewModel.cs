@@ -1,6 +1,5 @@
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Pages.Schedule;
 using System;
 using System.Collections.Generic;
 using System.Linq;

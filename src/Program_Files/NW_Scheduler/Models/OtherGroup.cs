@@ -1,7 +1,3 @@
-using JW_Scheduler.Assignments_and_Workflow;
-using JW_Scheduler.ServicePlanning.Ministry_from_WT_Lib_1.Selection;
-using JW_Scheduler.ServicePlanning.Services_and_Groups;
-using JW_Scheduler.ServicePlanning.Services_and_Groups.Grids;
 using JW_Scheduler.UI_Objects;
 using MicroMvvm;
 using Microsoft.Graph;

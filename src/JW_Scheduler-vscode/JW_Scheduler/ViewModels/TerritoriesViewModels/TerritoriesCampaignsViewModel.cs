@@ -1,4 +1,3 @@
-using JW_Scheduler.CSVHelpers;
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;

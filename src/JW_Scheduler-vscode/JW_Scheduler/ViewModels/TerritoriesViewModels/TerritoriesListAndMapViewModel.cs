@@ -1,13 +1,9 @@
-using JW_Scheduler.CSVHelpers;
 using JW_Scheduler.DataConnection;
-using JW_Scheduler.Dialogs;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
-using JW_Scheduler.Models.Legacy;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
-using JW_Scheduler.Views.OtherViews.TerritoriesViews;
 using MicroMvvm;
 using System.Windows;
 

@@ -1,16 +1,10 @@
 using GongSolutions.Wpf.DragDrop;
 using GongSolutions.Wpf.DragDrop.Utilities;
-using JW_Scheduler.Core;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.ViewModels.CongregationViewModels.SchedulePublicTalksViewModels;
 using JW_Scheduler.ViewModels.OtherViewModels;
-using JW_Scheduler.ViewModels.SharingViewModels;
-using JW_Scheduler.Views.CongregationViews.SchedulePublicTalksViews;
 using JW_Scheduler.Views.OtherViews;
 using JW_Scheduler.Views.PublicSpeakerSharingViews;
-using JW_Scheduler.Views.SharingViews;
-using JW_Scheduler.Views.ValidationViews;
 using LiveCharts.Helpers;
 using LiveCharts.Wpf;
 using Microsoft.Win32;

@@ -1,8 +1,5 @@
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.UI_Objects.UIProgramLanguage;
-using JW_Scheduler.Utilities;
-using JW_Scheduler.Utilities.FileManager;
 using JW_Scheduler.Views;
 using MicroMvvm;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.CongregationViews;
-using JW_Scheduler.Views.ImportExportViews;
 using JW_Scheduler.Views.OtherViews;
 using MicroMvvm;
 using Newtonsoft.Json;

@@ -11,7 +11,6 @@ using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.Xml;
 using Spire.Doc;
 using Spire.Doc.Collections;
 using Spire.Doc.Documents;

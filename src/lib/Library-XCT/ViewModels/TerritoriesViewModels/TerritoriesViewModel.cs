@@ -1,9 +1,7 @@
-using JW_Scheduler.Interfaces;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.OtherViews;
-using JW_Scheduler.Views.TerritoriesViews;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using MicroMvvm;
 using Syncfusion.Windows.Tools.Controls;

@@ -3,7 +3,6 @@ using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views;
 using JW_Scheduler.Views.OtherViews;
-using JW_Scheduler.Views.PublishingViews;
 using MicroMvvm;
 using System.Windows;
 using JW_Scheduler.Helpers;

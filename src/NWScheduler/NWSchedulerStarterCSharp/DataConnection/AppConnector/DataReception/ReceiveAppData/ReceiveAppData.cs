@@ -5,7 +5,6 @@ using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.UserSettings;
 using MicroMvvm;
 using System;
 using System.Collections.Generic;
@@ -15,7 +14,6 @@ using QRCoder;
 using System.Windows.Documents;
 using Firebase.Auth;
 using DocumentSnapshot = Google.Cloud.Firestore.DocumentSnapshot;
-using JW_Scheduler.Pages;
 
 namespace JW_Scheduler.DataConnection
 {
