@@ -13,7 +13,6 @@ using JW_Scheduler.UI_Objects;
 using System.Windows.Media.Media3D;
 using System.IO.Compression;
 using System.ComponentModel.DataAnnotations;
-using System.Runtime.InteropServices.WindowsRuntime;
 using Newtonsoft.Json;
 
 namespace JW_Scheduler.DataConnection

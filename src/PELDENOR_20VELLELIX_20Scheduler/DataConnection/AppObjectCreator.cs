@@ -17,7 +17,6 @@ using Newtonsoft.Json.Linq;
 using Syncfusion.Windows.Shared;
 using ThinkGeo.Core;
 using Google.Api.Gax;
-using System.Runtime.Remoting.Messaging;
 
 namespace JW_Scheduler.DataConnection
 {

@@ -11,7 +11,6 @@ using MicroMvvm;
 using ScheduleXML;
 using System;
 using System.Linq;
-using System.Runtime.Remoting.Contexts;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;

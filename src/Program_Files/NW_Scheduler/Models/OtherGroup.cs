@@ -11,7 +11,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using System.Data.Entity.Core.Mapping;
 using System.Globalization;
 using System.Linq;
 using System.Security.Claims;

@@ -11,7 +11,6 @@ using System.Data;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using System.Runtime.Remoting.Lifetime;
 using System.Threading.Tasks;
 using System.Windows.Input;
 
