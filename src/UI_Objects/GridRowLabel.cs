@@ -1,5 +1,8 @@
 using JW_Scheduler.UI_Objects.Enums;
+using MicroMvvm;
 using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Windows;
 
 namespace JW_Scheduler.UI_Objects {
@@ -39,6 +42,12 @@ namespace JW_Scheduler.UI_Objects {
         public bool Collapsed {
             get => _collapsed;
             set => SetValue(ref _collapsed, value);
+        }
+
+        private void SetValue<T>(ref T field, T value, [CallerMemberName] string propertyName = null) {
+            if (EqualityComparer<T>.Default.Equals(field, value)) return;
+            field = value;
+            RaisePropertyChanged(propertyName);
         }
 
         public void UpdateCollapse(bool collapse) {

@@ -136,7 +136,7 @@ namespace JW_Scheduler.UI_Objects
         public string AddFromNWScheduler => Add + SPACECHAR + From + SPACECHAR + "NW Scheduler";
         public string AllAppPersons => All + SPACECHAR + AppPersons;
         public string AllAreas => All + SPACECHAR + Areas;
-        public string AllTerritoryTypes => All + SPACECHAR + TerritoryTypes;
+        public string AllTerritoryTypes => All + SPACECHAR + Territory + SPACECHAR + Type;
         public string AppDataTransfer => "App" + SPACECHAR + DataTransfer;
         public string AppLogsDownloaded => AppLogs + SPACECHAR + Downloaded;
         public string AppSettingsUpdated => AppSettings + SPACECHAR + Updated;
