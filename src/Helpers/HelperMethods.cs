@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace JW_Scheduler.Helpers
 {
-    public static class HelperMethods
+    public static partial class HelperMethods
     {
         public static List<dynamic> Clean_KHS_Detailed_CSV_Records(List<dynamic> records)
         {

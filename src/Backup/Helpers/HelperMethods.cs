@@ -5,7 +5,7 @@ using System.Windows;
 
 namespace JW_Scheduler.Helpers
 {
-    public static class HelperMethods
+    public static partial class HelperMethods
     {
         internal static string GetDataLogTypeName(Models.JWSchedulerDataObject jWSchedulerDataObject, object data)
         {

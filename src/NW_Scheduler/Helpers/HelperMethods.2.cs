@@ -11,7 +11,7 @@ using Newtonsoft.Json;
 
 namespace JW_Scheduler.Helpers
 {
-    public static class HelperMethods
+    public static partial class HelperMethods
     {
 
         internal static async Task<(string, string, TerritoryAddress)> PerformReverseGeocodingQueryMapboxAsync(JWSchedulerDataObject JWSchedulerDataObject, double X, double Y)
