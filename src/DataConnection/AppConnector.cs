@@ -1,5 +1,4 @@
 using Firebase.Auth;
-using Google.Api.Gax.Grpc;
 using Google.Cloud.Firestore;
 using Google.Cloud.Firestore.V1;
 using Grpc.Core;

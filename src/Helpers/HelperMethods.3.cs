@@ -1,6 +1,4 @@
-using Google.Apis.Auth.OAuth2;
 using JW_Scheduler.Models;
-using JW_Scheduler.View;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using Newtonsoft.Json;
 using System;

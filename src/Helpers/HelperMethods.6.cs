@@ -1,7 +1,6 @@
 using FontAwesome6;
 using ImageResizer;
 using JW_Scheduler.Models;
-using JW_Scheduler.Reports;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using QRCoder;

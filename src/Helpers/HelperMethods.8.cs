@@ -4,10 +4,8 @@ using ThinkGeo.Core;
 using System.Net.Http;
 using JW_Scheduler.Models;
 using System.Security.Cryptography;
-using JW_Scheduler.Resources;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using JW_Scheduler.UI_Objects.Static;
 using JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.Helpers

@@ -1,4 +1,3 @@
-using JW_Scheduler.Models.TableObjects;
 using JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using System;
@@ -10,9 +9,6 @@ using CsvHelper;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.Views;
-using JW_Scheduler.Models.DB;
-using JW_Scheduler.Models.LicenseAuthentication;
-using JW_Scheduler.Models.EmailServices;
 
 namespace JW_Scheduler.Models {
     public partial class JWSchedulerDataObject : ObservableObject {

@@ -6,7 +6,7 @@ using JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.Models
 {
-    public class JWSchedulerDataObject : ObservableObject
+    public partial class JWSchedulerDataObject : ObservableObject
     {
 
         public List<Person> PersonsList { get; }

@@ -1,8 +1,5 @@
-using Google.Apis.Auth.OAuth2;
 using Google.Cloud.Firestore;
 using JW_Scheduler.DataConnection;
-using JW_Scheduler.DataConnection.DataConnectors;
-using JW_Scheduler.Resources.Languages;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
 using Microsoft.Win32;

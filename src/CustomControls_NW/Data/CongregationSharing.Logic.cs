@@ -18,7 +18,6 @@ using System.Linq;
 using System.Runtime.ConstrainedExecution;
 using System.Threading.Tasks;
 using System.Windows;
-using static JW_Scheduler.Services.RemoteBackupDBConnector;
 
 namespace JW_Scheduler.DataConnection
 {

@@ -1,8 +1,6 @@
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.Helpers;
-using JW_Scheduler.ObjectsAndHelpers;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.ViewsPresenters;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -15,9 +13,7 @@ using System.Collections.ObjectModel;
 using Google.Cloud.Firestore;
 using System.Net.Mail;
 using System.Windows.Controls;
-using Google.Apis.Gmail.v1.Data;
 using MimeKit;
-using Google.Api.Gax;
 
 namespace JW_Scheduler.Models
 {

@@ -11,7 +11,6 @@ using System.Linq;
 using System.Timers;
 using System.Windows;
 using System.Windows.Threading;
-using static JW_Scheduler.DataConnection.CongregationSharingHelpers;
 using static JW_Scheduler.UI_Objects.ProgramConstants;
 
 namespace JW_Scheduler.Models

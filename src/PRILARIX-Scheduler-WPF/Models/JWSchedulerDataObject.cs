@@ -2,7 +2,6 @@ using GongSolutions.Wpf.DragDrop.Utilities;
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.Views;
-using JW_Scheduler.Views.PublicAssignments;
 using MicroMvvm;
 using System;
 using System.Collections.Generic;

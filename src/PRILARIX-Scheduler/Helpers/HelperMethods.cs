@@ -5,14 +5,9 @@
 namespace JW_Scheduler.Helpers
 {
     using FontAwesome6;
-    using JW_Scheduler.Classes;
     using JW_Scheduler.UI_Objects.Enums;
     using JW_Scheduler.Helpers;
-    using JW_Scheduler.Logging;
-    using JW_Scheduler.LocalDatabase;
     using JW_Scheduler.Models;
-    using JW_Scheduler.Models.UserSettings;
-    using JW_Scheduler.Windows_and_Dialogs;
     using Microsoft.WindowsAPICodePack.Dialogs;
     using Microsoft.WindowsAPICodePack.Shell;
     using Newtonsoft.Json;

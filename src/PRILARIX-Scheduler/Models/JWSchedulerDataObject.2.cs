@@ -1,13 +1,9 @@
 using CsvHelper;
 using Google.Cloud.Firestore;
 using JW_Scheduler.DataConnection;
-using JW_Scheduler.FireBase;
 using JW_Scheduler.Helpers;
-using JW_Scheduler.LiveCharts;
-using JW_Scheduler.Speech;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.ViewModels.SharingSlips;
 using Microsoft.Win32;
 using MicroMvvm;
 using Newtonsoft.Json;

@@ -1,9 +1,7 @@
-using JW_Scheduler.Classes.StudentAssignments;
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.UI_Objects.StudentAssignments;
 using MicroMvvm;
 using Newtonsoft.Json.Linq;
 using System;

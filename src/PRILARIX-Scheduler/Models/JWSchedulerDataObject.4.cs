@@ -1,5 +1,3 @@
-using JW_Scheduler.Collections;
-using JW_Scheduler.DataAccess;
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.UI_Objects;

@@ -2,7 +2,6 @@
 
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.UI_Objects;
-using JW_Scheduler.Utilities;
 using MicroMvvm;
 using System;
 using System.ComponentModel;

@@ -1,10 +1,5 @@
-using JW_Scheduler.Assignments_and_Workflow;
-using JW_Scheduler.ServicePlanning.Ministry_from_WT_Lib_1.Selection;
-using JW_Scheduler.ServicePlanning.Services_and_Groups;
-using JW_Scheduler.ServicePlanning.Services_and_Groups.Grids;
 using JW_Scheduler.UI_Objects;
 using MicroMvvm;
-using Microsoft.Graph;
 using Microsoft.WindowsAPICodePack.Shell.PropertySystem;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -15,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using System.Data.Entity.Core.Mapping;
 using System.Globalization;
 using System.Linq;
 using System.Security.Claims;
