@@ -1,4 +1,3 @@
-using Google.Apis.Auth.OAuth2;
 using JW_Scheduler.Models;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using Newtonsoft.Json;

@@ -1,4 +1,3 @@
-using Google.Apis.Auth.OAuth2;
 using Google.Cloud.Firestore;
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.UI_Objects;

@@ -13,9 +13,7 @@ using System.Collections.ObjectModel;
 using Google.Cloud.Firestore;
 using System.Net.Mail;
 using System.Windows.Controls;
-using Google.Apis.Gmail.v1.Data;
 using MimeKit;
-using Google.Api.Gax;
 
 namespace JW_Scheduler.Models
 {

@@ -1,11 +1,8 @@
 using Firebase.Auth;
 using Flurl.Http;
-using Google.Api.Gax;
-using Google.Apis.Gmail.v1.Data;
 using Google.Cloud.Firestore;
 using Google.Cloud.Firestore.Converters;
 using Google.Cloud.Firestore.V1;
-using Grpc.Auth;
 using Grpc.Core;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;

@@ -1,6 +1,5 @@
 using JW_Scheduler.UI_Objects;
 using MicroMvvm;
-using Microsoft.Graph;
 using Microsoft.WindowsAPICodePack.Shell.PropertySystem;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
