@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace JW_Scheduler.DataConnection
 {
-    public static class AppDataReceivedProcessor
+    public static partial class AppDataReceivedProcessor
     {
 
         /// <summary>

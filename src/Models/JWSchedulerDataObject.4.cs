@@ -17,41 +17,13 @@ namespace JW_Scheduler.Models
 {
 	public partial class JWSchedulerDataObject : ObservableObject
 	{
-		public readonly FileReader FileReader;
-		private readonly DispatcherTimer _sendCongregationSharingDataTimer;
-		private int _sendSharedDataSeconds;
-		private bool _savingMapsToDelete;
 
-		private AppConnector _appConnector;
-		private AppDataToReceiveTypes _selectedAppDataToReceiveType;
-		private ObservableCollection<AppDataToSend> _appDataToSendSummary;
-		private ObservableCollection<AppDataToReceive> _appDataToReceiveList;
-		private List<MeetingAttendanceRecord> _receivedMidweekMeetingAttendance;
-		private List<MeetingAttendanceRecord> _receivedWeekendMeetingAttendance;
-		private List<Territory> _receivedTerritories;
-		private List<PublisherReport> _receivedPublisherReports;
-		private List<ContactInformation> _receivedPersonInformation;
-		private List<EmergencyContact> _receivedEmergencyContacts;
-		private List<UnavailablePeriod> _receivedAwayPeriods;
-		private List<TerritoryRequest> _receivedTerritoryRequests;
-		private List<LiteratureRequest> _receivedLiteratureRequests;
-		private List<HospitalityRequest> _receivedHospitalityRequests;
-		private List<TerritoryAddress> _receivedNewAddresses;
-		private List<TerritoryAddressApartment> _receivedNewApartments;
-		private List<TerritoryAddress> _receivedTerritoryAddressNotes;
-		private List<TerritoryAddressApartment> _receivedTerritoryAddressApartmentNotes;
 
-		public bool HasSharedDataToSend { get; set; }
 
-		public bool PublishersSendToApp { get; set; }
 
-		public bool PublicWitnessingScheduleSendToApp { get; set; }
 
-		public Config Config { get; set; }
 
-		public Settings Settings { get; set; }
 
-		public Congregation Congregation { get; set; }
 
 		public ObservableCollection<CongregationAnnouncement> CongregationAnnouncements { get; set; }
 
@@ -59,34 +31,21 @@ namespace JW_Scheduler.Models
 
 		public ObservableCollection<CongregationEvent> CongregationEvents { get; set; }
 
-		public ObservableCollection<Person> Persons { get; set; }
 
-		public ObservableCollection<CLMAssignment> CLMAssignments { get; set; }
 
-		public ObservableCollection<Assignment> Assignments { get; set; }
 
-		public ObservableCollection<Duty> Duties { get; set; }
 
-		public List<FieldServiceSchedule> FieldServiceSchedules { get; set; }
 
-		public ObservableCollection<PublicWitnessingReservation> PublicWitnessingReservations { get; set; }
 
 		public ObservableCollection<Territory> Territories { get; set; }
 
 		public ObservableCollection<TerritoryAddress> TerritoryAddresses { get; set; }
 
-		public ObservableCollection<TerritoryAddressApartment> TerritoryAddressApartments { get; set; }
 
-		public ProgramUI ProgramUI { get; set; }
 
-		public UserAccess UserAccess { get; set; }
 
-		public SharingConnector SharingConnector { get; set; }
-		public SharingConnector1 SharingConnector1 { get; set; }
 
-		public List<Territory> MapsToUpload { get; set; }
 
-		public List<string> MapsToDelete { get; set; }
 
 		public (bool Result, string resultMessage) LoadMapsToUpload(bool restoreFromBackup)
 		{

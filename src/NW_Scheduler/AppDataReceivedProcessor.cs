@@ -4,7 +4,7 @@ using JW_Scheduler.Models;
 
 namespace JW_Scheduler.DataConnection
 {
-    public static class AppDataReceivedProcessor
+    public static partial class AppDataReceivedProcessor
     {
         public static string CreateReceivedPublisherReport(JWSchedulerDataObject JWSchedulerDataObject, AppDataToReceive appDataToReceive)
         {

@@ -5,7 +5,6 @@ using JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using RestoreCongregationData;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace JW_Scheduler.DataConnection
 {
-    public static class AppDataReceivedProcessor
+    public static partial class AppDataReceivedProcessor
     {
         public static string CreateReceivedTerritoryAddressNote(JWSchedulerDataObject JWSchedulerDataObject, AppDataToReceive appDataToReceive)
         {
