@@ -149,7 +149,7 @@ namespace JW_Scheduler.Models
             }
             _savingDuties = true;
             StartResetSaveTimer();
-            LogWriter.WriteAddUpdateDeleteDataLog(this, duty, deleted: duty.Deleted, isFromSharing: fromSharing, isForSent: false);
+            LogWriter.WriteAddUpdateDeleteDataLog(this, duty, deleted: duty.Deleted, fromSharing: fromSharing, fromApp: false);
 
             RaisePropertyChanged(nameof(Duties));
             RaisePropertyChanged(nameof(DutiesList));
@@ -331,7 +331,7 @@ namespace JW_Scheduler.Models
                     }
                 }
 
-                LogWriter.WriteAddUpdateDeleteDataLog(this, persists, deleted: true, isFromSharing: false, isForSent: false);
+                LogWriter.WriteAddUpdateDeleteDataLog(this, persists, deleted: true, fromSharing: false, fromApp: false);
 
                 persists.Delete(timestamp);
 

@@ -25,11 +25,6 @@ namespace JW_Scheduler.Models
 
 
 
-		public ObservableCollection<CongregationAnnouncement> CongregationAnnouncements { get; set; }
-
-		public ObservableCollection<CongregationDocument> CongregationDocuments { get; set; }
-
-		public ObservableCollection<CongregationEvent> CongregationEvents { get; set; }
 
 
 
@@ -37,9 +32,9 @@ namespace JW_Scheduler.Models
 
 
 
-		public ObservableCollection<Territory> Territories { get; set; }
 
-		public ObservableCollection<TerritoryAddress> TerritoryAddresses { get; set; }
+
+
 
 
 

@@ -9,12 +9,6 @@ namespace JW_Scheduler.Models
     public partial class JWSchedulerDataObject : ObservableObject
     {
 
-        public List<Person> PersonsList { get; }
-        public List<Person> PersonsEveryoneFilteredBySearch { get; }
-        public List<Person> PersonsFilteredBySearch { get; }
-        public FieldServiceGroup SelectedFieldServiceGroup { get; }
-        public int SelectedPersonFilter { get; set; }
-        public List<PublisherReport> PublisherReportsList { get; }
         public List<Person> PersonsFilter
         {
             get

@@ -26,15 +26,15 @@ namespace JW_Scheduler.Models
             if (territoryAddressToDelete == null) return;
 
             var territoryTimestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
-            if (territoryAddressToDelete.ID.IsIDInGroup(1))
+            if (HelperMethods.IsIDInGroup(territoryAddressToDelete.ID, 1))
             {
                 DataTimestamps.TerritoryAddresses1Timestamp = territoryTimestamp;
             }
-            else if (territoryAddressToDelete.ID.IsIDInGroup(2))
+            else if (HelperMethods.IsIDInGroup(territoryAddressToDelete.ID, 2))
             {
                 DataTimestamps.TerritoryAddresses2Timestamp = territoryTimestamp;
             }
-            else if (territoryAddressToDelete.ID.IsIDInGroup(3))
+            else if (HelperMethods.IsIDInGroup(territoryAddressToDelete.ID, 3))
             {
                 DataTimestamps.TerritoryAddresses3Timestamp = territoryTimestamp;
             }
@@ -184,17 +184,17 @@ namespace JW_Scheduler.Models
             {
                 DataTimestamps.TerritoryAddressOrApartmentTimestamp = DateTimeOffset.Now.ToUnixTimeMilliseconds();
 
-                if (territoryAddressApartment.ID.IsIDInGroup(1))
+                if (HelperMethods.IsIDInGroup(territoryAddressApartment.ID, 1))
                 {
                     DataTimestamps.TerritoryAddressApartments1Timestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                     territoryAddressApartment.Timestamp = DataTimestamps.TerritoryAddressApartments1Timestamp;
                 }
-                else if (territoryAddressApartment.ID.IsIDInGroup(2))
+                else if (HelperMethods.IsIDInGroup(territoryAddressApartment.ID, 2))
                 {
                     DataTimestamps.TerritoryAddressApartments2Timestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                     territoryAddressApartment.Timestamp = DataTimestamps.TerritoryAddressApartments2Timestamp;
                 }
-                else if (territoryAddressApartment.ID.IsIDInGroup(3))
+                else if (HelperMethods.IsIDInGroup(territoryAddressApartment.ID, 3))
                 {
                     DataTimestamps.TerritoryAddressApartments3Timestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                     territoryAddressApartment.Timestamp = DataTimestamps.TerritoryAddressApartments3Timestamp;
@@ -229,17 +229,17 @@ namespace JW_Scheduler.Models
 
             DataTimestamps.TerritoryAddressOrApartmentTimestamp = DateTimeOffset.Now.ToUnixTimeMilliseconds();
 
-            if (territoryAddressApartment.ID.IsIDInGroup(1))
+            if (HelperMethods.IsIDInGroup(territoryAddressApartment.ID, 1))
             {
                 DataTimestamps.TerritoryAddressApartments1Timestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                 territoryAddressApartment.Timestamp = DataTimestamps.TerritoryAddressApartments1Timestamp;
             }
-            else if (territoryAddressApartment.ID.IsIDInGroup(2))
+            else if (HelperMethods.IsIDInGroup(territoryAddressApartment.ID, 2))
             {
                 DataTimestamps.TerritoryAddressApartments2Timestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                 territoryAddressApartment.Timestamp = DataTimestamps.TerritoryAddressApartments2Timestamp;
             }
-            else if (territoryAddressApartment.ID.IsIDInGroup(3))
+            else if (HelperMethods.IsIDInGroup(territoryAddressApartment.ID, 3))
             {
                 DataTimestamps.TerritoryAddressApartments3Timestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                 territoryAddressApartment.Timestamp = DataTimestamps.TerritoryAddressApartments3Timestamp;
@@ -273,15 +273,15 @@ namespace JW_Scheduler.Models
 
             var territoryAddressApartmentTimestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
 
-            if (territoryAddressApartmentToDelete.ID.IsIDInGroup(1))
+            if (HelperMethods.IsIDInGroup(territoryAddressApartmentToDelete.ID, 1))
             {
                 DataTimestamps.TerritoryAddressApartments1Timestamp = territoryAddressApartmentTimestamp;
             }
-            else if (territoryAddressApartmentToDelete.ID.IsIDInGroup(2))
+            else if (HelperMethods.IsIDInGroup(territoryAddressApartmentToDelete.ID, 2))
             {
                 DataTimestamps.TerritoryAddressApartments2Timestamp = territoryAddressApartmentTimestamp;
             }
-            else if (territoryAddressApartmentToDelete.ID.IsIDInGroup(3))
+            else if (HelperMethods.IsIDInGroup(territoryAddressApartmentToDelete.ID, 3))
             {
                 DataTimestamps.TerritoryAddressApartments3Timestamp = territoryAddressApartmentTimestamp;
             }

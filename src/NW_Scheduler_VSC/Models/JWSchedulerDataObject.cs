@@ -70,7 +70,7 @@ namespace JW_Scheduler.Models
             {
                 foreach (Assignment assignment in FileReader.LoadAssignments(MY_DATA_FOLDER, restoreFromBackup).ToList())
                 {
-                    if (HasDataExpired(assignment.ExpiryDate))
+                    if (HelperMethods.HasDataExpired(assignment.ExpiryDate))
                     {
                         LogWriter.WriteExpiredDataLog(this, assignment);
                         _savingAssignments = true;
@@ -585,7 +585,7 @@ namespace JW_Scheduler.Models
             {
                 foreach (Duty duty in FileReader.LoadDuties(MY_DATA_FOLDER, restoreFromBackup))
                 {
-                    if (HasDataExpired(duty.ExpiryDate))
+                    if (HelperMethods.HasDataExpired(duty.ExpiryDate))
                     {
                         LogWriter.WriteExpiredDataLog(this, duty);
                         _savingDuties = true;
