@@ -127,6 +127,27 @@ namespace JW_Scheduler.Models
             StartResetSaveTimer();
         }
 
+        /// <summary>
+        /// English name of the congregation's country (from its country code), for the diagnostics report.
+        /// </summary>
+        public string GetCongregationCountryEnglish
+        {
+            get
+            {
+                if (Congregation == null || string.IsNullOrWhiteSpace(Congregation.CountryCode))
+                {
+                    return "";
+                }
+
+                if (UI?.CountriesEnglish != null && UI.CountriesEnglish.TryGetValue(Congregation.CountryCode, out string countryName))
+                {
+                    return countryName;
+                }
+
+                return Congregation.CountryCode;
+            }
+        }
+
         #endregion
 
         #region Congregation App

@@ -431,6 +431,41 @@ namespace JW_Scheduler.Models
             RaisePropertyChanged(nameof(TerritoryAddressesList));
         }
 
+        /// <summary>
+        /// Address status names in the program language, indexed by TerritoryAddressStatusTypes (the Status of an address or apartment).
+        /// </summary>
+        public List<string> TerritoryAddressStatusTypes
+        {
+            get
+            {
+                var statusTypes = new List<string>();
+                foreach (UI_Objects.Enums.TerritoryAddressStatusTypes statusType in Enum.GetValues(typeof(UI_Objects.Enums.TerritoryAddressStatusTypes)))
+                {
+                    while (statusTypes.Count < (int)statusType)
+                    {
+                        statusTypes.Add("");
+                    }
+
+                    switch (statusType)
+                    {
+                        case UI_Objects.Enums.TerritoryAddressStatusTypes.NotHome: statusTypes.Add(ProgramUI.NotHome); break;
+                        case UI_Objects.Enums.TerritoryAddressStatusTypes.Available: statusTypes.Add(ProgramUI.Available); break;
+                        case UI_Objects.Enums.TerritoryAddressStatusTypes.DoNotCall: statusTypes.Add(ProgramUI.DoNotCall); break;
+                        case UI_Objects.Enums.TerritoryAddressStatusTypes.Custom1: statusTypes.Add(CongregationApp.AppTerritoryMapCustom1ButtonText); break;
+                        case UI_Objects.Enums.TerritoryAddressStatusTypes.Custom2: statusTypes.Add(CongregationApp.AppTerritoryMapCustom2ButtonText); break;
+                        case UI_Objects.Enums.TerritoryAddressStatusTypes.Custom3: statusTypes.Add(CongregationApp.AppTerritoryMapCustom3ButtonText); break;
+                        case UI_Objects.Enums.TerritoryAddressStatusTypes.Home: statusTypes.Add(ProgramUI.Home); break;
+                        case UI_Objects.Enums.TerritoryAddressStatusTypes.NewFromPublisher: statusTypes.Add(ProgramUI.NewFromPublisher); break;
+                        case UI_Objects.Enums.TerritoryAddressStatusTypes.AtHome: statusTypes.Add(ProgramUI.AtHome); break;
+                        case UI_Objects.Enums.TerritoryAddressStatusTypes.Completed: statusTypes.Add(ProgramUI.Completed); break;
+                        case UI_Objects.Enums.TerritoryAddressStatusTypes.Uncompleted: statusTypes.Add(ProgramUI.NotCompleted); break;
+                        default: statusTypes.Add(statusType.ToString()); break;
+                    }
+                }
+                return statusTypes;
+            }
+        }
+
         #endregion
 
         #region Territory Labels

@@ -223,7 +223,7 @@ namespace JW_Scheduler.Models
 
         public void UpdateCLMSchedulesMeetingDataFromAnotherLanguage(List<MidweekMeetingData> midweekMeetingData, string updateLanguageCode, string fromLanguageCode)
         {
-            foreach (var cLMSchedule in CLMSchedulesList.Where(x => x.LanguageGroup.LanguageCode == updateLanguageCode))
+            foreach (var cLMSchedule in CLMSchedulesList.Where(x => LanguageGroupsAll.FirstOrDefault(y => y.ID == x.LanguageGroupID)?.LanguageCode == updateLanguageCode))
             {
                 var mheetingMeetingData = midweekMeetingData.FirstOrDefault(x => x.Date.Date == cLMSchedule.Date.Date && x.LanguageCode == fromLanguageCode);
                 if (mheetingMeetingData != null)
