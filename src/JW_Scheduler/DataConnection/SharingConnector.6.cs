@@ -21,7 +21,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using ThinkGeo.Core;
 using static Google.Rpc.Context.AttributeContext.Types;
-using static JW_Scheduler.Controllers.ShowMessageController;
 
 namespace JW_Scheduler.DataConnection
 {
@@ -86,7 +85,7 @@ namespace JW_Scheduler.DataConnection
             if (document.ContainsField("timestamp"))
             {
                 DateTime.TryParseExact(document.GetValue<Int64>("timestamp").ToString(),
-                                "yyyyMMddhhmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime modifiedTime).ToDateTime();
+                                "yyyyMMddhhmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime modifiedTime);
                 sharedData.DataChangeDate = modifiedTime;
             }
 
@@ -204,34 +203,13 @@ namespace JW_Scheduler.DataConnection
                 JWSchedulerDataObject.Settings.VerificationToken + ProgramConstants.TOKEN_DELIMITER +
                 verificationCode.Replace(" ", "") + ProgramConstants.TOKEN_DELIMITER +
                 ProgramConstants.PROGRAM_VERSION + ProgramConstants.TOKEN_DELIMITER +
-                ProgramConstants.BUILD_VERSION.ToString() +
+                ProgramConstants.BUILD_VERSION.ToString(),
                 JWSchedulerDataObject.Config.SHARING_TOKEN_CODE);
         }
 
         private (bool, string) CompressEncryptSharedData(string serializedString)
         {
-            if (String.IsNullOrWhiteSpace(JWSchedulerDataObject.Settings.TransferKey))
-            {
-                return (false, "Empty Transfer Key");
-            }
-
-            if (!HelperMethods.IsCongregationIDValid(_congregationID))
-            {
-                return (false, "Invalid Congregation ID: " + _congregationID);
-            }
-
-            if (String.IsNullOrWhiteSpace(JWSchedulerDataObject.Config.SC_CODE))
-            {
-                return (false, "Empty SC Code");
-            }
-
-            string compressedString = StringCompressor.CompressGZip(serializedString);
-
-            string keyHash = HelperMethods.GetStringSha256Hash(_congregationID + JWSchedulerDataObject.Config.SC_CODE + JWSchedulerDataObject.Settings.TransferKey);
-
-            string encryptedCompressedString = StringCipher.EncryptArgon2idAES256(compressedString, keyHash);
-
-            return (true, encryptedCompressedString);
+            return EncryptionHelper.CompressEncryptSharedData(JWSchedulerDataObject, _congregationID, serializedString);
         }
 
         private (bool, string) DecryptDecompressSharedData(string dataString)

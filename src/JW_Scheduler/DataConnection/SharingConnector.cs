@@ -246,7 +246,7 @@ namespace JW_Scheduler.DataConnection {
       };
 
       if (document.ContainsField("timestamp")) {
-        DateTime.TryParseExact(document.GetValue<long>("timestamp").ToString(), "yyyyMMddhhmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime dataChangeDateTime).ToDateTime();
+        DateTime.TryParseExact(document.GetValue<long>("timestamp").ToString(), "yyyyMMddhhmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime dataChangeDateTime);
         sharedData.DataChangeDate = dataChangeDateTime;
       }
 
@@ -346,22 +346,7 @@ namespace JW_Scheduler.DataConnection {
     }
 
     private (bool, string) CompressEncryptSharedData(string serializedString) {
-      if (string.IsNullOrWhiteSpace(JWSchedulerDataObject.Settings.TransferKey)) {
-        return (false, "Empty Transfer Key");
-      }
-
-      if (!HelperMethods.IsCongregationIDValid(_congregationID)) {
-        return (false, "Invalid Congregation ID: " + _congregationID);
-      }
-
-      if (string.IsNullOrWhiteSpace(JWSchedulerDataObject.Config.SC_CODE)) {
-        return (false, "Empty SC Code");
-      }
-
-      string compressedSerializedData = StringCompressor.CompressGZip(serializedString);
-      string key = HelperMethods.GetStringSha256Hash(_congregationID + JWSchedulerDataObject.Config.SC_CODE + JWSchedulerDataObject.Settings.TransferKey);
-      string encryptedSerializedData = StringCipher.EncryptArgon2idAES256(compressedSerializedData, key);
-      return (true, encryptedSerializedData);
+      return EncryptionHelper.CompressEncryptSharedData(JWSchedulerDataObject, _congregationID, serializedString);
     }
   }
 }
