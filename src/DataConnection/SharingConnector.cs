@@ -22,7 +22,7 @@ namespace JW_Scheduler.DataConnection
 
             try
             {
-                Dictionary<string, dynamic> localDataDictionary = JWSchedulerDataObject.MaintenanceTaskCategories.ToDictionary(x => x.ID.ToString(), x => x);
+                Dictionary<string, dynamic> localDataDictionary = JWSchedulerDataObject.MaintenanceTaskCategories.ToDictionary(x => x.ID.ToString(), x => (object)x);
 
                 // Get data from cloud
                 DocumentSnapshot documentSnapshot = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_MAINTENANCE_CATEGORIES)
@@ -48,7 +48,7 @@ namespace JW_Scheduler.DataConnection
                     MaintenanceTaskCategory dataObject = JsonConvert.DeserializeObject<MaintenanceTaskCategory>(data);
                     JWSchedulerDataObject.AddUpdateMaintenanceTaskCategory(dataObject, true);
 
-                    sharingLog += CongregationSharingLogCreator.CreateSharingLogMaintenanceTaskCategory(JWSchedulerDataObject, dataObject);
+                    sharingLog += CongregationSharingLogCreator.CreateSharingLogMaintenanceTaskCategory(JWSchedulerDataObject, dataObject, false);
                 }
 
                 foreach (dynamic objectToUpdateCloud in objectsToUpdateCloud)
@@ -71,7 +71,7 @@ namespace JW_Scheduler.DataConnection
                     if (dataToUpload.didCompress)
                     {
                         await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_MAINTENANCE_CATEGORIES)
-                            .SetAsync(new Payload<string>(dataToUpload.data));
+                            .SetAsync(new { data = dataToUpload.data });
                     }
                     else
                     {
@@ -101,7 +101,7 @@ namespace JW_Scheduler.DataConnection
 
             try
             {
-                Dictionary<string, dynamic> localDataDictionary = JWSchedulerDataObject.MaintenanceTasks.ToDictionary(x => x.ID.ToString(), x => x);
+                Dictionary<string, dynamic> localDataDictionary = JWSchedulerDataObject.MaintenanceTasks.ToDictionary(x => x.ID.ToString(), x => (object)x);
 
                 // Get data from cloud
                 DocumentSnapshot documentSnapshot = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_MAINTENANCE_TASKS)
@@ -127,7 +127,7 @@ namespace JW_Scheduler.DataConnection
                     MaintenanceTask dataObject = JsonConvert.DeserializeObject<MaintenanceTask>(data);
                     JWSchedulerDataObject.AddUpdateMaintenanceTask(dataObject, true);
 
-                    sharingLog += CongregationSharingLogCreator.CreateSharingLogMaintenanceTask(JWSchedulerDataObject, dataObject);
+                    sharingLog += CongregationSharingLogCreator.CreateSharingLogMaintenanceTask(JWSchedulerDataObject, dataObject, false);
                 }
 
                 foreach (dynamic objectToUpdateCloud in objectsToUpdateCloud)
@@ -150,7 +150,7 @@ namespace JW_Scheduler.DataConnection
                     if (dataToUpload.didCompress)
                     {
                         await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_MAINTENANCE_TASKS)
-                            .SetAsync(new Payload<string>(dataToUpload.data));
+                            .SetAsync(new { data = dataToUpload.data });
                     }
                     else
                     {

@@ -69,7 +69,7 @@ namespace JW_Scheduler.DataConnection
                     {
                         await _sharedDataCollectionReference
                             .Document(ProgramConstants.CONGREGATION_SHARING_TERRITORY_ADDRESSES3)
-                            .SetAsync(new FirestoreBytesData<string>(serializeResults));
+                            .SetAsync(new { data = serializeResults });
                     }
                     else
                     {
@@ -144,7 +144,7 @@ namespace JW_Scheduler.DataConnection
                     {
                         await _sharedDataCollectionReference
                             .Document(ProgramConstants.CONGREGATION_SHARING_TERRITORY_ADDRESS_APARTMENTS1)
-                            .SetAsync(new FirestoreBytesData<string>(serializeResults));
+                            .SetAsync(new { data = serializeResults });
                     }
                     else
                     {

@@ -185,7 +185,7 @@ namespace JW_Scheduler.DataConnection
                                 }
                                 Application.Current.Dispatcher.Invoke(() =>
                                 {
-                                    JWSchedulerDataObject.AddSharedPerson(sharedPerson, isFromListener: true);
+                                    JWSchedulerDataObject.AddSharedPerson(sharedPerson, fromSharing: true);
                                 });                               
                             }
                             else
@@ -208,7 +208,7 @@ namespace JW_Scheduler.DataConnection
 
                             Application.Current.Dispatcher.Invoke(() =>
                             {
-                                JWSchedulerDataObject.AddSharedPerson(sharedPerson, isFromListener: true);
+                                JWSchedulerDataObject.AddSharedPerson(sharedPerson, fromSharing: true);
                             });
                         }
                     }

@@ -24,7 +24,7 @@ namespace JW_Scheduler.DataConnection
         var dataDocRef = _sharedDataCollectionReference.Document(CongregationSharingHelpers.GetCongregationSharingDataDocumentName(sharedDataType));
         DocumentSnapshot dataDocSnapshot = await dataDocRef.GetSnapshotAsync();
 
-        var success = SyncLocalAndServerDataLists(sharedDataType, dataDocSnapshot,
+        (string message, List<object> syncedLocalDataList, List<object> syncedServerDataList) success = SyncLocalAndServerDataLists(sharedDataType, dataDocSnapshot,
             localDataDictionary);
         var message = success.message;
         var syncedLocalDataList = success.syncedLocalDataList;
@@ -63,7 +63,7 @@ namespace JW_Scheduler.DataConnection
                 // get json string
                 var localRecords = localDataDictionary.Values.ToList();
                 string jsonString = JsonConvert.SerializeObject(localRecords, jsonSettings);
-                var success1 = CompressEncryptSharedData(jsonString);
+                (bool Succeeded, string EncryptedValue) success1 = CompressEncryptSharedData(jsonString);
                 var excryptionSucceeded = success1.Succeeded;
                 var encryptedValue = success1.EncryptedValue;
                 if (excryptionSucceeded)

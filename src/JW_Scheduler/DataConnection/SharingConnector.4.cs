@@ -46,7 +46,7 @@ namespace JW_Scheduler.DataConnection
                         JWSchedulerDataObject.AddUpdatePerson(sharedPerson, true);			//don't mark as edit
 
                         //log
-                        sharingLog += CongregationSharingLogCreator.CreateSharingLogPerson(JWSchedulerDataObject, sharedPerson);
+                        sharingLog += CongregationSharingLogCreator.CreateSharingLogPerson(JWSchedulerDataObject, sharedPerson, false);
                     }
 
                     ////send to cloud
@@ -132,7 +132,7 @@ namespace JW_Scheduler.DataConnection
 
                         //log
                         sharingLog += CongregationSharingLogCreator
-                            .CreateSharingLogUnavailablePeriod(JWSchedulerDataObject, sharedUnavailablePeriod);
+                            .CreateSharingLogUnavailablePeriod(JWSchedulerDataObject, sharedUnavailablePeriod, false);
                     }
                     ////send to cloud
                     foreach (dynamic localData in localDataToAdd)

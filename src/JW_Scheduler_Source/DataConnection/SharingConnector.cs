@@ -6,6 +6,7 @@ using MicroMvvm;
 using Newtonsoft.Json;
 using Spire.Doc;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 
@@ -24,7 +25,7 @@ namespace JW_Scheduler.DataConnection
             {
                 var localDataDictionary = JWSchedulerDataObject.FieldServiceLocations.GroupBy(p => p.ID).Select(g => g.First()).ToDictionary(x => x.ID.ToString(), x => (object)x);
                 var snapshot = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_FIELD_SERVICE_LOCATIONS).GetSnapshotAsync();
-                var result = SyncSpecificSharedDataList(snapshot, localDataDictionary);
+                (string message, string validationResponse, List<object> serverDataList, List<object> newClientData) result = SyncSpecificSharedDataList(snapshot, localDataDictionary);
                 sharingLog = result.message;
                 validationResponse = result.validationResponse;
 
@@ -53,7 +54,7 @@ namespace JW_Scheduler.DataConnection
 
 
                         // Add to Congregation sharing log
-                        sharingLog = sharingLog + CongregationSharingLogCreator.CreateSharingLogFieldServiceLocation(JWSchedulerDataObject, fieldServiceLocation);
+                        sharingLog = sharingLog + CongregationSharingLogCreator.CreateSharingLogFieldServiceLocation(JWSchedulerDataObject, fieldServiceLocation, false);
                     }
 
 
@@ -107,7 +108,7 @@ namespace JW_Scheduler.DataConnection
             {
                 var localDataDictionary = JWSchedulerDataObject.FieldServiceMeetings.ToDictionary(x => x.ID.ToString(), x => (object)x);
                 var snapshot = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_FIELD_SERVICE_MEETINGS).GetSnapshotAsync();
-                var result = SyncSpecificSharedDataList(snapshot, localDataDictionary);
+                (string message, string validationResponse, List<object> serverDataList, List<object> newClientData) result = SyncSpecificSharedDataList(snapshot, localDataDictionary);
                 sharingLog = result.message;
                 validationResponse = result.validationResponse;
 
@@ -136,7 +137,7 @@ namespace JW_Scheduler.DataConnection
 
 
                         // Add to Congregation sharing log
-                        sharingLog = sharingLog + CongregationSharingLogCreator.CreateSharingLogFieldServiceMeeting(JWSchedulerDataObject, fieldServiceMeeting);
+                        sharingLog = sharingLog + CongregationSharingLogCreator.CreateSharingLogFieldServiceMeeting(JWSchedulerDataObject, fieldServiceMeeting, false);
                     }
 
 

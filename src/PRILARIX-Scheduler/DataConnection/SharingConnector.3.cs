@@ -64,7 +64,7 @@ namespace JW_Scheduler.DataConnection
                         if (succeeded)
                         {
                             await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_CO_VISIT_ACTIVITIES).SetAsync(
-                                new SerializedJsonString<string>(encryptedValue)
+                                new { data = encryptedValue }
                             );
                         }
                         else
@@ -96,7 +96,7 @@ namespace JW_Scheduler.DataConnection
             sharingLog = sharingErrorLogs = "";
             try
             {
-                Dictionary<string, object> localDataDictionary = JWSchedulerDataObject.Territories.Where(x => x.ID.IsIDInGroup(1)).ToDictionary(x => x.ID.ToString(), x => (object)x);
+                Dictionary<string, object> localDataDictionary = JWSchedulerDataObject.Territories.Where(x => HelperMethods.IsIDInGroup(x.ID, 1)).ToDictionary(x => x.ID.ToString(), x => (object)x);
 
                 var firestoreSnap = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_TERRITORIES1).GetSnapshotAsync();
                 (string sharingLogText, string syncErrorMessage, List<dynamic> newServerItems, List<dynamic> modifiedServerItems) = SyncSpecificSharedDataList(firestoreSnap, localDataDictionary);
@@ -134,12 +134,12 @@ namespace JW_Scheduler.DataConnection
                         JWSchedulerDataObject.DataTimestamps.Territories1Timestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                         timestampsUpdated.Territories1Timestamp = JWSchedulerDataObject.DataTimestamps.Territories1Timestamp;
 
-                        var list = JWSchedulerDataObject.Territories.Where(x => x.ID.IsIDInGroup(1)).GroupBy(x => x.ID).Select(x => x.First()).ToList();
+                        var list = JWSchedulerDataObject.Territories.Where(x => HelperMethods.IsIDInGroup(x.ID, 1)).GroupBy(x => x.ID).Select(x => x.First()).ToList();
                         (bool succeeded, string encryptedValue) = CompressEncryptSharedData(JsonConvert.SerializeObject(list, jsonSettings));
                         if (succeeded)
                         {
                             await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_TERRITORIES1).SetAsync(
-                                new SerializedJsonString<string>(encryptedValue)
+                                new { data = encryptedValue }
                             );
                         }
                         else

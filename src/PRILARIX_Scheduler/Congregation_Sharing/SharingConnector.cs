@@ -38,7 +38,7 @@ namespace JW_Scheduler.DataConnection
                     {
                         PublicSpeakerRequest updatedOrAddedData = JsonConvert.DeserializeObject<PublicSpeakerRequest>(JsonConvert.SerializeObject(data));
                         JWSchedulerDataObject.AddUpdatePublicSpeakerRequest(updatedOrAddedData, true);
-                        sharingLog += CongregationSharingLogCreator.CreateSharingLogPublicSpeakerRequest(JWSchedulerDataObject, updatedOrAddedData);
+                        sharingLog += CongregationSharingLogCreator.CreateSharingLogPublicSpeakerRequest(JWSchedulerDataObject, updatedOrAddedData, false);
                     }
 
                     foreach (var data in removedData)
@@ -109,12 +109,12 @@ namespace JW_Scheduler.DataConnection
                     {
                         MeetingAttendanceRecord updatedOrAddedData = JsonConvert.DeserializeObject<MeetingAttendanceRecord>(JsonConvert.SerializeObject(data));
                         JWSchedulerDataObject.AddUpdateMeetingAttendanceRecord(updatedOrAddedData, true);
-                        sharingLog += CongregationSharingLogCreator.CreateSharingLogMeetingAttendanceRecord(JWSchedulerDataObject, updatedOrAddedData);
+                        sharingLog += CongregationSharingLogCreator.CreateSharingLogMeetingAttendanceRecord(JWSchedulerDataObject, updatedOrAddedData, false);
                     }
 
                     foreach (var data in removedData)
                     {
-                        sharingLog += CongregationSharingLogCreator.CreateSharingLogMeetingAttendanceRecord(JWSchedulerDataObject, (MeetingAttendanceRecord)data, removed: true);
+                        sharingLog += CongregationSharingLogCreator.CreateSharingLogMeetingAttendanceRecord(JWSchedulerDataObject, (MeetingAttendanceRecord)data, sent: true);
                     }
 
                     if (removedData.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.MeetingAttendanceRecord))

@@ -45,7 +45,7 @@ namespace JW_Scheduler.DataConnection
                         string serializedItem = JsonConvert.SerializeObject(data);
                         PublicWitnessingReservation PublicWitnessingReservation = JsonConvert.DeserializeObject<PublicWitnessingReservation>(serializedItem)!;
                         JWSchedulerDataObject.AddUpdatePublicWitnessingReservation(PublicWitnessingReservation, true, false);
-                        sharingLog += CongregationSharingLogCreator.CreateSharingLogPublicWitnessingReservation(JWSchedulerDataObject, PublicWitnessingReservation);
+                        sharingLog += CongregationSharingLogCreator.CreateSharingLogPublicWitnessingReservation(JWSchedulerDataObject, PublicWitnessingReservation, false);
                     }
 
                     foreach (PublicWitnessingReservation PublicWitnessingReservation in dataToUpload)
@@ -113,7 +113,7 @@ namespace JW_Scheduler.DataConnection
                         string serializedItem = JsonConvert.SerializeObject(data);
                         PublicWitnessingTemplate PublicWitnessingTemplate = JsonConvert.DeserializeObject<PublicWitnessingTemplate>(serializedItem)!;
                         JWSchedulerDataObject.AddUpdatePublicWitnessingTemplate(PublicWitnessingTemplate, true);
-                        sharingLog += CongregationSharingLogCreator.CreateSharingLogPublicWitnessingTemplate(JWSchedulerDataObject, PublicWitnessingTemplate);
+                        sharingLog += CongregationSharingLogCreator.CreateSharingLogPublicWitnessingTemplate(JWSchedulerDataObject, PublicWitnessingTemplate, false);
                     }
 
                     foreach (PublicWitnessingTemplate PublicWitnessingTemplate in dataToUpload)

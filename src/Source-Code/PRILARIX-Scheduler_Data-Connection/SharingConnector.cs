@@ -29,7 +29,7 @@ namespace JW_Scheduler.DataConnection
                 Dictionary<string, dynamic> localDataList = JWSchedulerDataObject.Assignments.Where(x => HelperMethods.IsAssignmentPublicTalk(x.Type)).ToDictionary(x => x.ID.ToString(), x => (dynamic)x);
 
                 DocumentSnapshot sharingDocument = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_ASSIGNMENTS_PUBLIC_TALK).GetSnapshotAsync();
-                var syncLogs = SyncSpecificSharedDataList(sharingDocument, localDataList);
+                (string sharingLog, string infoLog, List<object> newDataList, List<object> deletedDataList) syncLogs = SyncSpecificSharedDataList(sharingDocument, localDataList);
 
                 sharingLog = syncLogs.sharingLog;
                 string specSharingLogInfo = syncLogs.infoLog;
@@ -52,7 +52,7 @@ namespace JW_Scheduler.DataConnection
                         Assignment newData = JsonConvert.DeserializeObject<Assignment>(dataStr);
 
                         JWSchedulerDataObject.AddUpdateAssignment(newData, true);
-                        sharingLog += CongregationSharingLogCreator.CreateSharingLogAssignmentPublicTalk(JWSchedulerDataObject, newData);
+                        sharingLog += CongregationSharingLogCreator.CreateSharingLogAssignmentPublicTalk(JWSchedulerDataObject, newData, false);
                     }
 
                     foreach (var data in deletedDataList)
@@ -67,7 +67,7 @@ namespace JW_Scheduler.DataConnection
                         JWSchedulerDataObject.DataTimestamps.AssignmentsPTTimestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                         timestampsUpdated.AssignmentsPTTimestamp = JWSchedulerDataObject.DataTimestamps.AssignmentsPTTimestamp;
 
-                        var encryptResponse = CompressEncryptSharedData(JsonConvert.SerializeObject(JWSchedulerDataObject.Assignments.Where(x => HelperMethods.IsAssignmentPublicTalk(x.Type)).GroupBy(x => x.ID).Select(x => x.First()).ToList(), jsonSettings));
+                        (bool isEncrytionSuccessful, string dataOrErrorMsg) encryptResponse = CompressEncryptSharedData(JsonConvert.SerializeObject(JWSchedulerDataObject.Assignments.Where(x => HelperMethods.IsAssignmentPublicTalk(x.Type)).GroupBy(x => x.ID).Select(x => x.First()).ToList(), jsonSettings));
                         bool isEncryptionSuccessful = encryptResponse.isEncrytionSuccessful;
                         string encryptedDataList = encryptResponse.dataOrErrorMsg;
 
@@ -106,7 +106,7 @@ namespace JW_Scheduler.DataConnection
                 Dictionary<string, dynamic> localDataList = JWSchedulerDataObject.Assignments.Where(x => HelperMethods.IsAssignmentWeekend(x.Type)).ToDictionary(x => x.ID.ToString(), x => (dynamic)x);
 
                 DocumentSnapshot sharingDocument = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_ASSIGNMENTS_WEEKEND).GetSnapshotAsync();
-                var syncLogs = SyncSpecificSharedDataList(sharingDocument, localDataList);
+                (string sharingLog, string infoLog, List<object> newDataList, List<object> deletedDataList) syncLogs = SyncSpecificSharedDataList(sharingDocument, localDataList);
 
                 sharingLog = syncLogs.sharingLog;
                 string specSharingLogInfo = syncLogs.infoLog;
@@ -129,7 +129,7 @@ namespace JW_Scheduler.DataConnection
                         Assignment newData = JsonConvert.DeserializeObject<Assignment>(dataStr);
 
                         JWSchedulerDataObject.AddUpdateAssignment(newData, true);
-                        sharingLog += CongregationSharingLogCreator.CreateSharingLogAssignmentWeekend(JWSchedulerDataObject, newData);
+                        sharingLog += CongregationSharingLogCreator.CreateSharingLogAssignmentWeekend(JWSchedulerDataObject, newData, false);
                     }
 
                     foreach (var data in deletedDataList)
@@ -143,7 +143,7 @@ namespace JW_Scheduler.DataConnection
                         JWSchedulerDataObject.DataTimestamps.AssignmentsWeekendTimestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                         timestampsUpdated.AssignmentsWeekendTimestamp = JWSchedulerDataObject.DataTimestamps.AssignmentsWeekendTimestamp;
 
-                        var encryptResponse = CompressEncryptSharedData(JsonConvert.SerializeObject(JWSchedulerDataObject.Assignments.Where(x => HelperMethods.IsAssignmentWeekend(x.Type)).GroupBy(x => x.ID).Select(x => x.First()).ToList(), jsonSettings));
+                        (bool isEncrytionSuccessful, string dataOrErrorMsg) encryptResponse = CompressEncryptSharedData(JsonConvert.SerializeObject(JWSchedulerDataObject.Assignments.Where(x => HelperMethods.IsAssignmentWeekend(x.Type)).GroupBy(x => x.ID).Select(x => x.First()).ToList(), jsonSettings));
                         bool isEncryptionSuccessful = encryptResponse.isEncrytionSuccessful;
                         string encryptedDataList = encryptResponse.dataOrErrorMsg;
 

@@ -8,6 +8,7 @@ using JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using Newtonsoft.Json;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Management;
 using System.Threading.Tasks;
@@ -29,7 +30,7 @@ namespace JW_Scheduler.DataConnection
                 var serverDataSnapshot = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_TERRITORIES2).GetSnapshotAsync();
 
                 // Get the comparison data
-                var comparisonDataTuple = SyncSpecificSharedDataList(serverDataSnapshot, localDataDictionary);
+                (string sharingLog, string errorLog, List<object> serverUpdatedData, List<object> localUpdatedData) comparisonDataTuple = SyncSpecificSharedDataList(serverDataSnapshot, localDataDictionary);
 
                 // Set the revert logs
                 sharingLog = comparisonDataTuple.sharingLog;
@@ -74,7 +75,7 @@ namespace JW_Scheduler.DataConnection
                     JWSchedulerDataObject.DataTimestamps.Territories2Timestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                     timestampsUpdated.Territories2Timestamp = JWSchedulerDataObject.DataTimestamps.Territories2Timestamp;
 
-                    var encryptCompress = CompressEncryptSharedData(JsonConvert.SerializeObject(JWSchedulerDataObject.Territories.Where(x => HelperMethods.IsIDInGroup(x.ID, 2)).GroupBy(x => x.ID).Select(x => x.First()).ToList(), jsonSettings));
+                    (bool isSuccess, string encryptedStr) encryptCompress = CompressEncryptSharedData(JsonConvert.SerializeObject(JWSchedulerDataObject.Territories.Where(x => HelperMethods.IsIDInGroup(x.ID, 2)).GroupBy(x => x.ID).Select(x => x.First()).ToList(), jsonSettings));
                     var success = encryptCompress.isSuccess;
                     var encryptedString = encryptCompress.encryptedStr;
 
@@ -113,7 +114,7 @@ namespace JW_Scheduler.DataConnection
                 var serverDataSnapshot = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_TERRITORIES3).GetSnapshotAsync();
 
                 // Get the comparison data
-                var comparisonDataTuple = SyncSpecificSharedDataList(serverDataSnapshot, localDataDictionary);
+                (string sharingLog, string errorLog, List<object> serverUpdatedData, List<object> localUpdatedData) comparisonDataTuple = SyncSpecificSharedDataList(serverDataSnapshot, localDataDictionary);
 
                 // Set the revert logs
                 sharingLog = comparisonDataTuple.sharingLog;
@@ -158,7 +159,7 @@ namespace JW_Scheduler.DataConnection
                     JWSchedulerDataObject.DataTimestamps.Territories3Timestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                     timestampsUpdated.Territories3Timestamp = JWSchedulerDataObject.DataTimestamps.Territories3Timestamp;
 
-                    var encryptCompress = CompressEncryptSharedData(JsonConvert.SerializeObject(JWSchedulerDataObject.Territories.Where(x => HelperMethods.IsIDInGroup(x.ID, 3)).GroupBy(x => x.ID).Select(x => x.First()).ToList(), jsonSettings));
+                    (bool isSuccess, string encryptedStr) encryptCompress = CompressEncryptSharedData(JsonConvert.SerializeObject(JWSchedulerDataObject.Territories.Where(x => HelperMethods.IsIDInGroup(x.ID, 3)).GroupBy(x => x.ID).Select(x => x.First()).ToList(), jsonSettings));
                     var success = encryptCompress.isSuccess;
                     var encryptedString = encryptCompress.encryptedStr;
 

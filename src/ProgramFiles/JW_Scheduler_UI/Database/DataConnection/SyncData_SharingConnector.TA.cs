@@ -22,7 +22,7 @@ namespace JW_Scheduler.DataConnection
 
             try
             {
-                Dictionary<string, object> localDataDictionary = JWSchedulerDataObject.TerritoryAddresses.Where(x => x.ID.IsIDInGroup(1)).ToDictionary(x => x.ID.ToString(), x => (object)x);
+                Dictionary<string, object> localDataDictionary = JWSchedulerDataObject.TerritoryAddresses.Where(x => HelperMethods.IsIDInGroup(x.ID, 1)).ToDictionary(x => x.ID.ToString(), x => (object)x);
                 List<object> modifiedList, addedList;
                 DocumentSnapshot snapshot = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_TERRITORY_ADDRESSES1).GetSnapshotAsync();
                 (sharingLog, syncErrorMessage, modifiedList, addedList) = SyncSpecificSharedDataList(snapshot, localDataDictionary);
@@ -52,7 +52,7 @@ namespace JW_Scheduler.DataConnection
                     {
                         JWSchedulerDataObject.DataTimestamps.TerritoryAddresses1Timestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                         timestampsUpdated.TerritoryAddresses1Timestamp = JWSchedulerDataObject.DataTimestamps.TerritoryAddresses1Timestamp;
-                        (bool isSuccess, string compressedAndEncryptedData) = CompressEncryptSharedData(JsonConvert.SerializeObject(JWSchedulerDataObject.TerritoryAddresses.Where(x => x.ID.IsIDInGroup(1)).GroupBy(x => x.ID).Select(x => x.First()).ToList(), jsonSettings));
+                        (bool isSuccess, string compressedAndEncryptedData) = CompressEncryptSharedData(JsonConvert.SerializeObject(JWSchedulerDataObject.TerritoryAddresses.Where(x => HelperMethods.IsIDInGroup(x.ID, 1)).GroupBy(x => x.ID).Select(x => x.First()).ToList(), jsonSettings));
                         if (isSuccess)
                         {
                             var aws_SheetHistoryData = new { CompressedData = compressedAndEncryptedData };
@@ -88,7 +88,7 @@ namespace JW_Scheduler.DataConnection
 
             try
             {
-                Dictionary<string, object> localDataDictionary = JWSchedulerDataObject.TerritoryAddresses.Where(x => x.ID.IsIDInGroup(2)).ToDictionary(x => x.ID.ToString(), x => (object)x);
+                Dictionary<string, object> localDataDictionary = JWSchedulerDataObject.TerritoryAddresses.Where(x => HelperMethods.IsIDInGroup(x.ID, 2)).ToDictionary(x => x.ID.ToString(), x => (object)x);
                 List<object> modifiedList, addedList;
                 DocumentSnapshot snapshot = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_TERRITORY_ADDRESSES2).GetSnapshotAsync();
                 (sharingLog, syncErrorMessage, modifiedList, addedList) = SyncSpecificSharedDataList(snapshot, localDataDictionary);
@@ -118,7 +118,7 @@ namespace JW_Scheduler.DataConnection
                     {
                         JWSchedulerDataObject.DataTimestamps.TerritoryAddresses2Timestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                         timestampsUpdated.TerritoryAddresses2Timestamp = JWSchedulerDataObject.DataTimestamps.TerritoryAddresses2Timestamp;
-                        (bool isSuccess, string compressedAndEncryptedData) = CompressEncryptSharedData(JsonConvert.SerializeObject(JWSchedulerDataObject.TerritoryAddresses.Where(x => x.ID.IsIDInGroup(2)).GroupBy(x => x.ID).Select(x => x.First()).ToList(), jsonSettings));
+                        (bool isSuccess, string compressedAndEncryptedData) = CompressEncryptSharedData(JsonConvert.SerializeObject(JWSchedulerDataObject.TerritoryAddresses.Where(x => HelperMethods.IsIDInGroup(x.ID, 2)).GroupBy(x => x.ID).Select(x => x.First()).ToList(), jsonSettings));
                         if (isSuccess)
                         {
                             var aws_SheetHistoryData = new { CompressedData = compressedAndEncryptedData };
