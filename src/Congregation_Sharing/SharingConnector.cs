@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security;
 using System.Threading.Tasks;
-using static JW_Scheduler.Backup.Backup;
 
 namespace JW_Scheduler.DataConnection
 {

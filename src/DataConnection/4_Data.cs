@@ -59,7 +59,7 @@ namespace JW_Scheduler.DataConnection
 
                         if (isSuccessful)
                         {
-                            await docRef.SetAsync(new { SharedData = compressedDataBase64Encoded });
+                            await docRef.SetAsync(new { data = compressedDataBase64Encoded });
                         }
                         else
                         {
@@ -137,7 +137,7 @@ namespace JW_Scheduler.DataConnection
 
                         if (isSuccessful)
                         {
-                            await docRef.SetAsync(new { SharedData = compressedDataBase64Encoded });
+                            await docRef.SetAsync(new { data = compressedDataBase64Encoded });
                         }
                         else
                         {

@@ -16,7 +16,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
-using static JW_Scheduler.Helpers.GeneralHelpers;
 using static JW_Scheduler.Helpers.HelperMethods;
 using static JW_Scheduler.UI_Objects.ProgramConstants;
 
@@ -46,7 +45,7 @@ namespace JW_Scheduler.DataConnection
                         WriteBatch batch = db.StartBatch();
                         batch.Delete(_sharedDataCollectionReference.Document(dataDocument));
 
-                        var json2 = JsonConvert.SerializeObject(dataObject, jsonSettings);
+                        string json2 = JsonConvert.SerializeObject(dataObject, jsonSettings);
 
                         var isEncryptionSuccessful = false;
                         var sharedDataCompressedEncrypted = "";
@@ -55,7 +54,7 @@ namespace JW_Scheduler.DataConnection
                         if (isEncryptionSuccessful)
                         {
 
-                            batch.Set(_sharedDataCollectionReference.Document(dataDocument), new { s = sharedDataCompressedEncrypted });
+                            batch.Set(_sharedDataCollectionReference.Document(dataDocument), new { data = sharedDataCompressedEncrypted });
 
                             batch.Set(_dataTimestampsDocumentReference, timestampObject, SetOptions.MergeAll);
 
