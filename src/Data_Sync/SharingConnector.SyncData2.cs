@@ -119,7 +119,7 @@ namespace JW_Scheduler.DataConnection
                 foreach (var serverDataItem in mergeIntoLocalData)
                 {
                     TerritoryAddressApartment serverTerritoryAddress = JsonConvert.DeserializeObject<TerritoryAddressApartment>(JsonConvert.SerializeObject(serverDataItem));
-                    JWSchedulerDataObject.AddUpdateTerritoryAddressApartment(serverTerritoryAddress, true);
+                    JWSchedulerDataObject.AddUpdateTerritoryAddressApartment(serverTerritoryAddress, true, false);
                     sharingLog += CongregationSharingLogCreator.CreateSharingLogTerritoryAddressApartment(JWSchedulerDataObject, serverTerritoryAddress, false);
                 }
 

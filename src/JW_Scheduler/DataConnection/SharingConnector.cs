@@ -56,7 +56,7 @@ namespace JW_Scheduler.DataConnection {
       if (sharedDataType == SharedDataTypes.PublicWitnessingLocation || pullAllData) { JWSchedulerDataObject.ClearAllPublicWitnessing(true); }
       if (sharedDataType == SharedDataTypes.PublicWitnessingTemplate || pullAllData) { JWSchedulerDataObject.ClearAllPublicWitnessing(true); }
       if (sharedDataType == SharedDataTypes.PublicWitnessingReservation || pullAllData) { JWSchedulerDataObject.ClearAllPublicWitnessingReservations(true); }
-      if (sharedDataType == SharedDataTypes.MaintenanceTask || pullAllData) { JWSchedulerDataObject.ClearAllMaintenance(true); }
+      if (sharedDataType == SharedDataTypes.MaintenanceTask || pullAllData) { JWSchedulerDataObject.ClearAllMaintenanceTasks(true); }
       if (sharedDataType == SharedDataTypes.MaintenanceTaskCategory || pullAllData) { JWSchedulerDataObject.ClearAllMaintenanceTaskCategories(true); }
       if (sharedDataType == SharedDataTypes.COVisitActivity || pullAllData) { JWSchedulerDataObject.ClearAllCOVisitActivities(true); }
       if (sharedDataType == SharedDataTypes.Territory1 || sharedDataType == SharedDataTypes.Territory2 || sharedDataType == SharedDataTypes.Territory3 || pullAllData) { JWSchedulerDataObject.ClearAllTerritories(true); }

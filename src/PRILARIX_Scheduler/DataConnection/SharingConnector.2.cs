@@ -302,7 +302,7 @@ namespace JW_Scheduler.DataConnection
 
             if (sharedDataType == SharedDataTypes.MaintenanceTask || pullAllData)
             {
-                JWSchedulerDataObject.ClearAllMaintenance(true);
+                JWSchedulerDataObject.ClearAllMaintenanceTasks(true);
             }
 
             if (sharedDataType == SharedDataTypes.MaintenanceTaskCategory || pullAllData)
