@@ -211,6 +211,34 @@ namespace JW_Scheduler.Models
             }
         }
 
+        public ObservableCollection<TerritoryCategory> TerritoryCategories
+        {
+            get => _territoryCategories;
+            set
+            {
+                if (_territoryCategories != value)
+                {
+                    _territoryCategories = value;
+                    RaisePropertyChanged(nameof(TerritoryCategories));
+                    RaisePropertyChanged("TerritoryCategoriesList");
+                }
+            }
+        }
+
+        public ObservableCollection<TerritoryArea> TerritoryAreas
+        {
+            get => _territoryAreas;
+            set
+            {
+                if (_territoryAreas != value)
+                {
+                    _territoryAreas = value;
+                    RaisePropertyChanged(nameof(TerritoryAreas));
+                    RaisePropertyChanged("TerritoryAreasList");
+                }
+            }
+        }
+
         public void AddUpdateCongregationAnnouncement(CongregationAnnouncement congregationAnnouncement, bool fromSharing)
         {
             congregationAnnouncement.PropertyChanged += _congregationAnnouncementChangedEventHandler;
@@ -534,16 +562,16 @@ namespace JW_Scheduler.Models
         public void AddUpdateTerritoryArea(TerritoryArea territoryArea, bool fromSharing)
         {
             territoryArea.PropertyChanged += _territoryAreaChangedEventHandler;
-            int index = _territoryAreas.IndexOf(_territoryAreas.FirstOrDefault(x => x.ID == territoryArea.ID));
+            int index = TerritoryAreas.IndexOf(TerritoryAreas.FirstOrDefault(x => x.ID == territoryArea.ID));
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
                 if (index != -1)
                 {
-                    _territoryAreas[index] = territoryArea;
+                    TerritoryAreas[index] = territoryArea;
                 }
                 else
                 {
-                    _territoryAreas.Add(territoryArea);
+                    TerritoryAreas.Add(territoryArea);
                 }
             }));
 
@@ -570,7 +598,7 @@ namespace JW_Scheduler.Models
         {
             DataTimestamps.TerritoryAreasTimestamp = SharingTimestampNow();
 
-            foreach (TerritoryArea item in _territoryAreas.ToList())
+            foreach (TerritoryArea item in TerritoryAreas.ToList())
             {
                 item.Timestamp = DataTimestamps.TerritoryAreasTimestamp;
             }
@@ -578,7 +606,7 @@ namespace JW_Scheduler.Models
 
         public void ClearAllTerritoryAreas(bool pullData = false)
         {
-            _territoryAreas.Clear();
+            TerritoryAreas.Clear();
             DataTimestamps.TerritoryAreasTimestamp = pullData ? -1 : 0;
 
             _savingTerritoryAreas = true;
@@ -642,16 +670,16 @@ namespace JW_Scheduler.Models
         public void AddUpdateTerritoryCategory(TerritoryCategory territoryCategory, bool fromSharing)
         {
             territoryCategory.PropertyChanged += _territoryCategoryChangedEventHandler;
-            int index = _territoryCategories.IndexOf(_territoryCategories.FirstOrDefault(x => x.ID == territoryCategory.ID));
+            int index = TerritoryCategories.IndexOf(TerritoryCategories.FirstOrDefault(x => x.ID == territoryCategory.ID));
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
                 if (index != -1)
                 {
-                    _territoryCategories[index] = territoryCategory;
+                    TerritoryCategories[index] = territoryCategory;
                 }
                 else
                 {
-                    _territoryCategories.Add(territoryCategory);
+                    TerritoryCategories.Add(territoryCategory);
                 }
             }));
 
@@ -678,7 +706,7 @@ namespace JW_Scheduler.Models
         {
             DataTimestamps.TerritoryCategoriesTimestamp = SharingTimestampNow();
 
-            foreach (TerritoryCategory item in _territoryCategories.ToList())
+            foreach (TerritoryCategory item in TerritoryCategories.ToList())
             {
                 item.Timestamp = DataTimestamps.TerritoryCategoriesTimestamp;
             }
@@ -686,7 +714,7 @@ namespace JW_Scheduler.Models
 
         public void ClearAllTerritoryCategories(bool pullData = false)
         {
-            _territoryCategories.Clear();
+            TerritoryCategories.Clear();
             DataTimestamps.TerritoryCategoriesTimestamp = pullData ? -1 : 0;
 
             _savingTerritoryCategories = true;
@@ -878,7 +906,7 @@ namespace JW_Scheduler.Models
                 return "";
             }
 
-            TerritoryCategory category = _territoryCategories.FirstOrDefault(x => x.ID == territory.CategoryID && !x.Deleted);
+            TerritoryCategory category = TerritoryCategories.FirstOrDefault(x => x.ID == territory.CategoryID && !x.Deleted);
             string code = category == null || string.IsNullOrWhiteSpace(category.Code) ? territory.DisplayNumber : category.Code + "-" + territory.DisplayNumber;
 
             return category == null || string.IsNullOrWhiteSpace(category.Name) ? code : code + " " + category.Name;

@@ -3,6 +3,8 @@ using JW_Scheduler.UI_Objects.Enums;
 using MicroMvvm;
 using Newtonsoft.Json;
 using System.Collections.Generic;
+using System.Linq;
+using JW_Scheduler.Helpers;
 
 namespace JW_Scheduler.DataConnection
 {
@@ -226,6 +228,145 @@ namespace JW_Scheduler.DataConnection
             }
 
             return text;
+        }
+
+        /// <summary>
+        /// The local data of a shared data type, keyed by ID as the server's list is (the counterpart of AddUpdateLocalSharedDataList):
+        /// the same selections as the Sync... methods of SharingConnector (territory lists by ID group, assignments by type,
+        /// only custom e-mail templates, user tasks that are not local to this user).
+        /// </summary>
+        public static Dictionary<string, object> GetLocalDataDictionary(SharedDataTypes sharedDataType, JWSchedulerDataObject JWSchedulerDataObject)
+        {
+            switch (sharedDataType)
+            {
+                case SharedDataTypes.Congregation:
+                    return ToLocalDataDictionary(new[] { JWSchedulerDataObject.Congregation });
+                case SharedDataTypes.CongregationApp:
+                    return ToLocalDataDictionary(new[] { JWSchedulerDataObject.CongregationApp });
+                case SharedDataTypes.CongregationSchedule:
+                    return ToLocalDataDictionary(new[] { JWSchedulerDataObject.CongregationSchedule });
+                case SharedDataTypes.CongregationTerritory:
+                    return ToLocalDataDictionary(new[] { JWSchedulerDataObject.CongregationTerritory });
+                case SharedDataTypes.CongregationAnnouncement:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.CongregationAnnouncements);
+                case SharedDataTypes.CongregationDocument:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.CongregationDocuments);
+                case SharedDataTypes.CongregationEvent:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.CongregationEvents);
+                case SharedDataTypes.CongregationFieldServiceReport:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.CongregationFieldServiceReports);
+                case SharedDataTypes.FieldServiceGroup:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.FieldServiceGroups);
+                case SharedDataTypes.OtherGroup:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.OtherGroups);
+                case SharedDataTypes.Family:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.Families);
+                case SharedDataTypes.Circuit:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.Circuits);
+                case SharedDataTypes.PublicSpeakerCongregation:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.PublicSpeakerCongregations);
+                case SharedDataTypes.PublicSpeaker:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.PublicSpeakers);
+                case SharedDataTypes.PublicSpeakerRequest:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.PublicSpeakerRequests);
+                case SharedDataTypes.MeetingAttendanceRecord:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.MeetingAttendanceRecords);
+                case SharedDataTypes.LiteratureRequest:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.LiteratureRequests);
+                case SharedDataTypes.LiteratureItem:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.LiteratureItems);
+                case SharedDataTypes.Person:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.Persons);
+                case SharedDataTypes.AwayPeriod:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.UnavailablePeriods);
+                case SharedDataTypes.EmergencyContact:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.EmergencyContacts);
+                case SharedDataTypes.PublisherReport:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.PublisherReports);
+                case SharedDataTypes.CLMSchedule:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.CLMSchedules);
+                case SharedDataTypes.CLMAssignment:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.CLMAssignments);
+                case SharedDataTypes.LocalNeed:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.LocalNeeds);
+                case SharedDataTypes.WeekendMeetingSchedule:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.WeekendMeetingSchedules);
+                case SharedDataTypes.AssignmentPublicTalk:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.Assignments.Where(x => HelperMethods.IsAssignmentPublicTalk(x.Type)));
+                case SharedDataTypes.AssignmentWeekend:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.Assignments.Where(x => HelperMethods.IsAssignmentWeekend(x.Type)));
+                case SharedDataTypes.AssignmentFieldService:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.Assignments.Where(x => HelperMethods.IsAssignmentFieldService(x.Type)));
+                case SharedDataTypes.Duty:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.Duties);
+                case SharedDataTypes.FieldServiceLocation:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.FieldServiceLocations);
+                case SharedDataTypes.FieldServiceMeeting:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.FieldServiceMeetings);
+                case SharedDataTypes.FieldServiceTemplate:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.FieldServiceTemplates);
+                case SharedDataTypes.PublicWitnessingLocation:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.PublicWitnessingLocations);
+                case SharedDataTypes.PublicWitnessingReservation:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.PublicWitnessingReservations);
+                case SharedDataTypes.PublicWitnessingTemplate:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.PublicWitnessingTemplates);
+                case SharedDataTypes.MaintenanceTaskCategory:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.MaintenanceTaskCategories);
+                case SharedDataTypes.MaintenanceTask:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.MaintenanceTasks);
+                case SharedDataTypes.COVisitActivity:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.COVisitActivities);
+                case SharedDataTypes.Territory1:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.Territories.Where(x => HelperMethods.IsIDInGroup(x.ID, 1)));
+                case SharedDataTypes.Territory2:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.Territories.Where(x => HelperMethods.IsIDInGroup(x.ID, 2)));
+                case SharedDataTypes.Territory3:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.Territories.Where(x => HelperMethods.IsIDInGroup(x.ID, 3)));
+                case SharedDataTypes.TerritoryAddress1:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.TerritoryAddresses.Where(x => HelperMethods.IsIDInGroup(x.ID, 1)));
+                case SharedDataTypes.TerritoryAddress2:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.TerritoryAddresses.Where(x => HelperMethods.IsIDInGroup(x.ID, 2)));
+                case SharedDataTypes.TerritoryAddress3:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.TerritoryAddresses.Where(x => HelperMethods.IsIDInGroup(x.ID, 3)));
+                case SharedDataTypes.TerritoryAddressApartment1:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.TerritoryAddressApartments.Where(x => HelperMethods.IsIDInGroup(x.ID, 1)));
+                case SharedDataTypes.TerritoryAddressApartment2:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.TerritoryAddressApartments.Where(x => HelperMethods.IsIDInGroup(x.ID, 2)));
+                case SharedDataTypes.TerritoryAddressApartment3:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.TerritoryAddressApartments.Where(x => HelperMethods.IsIDInGroup(x.ID, 3)));
+                case SharedDataTypes.TerritoryAssignment:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.TerritoryAssignments);
+                case SharedDataTypes.TerritoryCampaign:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.TerritoryCampaigns);
+                case SharedDataTypes.TerritoryCategory:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.TerritoryCategories);
+                case SharedDataTypes.TerritoryArea:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.TerritoryAreas);
+                case SharedDataTypes.TerritoryLabel:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.TerritoryLabels);
+                case SharedDataTypes.TaskUser:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.TasksUser.Where(x => x.IsMyLocalTask(JWSchedulerDataObject.Settings.SharedPersonID) == false));
+                case SharedDataTypes.EmailTemplate:
+                    return ToLocalDataDictionary(JWSchedulerDataObject.EmailTemplates.Where(x => x.Custom is true));
+                default:
+                    return new Dictionary<string, object>();
+            }
+        }
+
+        private static Dictionary<string, object> ToLocalDataDictionary(IEnumerable<dynamic> localData)
+        {
+            Dictionary<string, object> localDataDictionary = new Dictionary<string, object>();
+            foreach (dynamic data in localData)
+            {
+                string id = data?.ID.ToString();
+                if (id != null && !localDataDictionary.ContainsKey(id))
+                {
+                    localDataDictionary.Add(id, data);
+                }
+            }
+
+            return localDataDictionary;
         }
     }
 }

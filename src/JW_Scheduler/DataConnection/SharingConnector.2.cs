@@ -47,7 +47,7 @@ namespace JW_Scheduler.DataConnection
 						}
 						else if (JWSchedulerDataObject.CongregationApp.Timestamp < serverCongregationApp.Timestamp)
 						{
-							JWSchedulerDataObject.UpdateCongregationApp(serverCongregationApp, suppressNotifyPropertyChanged: true);
+							JWSchedulerDataObject.UpdateCongregationApp(serverCongregationApp, fromSharing: true);
 							JWSchedulerDataObject.DataTimestamps.CongregationAppTimestamp = serverDataTimestamp;
 							sharingLog += CongregationSharingLogCreator.CreateSharingLogCongregationApp(JWSchedulerDataObject, JWSchedulerDataObject.CongregationApp, false);
 						}
@@ -121,7 +121,7 @@ namespace JW_Scheduler.DataConnection
 						}
 						else if (JWSchedulerDataObject.CongregationSchedule.Timestamp < serverCongregationSchedule.Timestamp)
 						{
-							JWSchedulerDataObject.UpdateCongregationSchedule(serverCongregationSchedule, suppressNotifyPropertyChanged: true);
+							JWSchedulerDataObject.UpdateCongregationSchedule(serverCongregationSchedule, fromSharing: true);
 							JWSchedulerDataObject.DataTimestamps.CongregationScheduleTimestamp = serverDataTimestamp;
 							sharingLog += CongregationSharingLogCreator.CreateSharingLogCongregationSchedule(JWSchedulerDataObject, JWSchedulerDataObject.CongregationSchedule, false);
 						}
@@ -195,7 +195,7 @@ namespace JW_Scheduler.DataConnection
 						}
 						else if (JWSchedulerDataObject.CongregationTerritory.Timestamp < serverCongregationTerritory.Timestamp)
 						{
-							JWSchedulerDataObject.UpdateCongregationTerritory(serverCongregationTerritory, suppressNotifyPropertyChanged: true);
+							JWSchedulerDataObject.UpdateCongregationTerritory(serverCongregationTerritory, fromSharing: true);
 							JWSchedulerDataObject.DataTimestamps.CongregationTerritoryTimestamp = serverDataTimestamp;
 							sharingLog += CongregationSharingLogCreator.CreateSharingLogCongregationTerritory(JWSchedulerDataObject, JWSchedulerDataObject.CongregationTerritory, false);
 						}
@@ -265,7 +265,7 @@ namespace JW_Scheduler.DataConnection
 				{
 					var json = JsonConvert.SerializeObject(li);
 					var congregationAnnouncement = JsonConvert.DeserializeObject<JW_Scheduler.Models.CongregationAnnouncement>(json);
-					JWSchedulerDataObject.AddUpdateCongregationAnnouncement(congregationAnnouncement, suppressNotifyPropertyChanged: true);
+					JWSchedulerDataObject.AddUpdateCongregationAnnouncement(congregationAnnouncement, fromSharing: true);
 					sharingLog += CongregationSharingLogCreator.CreateSharingLogCongregationAnnouncement(JWSchedulerDataObject, congregationAnnouncement, false);
 				}
 

@@ -68,7 +68,7 @@ namespace JW_Scheduler.DataConnection
                             {
                                 await _sharingLogsDocumentReference.SetAsync(new
                                 {
-                                    a = FieldValue.ArrayUnion(sharingLogsCompressedEncrypted),
+                                    logs = FieldValue.ArrayUnion(sharingLogsCompressedEncrypted),
                                     expiryDate = DateTime.Now.AddDays(ProgramConstants.DATA_EXPIRY_DAYS_SHARING_LOG).ToUniversalTime(),
                                 }, SetOptions.MergeAll);
                             }

@@ -607,7 +607,7 @@ namespace JW_Scheduler.DataConnection
                             {
                                 await _sharingLogsDocumentReference.SetAsync(new
                                 {
-                                    logsList = FieldValue.ArrayUnion(sharingLogsSerialized),
+                                    logs = FieldValue.ArrayUnion(sharingLogsSerialized),
                                     expiryDate = DateTime.Now.AddDays(ProgramConstants.DATA_EXPIRY_DAYS_SHARING_LOG).ToUniversalTime(),
                                 }, SetOptions.MergeAll);
                             }
