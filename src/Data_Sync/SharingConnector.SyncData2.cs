@@ -69,7 +69,7 @@ namespace JW_Scheduler.DataConnection
                     {
                         await _sharedDataCollectionReference
                             .Document(ProgramConstants.CONGREGATION_SHARING_TERRITORY_ADDRESSES3)
-                            .SetAsync(new FirestoreBytesData<string>(serializeResults));
+                            .SetAsync(new { data = serializeResults });
                     }
                     else
                     {
@@ -119,7 +119,7 @@ namespace JW_Scheduler.DataConnection
                 foreach (var serverDataItem in mergeIntoLocalData)
                 {
                     TerritoryAddressApartment serverTerritoryAddress = JsonConvert.DeserializeObject<TerritoryAddressApartment>(JsonConvert.SerializeObject(serverDataItem));
-                    JWSchedulerDataObject.AddUpdateTerritoryAddressApartment(serverTerritoryAddress, true);
+                    JWSchedulerDataObject.AddUpdateTerritoryAddressApartment(serverTerritoryAddress, true, false);
                     sharingLog += CongregationSharingLogCreator.CreateSharingLogTerritoryAddressApartment(JWSchedulerDataObject, serverTerritoryAddress, false);
                 }
 
@@ -144,7 +144,7 @@ namespace JW_Scheduler.DataConnection
                     {
                         await _sharedDataCollectionReference
                             .Document(ProgramConstants.CONGREGATION_SHARING_TERRITORY_ADDRESS_APARTMENTS1)
-                            .SetAsync(new FirestoreBytesData<string>(serializeResults));
+                            .SetAsync(new { data = serializeResults });
                     }
                     else
                     {
