@@ -16,7 +16,7 @@ namespace JW_Scheduler.DataConnection
                 var decryptedJson = StringCipher.DecryptAppDataLight(appDataToReceive.Data, JWSchedulerDataObject.AppPersonDataKey(appDataToReceive.PersonID.ToString()));
                 if (decryptedJson == "DataCouldNotBeDecrypted")
                 {
-                    return "ERROR - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + ". " + JWSchedulerDataObject.GetPersonName(appDataToReceive.PersonID) + Environment.NewLine + JWSchedulerDataObject.ProgramUI.AppUnableToDecryptMessage2;
+                    return "ERROR - " + JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + ". " + JWSchedulerDataObject.GetPersonName(appDataToReceive.PersonID, UI_Objects.Enums.NameFormats.DisplayName) + Environment.NewLine + JWSchedulerDataObject.ProgramUI.AppUnableToDecryptMessage2;
                 }
                 dynamic appDataObj = JsonConvert.DeserializeObject<ExpandoObject>(decryptedJson);
                 int.TryParse(appDataObj.ID, out addID);
@@ -38,7 +38,7 @@ namespace JW_Scheduler.DataConnection
                 addObj.AppImportID = appDataToReceive.DataID;
                 var emergencyContactAdd = addObj;
                 JWSchedulerDataObject.ReceivedEmergencyContacts.Add(emergencyContactAdd);
-                return JWSchedulerDataObject.GetPersonName(appDataToReceive.PersonID);
+                return JWSchedulerDataObject.GetPersonName(appDataToReceive.PersonID, UI_Objects.Enums.NameFormats.DisplayName);
             }
             catch (Exception ex)
             {

@@ -143,11 +143,11 @@ namespace JW_Scheduler.DataConnection
                     // WEB
                     HttpClient client = new HttpClient();
                     client.DefaultRequestHeaders.Add("Accept", "aplication/json");
-                    var stringContent = new StringContent(JsonHelper.ConvertToJson(new { CongregationID = JWSchedulerDataObject.Congregation.ID, CongregationPIN = congregationPIN }), Encoding.UTF8, "application/json");
-                    var response = await client.PostAsync(appServer.SchedulerFirebaseUrl + "/create_login_token_v4", stringContent);
+                    var stringContent = new StringContent(Newtonsoft.Json.JsonConvert.SerializeObject(new { CongregationID = JWSchedulerDataObject.Congregation.ID, CongregationPIN = congregationPIN }), Encoding.UTF8, "application/json");
+                    var response = await client.PostAsync(appServer.CloudFunctions.TrimEnd('/') + "/create_login_token_v4", stringContent);
 
                     string responseStr = await response.Content.ReadAsStringAsync();
-                    AuthenticationTokenResponse authenticationTokenResponse = JsonHelper.Deserialize<AuthenticationTokenResponse>(responseStr);
+                    AuthenticationTokenResponse authenticationTokenResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<AuthenticationTokenResponse>(responseStr);
                     if (authenticationTokenResponse != null)
                     {
                         return (authenticationTokenResponse, "");

@@ -1,9 +1,22 @@
 using System;
+using JW_Scheduler.Models;
+using Newtonsoft.Json;
 
 namespace JW_Scheduler.DataConnection
 {
     public static partial class AppObjectCreator
     {
+        // The same settings as AppConnector's: default values are left out of the objects sent to the app.
+        private static readonly JsonSerializerSettings jsonSettings = new JsonSerializerSettings { DefaultValueHandling = DefaultValueHandling.Ignore };
+
+        /// <summary>
+        /// Data sent to the app: the JSON text GZip-compressed (StringCompressor.CompressGZip) and then encrypted with the
+        /// app key (StringCipher.EncryptAppDataLight), as CompressEncryptSharedData does for the shared data.
+        /// </summary>
+        public static string CompressEncryptData(string json, string key)
+        {
+            return StringCipher.EncryptAppDataLight(StringCompressor.CompressGZip(json), key);
+        }
     }
 
     public class AuthenticationTokenResponse
@@ -18,5 +31,33 @@ namespace JW_Scheduler.DataConnection
         public string verificationToken { get; set; } = "";
         public string cPK { get; set; } = "";
         public string orderReference { get; set; } = "";
+    }
+
+    /// <summary>Body of a call to a Firebase callable function: { "data": requestToken }.</summary>
+    public class AuthenticationTokenRequest
+    {
+        public AuthenticationTokenRequest(string requestToken)
+        {
+            data = requestToken;
+        }
+
+        public string data { get; set; }
+    }
+
+    /// <summary>Body of the congregation ID check: { "data": congregationID }.</summary>
+    public class CheckCongregationIDRequest
+    {
+        public CheckCongregationIDRequest(string congregationID)
+        {
+            data = congregationID;
+        }
+
+        public string data { get; set; }
+    }
+
+    /// <summary>Answer of the congregation ID check: { "result": true } when the ID is known.</summary>
+    public class CheckCongregationIDResponse
+    {
+        public bool result { get; set; }
     }
 }

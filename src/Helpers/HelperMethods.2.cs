@@ -483,7 +483,7 @@ namespace JW_Scheduler.Helpers
                     }
 
                     // Duties
-                    foreach (Duty duty in JWSchedulerDataObject.DutiesList.Where(x => IsStandardDuty(x.Type) && x.Date.Date == checkDate.Date && x.AssignTo == Enums.Privilege.No && x.UserID == person.PersonID))
+                    foreach (Duty duty in JWSchedulerDataObject.DutiesList.Where(x => IsStandardDuty(x.Type) && x.Date.Date == checkDate.Date && x.AssignTo == Enums.ScheduleAssignToTypes.Person && x.UserID == person.PersonID))
                     {
                         returner += JWSchedulerDataObject.GetDutyName(duty.Type) + Environment.NewLine;
                     }
@@ -492,7 +492,7 @@ namespace JW_Scheduler.Helpers
             else
             {
 
-                foreach (Duty duty in JWSchedulerDataObject.DutiesList.Where(x => IsStandardDuty(x.Type) && x.Date.Date >= startDate.Date && x.Date.Date <= endDate.Date && x.AssignTo == Enums.Privilege.No && x.UserID == person.PersonID))
+                foreach (Duty duty in JWSchedulerDataObject.DutiesList.Where(x => IsStandardDuty(x.Type) && x.Date.Date >= startDate.Date && x.Date.Date <= endDate.Date && x.AssignTo == Enums.ScheduleAssignToTypes.Person && x.UserID == person.PersonID))
                 {
                     returner += JWSchedulerDataObject.GetDutyName(duty.Type) + Environment.NewLine;
                 }

@@ -142,8 +142,8 @@ namespace JW_Scheduler.Helpers
 				return false;
 			}
 
-			return congregationApp.AppShowPublisherInformationEldersContactInformation != AppPublisherInformationViewOptions.Hidden || 
-				congregationApp.AppShowPublisherInformationMinisterialServantsContactInformation != AppPublisherInformationViewOptions.Hidden;
+			return congregationApp.AppShowPublisherInformationEldersContactInformation != (int)AppPublisherInformationViewOptions.Hidden || 
+				congregationApp.AppShowPublisherInformationMinisterialServantsContactInformation != (int)AppPublisherInformationViewOptions.Hidden;
 		}
 
 		internal static bool AppShowPublisherInformationAwayPeriods(CongregationApp congregationApp)
@@ -164,8 +164,8 @@ namespace JW_Scheduler.Helpers
 				return false;
 			}
 
-			return congregationApp.AppShowPublisherInformationEldersEmergencyContactInformation != AppPublisherInformationViewOptions.Hidden ||
-				congregationApp.AppShowPublisherInformationMinisterialServantsEmergencyContactInformation != AppPublisherInformationViewOptions.Hidden;
+			return congregationApp.AppShowPublisherInformationEldersEmergencyContactInformation != (int)AppPublisherInformationViewOptions.Hidden ||
+				congregationApp.AppShowPublisherInformationMinisterialServantsEmergencyContactInformation != (int)AppPublisherInformationViewOptions.Hidden;
 		}
 
 		internal static bool AppShowPublisherInformationSpiritualInformation(CongregationApp congregationApp)
@@ -175,8 +175,8 @@ namespace JW_Scheduler.Helpers
 				return false;
 			}
 
-			return congregationApp.AppShowPublisherInformationEldersSpiritualInformation != AppPublisherInformationViewOptions.Hidden ||
-				congregationApp.AppShowPublisherInformationMinisterialServantsSpiritualInformation != AppPublisherInformationViewOptions.Hidden;
+			return congregationApp.AppShowPublisherInformationEldersSpiritualInformation != (int)AppPublisherInformationViewOptions.Hidden ||
+				congregationApp.AppShowPublisherInformationMinisterialServantsSpiritualInformation != (int)AppPublisherInformationViewOptions.Hidden;
 		}
 
 		internal static bool AppShowPublisherInformationViewReports(CongregationApp congregationApp)
@@ -186,8 +186,8 @@ namespace JW_Scheduler.Helpers
 				return false;
 			}
 
-			return congregationApp.AppShowPublisherInformationEldersViewReports != AppPublisherInformationViewOptions.Hidden ||
-				congregationApp.AppShowPublisherInformationMinisterialServantsViewReports != AppPublisherInformationViewOptions.Hidden;
+			return congregationApp.AppShowPublisherInformationEldersViewReports != (int)AppPublisherInformationViewOptions.Hidden ||
+				congregationApp.AppShowPublisherInformationMinisterialServantsViewReports != (int)AppPublisherInformationViewOptions.Hidden;
 		}
 
 		internal static bool AppShowPublisherInformationSubmitReports(CongregationApp congregationApp)
@@ -197,8 +197,8 @@ namespace JW_Scheduler.Helpers
 				return false;
 			}
 
-			return congregationApp.AppShowPublisherInformationEldersSubmitReports != AppPublisherInformationViewOptions.Hidden ||
-				congregationApp.AppShowPublisherInformationMinisterialServantsSubmitReports != AppPublisherInformationViewOptions.Hidden;
+			return congregationApp.AppShowPublisherInformationEldersSubmitReports != (int)AppPublisherInformationViewOptions.Hidden ||
+				congregationApp.AppShowPublisherInformationMinisterialServantsSubmitReports != (int)AppPublisherInformationViewOptions.Hidden;
 		}
 
 		internal static bool IsCongregationObjectAppDataType(AppDataToSendTypes appDataType)

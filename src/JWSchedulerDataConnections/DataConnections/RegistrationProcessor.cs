@@ -378,7 +378,7 @@ namespace JW_Scheduler.DataConnection
                 else
                 {
                     // retrieve the latest registration key
-                    (string registrationKeyString, string registrationKeyError) = await LicenseServerConnector.GetRegistrationKeyAsync();
+                    (_, string registrationKeyString, string registrationKeyError) = await LicenseServerConnector.GetRegistrationKeyAsync();
 
                     if (registrationKeyString == "" && registrationKeyError == "")
                     {
@@ -391,7 +391,7 @@ namespace JW_Scheduler.DataConnection
                             await LicenseServerConnector.CreateFreeTrialKey(FreeTrialExpiryDate);
 
                             // try to retrieve again
-                            (registrationKeyString, registrationKeyError) = await LicenseServerConnector.GetRegistrationKeyAsync();
+                            (_, registrationKeyString, registrationKeyError) = await LicenseServerConnector.GetRegistrationKeyAsync();
                             if (registrationKeyString == "" && registrationKeyError == "")
                             {
                                 // still no key after creating the free trial

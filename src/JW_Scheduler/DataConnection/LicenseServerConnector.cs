@@ -175,11 +175,11 @@ namespace JW_Scheduler.DataConnection
 
         }
 
-        public async Task UpdateProgramStatus()
+        public async Task UpdateProgramStatus(ProgramStatusTypes? programStatus = null, DateTime? registrationExpiryDate = null)
         {
             dynamic dataObject = new ExpandoObject();
-            dataObject.programStatus = JWSchedulerDataObject.ProgramStatus;
-            dataObject.registrationExpiryDate = DateTime.SpecifyKind(JWSchedulerDataObject.RegistrationKey.ExpiryDate, DateTimeKind.Utc);
+            dataObject.programStatus = programStatus ?? JWSchedulerDataObject.ProgramStatus;
+            dataObject.registrationExpiryDate = DateTime.SpecifyKind(registrationExpiryDate ?? JWSchedulerDataObject.RegistrationKey.ExpiryDate, DateTimeKind.Utc);
             dataObject.firstNameEncrypted = TokenGenerator.Encrypt(JWSchedulerDataObject.Settings.FirstName, JWSchedulerDataObject.Config.SHARING_TOKEN_CODE);
             dataObject.emailEncrypted = TokenGenerator.Encrypt(JWSchedulerDataObject.Settings.Email.Trim(), JWSchedulerDataObject.Config.SHARING_TOKEN_CODE);
             dataObject.lastAccessed = DateTime.UtcNow;

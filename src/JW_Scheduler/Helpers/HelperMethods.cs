@@ -36,7 +36,7 @@ namespace JW_Scheduler.Helpers
             return countryNames;
         }
 
-        public static (string, string) GetMachineManufacturerModel()
+        public static (string manufacturer, string model) GetMachineManufacturerModel()
         {
             using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("Select * from Win32_ComputerSystem"))
             using (ManagementObjectCollection info = searcher.Get())

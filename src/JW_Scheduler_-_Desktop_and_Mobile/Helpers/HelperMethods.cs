@@ -17,7 +17,7 @@ namespace JW_Scheduler.Helpers
             {
                 var date = cLMAssignment.Date.MondayDateToCongregationMidweekMeetingDateTime(JWSchedulerDataObject);
 
-                if (JWSchedulerDataObject.IsAwayForAssignmentOrDuty(cLMAssignment: cLMAssignment))
+                if (JWSchedulerDataObject.IsAwayForAssignmentOrDuty(cLMAssignment: cLMAssignment, assignment: null, duty: null))
                 {
                     text += $"{date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat)}: {JWSchedulerDataObject.GetCLMPartTitle(cLMAssignment.Date, cLMAssignment.PartType, cLMAssignment.LanguageGroupID)}{Environment.NewLine}";
                 }
@@ -26,7 +26,7 @@ namespace JW_Scheduler.Helpers
             foreach (var assignment in JWSchedulerDataObject.AssignmentsList.Where(x => x.PersonID == person.PersonID && x.Type.IsAssignmentPublicTalkOrWeekend()))
             {
                 var date = assignment.Date.SaturdayDateToCongregationWeekendMeetingDateTime(JWSchedulerDataObject);
-                if (JWSchedulerDataObject.IsAwayForAssignmentOrDuty(assignment: assignment))
+                if (JWSchedulerDataObject.IsAwayForAssignmentOrDuty(cLMAssignment: null, assignment: assignment, duty: null))
                 {
                     text += $"{date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat)}: {JWSchedulerDataObject.GetAssignmentName(assignment.Type)}{Environment.NewLine}";
                 }
@@ -34,13 +34,13 @@ namespace JW_Scheduler.Helpers
 
             foreach (var assignment in JWSchedulerDataObject.AssignmentsList.Where(x => x.PersonID == person.PersonID && !x.Type.IsAssignmentPublicTalkOrWeekend()))
             {
-                if (JWSchedulerDataObject.IsAwayForAssignmentOrDuty(assignment: assignment))
+                if (JWSchedulerDataObject.IsAwayForAssignmentOrDuty(cLMAssignment: null, assignment: assignment, duty: null))
                 {
                     text += $"{assignment.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat)}: {JWSchedulerDataObject.GetAssignmentName(assignment.Type)}{Environment.NewLine}";
                 }
             }
 
-            foreach (var duty in JWSchedulerDataObject.DutiesList.Where(x => x.AssignTo == AssignToTypes.Person && x.UserID == person.PersonID && x.Type.IsStandardDuty()))
+            foreach (var duty in JWSchedulerDataObject.DutiesList.Where(x => x.AssignTo == ScheduleAssignToTypes.Person && x.UserID == person.PersonID && x.Type.IsStandardDuty()))
             {
                 System.DateTime date;
                 if (duty.Date.DayOfWeek == DayOfWeek.Monday)
@@ -56,15 +56,15 @@ namespace JW_Scheduler.Helpers
                     date = duty.Date;
                 }
 
-                if (JWSchedulerDataObject.IsAwayForAssignmentOrDuty(duty: duty))
+                if (JWSchedulerDataObject.IsAwayForAssignmentOrDuty(cLMAssignment: null, assignment: null, duty: duty))
                 {
                     text += $"{date.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat)}: {JWSchedulerDataObject.GetDutyName(duty.Type)}{Environment.NewLine}";
                 }
             }
 
-            foreach (var duty in JWSchedulerDataObject.DutiesList.Where(x => x.AssignTo == AssignToTypes.Person && x.UserID == person.PersonID && !x.Type.IsStandardDuty()))
+            foreach (var duty in JWSchedulerDataObject.DutiesList.Where(x => x.AssignTo == ScheduleAssignToTypes.Person && x.UserID == person.PersonID && !x.Type.IsStandardDuty()))
             {
-                if (JWSchedulerDataObject.IsAwayForAssignmentOrDuty(duty: duty))
+                if (JWSchedulerDataObject.IsAwayForAssignmentOrDuty(cLMAssignment: null, assignment: null, duty: duty))
                 {
                     text += $"{duty.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat)}: {JWSchedulerDataObject.GetDutyName(duty.Type)}{Environment.NewLine}";
                 }
@@ -308,7 +308,7 @@ namespace JW_Scheduler.Helpers
             }
             else
             {
-                strings.Add(JWSchedulerDataObject.ProgramUI.Recent + JWSchedulerDataObject.ProgramUI.SPACECHAR + JWSchedulerDataObject.GetCLMPartTitle(date, partType));
+                strings.Add(JWSchedulerDataObject.ProgramUI.Recent + JWSchedulerDataObject.ProgramUI.SPACECHAR + JWSchedulerDataObject.GetCLMPartTitle(date, partType, 0));
                 strings.Add(JWSchedulerDataObject.ProgramUI.Recent + JWSchedulerDataObject.ProgramUI.SPACECHAR + JWSchedulerDataObject.ProgramUI.AnyPart);
             }
 
@@ -350,7 +350,7 @@ namespace JW_Scheduler.Helpers
                     description = JWSchedulerDataObject.GetCLMPartTitle(cLMAssignment.Date, cLMAssignment.PartType, cLMAssignment.LanguageGroupID);
                 }
 
-                var partnerName = JWSchedulerDataObject.GetCLMAssignmentPersonName(cLMAssignment.Date, cLMAssignment.PartType.GetPartnerCLMPartType(), cLMAssignment.School, cLMAssignment.LanguageGroupID);
+                var partnerName = JWSchedulerDataObject.GetCLMAssignmentPersonName(cLMAssignment.Date, cLMAssignment.PartType.GetPartnerCLMPartType(), cLMAssignment.School, cLMAssignment.LanguageGroupID, NameFormats.DisplayName);
                 if (!string.IsNullOrWhiteSpace(partnerName))
                 {
                     description += $"{JWSchedulerDataObject.ProgramUI.SPACECHAR}{JWSchedulerDataObject.ProgramUI.With}{JWSchedulerDataObject.ProgramUI.SPACECHAR}{partnerName}";

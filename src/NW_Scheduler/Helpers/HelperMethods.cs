@@ -121,7 +121,7 @@ namespace JW_Scheduler.Helpers
         {
             return assignmentType == AssignmentTypes.Chairman || assignmentType == AssignmentTypes.WatchtowerReader || assignmentType == AssignmentTypes.Custom1 || assignmentType == AssignmentTypes.Custom2;
         }
-        internal static bool IsAssignmentPublicTalkOrWeekend(AssignmentTypes assignmentType)
+        internal static bool IsAssignmentPublicTalkOrWeekend(this AssignmentTypes assignmentType)
         {
             return IsAssignmentPublicTalk(assignmentType) || IsAssignmentWeekend(assignmentType);
         }
@@ -156,7 +156,7 @@ namespace JW_Scheduler.Helpers
             else
                 return DutyCategories.Hospitality;
         }
-        internal static bool IsStandardDuty(DutyTypes dutyType)
+        internal static bool IsStandardDuty(this DutyTypes dutyType)
         {
             return dutyType == DutyTypes.Duty1P1 || dutyType == DutyTypes.Duty1P2 ||
                     dutyType == DutyTypes.Duty2P1 || dutyType == DutyTypes.Duty2P2 ||

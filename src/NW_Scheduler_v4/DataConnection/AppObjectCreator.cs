@@ -232,7 +232,7 @@ namespace JW_Scheduler.DataConnection
                     if (duty.AssignTo == ScheduleAssignToTypes.Publisher)
                     {
                         appDutyDataObjectDetails.pID = duty.UserID.ToString();
-                        appDutyDataObjectDetails.uN = JWSchedulerDataObject.GetPersonName(duty.UserID);
+                        appDutyDataObjectDetails.uN = JWSchedulerDataObject.GetPersonName(duty.UserID, NameFormats.DisplayName);
                     }
                     else if (duty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                     {
@@ -258,7 +258,7 @@ namespace JW_Scheduler.DataConnection
                         {
                             if (secondUserDuty.AssignTo == ScheduleAssignToTypes.Publisher)
                             {
-                                appDutyDataObjectDetails.u2N = JWSchedulerDataObject.GetPersonName(secondUserDuty.UserID);
+                                appDutyDataObjectDetails.u2N = JWSchedulerDataObject.GetPersonName(secondUserDuty.UserID, NameFormats.DisplayName);
                             }
                             else if (secondUserDuty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                             {
@@ -285,7 +285,7 @@ namespace JW_Scheduler.DataConnection
                         {
                             if (secondUserDuty.AssignTo == ScheduleAssignToTypes.Publisher)
                             {
-                                secondUsers += JWSchedulerDataObject.GetPersonName(secondUserDuty.UserID) + Environment.NewLine;
+                                secondUsers += JWSchedulerDataObject.GetPersonName(secondUserDuty.UserID, NameFormats.DisplayName) + Environment.NewLine;
                             }
                             else if (secondUserDuty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                             {

@@ -70,7 +70,7 @@ namespace JW_Scheduler.DataConnection
                     expando.tp = HelperMethods.GetAppAssignmentType(AssignmentTypes.LocalPublicTalk);
                     expando.aTP = (int)cLMAssignment.PartType;
 
-                    if (cLMAssignment.School != Enums.Schools.None)
+                    if (cLMAssignment.School != (int)Enums.Schools.None)
                     {
                         expando.s = (int)cLMAssignment.School;
                     }

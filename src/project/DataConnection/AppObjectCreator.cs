@@ -7,7 +7,7 @@ using System.Windows;
 
 namespace JW_Scheduler.DataConnection
 {
-    public static class AppObjectCreator
+    public static partial class AppObjectCreator
     {
         private static ExpandoObject CreatePublisherReportObject(PublisherReport publisherReport)
         {
