@@ -1,4 +1,5 @@
 using JW_Scheduler.Helpers;
+using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Models;
 using Newtonsoft.Json;
 using System;
@@ -45,7 +46,7 @@ namespace JW_Scheduler.DataConnection
                         ID = JWSchedulerDataObject.TerritoryAddressesNextID(),
                         TerritoryID = territoryID,
                         AddressType = addressType,
-                        Status = (int)TerritoryAddress.AddressStatus.NotHome,
+                        Status = (int)TerritoryAddressStatusTypes.NotHome,
                         PersonID = appDataToReceive.PersonID,
                         Number = number.Trim(),
                         Street = street.Trim(),
@@ -57,11 +58,11 @@ namespace JW_Scheduler.DataConnection
                     };
                     JWSchedulerDataObject.ReceivedNewAddresses.Add(territoryAddress);
 
-                    if (addressType == (int)TerritoryAddress.AddressTypeOption.Apartment &&
+                    if (addressType == (int)TerritoryAddressTypes.Apartment &&
                         !string.IsNullOrWhiteSpace(apartment))
                     {
                         // This address is an apartment, so we won't mark it that the apartment status is not done, so this address isn't counted as not done, and set the status (apartment status) to done.
-                        territoryAddress.Status = (int)TerritoryAddress.AddressStatus.OkayDone;
+                        territoryAddress.Status = (int)TerritoryAddressStatusTypes.Completed;
 
 
                         // Add Apartment
@@ -70,7 +71,7 @@ namespace JW_Scheduler.DataConnection
                             ID = JWSchedulerDataObject.TerritoryAddressesNextID(),
                             TerritoryID = territoryID,
                             TerritoryAddressID = territoryAddress.ID,
-                            Status = (int)TerritoryAddressApartment.ApartmentStatus.NotHome,
+                            Status = (int)TerritoryAddressStatusTypes.NotHome,
                             PersonID = appDataToReceive.PersonID,
                             Number = apartment.Trim(),
                             Notes = notes.Trim(),

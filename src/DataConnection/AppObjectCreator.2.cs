@@ -1,5 +1,6 @@
 using System;
 using JW_Scheduler.Models;
+using JW_Scheduler.UI_Objects.Enums;
 using Newtonsoft.Json;
 
 namespace JW_Scheduler.DataConnection
@@ -16,6 +17,31 @@ namespace JW_Scheduler.DataConnection
         public static string CompressEncryptData(string json, string key)
         {
             return StringCipher.EncryptAppDataLight(StringCompressor.CompressGZip(json), key);
+        }
+
+        /// <summary>An item of congregation data read from the app ("cO" documents): it belongs to no person.</summary>
+        public static AppDataToReceive CreateCongregationAppDataToReceiveObject(JWSchedulerDataObject JWSchedulerDataObject, AppDataToReceiveTypes type, string dataID, string data)
+        {
+            return new AppDataToReceive()
+            {
+                Type = type,
+                PersonID = 0,
+                DataID = dataID,
+                Data = data
+            };
+        }
+
+        /// <summary>An item of a person's data read from the app ("pO" documents); the description is the person's name.</summary>
+        public static AppDataToReceive CreatePersonAppDataToReceiveObject(JWSchedulerDataObject JWSchedulerDataObject, AppDataToReceiveTypes type, int personID, string dataID, string data)
+        {
+            return new AppDataToReceive()
+            {
+                Type = type,
+                PersonID = personID,
+                DataID = dataID,
+                Data = data,
+                Description = JWSchedulerDataObject.GetPersonName(personID, NameFormats.DisplayName)
+            };
         }
     }
 

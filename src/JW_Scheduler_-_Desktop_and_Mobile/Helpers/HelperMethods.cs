@@ -100,19 +100,19 @@ namespace JW_Scheduler.Helpers
             {
                 if (partType == PartTypes.Apply1)
                 {
-                    return cLMSchedule.Apply1Type;
+                    return (ApplyPartTypes)cLMSchedule.Apply1Type;
                 }
                 else if (partType == PartTypes.Apply2)
                 {
-                    return cLMSchedule.Apply2Type;
+                    return (ApplyPartTypes)cLMSchedule.Apply2Type;
                 }
                 else if (partType == PartTypes.Apply3)
                 {
-                    return cLMSchedule.Apply3Type;
+                    return (ApplyPartTypes)cLMSchedule.Apply3Type;
                 }
                 else if (partType == PartTypes.Apply4)
                 {
-                    return cLMSchedule.Apply4Type;
+                    return (ApplyPartTypes)cLMSchedule.Apply4Type;
                 }
             }
 
@@ -126,19 +126,19 @@ namespace JW_Scheduler.Helpers
             {
                 if (partType == PartTypes.Apply1)
                 {
-                    return cLMSchedule.Apply1Type;
+                    return (ApplyPartTypes)cLMSchedule.Apply1Type;
                 }
                 else if (partType == PartTypes.Apply2)
                 {
-                    return cLMSchedule.Apply2Type;
+                    return (ApplyPartTypes)cLMSchedule.Apply2Type;
                 }
                 else if (partType == PartTypes.Apply3)
                 {
-                    return cLMSchedule.Apply3Type;
+                    return (ApplyPartTypes)cLMSchedule.Apply3Type;
                 }
                 else if (partType == PartTypes.Apply4)
                 {
-                    return cLMSchedule.Apply4Type;
+                    return (ApplyPartTypes)cLMSchedule.Apply4Type;
                 }
             }
 

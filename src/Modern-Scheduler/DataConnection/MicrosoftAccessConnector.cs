@@ -51,7 +51,7 @@ namespace JW_Scheduler.DataConnection
                 {
                     authResult = await _clientApp.AcquireTokenInteractive(scopes)
                         .WithAccount(accounts.FirstOrDefault())
-                        .WithPrompt(Prompt.SelectAccount)
+                        .WithPrompt(Microsoft.Identity.Client.Prompt.SelectAccount)
                         .ExecuteAsync();
                 }
                 catch (MsalException msalex)

@@ -95,7 +95,7 @@ namespace JW_Scheduler.DataConnection
 
                                     var fullDutiesList = dutiesListPerson.Concat(dutiesListPersonFSGroup).Concat(dutiesListOtherGroup).ToList();
 
-                                    personData.dut1 = AppObjectCreator.CreateDutiesObject(JWSchedulerDataObject, fullDutiesList, person.PersonID.ToString(), JWSchedulerDataObject.CongregationSchedule.DutiesAssignBy == (int)DutiesAssignBy.dutyInfo);
+                                    personData.dut1 = AppObjectCreator.CreateDutiesObject(JWSchedulerDataObject, fullDutiesList, person.PersonID.ToString(), JWSchedulerDataObject.CongregationSchedule.DutiesAssignBy == 0);
                                 }
 
                                 person.AppRefreshPerson = false;

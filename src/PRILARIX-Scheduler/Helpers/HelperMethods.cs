@@ -27,7 +27,7 @@ namespace JW_Scheduler.Helpers
             string y = Convert.ToString(Y, System.Globalization.CultureInfo.InvariantCulture);
             string server = "us1";
 
-            if (JWSchedulerDataObject.Settings.SharingServerRegion == SharingServerRegion.EUFrankfurtBuildingsAPI || JWSchedulerDataObject.Settings.SharingServerRegion == SharingServerRegion.EUWestEuropeAzureNative_MemoryOptimized)
+            if (JWSchedulerDataObject.Settings.SharingServerRegion == 3 || JWSchedulerDataObject.Settings.SharingServerRegion == 5)
             {
                 server = "eu1";
             }
