@@ -4,7 +4,6 @@ using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.ViewModels.OtherViewModels;
 using JW_Scheduler.Views.OtherViews;
-using JW_Scheduler.Views.PublicSpeakerSharingViews;
 using LiveCharts.Helpers;
 using LiveCharts.Wpf;
 using Microsoft.Win32;
@@ -22,7 +21,7 @@ using System.Windows.Input;
 
 namespace JW_Scheduler.ViewModels.CongregationViewModels
 {
-    class PublicSpeakersViewModel : ObservableObject
+    class CircuitsCongregationsAndSpeakersViewModel : ObservableObject
     {
         #region Main
 
@@ -32,7 +31,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         public string KHSMyCongregationName { get; set; } = "";
 
-        public PublicSpeakersViewModel(JWSchedulerDataObject jwSchedulerDataObject)
+        public CircuitsCongregationsAndSpeakersViewModel(JWSchedulerDataObject jwSchedulerDataObject)
         {
             JWSchedulerDataObject = jwSchedulerDataObject;
         }
