@@ -61,7 +61,7 @@ namespace JW_Scheduler.DataConnection
         /// <param name="jWSchedulerDataObject">Data type class</param>
         /// <param name="data">data to log</param>
         /// <param name="deleted">True if data is marked as deleted, false if data is new</param>
-        public static void WriteAddUpdateDeleteDataLog(JWSchedulerDataObject jWSchedulerDataObject, dynamic data, bool deleted, bool fromSharing, bool fromApp)
+        public static void WriteAddUpdateDeleteDataLog(JWSchedulerDataObject jWSchedulerDataObject, dynamic data, bool deleted, bool fromSharing = false, bool fromApp = false)
         {
             string fileName = ProgramConstants.DATA_ADD_UPDATE_DELETE_LOGS_FOLDER + DateTime.Now.ToString("yyyy-MM-dd") + ".txt";
             string dataToAdd = DateTime.Now.ToString("yyyy-MM-dd") + " " + DateTime.Now.ToString("HH:mm:ss") + " ";
