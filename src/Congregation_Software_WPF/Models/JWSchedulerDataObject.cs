@@ -306,60 +306,22 @@ namespace JW_Scheduler.Models
             try
             {
                 FreeTrialExpiryDate = DateTime.Now;
-                var licenseConnectionResult = await LicenseServerConnector.GetLicenseServerConnectionAsync(Settings.LicenseKey, Settings.Email,
-                    Settings.IsNewSharingServer ? CongregationSharingConnector1.SharingRegion : SharingConnector.SharingRegion);
+                LicenseServerConnector = new LicenseServerConnector(this);
+                await LicenseServerConnector.CreateLicenseServerConnectionAsync();
+                var refreshResult = await RefreshRegistrationKeyAsync();
 
                 FreeTrialExpiryDate = DateTime.MinValue;
-                if (licenseConnectionResult.result == GetRegistrationKeyResultTypes.Error)
+                if (!refreshResult.Item1)
                 {
-                    WriteErrorLog(ProgramUI.ConnectionErrorLicenseMessage + licenseConnectionResult.message);
-                    return (false, ProgramUI.ConnectionErrorLicenseMessage + licenseConnectionResult.message);
+                    WriteErrorLog(ProgramUI.ConnectionErrorLicenseMessage + refreshResult.Item2);
+                    return (false, ProgramUI.ConnectionErrorLicenseMessage + refreshResult.Item2);
                 }
-                else
-                {
-                    WriteErrorLog("AAA");
-                    RegistrationKey = new RegistrationKey(licenseConnectionResult.registrationKey);
-                    return (true, "");
-                }
+                return (true, "");
             }
             catch (Exception ex)
             {
                 WriteErrorLog(ProgramUI.ConnectionErrorLicenseMessage + ex.ToString());
                 return (false, ProgramUI.ConnectionErrorLicenseMessage + ex.ToString());
-            }
-        }
-        public async Task<(bool success, string message)> RefreshRegistrationKeyAsync()
-        {
-            try
-            {
-                var currentRegistrationKey = RegistrationKey.Key();
-                var getRegistrationKeyResult = await LicenseServerConnector.GetRegistrationKeyAsync(key: currentRegistrationKey, licenseEmail: Settings.Email);
-                RefreshRegistrationKeyResult = getRegistrationKeyResult.result;
-
-                if (getRegistrationKeyResult.result == GetRegistrationKeyResultTypes.KeyNotFound)
-                {
-                    RegistrationKey.Type = RegistrationKeyTypes.FreeTrial;
-                    RegistrationKey.ExpiryDate = FreeTrialExpiryDate;
-                    UpdateRegistration();
-                    return (false, "Update error: " + getRegistrationKeyResult.message);
-                }
-                else if (getRegistrationKeyResult.result == GetRegistrationKeyResultTypes.Error)
-                {
-                    return (false, "Update error: " + getRegistrationKeyResult.message);
-                }
-                else if (getRegistrationKeyResult.registrationKey.Key() != currentRegistrationKey)
-                {
-                    RegistrationKey = getRegistrationKeyResult.registrationKey;
-                    Settings.LicenseKey = RegistrationKey.Key();
-                    UpdateRegistration();
-                    return (true, "Registration Key updated!");
-                }
-                else
-                    return (true, "");
-            }
-            catch (Exception ex)
-            {
-                return (false, "Update error: " + ex.ToString());
             }
         }
         public void SetFreeTrialExpiry()

@@ -55,10 +55,10 @@ namespace JW_Scheduler.Models
 
                 personID = assignment.PersonID;
             }
-            else if (duty != null && duty.AssignTo == Duty.Assign.Elder && duty.UserID > 0)
+            else if (duty != null && duty.AssignTo == ScheduleAssignToTypes.OtherGroup && duty.UserID > 0)
             {
                 // Elders duty group, is plural, so it doesn't matter what day. We will just either allow elder duty or not
-                if (CongregationSchedule.DutiesAssignBy == Schedule.CircuitOverseerAssignBy.Monthly)
+                if (CongregationSchedule.DutiesAssignBy == 1)
                 {
                     var dateFrom = Helpers.HelperMethods.GetNextWeekday(duty.Date, Congregation.MidweekMeetingDay);
                     var dateTo = Helpers.HelperMethods.GetNextWeekday(duty.Date, Congregation.WeekendMeetingDay);
