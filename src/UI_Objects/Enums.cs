@@ -299,14 +299,15 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum TerritoryAddressStatusTypes
     {
-        NotHome,
+        // TerritoryAddress: Status 2 is not at home; 3, 5, 6 and 7 are do-not-call and the custom statuses.
         Available,
-        DoNotCall,
-        Custom1,
-        Custom2,
-        Custom3,
         Home,
+        NotHome = 2,
+        DoNotCall = 3,
         NewFromPublisher,
+        Custom1 = 5,
+        Custom2 = 6,
+        Custom3 = 7,
         AtHome,
         Completed,
         Uncompleted
@@ -531,8 +532,9 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum TerritoryAddressTypes
     {
-        Apartment,
+        // TerritoryAddress.HasApartments tests AddressType == 1.
         House,
+        Apartment = 1,
         Business,
         NoAddress,
         Occupied,
