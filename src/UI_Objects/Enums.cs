@@ -1419,7 +1419,8 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum TaskUserAssignedByType
     {
-        LocalServer
+        // UserTask.IsMyLocalTask tests AssignedByPersonID == -4.
+        LocalServer = -4
     }
 
     public enum TerritoryAddressStatus
