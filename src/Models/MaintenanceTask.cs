@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using JW_Scheduler.UI_Objects;
 using MicroMvvm;
 using Newtonsoft.Json;
@@ -32,6 +33,17 @@ namespace JW_Scheduler.Models
             Name = Description = Link = "";
             DatesCompleted = new List<DateTime>();
             ExpiryDate = DateTime.UtcNow.AddDays(ProgramConstants.DATA_EXPIRY_DAYS_DELETED_DATA);
+        }
+
+        /// <summary>
+        /// Records that the task was completed on the date (a date already recorded is not added twice).
+        /// </summary>
+        public void AddDate(DateTime date)
+        {
+            if (!DatesCompleted.Any(x => x.Date == date.Date))
+            {
+                DatesCompleted = DatesCompleted.Append(date.Date).OrderBy(x => x).ToList();
+            }
         }
 
         private int _categoryID;
