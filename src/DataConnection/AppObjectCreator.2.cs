@@ -19,22 +19,24 @@ namespace JW_Scheduler.DataConnection
             return StringCipher.EncryptAppDataLight(StringCompressor.CompressGZip(json), key);
         }
 
-        /// <summary>An item of congregation data read from the app ("cO" documents): it belongs to no person.</summary>
+        /// <summary>An item of congregation data read from the app ("cO" documents): it belongs to no person; it joins the list of data to receive.</summary>
         public static AppDataToReceive CreateCongregationAppDataToReceiveObject(JWSchedulerDataObject JWSchedulerDataObject, AppDataToReceiveTypes type, string dataID, string data)
         {
-            return new AppDataToReceive()
+            AppDataToReceive appDataToReceive = new AppDataToReceive()
             {
                 Type = type,
                 PersonID = 0,
                 DataID = dataID,
                 Data = data
             };
+            JWSchedulerDataObject.AddAppDataToReceive(appDataToReceive);
+            return appDataToReceive;
         }
 
-        /// <summary>An item of a person's data read from the app ("pO" documents); the description is the person's name.</summary>
+        /// <summary>An item of a person's data read from the app ("pO" documents); the description is the person's name; it joins the list of data to receive.</summary>
         public static AppDataToReceive CreatePersonAppDataToReceiveObject(JWSchedulerDataObject JWSchedulerDataObject, AppDataToReceiveTypes type, int personID, string dataID, string data)
         {
-            return new AppDataToReceive()
+            AppDataToReceive appDataToReceive = new AppDataToReceive()
             {
                 Type = type,
                 PersonID = personID,
@@ -42,6 +44,8 @@ namespace JW_Scheduler.DataConnection
                 Data = data,
                 Description = JWSchedulerDataObject.GetPersonName(personID, NameFormats.DisplayName)
             };
+            JWSchedulerDataObject.AddAppDataToReceive(appDataToReceive);
+            return appDataToReceive;
         }
     }
 
