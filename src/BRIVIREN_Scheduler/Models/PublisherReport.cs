@@ -42,6 +42,7 @@ namespace JW_Scheduler.Models
             this.Timestamp = timestamp;
             this.Late = this.AP = this.SharedInMinistry = false;
             this.Hours = this.Credit = this.BibleStudies = null;
+            this.Placements = this.VideoShowings = this.ReturnVisits = null;
             this.Remarks = "";
             this.LateTickedDate = DateTime.MinValue;
             this.ExpiryDate = DateTime.UtcNow.AddDays(ProgramConstants.DATA_EXPIRY_DAYS_DELETED_DATA);
@@ -98,6 +99,36 @@ namespace JW_Scheduler.Models
             }
         }
 
+        private int? _placements;
+        [JsonProperty(PropertyName = "d")]
+        public int? Placements
+        {
+            get { return this._placements; }
+            set
+            {
+                if (this._placements != value)
+                {
+                    this._placements = value;
+                    this.RaisePropertyChanged(nameof(Placements));
+                }
+            }
+        }
+
+        private int? _videoShowings;
+        [JsonProperty(PropertyName = "e")]
+        public int? VideoShowings
+        {
+            get { return this._videoShowings; }
+            set
+            {
+                if (this._videoShowings != value)
+                {
+                    this._videoShowings = value;
+                    this.RaisePropertyChanged(nameof(VideoShowings));
+                }
+            }
+        }
+
         private float? _hours;
         [JsonProperty(PropertyName = "f")]
         public float? Hours
@@ -109,6 +140,21 @@ namespace JW_Scheduler.Models
                 {
                     this._hours = value;
                     this.RaisePropertyChanged(nameof(Hours));
+                }
+            }
+        }
+
+        private int? _returnVisits;
+        [JsonProperty(PropertyName = "g")]
+        public int? ReturnVisits
+        {
+            get { return this._returnVisits; }
+            set
+            {
+                if (this._returnVisits != value)
+                {
+                    this._returnVisits = value;
+                    this.RaisePropertyChanged(nameof(ReturnVisits));
                 }
             }
         }
