@@ -1,4 +1,3 @@
-using JW_Scheduler.Utilities;
 using MicroMvvm;
 using Newtonsoft.Json;
 using JW_Scheduler;
