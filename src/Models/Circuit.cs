@@ -44,6 +44,10 @@ namespace JW_Scheduler.Models
         [JsonProperty(PropertyName = "b")]
         public bool Disabled { get { return _disabled; } set { if (_disabled != value) { _disabled = value; RaisePropertyChanged("Disabled"); } } }
 
+        private CircuitSharedTypes _type;
+        [JsonProperty(PropertyName = "d")]
+        public CircuitSharedTypes Type { get { return _type; } set { if (_type != value) { _type = value; RaisePropertyChanged("Type"); } } }
+
         private CircuitSharedCongregationStatuses _status = CircuitSharedCongregationStatuses.NotRequested;
         [JsonProperty(PropertyName = "c"), DefaultValue(CircuitSharedCongregationStatuses.NotRequested)]
         public CircuitSharedCongregationStatuses Status { get { return _status; } set { if (_status != value) { _status = value; RaisePropertyChanged("Status"); } } }
