@@ -416,7 +416,7 @@ namespace JW_Scheduler.Models
 
             if (congregationEvent != null)
             {
-                if (congregationEvent.Type == CongregationEvent.CongregationEventTypes.SpecialTalk)
+                if (congregationEvent.Type == Enums.EventTypes.ServiceMeeting)
                 {
                     this.COServiceTalkThemeAndSong = congregationEvent.WeekendServiceTalkTheme;
 
