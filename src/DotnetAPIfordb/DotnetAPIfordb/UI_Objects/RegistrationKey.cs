@@ -40,7 +40,7 @@ namespace JW_Scheduler.Models
 
                 //---Decrypt the key data           
                 //Extract key data parts which are seperated by pipes
-                var registrationInformationParts = KeyProcessor.DecryptKey(keyData, registrationUnlockCode, false).Split('|');
+                var registrationInformationParts = EncryptionHelper.DecryptKey(keyData, registrationUnlockCode, false).Split('|');
 
                 //Extract registraiton key expiry date from the key
                 if (DateTime.TryParseExact(registrationInformationParts.First(), "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime expiryDate))
