@@ -620,20 +620,6 @@ namespace JW_Scheduler.Models
             }
         }
 
-        private string _licenseKey = "";
-        public string LicenseKey
-        {
-            get { return _licenseKey; }
-            set
-            {
-                if (_licenseKey != value)
-                {
-                    _licenseKey = value;
-                    RaisePropertyChanged("LicenseKey");
-                }
-            }
-        }
-
         private int _sharedPersonID;
         public int SharedPersonID
         {
