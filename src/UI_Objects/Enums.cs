@@ -809,9 +809,9 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum OfferHelpTypes
     {
+        No,
         Confident,
-        Expert,
-        No
+        Expert
     }
 
     public enum TerritorySubViews
