@@ -8,7 +8,7 @@ using JW_Scheduler.Helpers;
 
 namespace JW_Scheduler.DataConnection
 {
-     static class DataImporterCSV
+     static partial class DataImporterCSV
     {
         public static string ImportTerritoriesFromCSV(string fileName, JWSchedulerDataObject JWSchedulerDataObject)
         {

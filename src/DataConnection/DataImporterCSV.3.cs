@@ -7,7 +7,7 @@ using JW_Scheduler.Models;
 
 namespace JW_Scheduler.DataConnection
 {
-    static class DataImporterCSV
+    static partial class DataImporterCSV
     {
         public static (string, List<MaintenanceTask>) ImportMaintenanceTasksFromCSV(string fileName, JWSchedulerDataObject JWSchedulerDataObject)
         {

@@ -7,7 +7,7 @@ using JW_Scheduler.Helpers;
 
 namespace JW_Scheduler.DataConnection
 {
-    static class DataImporterCSV
+    static partial class DataImporterCSV
 	{
 		public static (string, List<Models.DutyCSV>) ImportDutiesFromCSV(string fileName, string selectedDateFormat)
 		{

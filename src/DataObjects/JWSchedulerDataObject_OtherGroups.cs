@@ -307,7 +307,7 @@ namespace JW_Scheduler.Models {
         }
 
 
-        public void AddUpdateFamily(Family family, bool fromSharing) {
+        public void AddUpdateFamily(Family family, bool fromSharing = false) {
             family.PropertyChanged += _familyChangedEventHandler;
             Family oldValue = Families.FirstOrDefault(x => x.ID == family.ID);
             int index = Families.IndexOf(oldValue);
@@ -475,7 +475,7 @@ namespace JW_Scheduler.Models {
         }
 
 
-        public void AddUpdateCircuit(Circuit circuit, bool fromSharing) {
+        public void AddUpdateCircuit(Circuit circuit, bool fromSharing = false) {
             circuit.PropertyChanged += _circuitChangedEventHandler;
             Circuit oldValue = Circuits.FirstOrDefault(x => x.ID == circuit.ID);
             int index = Circuits.IndexOf(oldValue);

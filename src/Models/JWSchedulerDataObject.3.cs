@@ -24,7 +24,7 @@ namespace JW_Scheduler.Models
         /// Adds or updates a duty.
         /// </summary>
         /// <param name="duty">The duty to update.</param>
-        public void AddUpdateDuty(Duty duty, bool fromSharing)
+        public void AddUpdateDuty(Duty duty, bool fromSharing = false)
         {
             duty.PropertyChanged += _dutiesChangedEventHandler;
             var persists = Duties.FirstOrDefault(x => x.ID == duty.ID);

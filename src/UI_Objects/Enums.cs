@@ -1401,7 +1401,7 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum ScheduleAssignByDuration
     {
-        Monthly
+        Monthly = 1
     }
 
     public enum ScheduleEmailTemplateOptions

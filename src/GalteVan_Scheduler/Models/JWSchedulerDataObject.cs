@@ -246,7 +246,7 @@ namespace JW_Scheduler.Models
                 return (false, "LoadUnavailablePeriods Error: " + e);
             }
         }
-        public void AddUpdateUnavailablePeriod(UnavailablePeriod unavailablePeriod, bool fromSharing)
+        public void AddUpdateUnavailablePeriod(UnavailablePeriod unavailablePeriod, bool fromSharing = false)
         {
             unavailablePeriod.PropertyChanged += _unavailablePeriodChangedEventHandler;
 

@@ -948,7 +948,7 @@ namespace JW_Scheduler.DataConnection
                 }
             }
 
-            CongregationEvent upcomingCOVisitEvent = JWSchedulerDataObject.CongregationEventsList.FirstOrDefault(x => x.Type == CongregationEventTypes.CircuitOverseerVisit && x.StartDate != null && x.StartDate >= DateTime.Now);
+            CongregationEvent upcomingCOVisitEvent = JWSchedulerDataObject.CongregationEventsList.FirstOrDefault(x => x.Type == EventTypes.CircuitOverseer && x.StartDate != null && x.StartDate >= DateTime.Now);
             if (upcomingCOVisitEvent != null)
             {
                 DateTime mondayDate = upcomingCOVisitEvent.StartDate.Value.AddDays(-2).GetNextWeekday(DayOfWeek.Monday);

@@ -9,7 +9,7 @@ using System.Linq;
 
 namespace JW_Scheduler.DataConnection
 {
-    public static class DataImporterKHS
+    public static partial class DataImporterKHS
     {
         public static string ImportKHSDataFromAnotherCongregation(JWSchedulerDataObject JWSchedulerDataObject, string dataFile)
         {
@@ -181,7 +181,7 @@ namespace JW_Scheduler.DataConnection
             return "";
         }
 
-        static string RemoveExistingAssignment(JWSchedulerDataObject JWSchedulerDataObject, DateTime date, AssignmentTypes assignmentType, int personID)
+        static string RemoveExistingAssignment(JWSchedulerDataObject JWSchedulerDataObject, DateTime date, AssignmentTypes assignmentType, int personID = -1)
         {
             if (assignmentType == AssignmentTypes.AwayPublicTalk)
             {

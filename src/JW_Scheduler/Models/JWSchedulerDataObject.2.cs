@@ -77,7 +77,7 @@ namespace JW_Scheduler.Models
             }
         }
 
-        public void AddUpdatePublicSpeakerCongregation(PublicSpeakerCongregation publicSpeakerCongregation, bool fromSharing)
+        public void AddUpdatePublicSpeakerCongregation(PublicSpeakerCongregation publicSpeakerCongregation, bool fromSharing = false)
         {
             publicSpeakerCongregation.PropertyChanged += _publicSpeakerCongregationChangedEventHandler;
 
@@ -455,7 +455,7 @@ namespace JW_Scheduler.Models
             }
         }
 
-        public void AddUpdatePublicSpeaker(Person publicSpeaker, bool fromSharing)
+        public void AddUpdatePublicSpeaker(Person publicSpeaker, bool fromSharing = false)
         {
             publicSpeaker.PropertyChanged += _publicSpeakerChangedEventHandler;
 

@@ -458,7 +458,7 @@ namespace JW_Scheduler.Models
         /// </summary>
         /// <param name="fieldServiceGroup">Field Service Group Object.</param>
         /// <param name="fromSharing">If the update is from a sharing pull the timestamps don't change.</param>
-        public void AddUpdateFieldServiceGroup(FieldServiceGroup fieldServiceGroup, bool fromSharing)
+        public void AddUpdateFieldServiceGroup(FieldServiceGroup fieldServiceGroup, bool fromSharing = false)
         {
             fieldServiceGroup.PropertyChanged += _fieldServiceGroupChangedEventHandler;
 

@@ -12,7 +12,7 @@ using System.Windows;
 namespace JW_Scheduler.DataConnection
 {
     // contains methods to handle the importing from CSV files
-    static class DataImporterCSV
+    static partial class DataImporterCSV
     {
         /// <summary>
         /// Import the list of CLM Assignments from CSV file selected by user

@@ -10,7 +10,7 @@ using System.Linq;
 
 namespace JW_Scheduler.DataConnection
 {
-    internal static class DataImporterCSV
+    internal static partial class DataImporterCSV
     {
 
         public static (string output, List<PublicSpeakerCongregation> listOfCongregations) ImportPublicSpeakerCongregationsFromCSV(string fileName)

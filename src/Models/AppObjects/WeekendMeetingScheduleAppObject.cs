@@ -1123,7 +1123,7 @@ namespace JW_Scheduler.Models
 
             // Duties
             DateTime dutyDate = date;
-            if (JWSchedulerDataObject.CongregationSchedule.DutiesAssignBy == ScheduleAssignByPeriod.WeekToDate)
+            if (JWSchedulerDataObject.CongregationSchedule.DutiesAssignBy == (int)ScheduleAssignByPeriod.WeekToDate)
             {
                 dutyDate = date.AddDays(-6).GetNextWeekday(DayOfWeek.Monday);
             }
@@ -1216,7 +1216,7 @@ namespace JW_Scheduler.Models
 
             // Cleaning Duties
             DateTime cleaningDate = date;
-            if (JWSchedulerDataObject.CongregationSchedule.CleaningAssignBy == ScheduleAssignByPeriod.WeekToDate)
+            if (JWSchedulerDataObject.CongregationSchedule.CleaningAssignBy == (int)ScheduleAssignByPeriod.WeekToDate)
             {
                 cleaningDate = date.AddDays(-6).GetNextWeekday(DayOfWeek.Monday);
             }
@@ -1446,7 +1446,7 @@ namespace JW_Scheduler.Models
 
             // Garden Care
             DateTime gardenCareDate = date.AddDays(-6).GetNextWeekday(DayOfWeek.Monday); // Assume by week
-            if (JWSchedulerDataObject.CongregationSchedule.GardenCareAssignByPeriod == ScheduleAssignByDuration.Monthly)
+            if (JWSchedulerDataObject.CongregationSchedule.GardenCareAssignByPeriod == (int)ScheduleAssignByDuration.Monthly)
             {
                 gardenCareDate = new DateTime(date.Year, date.Month, 1);
             }

@@ -8,7 +8,7 @@ using JW_Scheduler.Models;
 
 namespace JW_Scheduler.DataConnection
 {
-    static class DataImporterCSV
+    static partial class DataImporterCSV
     {
         public static (string, List<PublicTalkCSV>) ImportPublicTalksFromCSV(string fileName, string selectedDateFormat)
         {

@@ -8,7 +8,7 @@ using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.DataConnection {
-    static class DataImporterCSV {
+    static partial class DataImporterCSV {
 
         #region Implemented
         public static (string outputMessage, List<Duty> importedMaintenanceAssignments) ImportMaintenanceAssignmentsFromCSV(string fileName, JWSchedulerDataObject JWSchedulerDataObject) {

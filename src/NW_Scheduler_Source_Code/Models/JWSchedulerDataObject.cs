@@ -387,7 +387,7 @@ namespace JW_Scheduler.Models
             }
         }
 
-        public void AddUpdateTerritoryAssignment(TerritoryAssignment territoryAssignment, bool fromSharing, bool fromApp)
+        public void AddUpdateTerritoryAssignment(TerritoryAssignment territoryAssignment, bool fromSharing = false, bool fromApp = false)
         {
             territoryAssignment.PropertyChanged += _territoryAssignmentChangedEventHandler;
 

@@ -92,7 +92,7 @@ namespace JW_Scheduler.Models
             }
         }
 
-        public void AddUpdateAssignment(Assignment assignment, bool fromSharing)
+        public void AddUpdateAssignment(Assignment assignment, bool fromSharing = false)
         {
             assignment.PropertyChanged += _assignmentChangedEventHandler;
 

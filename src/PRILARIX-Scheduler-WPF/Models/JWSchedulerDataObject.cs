@@ -204,7 +204,7 @@ namespace JW_Scheduler.Models
             }
         }
 
-        public void AddUpdateEmergencyContact(EmergencyContact emergencyContact, bool fromSharing)
+        public void AddUpdateEmergencyContact(EmergencyContact emergencyContact, bool fromSharing = false)
         {
             emergencyContact.PropertyChanged += _emergencyContactChangedEventHandler;
 
@@ -434,7 +434,7 @@ namespace JW_Scheduler.Models
             }
         }
 
-        public void AddUpdatePublisherReport(PublisherReport publisherReport, bool fromSharing)
+        public void AddUpdatePublisherReport(PublisherReport publisherReport, bool fromSharing = false)
         {
             publisherReport.PropertyChanged += _publisherReportChangedEventHandler;
 

@@ -15,7 +15,7 @@ using static Google.Protobuf.WellKnownTypes.Field.Types;
 
 namespace JW_Scheduler.DataConnection
 {
-    static class DataImporterCSV
+    static partial class DataImporterCSV
     {
         
         public static (string, List<PublisherRecordCSV>) ImportFieldServiceFromCSV(string fileName)

@@ -451,7 +451,7 @@ namespace JW_Scheduler.Models
             }
         }
 
-        public void AddUpdatePerson(Person person, bool fromSharing)
+        public void AddUpdatePerson(Person person, bool fromSharing = false)
         {
             person.PropertyChanged += _personChangedEventHandler;
 

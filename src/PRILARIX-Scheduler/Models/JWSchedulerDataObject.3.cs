@@ -340,7 +340,7 @@ namespace JW_Scheduler.Models
             }
         }
 
-        public void AddUpdateCLMAssignment(CLMAssignment cLMAssignment, bool fromSharing)
+        public void AddUpdateCLMAssignment(CLMAssignment cLMAssignment, bool fromSharing = false)
         {
             cLMAssignment.PropertyChanged += _cLMAssignmentChangedEventHandler;
 

@@ -455,7 +455,7 @@ namespace JW_Scheduler.Models
             }
         }
 
-        public void AddUpdateMeetingAttendanceRecord(MeetingAttendanceRecord meetingAttendanceRecord, bool fromSharing)
+        public void AddUpdateMeetingAttendanceRecord(MeetingAttendanceRecord meetingAttendanceRecord, bool fromSharing = false)
         {
             meetingAttendanceRecord.PropertyChanged += _meetingAttendanceRecordChangedEventHandler;
 

@@ -7,7 +7,7 @@ using System.IO;
 
 namespace JW_Scheduler.DataConnection
 {
-	internal static class DataImporterCSV
+	internal static partial class DataImporterCSV
 	{
 		public static (string results, List<EmergencyContact> emergencycontacts) ImportEmergencyContactsFromCSV(string fileName, JWSchedulerDataObject JWSchedulerDataObject)
 		{

@@ -264,7 +264,7 @@ namespace JW_Scheduler.Models
             }
         }
 
-        public void AddUpdateLocalNeed(LocalNeed localNeed, bool fromSharing)
+        public void AddUpdateLocalNeed(LocalNeed localNeed, bool fromSharing = false)
         {
             //Transfer what watch for changes
             localNeed.PropertyChanged += _localNeedChangedEventHandler;

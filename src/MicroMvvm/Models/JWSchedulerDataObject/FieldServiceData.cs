@@ -133,7 +133,7 @@ namespace JW_Scheduler.Models
             }
         }
 
-        public void AddUpdateFieldServiceLocation(FieldServiceLocation fieldServiceLocation, bool fromSharing)
+        public void AddUpdateFieldServiceLocation(FieldServiceLocation fieldServiceLocation, bool fromSharing = false)
         {
             fieldServiceLocation.PropertyChanged += _fieldServiceLocationChangedEventHandler;
 
@@ -344,7 +344,7 @@ namespace JW_Scheduler.Models
             }
         }
 
-        public void AddUpdateFieldServiceMeeting(FieldServiceMeeting fieldServiceMeeting, bool fromSharing)
+        public void AddUpdateFieldServiceMeeting(FieldServiceMeeting fieldServiceMeeting, bool fromSharing = false)
         {
             fieldServiceMeeting.PropertyChanged += _fieldServiceMeetingChangedEventHandler;
 

@@ -386,19 +386,19 @@ namespace JW_Scheduler.Models
             }
 
             //Applications
-            if (cLMSchedule.Apply1Type != APPLICATIONTYPES.None)
+            if (cLMSchedule.Apply1Type != 0)
             {
                 Apply1Label = cLMSchedule.Apply1Title;
             }
-            if (cLMSchedule.Apply2Type != APPLICATIONTYPES.None)
+            if (cLMSchedule.Apply2Type != 0)
             {
                 Apply2Label = cLMSchedule.Apply2Title;
             }
-            if (cLMSchedule.Apply3Type != APPLICATIONTYPES.None)
+            if (cLMSchedule.Apply3Type != 0)
             {
                 Apply3Label = cLMSchedule.Apply3Title;
             }
-            if (cLMSchedule.Apply4Type != APPLICATIONTYPES.None)
+            if (cLMSchedule.Apply4Type != 0)
             {
                 Apply4Label = cLMSchedule.Apply4Title;
             }
@@ -408,7 +408,7 @@ namespace JW_Scheduler.Models
             Apply4Length = cLMSchedule.Apply4Length;
             //Circuit Overseer (etc)
             CongregationEvent Event = JWSchedulerDataObject.GetEventThisMidweek(cLMSchedule.Date, cLMSchedule.LanguageGroupID);
-            if (Event == null || Event.Type != CongregationEventTypes.COVisit)
+            if (Event == null || Event.Type != EventTypes.CircuitOverseer)
             {
                 //CBS w/Reader.
                 if (cLMSchedule.CBSPartNumber > 0)
@@ -432,7 +432,7 @@ namespace JW_Scheduler.Models
             TreasuresTheme = cLMSchedule.TreasuresTalkTheme.Split(':').FirstOrDefault();
             TreasuresTalkLength = cLMSchedule.TreasuresTalkLength;
             SpiritualGemsLength = cLMSchedule.SpiritualGemsLength;
-            if (cLMSchedule.Living1Type == LIVING1TYPES.PublicTalk)
+            if (cLMSchedule.Living1Type == 1)
             {
                 //Title
                 LocalNeed localNeed = JWSchedulerDataObject.LocalNeedsList.FirstOrDefault(x => x.ID == cLMSchedule.Living1LocalNeedsID);
@@ -450,7 +450,7 @@ namespace JW_Scheduler.Models
                 Living1Theme = cLMSchedule.Living1Theme;
             }
 
-            if (cLMSchedule.Living2Type == LIVING2TYPES.LocalNeeds)
+            if (cLMSchedule.Living2Type == 1)
             {
                 //Title
                 LocalNeed localNeed = JWSchedulerDataObject.LocalNeedsList.FirstOrDefault(x => x.ID == cLMSchedule.Living2LocalNeedsID);
@@ -468,7 +468,7 @@ namespace JW_Scheduler.Models
                 Living2Theme = cLMSchedule.Living2Theme;
             }
 
-            if (cLMSchedule.Living3Type == LIVING3TYPES.PublicTalk)
+            if (cLMSchedule.Living3Type == 1)
             {
                 //Title
                 LocalNeed localNeed = JWSchedulerDataObject.LocalNeedsList.FirstOrDefault(x => x.ID == cLMSchedule.Living3LocalNeedsID);

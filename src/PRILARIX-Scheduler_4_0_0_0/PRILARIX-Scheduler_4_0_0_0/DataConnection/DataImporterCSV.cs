@@ -10,7 +10,7 @@ using System.Linq;
 
 namespace JW_Scheduler.DataConnection
 {
-    static class DataImporterCSV
+    static partial class DataImporterCSV
     {
         public static (string, List<Person>) ImportPublicSpeakersFromCSV(JWSchedulerDataObject JWSchedulerDataObject, PublicSpeakerCongregation selectedPublicSpeakerCongregation, string fileName)
         {

@@ -197,7 +197,7 @@ namespace JW_Scheduler.Models
 
 
 
-        public void AddUpdatePublicWitnessingLocation(PublicWitnessingLocation publicWitnessingLocation, bool fromSharing)
+        public void AddUpdatePublicWitnessingLocation(PublicWitnessingLocation publicWitnessingLocation, bool fromSharing = false)
         {
             publicWitnessingLocation.PropertyChanged += _publicWitnessingLocationChangedEventHandler;
             var oldPublicWitnessingLocation = PublicWitnessingLocations.FirstOrDefault(x => x.ID == publicWitnessingLocation.ID);

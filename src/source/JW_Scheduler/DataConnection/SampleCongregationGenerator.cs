@@ -541,7 +541,7 @@ namespace JW_Scheduler.DataConnection
                     PublicSpeakerCongregationID = JWSchedulerDataObject.Congregation.ID,
                     OutgoingTalkCongregationID = JWSchedulerDataObject.PublicSpeakerCongregations[JWSchedulerDataObject.Random.Next(JWSchedulerDataObject.PublicSpeakerCongregationsList.Count())].ID,
                     OutlineNumber = person.PublicTalkNumbersCanGive[JWSchedulerDataObject.Random.Next(person.PublicTalkNumbersCanGive.Count())]
-                }, ScheduleChangeSource: false);
+                }, fromSharing: false);
             }
 
             for (int k = 0; k < 10; k++)
@@ -750,56 +750,56 @@ namespace JW_Scheduler.DataConnection
                 Date = monday,
                 PersonID = JWSchedulerDataObject.PersonsListPublicWitnessing[JWSchedulerDataObject.Random.Next(0, JWSchedulerDataObject.PersonsListPublicWitnessing.Count())].PersonID,
                 ShiftID = shift1ID
-            }, ChangedById: false, ReserveOnly: false);
+            }, fromSharing: false, fromApp: false);
             JWSchedulerDataObject.AddUpdatePublicWitnessingReservation(new PublicWitnessingReservation
             {
                 ID = JWSchedulerDataObject.PublicWitnessingReservationsNextID(),
                 Date = monday,
                 PersonID = JWSchedulerDataObject.PersonsListPublicWitnessing[JWSchedulerDataObject.Random.Next(0, JWSchedulerDataObject.PersonsListPublicWitnessing.Count())].PersonID,
                 ShiftID = shift1ID
-            }, ChangedById: false, ReserveOnly: false);
+            }, fromSharing: false, fromApp: false);
             JWSchedulerDataObject.AddUpdatePublicWitnessingReservation(new PublicWitnessingReservation
             {
                 ID = JWSchedulerDataObject.PublicWitnessingReservationsNextID(),
                 Date = monday,
                 PersonID = JWSchedulerDataObject.PersonsListPublicWitnessing[JWSchedulerDataObject.Random.Next(0, JWSchedulerDataObject.PersonsListPublicWitnessing.Count())].PersonID,
                 ShiftID = shift2ID
-            }, ChangedById: false, ReserveOnly: false);
+            }, fromSharing: false, fromApp: false);
             JWSchedulerDataObject.AddUpdatePublicWitnessingReservation(new PublicWitnessingReservation
             {
                 ID = JWSchedulerDataObject.PublicWitnessingReservationsNextID(),
                 Date = monday,
                 PersonID = JWSchedulerDataObject.PersonsListPublicWitnessing[JWSchedulerDataObject.Random.Next(0, JWSchedulerDataObject.PersonsListPublicWitnessing.Count())].PersonID,
                 ShiftID = shift2ID
-            }, ChangedById: false, ReserveOnly: false);
+            }, fromSharing: false, fromApp: false);
             JWSchedulerDataObject.AddUpdatePublicWitnessingReservation(new PublicWitnessingReservation
             {
                 ID = JWSchedulerDataObject.PublicWitnessingReservationsNextID(),
                 Date = tuesday,
                 PersonID = JWSchedulerDataObject.PersonsListPublicWitnessing[JWSchedulerDataObject.Random.Next(0, JWSchedulerDataObject.PersonsListPublicWitnessing.Count())].PersonID,
                 ShiftID = shift3ID
-            }, ChangedById: false, ReserveOnly: false);
+            }, fromSharing: false, fromApp: false);
             JWSchedulerDataObject.AddUpdatePublicWitnessingReservation(new PublicWitnessingReservation
             {
                 ID = JWSchedulerDataObject.PublicWitnessingReservationsNextID(),
                 Date = wednesday,
                 PersonID = JWSchedulerDataObject.PersonsListPublicWitnessing[JWSchedulerDataObject.Random.Next(0, JWSchedulerDataObject.PersonsListPublicWitnessing.Count())].PersonID,
                 ShiftID = shift4ID
-            }, ChangedById: false, ReserveOnly: false);
+            }, fromSharing: false, fromApp: false);
             JWSchedulerDataObject.AddUpdatePublicWitnessingReservation(new PublicWitnessingReservation
             {
                 ID = JWSchedulerDataObject.PublicWitnessingReservationsNextID(),
                 Date = friday,
                 PersonID = JWSchedulerDataObject.PersonsListPublicWitnessing[JWSchedulerDataObject.Random.Next(0, JWSchedulerDataObject.PersonsListPublicWitnessing.Count())].PersonID,
                 ShiftID = shift5ID
-            }, ChangedById: false, ReserveOnly: false);
+            }, fromSharing: false, fromApp: false);
             JWSchedulerDataObject.AddUpdatePublicWitnessingReservation(new PublicWitnessingReservation
             {
                 ID = JWSchedulerDataObject.PublicWitnessingReservationsNextID(),
                 Date = saturday,
                 PersonID = JWSchedulerDataObject.PersonsListPublicWitnessing[JWSchedulerDataObject.Random.Next(0, JWSchedulerDataObject.PersonsListPublicWitnessing.Count())].PersonID,
                 ShiftID = shift6ID
-            }, ChangedById: false, ReserveOnly: false);
+            }, fromSharing: false, fromApp: false);
 
             JWSchedulerDataObject.WaitingProgressPercent += 5;
 
