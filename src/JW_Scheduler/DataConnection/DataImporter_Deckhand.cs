@@ -71,9 +71,9 @@ namespace JW_Scheduler.DataConnection
                         else
                         {
                             //  Pioneer status
-                            if (Helpers.HelperMethods.HasProperty(record, "publisher") && record.standing == "CA") { newPerson.PioneerStatus = UI_Objects.Enums.PioneerStatusTypes.AuxiliaryPioneer; }
-                            else if (Helpers.HelperMethods.HasProperty(record, "publisher") && record.standing == "RP") { newPerson.PioneerStatus = UI_Objects.Enums.PioneerStatusTypes.RegularPioneer; }
-                            else if (Helpers.HelperMethods.HasProperty(record, "publisher") && record.standing == "SP") { newPerson.PioneerStatus = UI_Objects.Enums.PioneerStatusTypes.SpecialPioneer; }
+                            if (Helpers.HelperMethods.HasProperty(record, "publisher") && record.publisher == "CA") { newPerson.PioneerStatus = UI_Objects.Enums.PioneerStatusTypes.AuxiliaryPioneer; }
+                            else if (Helpers.HelperMethods.HasProperty(record, "publisher") && record.publisher == "RP") { newPerson.PioneerStatus = UI_Objects.Enums.PioneerStatusTypes.RegularPioneer; }
+                            else if (Helpers.HelperMethods.HasProperty(record, "publisher") && record.publisher == "SP") { newPerson.PioneerStatus = UI_Objects.Enums.PioneerStatusTypes.SpecialPioneer; }
                         }
 
                         if (Helpers.HelperMethods.HasProperty(record, "address")) { newPerson.Address = record.address; }
