@@ -241,5 +241,30 @@ namespace JW_Scheduler.Tests
             Assert.Equal(0, contacts[1].PublisherID);
             Assert.Equal(2, contacts[1].Order);
         }
+
+        // ---------- Life and Ministry (CLM) schedule (CSV) ----------
+
+        [Fact]
+        public void ClmScheduleCsv_ReadsDatePersonPartAndSchool()
+        {
+            string file = WriteFile("clm.csv",
+                "Date,Person,PartType,School\n" +
+                "3/4/2024,Anna Berg,BibleReading,2\n" +
+                "10/4/2024,Karl Berg,Treasures,1\n");
+
+            object result = CallStatic("JW_Scheduler.DataConnection.DataImporterCSV", "ImportCLMScheduleFromCSV", file, "dd/MM/yyyy");
+            string errors = (string)result.GetType().GetField("Item1").GetValue(result);
+            var rows = ((System.Collections.IEnumerable)result.GetType().GetField("Item2").GetValue(result)).Cast<object>().ToList();
+            object Get(object row, string name) => row.GetType().GetProperty(name).GetValue(row);
+
+            Assert.Equal("", errors);
+            Assert.Equal(2, rows.Count);
+            Assert.Equal(new DateTime(2024, 4, 3), Get(rows[0], "Date"));
+            Assert.Equal("Anna Berg", Get(rows[0], "PersonName"));
+            Assert.Equal("BibleReading", Get(rows[0], "PartType"));
+            Assert.Equal(2, Get(rows[0], "School"));
+            Assert.Equal(new DateTime(2024, 4, 10), Get(rows[1], "Date"));
+            Assert.Equal(1, Get(rows[1], "School"));
+        }
     }
 }
