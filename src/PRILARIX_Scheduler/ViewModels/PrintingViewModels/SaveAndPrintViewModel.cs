@@ -49,7 +49,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
             bool result = false;
             if (File.Exists(SelectedTemplate.FilePath))
             {
-                SaveDefaultTemplate(name: SelectedTemplate.Name);
+                SaveDefaultTemplate(selectedTemplateName: SelectedTemplate.Name);
                 JWSchedulerDataObject.PersonsWithPart = [];
                 if (JWSchedulerDataObject.IsSingleGroupSelected || !CanSeparateByGroup)
                 {
