@@ -58,10 +58,10 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                 switch (SelectedReportType)
                 {
                     case ReportTypes.WeeklyOverview:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new WeeklyOverviewPrinter(data: JWSchedulerDataObject).SaveSchedule(languageGroup: SelectedLanguageGroup, weeks: Weeks.Where(predicate: x => x.IsSelected).ToList(), includeFieldService: IncludeFieldService, includeAddresses: IncludeAddresses, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, template: SelectedTemplate, filePath: outputFile, fileFormat: fileFormat);
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new WeeklyOverviewPrinter(JWSchedulerDataObject).SaveSchedule(languageGroup: SelectedLanguageGroup, weeks: Weeks.Where(predicate: x => x.IsSelected).ToList(), includeFieldService: IncludeFieldService, includeAddresses: IncludeAddresses, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, template: SelectedTemplate, filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.FieldServiceGroups:
-                        result = new FieldServiceGroupsPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new FieldServiceGroupsPrinter(JWSchedulerDataObject).SaveSchedule(
                             groupByFamily: GroupByFamily,
                             showTotals: IncludeTotals,
                             showFieldServiceMeetings: IncludeFieldServiceMeetings,
@@ -78,21 +78,21 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.OtherGroups:
-                        result = new OtherGroupsPrinter(data: JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new OtherGroupsPrinter(JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.CongregationAnnouncements:
-                        result = new CongregationAnnouncementsPrinter(data: JWSchedulerDataObject).Save(templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new CongregationAnnouncementsPrinter(JWSchedulerDataObject).Save(templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         JWSchedulerDataObject.DiagnosticsReport.CongregationAnnouncements = true;
                         break;
                     case ReportTypes.CongregationEvents:
-                        result = new CongregationEventsPrinter(data: JWSchedulerDataObject).Save(startMonth: SelectedStartMonth, endMonth: SelectedEndMonth, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new CongregationEventsPrinter(JWSchedulerDataObject).Save(startMonth: SelectedStartMonth, endMonth: SelectedEndMonth, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         JWSchedulerDataObject.DiagnosticsReport.CongregationEvents = true;
                         break;
                     case ReportTypes.CongregationSummary:
-                        result = new CongregationSummaryPrinter(data: JWSchedulerDataObject).SaveSchedule(selectedMonth: SelectedMonth, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new CongregationSummaryPrinter(JWSchedulerDataObject).SaveSchedule(selectedMonth: SelectedMonth, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.CongregationResponsibilities:
-                        result = new CongregationResponsibilitiesPrinter(data: JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new CongregationResponsibilitiesPrinter(JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.S88MeetingAttendanceRecord:
                         if (IncludeGraphs)
@@ -101,7 +101,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             {
                                 var midweekChart = _chartGenerator.CreateMidweekMeetingAttendanceChart(meetingAttendanceTypes: SelectedMeetingAttendanceType, language: SelectedLanguageGroup, startMonth: YearsList.Where(predicate: x => x.IsSelected).FirstOrDefault().Number);
                                 var weekendChart = _chartGenerator.CreateWeekendMeetingAttendanceChart(meetingAttendanceTypes: SelectedMeetingAttendanceType, language: SelectedLanguageGroup, startMonth: YearsList.Where(predicate: x => x.IsSelected).FirstOrDefault().Number);
-                                result = new S88MeetingAttendancePrinter(data: JWSchedulerDataObject).SaveSchedule(
+                                result = new S88MeetingAttendancePrinter(JWSchedulerDataObject).SaveSchedule(
                                     midweekMeetingAttendanceType: SelectedMeetingAttendanceType,
                                     languageGroup: SelectedLanguageGroup,
                                     selectedYear: YearsList.Where(predicate: x => x.IsSelected).FirstOrDefault(),
@@ -115,7 +115,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         }
                         else
                         {
-                            result = new S88MeetingAttendancePrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            result = new S88MeetingAttendancePrinter(JWSchedulerDataObject).SaveSchedule(
                                         midweekMeetingAttendanceType: SelectedMeetingAttendanceType,
                                         languageGroup: SelectedLanguageGroup,
                                         selectedYear: YearsList.Where(predicate: x => x.IsSelected).FirstOrDefault(),
@@ -128,13 +128,13 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         }
                         break;
                     case ReportTypes.LiteratureRequests:
-                        result = new LiteratureRequestsPrinter(data: JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new LiteratureRequestsPrinter(JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.LiteratureRequestsRecurring:
-                        result = new LiteratureRequestsRecurringPrinter(data: JWSchedulerDataObject).Save(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new LiteratureRequestsRecurringPrinter(JWSchedulerDataObject).Save(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.AllAssignmentsAndDutiesByPerson:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new AllAssignmentsAndDutiesByPersonPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new AllAssignmentsAndDutiesByPersonPrinter(JWSchedulerDataObject).SaveSchedule(
                             persons: SelectedPersonsToPrint,
                             startDate: SelectedStartMonth,
                             endDate: SelectedEndMonth,
@@ -145,10 +145,10 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.S10CongregationAnalysisReport:
-                        result = new S10CongregationAnalysisReportPrinter(data: JWSchedulerDataObject).SaveSchedule(selectedYear: SelectedYear, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new S10CongregationAnalysisReportPrinter(JWSchedulerDataObject).SaveSchedule(selectedYear: SelectedYear, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.S21PublisherCards:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new PublisherCardsPrinter(data: JWSchedulerDataObject).SavePublisherCards(
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new PublisherCardsPrinter(JWSchedulerDataObject).SavePublisherCards(
                             SelectedPersonsToPrint.OrderBy(keySelector: x => x.FullNameReverse).ToList(),
                             yearsList: YearsList.Where(predicate: x => x.IsSelected).ToList(),
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
@@ -158,7 +158,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.S21PublisherCardsForCO:
-                        result = new PublisherCardsPrinter(data: JWSchedulerDataObject).SavePublisherCardsForCO(
+                        result = new PublisherCardsPrinter(JWSchedulerDataObject).SavePublisherCardsForCO(
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
                             combineInto1File: CombineInto1File,
                             templateFile: SelectedTemplate.FilePath,
@@ -171,7 +171,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             Application.Current.Dispatcher.Invoke(callback: delegate
                             {
                                 var chart = _chartGenerator.CreateFieldServiceBibleStudiesChart(date: SelectedMonth.Date);
-                                result = new CongregationFieldServiceSummaryPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                                result = new CongregationFieldServiceSummaryPrinter(JWSchedulerDataObject).SaveSchedule(
                                     selectedMonth: SelectedMonth,
                                     bibleStudiesChart: chart,
                                     templateFile: SelectedTemplate.FilePath,
@@ -181,7 +181,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         }
                         else
                         {
-                            result = new CongregationFieldServiceSummaryPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            result = new CongregationFieldServiceSummaryPrinter(JWSchedulerDataObject).SaveSchedule(
                                     selectedMonth: SelectedMonth,
                                     bibleStudiesChart: Array.Empty<byte>(),
                                     templateFile: SelectedTemplate.FilePath,
@@ -198,7 +198,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         {
                             group = group = JWSchedulerDataObject.FieldServiceGroupsList.ElementAtOrDefault(index: SelectedFieldServiceGroupIndex);
                         }
-                        result = new GroupFieldServiceSummaryPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new GroupFieldServiceSummaryPrinter(JWSchedulerDataObject).SaveSchedule(
                             selectedMonth: SelectedMonth,
                             group: group,
                             templateFile: SelectedTemplate.FilePath,
@@ -206,7 +206,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.PublishersFieldServiceSummary:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new PublishersFieldServiceSummaryPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new PublishersFieldServiceSummaryPrinter(JWSchedulerDataObject).SaveSchedule(
                             selectedMonth: SelectedMonth,
                             persons: SelectedPersonsToPrint.ToList(),
                             selectedFilterText: GetSelectedFilterText(censor: true),
@@ -218,14 +218,14 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.JWOrgSummary:
-                        result = new JWOrgSummaryPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new JWOrgSummaryPrinter(JWSchedulerDataObject).SaveSchedule(
                             selectedMonth: SelectedMonth,
                             templateFile: SelectedTemplate.FilePath,
                             filePath: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.GroupFieldServiceReportsCollection:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new GroupFieldServiceReportsCollectionPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new GroupFieldServiceReportsCollectionPrinter(JWSchedulerDataObject).SaveSchedule(
                             selectedMonth: SelectedMonth,
                             sendIndividually: SendIndividually,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
@@ -234,7 +234,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.MissingReports:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new MissingReportsPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new MissingReportsPrinter(JWSchedulerDataObject).SaveSchedule(
                             onePagePerGroup: OnePagePerGroup,
                             includeInactive: IncludeInactive,
                             sendIndividually: SendIndividually,
@@ -244,7 +244,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.Pioneers:
-                        result = new PioneersPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new PioneersPrinter(JWSchedulerDataObject).SaveSchedule(
                             selectedMonth: SelectedMonth,
                             showDetails: ShowDetails,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
@@ -253,7 +253,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.RegularPioneerHours:
-                        result = new RegularPioneerHoursPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new RegularPioneerHoursPrinter(JWSchedulerDataObject).SaveSchedule(
                             selectedYear: SelectedYear,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
                             templateFile: SelectedTemplate.FilePath,
@@ -261,14 +261,14 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.Baptised1Year:
-                        result = new Baptised1YearPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new Baptised1YearPrinter(JWSchedulerDataObject).SaveSchedule(
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
                             templateFile: SelectedTemplate.FilePath,
                             filePath: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.PersonList:
-                        result = new PersonListPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new PersonListPrinter(JWSchedulerDataObject).SaveSchedule(
                             SelectedPersonsToPrint.ToList(),
                             GetSelectedFilterText(censor: true),
                             includePrivilegeTags: IncludePrivilegeTags,
@@ -278,7 +278,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.PersonContactInformation:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new PersonContactInformationPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new PersonContactInformationPrinter(JWSchedulerDataObject).SaveSchedule(
                             SelectedPersonsToPrint.ToList(),
                             GetSelectedFilterText(censor: true),
                             separateByGroup: SeparateByGroup,
@@ -298,20 +298,20 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         {
                             IncludeAssign = false;
                         }
-                        result = new PersonDetailedInformationPrinter(data: JWSchedulerDataObject).SaveSchedule(persons: SelectedPersonsToPrint.ToList(), includeSpiritual: IncludeSpiritual, includeAssign: IncludeAssign, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new PersonDetailedInformationPrinter(JWSchedulerDataObject).SaveSchedule(persons: SelectedPersonsToPrint.ToList(), includeSpiritual: IncludeSpiritual, includeAssign: IncludeAssign, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.PersonInformationCheck:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new PersonInformationCheckPrinter(data: JWSchedulerDataObject).SaveSchedule(SelectedPersonsToPrint.ToList(), sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new PersonInformationCheckPrinter(JWSchedulerDataObject).SaveSchedule(SelectedPersonsToPrint.ToList(), sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.PersonsMissingInformation:
-                        result = new PersonsMissingInformationPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new PersonsMissingInformationPrinter(JWSchedulerDataObject).SaveSchedule(
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
                             templateFile: SelectedTemplate.FilePath,
                             filePath: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.EmergencyContactList:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new EmergencyContactListPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new EmergencyContactListPrinter(JWSchedulerDataObject).SaveSchedule(
                             SelectedPersonsToPrint.ToList(),
                             includeCoordinates: IncludeCoordinates,
                             GetSelectedFilterText(censor: true),
@@ -324,7 +324,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.EmergencyContactListCondensed:
-                        result = new EmergencyContactListCondensedPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new EmergencyContactListCondensedPrinter(JWSchedulerDataObject).SaveSchedule(
                             SelectedPersonsToPrint.ToList(),
                             includeCoordinates: IncludeCoordinates,
                             GetSelectedFilterText(censor: true),
@@ -339,7 +339,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.PersonsSpiritualSummary:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new PersonsSpiritualSummaryPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new PersonsSpiritualSummaryPrinter(JWSchedulerDataObject).SaveSchedule(
                             SelectedPersonsToPrint.ToList(),
                             GetSelectedFilterText(censor: true),
                             separateByGroup: SeparateByGroup,
@@ -351,16 +351,16 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.PersonAwayPeriods:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new PersonAwayPeriodsPrinter(data: JWSchedulerDataObject).SaveSchedule(persons: SelectedPersonsToPrint.ToList(), showAwayPeriodConflicts: ShowAwayPeriodConflicts, selectedFilterText: GetSelectedFilterText(censor: true), separateByGroup: SeparateByGroup, groupByFamily: GroupByFamily, sendIndividually: SendIndividually, useShortDateFormat: UseShortDateFormat, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new PersonAwayPeriodsPrinter(JWSchedulerDataObject).SaveSchedule(persons: SelectedPersonsToPrint.ToList(), showAwayPeriodConflicts: ShowAwayPeriodConflicts, selectedFilterText: GetSelectedFilterText(censor: true), separateByGroup: SeparateByGroup, groupByFamily: GroupByFamily, sendIndividually: SendIndividually, useShortDateFormat: UseShortDateFormat, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.LastVisited:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new LastVisitedPrinter(data: JWSchedulerDataObject).Save(SelectedPersonsToPrint.ToList(), selectedFilterText: GetSelectedFilterText(censor: true), separateByGroup: SeparateByGroup, sendIndividually: SendIndividually, useShortDateFormat: UseShortDateFormat, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new LastVisitedPrinter(JWSchedulerDataObject).Save(SelectedPersonsToPrint.ToList(), selectedFilterText: GetSelectedFilterText(censor: true), separateByGroup: SeparateByGroup, sendIndividually: SendIndividually, useShortDateFormat: UseShortDateFormat, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.AppPersons:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new AppPersonsPrinter(data: JWSchedulerDataObject).SaveSchedule(SelectedPersonsToPrint.ToList(), selectedFilterText: GetSelectedFilterText(censor: true), separateByGroup: SeparateByGroup, sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new AppPersonsPrinter(JWSchedulerDataObject).SaveSchedule(SelectedPersonsToPrint.ToList(), selectedFilterText: GetSelectedFilterText(censor: true), separateByGroup: SeparateByGroup, sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.PersonsWithPrintedPublications:
-                        result = new PersonsWithPrintedPublicationsPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new PersonsWithPrintedPublicationsPrinter(JWSchedulerDataObject).SaveSchedule(
                             groupByFieldServiceGroup: GroupByFieldServiceGroup,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
                             templateFile: SelectedTemplate.FilePath,
@@ -368,14 +368,14 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.PersonsWithKingdomHallKey:
-                        result = new PersonsWithKingdomHallKeyPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new PersonsWithKingdomHallKeyPrinter(JWSchedulerDataObject).SaveSchedule(
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
                             templateFile: SelectedTemplate.FilePath,
                             filePath: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.CongregationResponsibilitiesByPerson:
-                        result = new CongregationResponsibilitiesByPersonPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new CongregationResponsibilitiesByPersonPrinter(JWSchedulerDataObject).SaveSchedule(
                             SelectedPersonsToPrint.ToList(),
                             GetSelectedFilterText(censor: false),
                             includeGroupResponsibilities: IncludeGroupResponsibilities,
@@ -385,14 +385,14 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.UserAccess:
-                        result = new UserAccessPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new UserAccessPrinter(JWSchedulerDataObject).SaveSchedule(
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
                             templateFile: SelectedTemplate.FilePath,
                             filePath: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.ApprovedAssignmentsAndDutiesByPerson:
-                        result = new ApprovedAssignmentsAndDutiesByPersonPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new ApprovedAssignmentsAndDutiesByPersonPrinter(JWSchedulerDataObject).SaveSchedule(
                             SelectedPersonsToPrint.ToList(),
                             GetSelectedFilterText(censor: true),
                             separateByGroup: SeparateByGroup,
@@ -402,7 +402,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.LifeAndMinistrySchedule:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new LifeAndMinistrySchedulePrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new LifeAndMinistrySchedulePrinter(JWSchedulerDataObject).SaveSchedule(
                             languageGroup: SelectedLanguageGroup,
                             weeks: Weeks.Where(predicate: x => x.IsSelected).ToList(),
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
@@ -411,10 +411,10 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.ChairmanOutline:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new ChairmanOutlinePrinter(data: JWSchedulerDataObject).SaveSchedule(languageGroup: SelectedLanguageGroup, weeks: Weeks.Where(predicate: x => x.IsSelected).ToList(), sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new ChairmanOutlinePrinter(JWSchedulerDataObject).SaveSchedule(languageGroup: SelectedLanguageGroup, weeks: Weeks.Where(predicate: x => x.IsSelected).ToList(), sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.AssignmentSlips:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new AssignmentSlipsPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new AssignmentSlipsPrinter(JWSchedulerDataObject).SaveSchedule(
                             languageGroup: SelectedLanguageGroup,
                             weeks: Weeks.Where(predicate: x => x.IsSelected).ToList(),
                             slipOption: (SlipOptions)SelectedSlipOption,
@@ -426,10 +426,10 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.SchoolWorksheets:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new SchoolWorksheetsPrinter(data: JWSchedulerDataObject).SaveSchedule(languageGroup: SelectedLanguageGroup, weeks: Weeks.Where(predicate: x => x.IsSelected).ToList(), sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new SchoolWorksheetsPrinter(JWSchedulerDataObject).SaveSchedule(languageGroup: SelectedLanguageGroup, weeks: Weeks.Where(predicate: x => x.IsSelected).ToList(), sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.ApprovedCLMAssignmentsByPerson:
-                        result = new ApprovedCLMAssignmentsByPerson(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new ApprovedCLMAssignmentsByPerson(JWSchedulerDataObject).SaveSchedule(
                             SelectedPersonsToPrint.ToList(),
                             GetSelectedFilterText(censor: true),
                             separateByGroup: SeparateByGroup,
@@ -439,7 +439,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.SchoolUsageHistory:
-                        result = new SchoolUsageHistoryPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new SchoolUsageHistoryPrinter(JWSchedulerDataObject).SaveSchedule(
                             startDate: SelectedStartMonth,
                             endDate: SelectedEndMonth,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
@@ -448,7 +448,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.NonSchoolUsageHistory:
-                        result = new NonSchoolUsageHistoryPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new NonSchoolUsageHistoryPrinter(JWSchedulerDataObject).SaveSchedule(
                             startDate: SelectedStartMonth,
                             endDate: SelectedEndMonth,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
@@ -457,7 +457,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.LocalNeeds:
-                        result = new LocalNeedsPrinter(data: JWSchedulerDataObject).Save(
+                        result = new LocalNeedsPrinter(JWSchedulerDataObject).Save(
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
                             templateFile: SelectedTemplate.FilePath,
                             filePath: outputFile,
@@ -466,7 +466,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                     case ReportTypes.PublicTalkSchedule:
                         if (SelectedTemplate.FilePath.Contains(value: "Alternate"))
                         {
-                            result = new PublicTalkSchedulePrinter(data: JWSchedulerDataObject).SaveAlternateSchedule(
+                            result = new PublicTalkSchedulePrinter(JWSchedulerDataObject).SaveAlternateSchedule(
                                 languageGroup: SelectedLanguageGroup,
                                 startMonth: SelectedStartMonth,
                                 endMonth: SelectedEndMonth,
@@ -480,7 +480,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         }
                         else
                         {
-                            result = new PublicTalkSchedulePrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            result = new PublicTalkSchedulePrinter(JWSchedulerDataObject).SaveSchedule(
                             languageGroup: SelectedLanguageGroup,
                             startMonth: SelectedStartMonth,
                             endMonth: SelectedEndMonth,
@@ -494,10 +494,10 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         }
                         break;
                     case ReportTypes.PublicTalkAssignments:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new PublicTalkAssignmentsPrinter(data: JWSchedulerDataObject).SaveSchedule(startDate: SelectedStartMonth, endDate: SelectedEndMonth, sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new PublicTalkAssignmentsPrinter(JWSchedulerDataObject).SaveSchedule(startDate: SelectedStartMonth, endDate: SelectedEndMonth, sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.AwayPublicTalksList:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new AwayPublicTalksListPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new AwayPublicTalksListPrinter(JWSchedulerDataObject).SaveSchedule(
                             includeContactDetails: ShowContactDetails,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
                             templateFile: SelectedTemplate.FilePath,
@@ -510,7 +510,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         {
                             _selectedPublicSpeakerCongregations = JWSchedulerDataObject.PublicSpeakerCongregationsWithSelf;
                         }
-                        result = new PublicSpeakersListPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new PublicSpeakersListPrinter(JWSchedulerDataObject).SaveSchedule(
                             selectedPublicSpeakerCongregations: _selectedPublicSpeakerCongregations,
                             includeLocalCongregation: IncludeLocalSpeakers,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
@@ -519,7 +519,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.PublicSpeakersAvailability:
-                        result = new PublicSpeakersAvailabilityPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new PublicSpeakersAvailabilityPrinter(JWSchedulerDataObject).SaveSchedule(
                             month: SelectedMonth.Date,
                             includeLocalCongregation: IncludeLocalSpeakers,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
@@ -528,7 +528,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.UpcomingPublicSpeakers:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new UpcomingPublicSpeakersPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new UpcomingPublicSpeakersPrinter(JWSchedulerDataObject).SaveSchedule(
                             startMonth: SelectedStartMonth,
                             endMonth: SelectedEndMonth,
                             visitingSpeakersOnly: VisitingSpeakersOnly,
@@ -538,7 +538,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.VisitingSpeakerInvitations:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new VisitingSpeakerInvitationsPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new VisitingSpeakerInvitationsPrinter(JWSchedulerDataObject).SaveSchedule(
                             startMonth: SelectedStartMonth,
                             endMonth: SelectedEndMonth,
                             includeOnlineMeetingDetails: IncludeOnlineMeetingDetails,
@@ -569,7 +569,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         break;
                     case ReportTypes.PublicSpeakersExchangeSummary:
                         PublicSpeakerCongregation publicSpeakerCongregation = JWSchedulerDataObject.PublicSpeakerCongregationsList.FirstOrDefault(x => x.ID == SelectedPublicSpeakerCongregationID);
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new PublicSpeakersExchangeSummaryPrinter(data: JWSchedulerDataObject).SaveSchedule(publicSpeakerCongregation, ShowContactDetails, (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new PublicSpeakersExchangeSummaryPrinter(JWSchedulerDataObject).SaveSchedule(publicSpeakerCongregation, ShowContactDetails, (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.PublicSpeakersExchangeHistory:
                         _selectedPublicSpeakerCongregations = JWSchedulerDataObject.PublicSpeakerCongregationsList.Where(x => x.ID == SelectedPublicSpeakerCongregationID).ToList();
@@ -577,7 +577,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         {
                             _selectedPublicSpeakerCongregations = JWSchedulerDataObject.PublicSpeakerCongregationsList.ToList();
                         }
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new PublicSpeakersExchangeHistoryPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new PublicSpeakersExchangeHistoryPrinter(JWSchedulerDataObject).SaveSchedule(
                             _selectedPublicSpeakerCongregations,
                             FutureDatesOnly,
                             templateFile: SelectedTemplate.FilePath,
@@ -585,13 +585,13 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.PublicTalkOutlineAvailability:
-                        result = new PublicTalkOutlineAvailabilityPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new PublicTalkOutlineAvailabilityPrinter(JWSchedulerDataObject).SaveSchedule(
                             templateFile: SelectedTemplate.FilePath,
                             filePath: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.WeekendAssignmentsPersonList:
-                        result = new WeekendAssignmentsPersonListPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new WeekendAssignmentsPersonListPrinter(JWSchedulerDataObject).SaveSchedule(
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
                             templateFile: SelectedTemplate.FilePath,
                             filePath: outputFile,
@@ -600,21 +600,21 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                     case ReportTypes.FieldServiceSchedule:
                         if (SelectedTemplate.FilePath.Contains(value: "1 Week"))
                         {
-                            (result, JWSchedulerDataObject.PersonsWithPart) = new FieldServiceSchedulePrinter(data: JWSchedulerDataObject).SaveScheduleWeek(weeks: Weeks.Where(predicate: x => x.IsSelected).OrderBy(keySelector: x => x.Date).ToList(), includeTerritories: IncludeTerritories, includeAddresses: IncludeAddresses, simplifyGroupArrangements: SimplifyGroupArrangements, hideGroupArrangements: HideGroupArrangements, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                            (result, JWSchedulerDataObject.PersonsWithPart) = new FieldServiceSchedulePrinter(JWSchedulerDataObject).SaveScheduleWeek(weeks: Weeks.Where(predicate: x => x.IsSelected).OrderBy(keySelector: x => x.Date).ToList(), includeTerritories: IncludeTerritories, includeAddresses: IncludeAddresses, simplifyGroupArrangements: SimplifyGroupArrangements, hideGroupArrangements: HideGroupArrangements, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         }
                         else if (SelectedTemplate.FilePath.Contains(value: "Monthly"))
                         {
-                            (result, JWSchedulerDataObject.PersonsWithPart) = new FieldServiceSchedulePrinter(data: JWSchedulerDataObject).SaveScheduleMonth(selectedMonth: SelectedMonth, weeks: null, includeTerritories: IncludeTerritories, includeAddresses: IncludeAddresses, simplifyGroupArrangements: SimplifyGroupArrangements, hideGroupArrangements: HideGroupArrangements, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                            (result, JWSchedulerDataObject.PersonsWithPart) = new FieldServiceSchedulePrinter(JWSchedulerDataObject).SaveScheduleMonth(selectedMonth: SelectedMonth, weeks: null, includeTerritories: IncludeTerritories, includeAddresses: IncludeAddresses, simplifyGroupArrangements: SimplifyGroupArrangements, hideGroupArrangements: HideGroupArrangements, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         }
                         else
                         {
-                            (result, JWSchedulerDataObject.PersonsWithPart) = new FieldServiceSchedulePrinter(data: JWSchedulerDataObject).SaveScheduleMonth(weeks: Weeks.Where(predicate: x => x.IsSelected).OrderBy(keySelector: x => x.Date).ToList(), selectedMonth: null, includeTerritories: IncludeTerritories, includeAddresses: IncludeAddresses, simplifyGroupArrangements: SimplifyGroupArrangements, hideGroupArrangements: HideGroupArrangements, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                            (result, JWSchedulerDataObject.PersonsWithPart) = new FieldServiceSchedulePrinter(JWSchedulerDataObject).SaveScheduleMonth(weeks: Weeks.Where(predicate: x => x.IsSelected).OrderBy(keySelector: x => x.Date).ToList(), selectedMonth: null, includeTerritories: IncludeTerritories, includeAddresses: IncludeAddresses, simplifyGroupArrangements: SimplifyGroupArrangements, hideGroupArrangements: HideGroupArrangements, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         }
                         break;
                     case ReportTypes.PublicWitnessingSchedule:
                         if (SelectedTemplate.FilePath.Contains(value: "1 Week"))
                         {
-                            (result, JWSchedulerDataObject.PersonsWithPart) = new PublicWitnessingSchedulePrinter(data: JWSchedulerDataObject).SaveScheduleWeek(
+                            (result, JWSchedulerDataObject.PersonsWithPart) = new PublicWitnessingSchedulePrinter(JWSchedulerDataObject).SaveScheduleWeek(
                                 weeks: Weeks.Where(predicate: x => x.IsSelected).OrderBy(keySelector: x => x.Date).ToList(),
                                 showReservedShiftsOnly: ShowReservedShiftsOnly,
                                 nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
@@ -623,11 +623,11 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         }
                         else if (SelectedTemplate.FilePath.Contains(value: "Month"))
                         {
-                            (result, JWSchedulerDataObject.PersonsWithPart) = new PublicWitnessingSchedulePrinter(data: JWSchedulerDataObject).SaveScheduleMonth(selectedMonth: SelectedMonth, showReservedShiftsOnly: ShowReservedShiftsOnly, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                            (result, JWSchedulerDataObject.PersonsWithPart) = new PublicWitnessingSchedulePrinter(JWSchedulerDataObject).SaveScheduleMonth(selectedMonth: SelectedMonth, showReservedShiftsOnly: ShowReservedShiftsOnly, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         }
                         else
                         {
-                            (result, JWSchedulerDataObject.PersonsWithPart) = new PublicWitnessingSchedulePrinter(data: JWSchedulerDataObject).SaveScheduleWeeks(
+                            (result, JWSchedulerDataObject.PersonsWithPart) = new PublicWitnessingSchedulePrinter(JWSchedulerDataObject).SaveScheduleWeeks(
                                 weeks: Weeks.Where(predicate: x => x.IsSelected).OrderBy(keySelector: x => x.Date).ToList(),
                                 showReservedShiftsOnly: ShowReservedShiftsOnly,
                                 nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
@@ -637,13 +637,13 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         }
                         break;
                     case ReportTypes.PublicWitnessingLocationsUtilization:
-                        result = new PublicWitnessingLocationsUtilizationPrinter(data: JWSchedulerDataObject).Save(
+                        result = new PublicWitnessingLocationsUtilizationPrinter(JWSchedulerDataObject).Save(
                             templateFile: SelectedTemplate.FilePath,
                             filePath: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.PublicWitnessingPublishersReservations:
-                        result = new PublicWitnessingPublishersReservationsPrinter(data: JWSchedulerDataObject).Save(
+                        result = new PublicWitnessingPublishersReservationsPrinter(JWSchedulerDataObject).Save(
                             SelectedPersonsToPrint.ToList(),
                             GetSelectedFilterText(censor: true),
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
@@ -652,7 +652,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.TerritoryAssignmentRecords:
-                        result = new TerritoryAssignmentRecordsPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new TerritoryAssignmentRecordsPrinter(JWSchedulerDataObject).SaveSchedule(
                             selectedYears: YearsList.Where(predicate: x => x.IsSelected).OrderBy(keySelector: x => x.Number).ToList(),
                             selectedTerritoryType: SelectedTerritoryTypeIndex,
                             selectedTerritoryCategory: SelectedTerritoryCategory,
@@ -664,7 +664,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.TerritoriesAssigned:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new TerritoriesAssignedPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new TerritoriesAssignedPrinter(JWSchedulerDataObject).SaveSchedule(
                             sendIndividually: SendIndividually,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
                             templateFile: SelectedTemplate.FilePath,
@@ -672,7 +672,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.AvailableTerritories:
-                        result = new AvailableTerritoriesPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new AvailableTerritoriesPrinter(JWSchedulerDataObject).SaveSchedule(
                             templateFile: SelectedTemplate.FilePath,
                             filePath: outputFile,
                             fileFormat: fileFormat);
@@ -683,7 +683,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             Application.Current.Dispatcher.Invoke(callback: delegate
                             {
                                 var chart = _chartGenerator.CreateTerritoryCoverageChart();
-                                result = new TerritoryCoveragePrinter(data: JWSchedulerDataObject).SaveSchedule(
+                                result = new TerritoryCoveragePrinter(JWSchedulerDataObject).SaveSchedule(
                                     territoryCoverageChart: chart,
                                     selectedTerritoryType: SelectedTerritoryTypeIndex,
                                     selectedTerritoryCategory: SelectedTerritoryCategory,
@@ -695,7 +695,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         }
                         else
                         {
-                            result = new TerritoryCoveragePrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            result = new TerritoryCoveragePrinter(JWSchedulerDataObject).SaveSchedule(
                                 territoryCoverageChart: Array.Empty<byte>(),
                                 selectedTerritoryType: SelectedTerritoryTypeIndex,
                                 selectedTerritoryCategory: SelectedTerritoryCategory,
@@ -706,7 +706,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         }
                         break;
                     case ReportTypes.TerritoryCards:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new TerritoryCardsPrinter(data: JWSchedulerDataObject).Save(
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new TerritoryCardsPrinter(JWSchedulerDataObject).Save(
                             SelectedTerritorysToPrint, 
                             includeTerritoryCardsNotes1: IncludeTerritoryCardsNotes1, 
                             includeTerritoryCardsNotes2: IncludeTerritoryCardsNotes2, 
@@ -725,7 +725,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.TerritoryAddresses:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new TerritoryAddressesPrinter(data: JWSchedulerDataObject).Save(
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new TerritoryAddressesPrinter(JWSchedulerDataObject).Save(
                             SelectedTerritorysToPrint, 
                             territoryAddressStatusType: TerritoryAddressStatusTypeIndex, 
                             includeTerritoryCardsNotes1: IncludeTerritoryCardsNotes1, 
@@ -743,7 +743,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.LetterWritingMaps:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new TerritoryLetterWritingMapsPrinter(data: JWSchedulerDataObject).Save(
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new TerritoryLetterWritingMapsPrinter(JWSchedulerDataObject).Save(
                             SelectedTerritorysToPrint, 
                             includeTerritoryCardsNotes1: IncludeTerritoryCardsNotes1, 
                             includeTerritoryCardsNotes2: IncludeTerritoryCardsNotes2, 
@@ -759,7 +759,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.PhoneWitnessingMaps:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new TerritoryPhoneWitnessingMapsPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new TerritoryPhoneWitnessingMapsPrinter(JWSchedulerDataObject).SaveSchedule(
                             SelectedTerritorysToPrint, 
                             includeTerritoryCardsNotes1: IncludeTerritoryCardsNotes1, 
                             includeTerritoryCardsNotes2: IncludeTerritoryCardsNotes2, 
@@ -768,27 +768,27 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.TerritoryNotes:
-                        result = new TerritoryNotesPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new TerritoryNotesPrinter(JWSchedulerDataObject).SaveSchedule(
                             SelectedTerritorysToPrint, 
                             notesAreAboutTerritories: SelectedTerritoryNotesType == 0, 
                             templateFile: SelectedTemplate.FilePath, 
                             filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.AddressNotesFromPublishers:
-                        result = new AddressNotesFromPublishersPrinter(data: JWSchedulerDataObject).Save(
+                        result = new AddressNotesFromPublishersPrinter(JWSchedulerDataObject).Save(
                             templateFile: SelectedTemplate.FilePath, 
                             filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.Campaigns:
-                        result = new TerritoryCampaignsPrinter(data: JWSchedulerDataObject).Save(
+                        result = new TerritoryCampaignsPrinter(JWSchedulerDataObject).Save(
                             templateFile: SelectedTemplate.FilePath, 
                             filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.FieldServiceAssignmentsPersonList:
-                        result = new FieldServiceAssignmentsPersonListPrinter(data: JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new FieldServiceAssignmentsPersonListPrinter(JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.DutiesSchedule:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new DutiesSchedulePrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new DutiesSchedulePrinter(JWSchedulerDataObject).SaveSchedule(
                             startDate: SelectedStartMonth,
                             endDate: SelectedEndMonth,
                             showDayNames: ShowDayNames,
@@ -798,7 +798,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.CleaningSchedule:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new CleaningSchedulePrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new CleaningSchedulePrinter(JWSchedulerDataObject).SaveSchedule(
                             startDate: SelectedStartMonth,
                             endDate: SelectedEndMonth,
                             includeCleaningDescription: IncludeCleaningDescription,
@@ -808,7 +808,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.GardenCareSchedule:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new GardenCareSchedulePrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new GardenCareSchedulePrinter(JWSchedulerDataObject).SaveSchedule(
                             startDate: SelectedStartMonth,
                             endDate: SelectedEndMonth,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
@@ -817,10 +817,10 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.DutiesPersonList:
-                        result = new DutiesPersonListPrinter(data: JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new DutiesPersonListPrinter(JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.DutiesUsageHistory:
-                        result = new DutiesUsageHistoryPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new DutiesUsageHistoryPrinter(JWSchedulerDataObject).SaveSchedule(
                             startDate: SelectedStartMonth,
                             endDate: SelectedEndMonth,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
@@ -829,16 +829,16 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.MaintenanceCalendar:
-                        result = new MaintenanceCalendarPrinter(data: JWSchedulerDataObject).SaveSchedule(year: SelectedYear.Number, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new MaintenanceCalendarPrinter(JWSchedulerDataObject).SaveSchedule(year: SelectedYear.Number, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.MaintenanceScheduleYearly:
-                        result = new MaintenanceScheduleYearlyPrinter(data: JWSchedulerDataObject).SaveSchedule(year: SelectedYear.Number, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new MaintenanceScheduleYearlyPrinter(JWSchedulerDataObject).SaveSchedule(year: SelectedYear.Number, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.MaintenanceScheduleMonthly:
-                        result = new MaintenanceScheduleMonthlyPrinter(data: JWSchedulerDataObject).SaveSchedule(month: SelectedMonth.Date, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new MaintenanceScheduleMonthlyPrinter(JWSchedulerDataObject).SaveSchedule(month: SelectedMonth.Date, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.MaintenanceDutiesByPerson:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new MaintenanceDutiesByPersonPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new MaintenanceDutiesByPersonPrinter(JWSchedulerDataObject).SaveSchedule(
                             startDate: SelectedStartMonth,
                             endDate: SelectedEndMonth,
                             sendIndividually: SendIndividually,
@@ -852,7 +852,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         {
                             var meetingChart = _chartGenerator.CreateMeetingAttendanceChart(meetingAttendance: JWSchedulerDataObject.LanguageGroupsAll.FirstOrDefault());
                             var fieldServiceChart = _chartGenerator.CreateFieldServiceBibleStudiesChart(date: SelectedMonth.Date);
-                            result = new CircuitOverseerReportPrinter(data: JWSchedulerDataObject).Save(
+                            result = new CircuitOverseerReportPrinter(JWSchedulerDataObject).Save(
                             startDate: SelectedStartMonth.Date,
                             endDate: SelectedEndMonth.Date,
                             congregationChart: meetingChart,
@@ -866,7 +866,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                     case ReportTypes.CircuitOverseerVisitSchedule:
                         if (SelectedTemplate.FilePath.Contains(value: "Alternate"))
                         {
-                            result = new COVisitSchedulePrinter(data: JWSchedulerDataObject).SaveScheduleAlternate(
+                            result = new COVisitSchedulePrinter(JWSchedulerDataObject).SaveScheduleAlternate(
                             COVisit: NextCOVisit,
                             includeAddresses: IncludeAddresses,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
@@ -876,7 +876,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         }
                         else
                         {
-                            result = new COVisitSchedulePrinter(data: JWSchedulerDataObject).SaveSchedule(
+                            result = new COVisitSchedulePrinter(JWSchedulerDataObject).SaveSchedule(
                             COVisit: NextCOVisit,
                             includeAddresses: IncludeAddresses,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
@@ -886,7 +886,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         }
                         break;
                     case ReportTypes.CODetailsHostShepherdingMeals:
-                        result = new CODetailsHostShepherdingMealsPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new CODetailsHostShepherdingMealsPrinter(JWSchedulerDataObject).SaveSchedule(
                             COVisit: NextCOVisit,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
                             templateFile: SelectedTemplate.FilePath,
@@ -894,7 +894,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.COListScheduledFieldMinistry:
-                        result = new COListScheduledFieldMinistryPrinter(data: JWSchedulerDataObject).SaveSchedule(
+                        result = new COListScheduledFieldMinistryPrinter(JWSchedulerDataObject).SaveSchedule(
                             COVisit: NextCOVisit,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
                             templateFile: SelectedTemplate.FilePath,
