@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using JW_Scheduler.DataConnection;
+using JW_Scheduler.Helpers;
+using JW_Scheduler.Models;
+using JW_Scheduler.UI_Objects.Enums;
+using MimeKit;
+using Xunit;
+
+namespace JW_Scheduler.Tests
+{
+    /// <summary>
+    /// Printing and e-mail: the week date of the Weekly Overview (HelperMethods.GetDateRangeString), the territory dates the
+    /// Save and Print territory filters use, the file name Save and Print gives a report, and the Gmail message GoogleEmailer sends.
+    /// </summary>
+    public class PrintingEmailTests
+    {
+        private static readonly CultureInfo English = CultureInfo.GetCultureInfo("en-US");
+
+        // WeeklyOverviewPrinter: the week's date line in the user's date range format
+        [Fact]
+        public void DateRange_WithinOneMonth_FollowsTheDateRangeFormat()
+        {
+            DateTime monday = new DateTime(2018, 1, 20);
+
+            Assert.Equal("January 20-26", HelperMethods.GetDateRangeString(monday, monday.AddDays(6), "MMMM dd", English, false, false));
+            Assert.Equal("20-26 January", HelperMethods.GetDateRangeString(monday, monday.AddDays(6), "dd MMMM", English, false, false));
+        }
+
+        [Fact]
+        public void DateRange_AcrossMonthsAndYears_NamesBothMonthsAndYearsWhenAsked()
+        {
+            Assert.Equal("January 29-February 04", HelperMethods.GetDateRangeString(new DateTime(2018, 1, 29), new DateTime(2018, 2, 4), "MMMM dd", English));
+            Assert.Equal("29 Jan-04 Feb", HelperMethods.GetDateRangeString(new DateTime(2018, 1, 29), new DateTime(2018, 2, 4), "dd MMMM", English, true));
+            Assert.Equal("December 30, 2024-January 05, 2025", HelperMethods.GetDateRangeString(new DateTime(2024, 12, 30), new DateTime(2025, 1, 5), "MMMM dd", English, false, true));
+            Assert.Equal("20-26 January 2018", HelperMethods.GetDateRangeString(new DateTime(2018, 1, 20), new DateTime(2018, 1, 26), "dd MMMM", English, false, true));
+        }
+
+        // Save and Print territory filters ("Haven't completed in 6/12 months"): last completion of a territory
+        [Fact]
+        public void TerritoryDateLastCompleted_IsTheLatestCompletion_IgnoringDeletedAndOpenAssignments()
+        {
+            var dataObject = (JWSchedulerDataObject)RuntimeHelpers.GetUninitializedObject(typeof(JWSchedulerDataObject));
+            dataObject.TerritoryAssignments = new ObservableCollection<TerritoryAssignment>
+            {
+                new TerritoryAssignment { TerritoryID = 5, DateAssigned = new DateTime(2024, 1, 1), DateCompleted = new DateTime(2024, 3, 1) },
+                new TerritoryAssignment { TerritoryID = 5, DateAssigned = new DateTime(2024, 4, 1), DateCompleted = new DateTime(2024, 6, 1) },
+                new TerritoryAssignment { TerritoryID = 5, DateAssigned = new DateTime(2024, 7, 1), DateCompleted = new DateTime(2024, 9, 1), Deleted = true },
+                new TerritoryAssignment { TerritoryID = 5, DateAssigned = new DateTime(2024, 10, 1) },
+                new TerritoryAssignment { TerritoryID = 6, DateAssigned = new DateTime(2024, 2, 1), DateCompleted = new DateTime(2024, 12, 1) },
+                new TerritoryAssignment { TerritoryID = 7, DateAssigned = new DateTime(2024, 2, 1) },
+            };
+
+            Assert.Equal(new DateTime(2024, 6, 1), dataObject.GetTerritoryDateLastCompleted(5));
+            Assert.Null(dataObject.GetTerritoryDateLastCompleted(7));
+            Assert.Null(dataObject.GetTerritoryDateLastCompleted(8));
+        }
+
+        private static object CreateSaveAndPrintViewModel(JWSchedulerDataObject dataObject, ReportTypes reportType, Template selectedTemplate)
+        {
+            Type type = typeof(JWSchedulerDataObject).Assembly.GetType("JW_Scheduler.ViewModels.PrintingViewModels.SaveAndPrintViewModel");
+            object viewModel = RuntimeHelpers.GetUninitializedObject(type);
+            BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            type.GetField("<JWSchedulerDataObject>k__BackingField", flags).SetValue(viewModel, dataObject);
+            type.GetField("_selectedReportType", flags).SetValue(viewModel, reportType);
+            type.GetField("_selectedTemplate", flags).SetValue(viewModel, selectedTemplate);
+            return viewModel;
+        }
+
+        private static object Call(object viewModel, string method)
+            => viewModel.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(viewModel, null);
+
+        // Save and Print: the file (and e-mail attachment) name is the template's name, fit for a file name
+        [Fact]
+        public void ReportName_IsTheTemplateName_WithoutCustomMarkOrInvalidCharacters()
+        {
+            var dataObject = (JWSchedulerDataObject)RuntimeHelpers.GetUninitializedObject(typeof(JWSchedulerDataObject));
+
+            Assert.DoesNotContain("/", (string)Call(CreateSaveAndPrintViewModel(dataObject, ReportTypes.FieldServiceGroups, new Template { Name = "* Groups A/B" }), "GetReportName"));
+            Assert.Equal("Groups AB", Call(CreateSaveAndPrintViewModel(dataObject, ReportTypes.FieldServiceGroups, new Template { Name = "* Groups A/B" }), "GetReportName"));
+            Assert.Equal("WeeklyOverview", Call(CreateSaveAndPrintViewModel(dataObject, ReportTypes.WeeklyOverview, null), "GetReportName"));
+        }
+
+        // GoogleEmailer: the message Gmail sends is built as SMTPEmailer builds it
+        [Fact]
+        public void GmailMessage_HasRecipientsFooterAndOnlyExistingAttachments()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "nws-attachment-" + Guid.NewGuid().ToString("N") + ".pdf");
+            File.WriteAllText(file, "report");
+
+            MimeMessage message = GoogleEmailer.CreateMessage(" sender@example.org ", "Anna & Jonas",
+                new List<string> { "to@example.org" }, new List<string> { "cc@example.org" }, new List<string> { "bcc@example.org" },
+                "Schedule", "Your assignments",
+                new List<EmailAttachment> { new EmailAttachment { Name = "Schedule.pdf", FilePath = file }, new EmailAttachment { Name = "Gone.pdf", FilePath = file + ".missing" } });
+
+            Assert.Equal("sender@example.org", message.From.Mailboxes.Single().Address);
+            Assert.Equal("sender@example.org", message.ReplyTo.Mailboxes.Single().Address);
+            Assert.Equal(new[] { "to@example.org" }, message.To.Mailboxes.Select(x => x.Address));
+            Assert.Equal(new[] { "cc@example.org" }, message.Cc.Mailboxes.Select(x => x.Address));
+            Assert.Equal(new[] { "bcc@example.org" }, message.Bcc.Mailboxes.Select(x => x.Address));
+            Assert.Contains("<p>Your assignments</p>", message.HtmlBody);
+            Assert.Contains("This email was sent by Anna &amp; Jonas (sender@example.org)", message.HtmlBody);
+            Assert.Equal(new[] { "Schedule.pdf" }, message.Attachments.Select(x => x.ContentDisposition.FileName));
+        }
+
+        [Fact]
+        public void GmailSend_ToAnInvalidAddress_ReportsItWithoutSending()
+        {
+            SMTPEmailResult result = GoogleEmailer.SendEmail(null, "sender@example.org", "Anna",
+                new List<string> { "not an address@@" }, new List<string>(), new List<string>(), "Subject", "Text", new List<EmailAttachment>());
+
+            Assert.Equal(EmailResultTypes.Error, result.ResultType);
+            Assert.Equal("Email Address Not Valid.", result.ErrorMessage);
+        }
+    }
+}
