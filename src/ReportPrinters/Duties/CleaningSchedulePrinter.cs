@@ -64,17 +64,17 @@ namespace JW_Scheduler.ReportPrinters.Duties
                     {
                         if (date.DayOfWeek == JWSchedulerDataObject.Congregation.MidweekMeetingDay)
                         {
-                            Dates.Add(GetNextWeekday(date.AddDays(-6), DayOfWeek.Monday));
+                            Dates.Add(HelperMethods.GetNextWeekday(date.AddDays(-6), DayOfWeek.Monday));
                         }
                         else if (date.DayOfWeek == JWSchedulerDataObject.Congregation.WeekendMeetingDay)
                         {
-                            Dates.Add(GetNextWeekday(date.AddDays(-6), DayOfWeek.Saturday));
+                            Dates.Add(HelperMethods.GetNextWeekday(date.AddDays(-6), DayOfWeek.Saturday));
                         }
                     }
                 }
                 else
                 {
-                    for (var date = GetNextWeekday(startMonth.Date, DayOfWeek.Monday); date < endMonth.Date.AddMonths(1); date = date.AddDays(7))
+                    for (var date = HelperMethods.GetNextWeekday(startMonth.Date, DayOfWeek.Monday); date < endMonth.Date.AddMonths(1); date = date.AddDays(7))
                     {
                         Dates.Add(date);
                     }
@@ -103,12 +103,12 @@ namespace JW_Scheduler.ReportPrinters.Duties
                     {
                         if (date.DayOfWeek == DayOfWeek.Monday)
                         {
-                            dateString = MondayDateToCongregationMidweekMeetingDateTime(date, JWSchedulerDataObject)
+                            dateString = HelperMethods.MondayDateToCongregationMidweekMeetingDateTime(date, JWSchedulerDataObject)
                                 .ToString(JWSchedulerDataObject.Settings.ShortDateFormat);
                         }
                         else
                         {
-                            dateString = SaturdayDateToCongregationWeekendMeetingDateTime(date, JWSchedulerDataObject)
+                            dateString = HelperMethods.SaturdayDateToCongregationWeekendMeetingDateTime(date, JWSchedulerDataObject)
                                 .ToString(JWSchedulerDataObject.Settings.ShortDateFormat);
                         }
                     }

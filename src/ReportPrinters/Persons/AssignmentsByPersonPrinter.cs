@@ -22,7 +22,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
         {
             try
             {
-                JWSchedulerDataObject.CurrentProgress = 0;
+                JWSchedulerDataObject.WaitingProgressPercent = 0;
                 double increment = 100.00 / persons.Count();
 
                 Document document = new Spire.Doc.Document();
@@ -98,17 +98,17 @@ namespace JW_Scheduler.ReportPrinters.Persons
                         document.Replace("<LOCAL_PUBLIC_SPEAKER>", JWSchedulerDataObject.CongregationLanguageUI.LocalPublicSpeaker, true, true);
                         document.Replace("<AWAY_PUBLIC_SPEAKER>", JWSchedulerDataObject.CongregationLanguageUI.AwayPublicSpeaker, true, true);
                         document.Replace("<HOSPITALITY>", JWSchedulerDataObject.CongregationLanguageUI.Hospitality, true, true);
-                        document.Replace("<DUTY1>", JWSchedulerDataObject.Congregation.Duty1Name, true, true);
-                        document.Replace("<DUTY2>", JWSchedulerDataObject.Congregation.Duty2Name, true, true);
-                        document.Replace("<DUTY3>", JWSchedulerDataObject.Congregation.Duty3Name, true, true);
-                        document.Replace("<DUTY4>", JWSchedulerDataObject.Congregation.Duty4Name, true, true);
-                        document.Replace("<DUTY5>", JWSchedulerDataObject.Congregation.Duty5Name, true, true);
-                        document.Replace("<DUTY6>", JWSchedulerDataObject.Congregation.Duty6Name, true, true);
-                        document.Replace("<DUTY7>", JWSchedulerDataObject.Congregation.Duty7Name, true, true);
-                        document.Replace("<DUTY8>", JWSchedulerDataObject.Congregation.Duty8Name, true, true);
+                        document.Replace("<DUTY1>", JWSchedulerDataObject.CongregationSchedule.Duty1Name, true, true);
+                        document.Replace("<DUTY2>", JWSchedulerDataObject.CongregationSchedule.Duty2Name, true, true);
+                        document.Replace("<DUTY3>", JWSchedulerDataObject.CongregationSchedule.Duty3Name, true, true);
+                        document.Replace("<DUTY4>", JWSchedulerDataObject.CongregationSchedule.Duty4Name, true, true);
+                        document.Replace("<DUTY5>", JWSchedulerDataObject.CongregationSchedule.Duty5Name, true, true);
+                        document.Replace("<DUTY6>", JWSchedulerDataObject.CongregationSchedule.Duty6Name, true, true);
+                        document.Replace("<DUTY7>", JWSchedulerDataObject.CongregationSchedule.Duty7Name, true, true);
+                        document.Replace("<DUTY8>", JWSchedulerDataObject.CongregationSchedule.Duty8Name, true, true);
                         document.Replace("<PUBLIC_WITNESSING>", JWSchedulerDataObject.CongregationLanguageUI.PublicWitnessing, true, true);
                         document.Replace("<CONDUCT_FIELD_SERVICE_GROUP>", JWSchedulerDataObject.CongregationLanguageUI.ConductFieldServiceMeetings, true, true);
-                        document.Replace("<CUSTOM_FIELD_SERVICE>", JWSchedulerDataObject.Congregation.CustomFSAssignmentName, true, true);
+                        document.Replace("<CUSTOM_FIELD_SERVICE>", JWSchedulerDataObject.CongregationSchedule.CustomFSAssignmentName, true, true);
                         document.Replace("<FIELD_SERVICE_PRAYERS>", JWSchedulerDataObject.CongregationLanguageUI.FieldServicePrayers, true, true);
                         document.Replace("<APP_ACCESS>", JWSchedulerDataObject.CongregationLanguageUI.DisableAppAccess, true, true);
 
@@ -118,7 +118,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                         int rowCount = 2;
                         foreach (Person person in personsInGroup)
                         {
-                            JWSchedulerDataObject.CurrentProgress += increment;
+                            JWSchedulerDataObject.WaitingProgressPercent += increment;
 
                             Table table = document.Sections[sectionNumber].Tables[1] as Table;
                             if (rowCount == 2)
@@ -425,7 +425,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
 
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
-                    var errorWindow = new Views.OtherViews.CustomErrorLargeView("SaveSchedule() - Line: " + line + Environment.NewLine + ex.ToString())
+                    var errorWindow = new Views.OtherViews.CustomErrorLargeView("SaveSchedule() - Line: " + line, ex.ToString())
                     {
                         Owner = Application.Current.MainWindow,
                         DataContext = this

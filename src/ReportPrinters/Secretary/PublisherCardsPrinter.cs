@@ -114,7 +114,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
             }
             catch (Exception ex)
             {
-                ex.HandlePrintingException(JWSchedulerDataObject.ProgramUI);
+                HelperMethods.HandlePrintingException(ex, JWSchedulerDataObject.ProgramUI);
                 return (false, personsWithParts);
             }
         }
@@ -323,7 +323,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
             }
             catch (Exception ex)
             {
-                ex.HandlePrintingException(JWSchedulerDataObject.ProgramUI);
+                HelperMethods.HandlePrintingException(ex, JWSchedulerDataObject.ProgramUI);
                 return false;
             }
         }
@@ -565,7 +565,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
             }
             catch (Exception ex)
             {
-                ex.HandlePrintingException(JWSchedulerDataObject.ProgramUI);
+                HelperMethods.HandlePrintingException(ex, JWSchedulerDataObject.ProgramUI);
                 return (false, "");
             }
         }
@@ -749,7 +749,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
             }
             catch (Exception ex)
             {
-                ex.HandlePrintingException(JWSchedulerDataObject.ProgramUI);
+                HelperMethods.HandlePrintingException(ex, JWSchedulerDataObject.ProgramUI);
                 return (false, "");
             }
         }
@@ -876,7 +876,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
             }
             catch (Exception ex)
             {
-                ex.HandlePrintingException(JWSchedulerDataObject.ProgramUI);
+                HelperMethods.HandlePrintingException(ex, JWSchedulerDataObject.ProgramUI);
                 return (false, combinedFilesList);
             }
         }
