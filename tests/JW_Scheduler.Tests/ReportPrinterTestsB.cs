@@ -1,0 +1,390 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using DocumentFormat.OpenXml;
+using DocumentFormat.OpenXml.Packaging;
+using JW_Scheduler.Models;
+using JW_Scheduler.UI_Objects;
+using JW_Scheduler.UI_Objects.Enums;
+using UglyToad.PdfPig;
+using Xunit;
+using W = DocumentFormat.OpenXml.Wordprocessing;
+
+namespace JW_Scheduler.Tests
+{
+    /// <summary>
+    /// Report printers of src/ReportPrinters (Secretary, Persons) filled through the Spire.Doc stand-in: each test writes a
+    /// small template .docx with the printer's placeholders, runs the printer's SaveSchedule to Word and to PDF and reads both
+    /// back. The printers are internal, so they are made and called through reflection; the data object is made without its
+    /// constructor (WPF DispatcherTimers), as in FileReaderWriterTests.
+    /// </summary>
+    public class ReportPrinterTestsB : IDisposable
+    {
+        // Every printer reads JWSchedulerDataObject.Settings (DateFormat for <PRINTED_DATE>), and Settings keeps a field of the
+        // WPF enum WindowState (_lastWindowState), so the Settings type does not load where WPF is missing. The tests pass
+        // once that field is stored as an int behind the unchanged LastWindowState property.
+        private const string SettingsNeedsWpf = "Settings holds a System.Windows.WindowState field, which does not load on Linux";
+
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "nws-printers-b-" + Guid.NewGuid().ToString("N"));
+
+        public ReportPrinterTestsB()
+        {
+            Directory.CreateDirectory(folder);
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                Directory.Delete(folder, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        [Fact(Skip = SettingsNeedsWpf)]
+        public void MissingReports_ListsPublishersWithoutMinistryReportByGroup_AndReturnsTheOverseers()
+        {
+            var data = CreateDataObject();
+            DateTime lastMonth = new DateTime(DateTime.Now.AddMonths(-1).Year, DateTime.Now.AddMonths(-1).Month, 1);
+            DateTime twoMonthsAgo = lastMonth.AddMonths(-1);
+
+            data.FieldServiceGroups = new ObservableCollection<FieldServiceGroup>
+            {
+                new FieldServiceGroup { ID = 1, Name = "Group North" },
+                new FieldServiceGroup { ID = 2, Name = "Group South" }
+            };
+            data.Persons = new ObservableCollection<Person>
+            {
+                new Person { PersonID = 1, FirstName = "Anna", LastName = "Berg", Privilege = Privilege.PUB, FieldServiceGroupID = 1 },
+                new Person { PersonID = 2, FirstName = "Jonas", LastName = "Ek", Privilege = Privilege.PUB, FieldServiceGroupID = 1 },
+                new Person { PersonID = 3, FirstName = "Lena", LastName = "Holm", Privilege = Privilege.PUB, FieldServiceGroupID = 2, DateOfFirstMonth = lastMonth },
+                new Person { PersonID = 4, FirstName = "Peter", LastName = "Lund", Privilege = Privilege.E, FieldServiceGroupID = 1, GroupResponsibility = GroupResponsibilities.Overseer },
+                new Person { PersonID = 5, FirstName = "Sara", LastName = "Nord", Privilege = Privilege.E, FieldServiceGroupID = 2, GroupResponsibility = GroupResponsibilities.Overseer }
+            };
+            data.PublisherReports = new ObservableCollection<PublisherReport>
+            {
+                // Anna did not share in the ministry last month, and there is no remark: a missing report
+                new PublisherReport { PersonID = 1, Date = lastMonth, SharedInMinistry = false, Remarks = "" },
+                // Jonas reported
+                new PublisherReport { PersonID = 2, Date = lastMonth, SharedInMinistry = true, Remarks = "" },
+                // Lena's empty month lies before her first month as a publisher
+                new PublisherReport { PersonID = 3, Date = twoMonthsAgo, SharedInMinistry = false, Remarks = "" }
+            };
+            data.CongregationLanguageUI.MissingReports = "Missing Reports";
+
+            string template = Template(Path.Combine(folder, "MissingReports.docx"),
+                Paragraph("<CONGREGATION_NAME> - <REPORT_NAME>"),
+                Paragraph("<GROUP1>"), Paragraph("<PUBLISHERS1>"),
+                Paragraph("<GROUP2>"), Paragraph("<PUBLISHERS2>"),
+                Paragraph("<GROUP3>"), Paragraph("<PUBLISHERS3>"),
+                Paragraph("<PRINTED_DATE>"));
+
+            foreach (ReportFileFormats format in new[] { ReportFileFormats.Word, ReportFileFormats.PDF })
+            {
+                string output = Path.Combine(folder, "MissingReports" + (format == ReportFileFormats.Word ? ".docx" : ".pdf"));
+                var (success, overseerIDs) = ((bool, List<string>))Save("JW_Scheduler.ReportPrinters.Secretary.MissingReportsPrinter", data,
+                    false, false, false, NameFormats.FirstLastName, template, output, format);
+
+                Assert.True(success);
+                Assert.Equal(new[] { data.Persons[3].ID }, overseerIDs);
+
+                string text = format == ReportFileFormats.Word ? WordText(output) : PdfText(output);
+                Assert.Contains(Squeeze("Congregation Lund - Missing Reports"), text);
+                Assert.Contains(Squeeze("Group North"), text);
+                Assert.Contains(Squeeze("Group South"), text);
+                Assert.Contains(Squeeze("Anna Berg (" + lastMonth.ToString("MMM yy") + ")"), text);
+                Assert.DoesNotContain(Squeeze("Jonas Ek"), text);
+                Assert.DoesNotContain(Squeeze("Lena Holm"), text);
+                Assert.DoesNotContain("<", text);
+            }
+        }
+
+        [Fact(Skip = SettingsNeedsWpf)]
+        public void Pioneers_FillsEachPioneerTable_AndDropsTheEmptySpecialPioneerAndMissionaryTables()
+        {
+            var data = CreateDataObject();
+            var month = new Month { Date = new DateTime(2024, 3, 1) };
+
+            data.Persons = new ObservableCollection<Person>
+            {
+                new Person { PersonID = 1, FirstName = "Anna", LastName = "Berg", Privilege = Privilege.PUB, PioneerStatus = PioneerStatusTypes.AuxiliaryPioneer },
+                new Person { PersonID = 2, FirstName = "Jonas", LastName = "Ek", Privilege = Privilege.PUB },
+                new Person { PersonID = 3, FirstName = "Lena", LastName = "Holm", Privilege = Privilege.PUB, PioneerStatus = PioneerStatusTypes.RegularPioneer, InfirmRP = true, DateOfRP = new DateTime(2019, 9, 1), DateOfPioneerSchool = new DateTime(2021, 5, 10) },
+                new Person { PersonID = 4, FirstName = "Per", LastName = "Lund", Privilege = Privilege.MS, PioneerStatus = PioneerStatusTypes.RegularPioneer, DateOfRP = new DateTime(2022, 9, 1) },
+                new Person { PersonID = 5, FirstName = "Olof", LastName = "Moved", Privilege = Privilege.PUB, PioneerStatus = PioneerStatusTypes.RegularPioneer, Moved = true }
+            };
+            data.PublisherReports = new ObservableCollection<PublisherReport>
+            {
+                new PublisherReport { PersonID = 1, Date = new DateTime(2024, 1, 1), AP = true },
+                new PublisherReport { PersonID = 1, Date = new DateTime(2024, 3, 1), AP = true },
+                new PublisherReport { PersonID = 1, Date = new DateTime(2024, 4, 1), AP = true }, // after the month printed
+                new PublisherReport { PersonID = 2, Date = new DateTime(2024, 3, 1), AP = true }, // auxiliary pioneer for this month only
+                new PublisherReport { PersonID = 4, Date = new DateTime(2024, 3, 1), AP = false }
+            };
+            data.CongregationLanguageUI.Pioneers = "Pioneers";
+            data.CongregationLanguageUI.AuxiliaryPioneers = "Auxiliary pioneers";
+            data.CongregationLanguageUI.RegularPioneers = "Regular pioneers";
+            data.CongregationLanguageUI.Continuous = "Continuous";
+            data.CongregationLanguageUI.InfirmPioneer = "Infirm";
+
+            string template = Template(Path.Combine(folder, "Pioneers.docx"),
+                Table(new[] { "<CONGREGATION_NAME>", "<REPORT_NAME>", "<DATE>" }),
+                Paragraph("<AUXILIARY_PIONEERS> [<AUXILIARY_PIONEERS_COUNT>]"),
+                Table(new[] { "<NAME>", "<MONTHS>" }, new[] { "", "" }),
+                Paragraph("<REGULAR_PIONEERS> [<REGULAR_PIONEERS_COUNT>]"),
+                Table(new[] { "<NAME>", "<START_DATE>", "<LAST_PIONEER_SCHOOL>" }, new[] { "", "", "" }),
+                Paragraph("<SPECIAL_PIONEERS> [<SPECIAL_PIONEERS_COUNT>]"),
+                Table(new[] { "<NAME>", "<START_DATE>", "<LAST_PIONEER_SCHOOL>" }, new[] { "", "", "" }),
+                Paragraph("<FIELD_MISSIONARIES> [<FIELD_MISSIONARIES_COUNT>]"),
+                Table(new[] { "<NAME>", "<START_DATE>", "<LAST_PIONEER_SCHOOL>" }, new[] { "", "", "" }));
+
+            string word = Path.Combine(folder, "PioneersOut.docx");
+            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Secretary.PioneersPrinter", data,
+                month, true, NameFormats.FirstLastName, template, word, ReportFileFormats.Word));
+
+            using (WordprocessingDocument document = WordprocessingDocument.Open(word, false))
+            {
+                List<W.Table> tables = document.MainDocumentPart.Document.Body.Elements<W.Table>().ToList();
+                Assert.Equal(3, tables.Count);
+
+                List<string> auxiliary = tables[1].Elements<W.TableRow>().Select(RowText).ToList();
+                Assert.Equal(new[] { "Name|Months", "Anna Berg (Continuous)|Mar 24, Jan 24", "Jonas Ek|Mar 24" }, auxiliary);
+
+                List<string> regular = tables[2].Elements<W.TableRow>().Select(RowText).ToList();
+                Assert.Equal(new[] { "Name|Start date|Last pioneer school", "Lena Holm (Infirm)|2019-09-01|2021-05-10", "Per Lund|2022-09-01|" }, regular);
+
+                string text = document.MainDocumentPart.Document.Body.InnerText;
+                Assert.Contains("Congregation Lund", text);
+                Assert.Contains("March 2024", text);
+                Assert.Contains("Auxiliary pioneers [2]", text);
+                Assert.Contains("Regular pioneers [2]", text);
+                Assert.DoesNotContain("Olof", text);
+            }
+
+            string pdf = Path.Combine(folder, "PioneersOut.pdf");
+            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Secretary.PioneersPrinter", data,
+                month, false, NameFormats.FirstLastName, template, pdf, ReportFileFormats.PDF));
+
+            string pdfText = PdfText(pdf);
+            Assert.Contains(Squeeze("Anna Berg (Continuous)"), pdfText);
+            Assert.Contains(Squeeze("Jonas Ek"), pdfText);
+            Assert.Contains(Squeeze("Lena Holm (Infirm)"), pdfText);
+            Assert.Contains(Squeeze("Per Lund"), pdfText);
+            // without details the months and dates columns are removed
+            Assert.DoesNotContain(Squeeze("Jan 24"), pdfText);
+            Assert.DoesNotContain("2019-09-01", pdfText);
+        }
+
+        [Fact(Skip = SettingsNeedsWpf)]
+        public void PersonsMissingInformation_ListsOnlyPersonsHereWithMissingCheckedFields()
+        {
+            var data = CreateDataObject();
+            data.Settings.MissingPersonInformationFieldsFirstName = false;
+            data.Settings.MissingPersonInformationFieldsLastName = false;
+            data.Settings.MissingPersonInformationFieldsAddress = false;
+            data.Settings.MissingPersonInformationFieldsDateOfBirth = false;
+            data.Settings.MissingPersonInformationFieldsFamily = false;
+            data.Settings.MissingPersonInformationFieldsDateImmersed = false;
+            data.Settings.EmergencyContactsMissingContactDetails = false;
+            data.Settings.MissingPersonInformationFieldsEmail = true;
+            data.Settings.MissingPersonInformationFieldsPhone = true;
+
+            data.Persons = new ObservableCollection<Person>
+            {
+                new Person { PersonID = 1, FirstName = "Anna", LastName = "Berg", Email = "anna@example.org", PhoneMobile = "0701" },
+                new Person { PersonID = 2, FirstName = "Lena", LastName = "Holm" },
+                new Person { PersonID = 3, FirstName = "Jonas", LastName = "Ek", PhoneHome = "0702" },
+                new Person { PersonID = 4, FirstName = "Olof", LastName = "Moved", Moved = true }
+            };
+            data.CongregationLanguageUI.PersonsMissingInformation = "Persons missing information";
+            data.CongregationLanguageUI.MissingPersonInformation = "Missing information";
+
+            string template = Template(Path.Combine(folder, "MissingInformation.docx"),
+                Paragraph("<CONGREGATION_NAME>"),
+                Table(new[] { "<REPORT_NAME>" }),
+                Table(new[] { "<NAME>", "<MISSING_PERSON_INFORMATION>" }, new[] { "", "" }),
+                Paragraph("<PRINTED_DATE>"));
+
+            string word = Path.Combine(folder, "MissingInformationOut.docx");
+            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Persons.PersonsMissingInformationPrinter", data,
+                NameFormats.FirstLastName, template, word, ReportFileFormats.Word));
+
+            using (WordprocessingDocument document = WordprocessingDocument.Open(word, false))
+            {
+                List<W.Table> tables = document.MainDocumentPart.Document.Body.Elements<W.Table>().ToList();
+                List<string> rows = tables[1].Elements<W.TableRow>().Select(RowText).ToList();
+                // ordered by last name; Anna has everything, Olof has moved
+                Assert.Equal(new[] { "Name|Missing information", "Jonas Ek|Email", "Lena Holm|Email, Phone" }, rows);
+                Assert.Contains("Persons missing information", document.MainDocumentPart.Document.Body.InnerText);
+            }
+
+            string pdf = Path.Combine(folder, "MissingInformationOut.pdf");
+            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Persons.PersonsMissingInformationPrinter", data,
+                NameFormats.FirstLastName, template, pdf, ReportFileFormats.PDF));
+
+            string pdfText = PdfText(pdf);
+            Assert.Contains(Squeeze("Jonas Ek"), pdfText);
+            Assert.Contains(Squeeze("Lena Holm"), pdfText);
+            Assert.Contains(Squeeze("Email, Phone"), pdfText);
+            Assert.DoesNotContain(Squeeze("Anna Berg"), pdfText);
+            Assert.DoesNotContain("Olof", pdfText);
+        }
+
+        [Fact]
+        public void MonthRangeString_IsOneMonthOrFirstToLastMonth_InTheCongregationCulture()
+        {
+            var culture = CultureInfo.GetCultureInfo("en-US");
+            var march = new Month { Date = new DateTime(2024, 3, 1) };
+            var may = new Month { Date = new DateTime(2024, 5, 1) };
+            var january = new Month { Date = new DateTime(2025, 1, 1) };
+
+            Assert.Equal("March 2024", Helpers.HelperMethods.GetMonthRangeString(march, march, culture));
+            Assert.Equal("March 2024 - May 2024", Helpers.HelperMethods.GetMonthRangeString(march, may, culture));
+            Assert.Equal("March 2024 - January 2025", Helpers.HelperMethods.GetMonthRangeString(march, january, culture));
+            Assert.Equal("mars 2024 - mai 2024", Helpers.HelperMethods.GetMonthRangeString(march, may, CultureInfo.GetCultureInfo("fr-FR")));
+        }
+
+        [Fact]
+        public void TerritoryDateLastCompleted_IsTheLatestCompletionOfThatTerritory_IgnoringDeletedAndOpenAssignments()
+        {
+            var data = (JWSchedulerDataObject)RuntimeHelpers.GetUninitializedObject(typeof(JWSchedulerDataObject));
+            data.TerritoryAssignments = new ObservableCollection<TerritoryAssignment>
+            {
+                new TerritoryAssignment { TerritoryID = 7, DateAssigned = new DateTime(2023, 1, 5), DateCompleted = new DateTime(2023, 4, 2) },
+                new TerritoryAssignment { TerritoryID = 7, DateAssigned = new DateTime(2023, 9, 1), DateCompleted = new DateTime(2023, 12, 20) },
+                new TerritoryAssignment { TerritoryID = 7, DateAssigned = new DateTime(2024, 2, 1), DateCompleted = new DateTime(2024, 5, 1), Deleted = true },
+                new TerritoryAssignment { TerritoryID = 7, DateAssigned = new DateTime(2024, 6, 1) },
+                new TerritoryAssignment { TerritoryID = 8, DateAssigned = new DateTime(2024, 1, 1), DateCompleted = new DateTime(2024, 3, 3) },
+                new TerritoryAssignment { TerritoryID = 9, DateAssigned = new DateTime(2024, 1, 1) }
+            };
+
+            Assert.Equal(new DateTime(2023, 12, 20), data.GetTerritoryDateLastCompleted(7));
+            Assert.Equal(new DateTime(2024, 3, 3), data.GetTerritoryDateLastCompleted(8));
+            Assert.Null(data.GetTerritoryDateLastCompleted(9));
+            Assert.Null(data.GetTerritoryDateLastCompleted(10));
+        }
+
+        #region Helpers
+
+        /// <summary>Makes the internal printer with the data object and calls its SaveSchedule.</summary>
+        private static object Save(string printerType, JWSchedulerDataObject data, params object[] arguments)
+        {
+            Type type = typeof(JWSchedulerDataObject).Assembly.GetType(printerType, true);
+            object printer = Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { data }, null);
+            MethodInfo save = type.GetMethod("SaveSchedule", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            return save.Invoke(printer, arguments);
+        }
+
+        private static JWSchedulerDataObject CreateDataObject()
+        {
+            var dataObject = (JWSchedulerDataObject)RuntimeHelpers.GetUninitializedObject(typeof(JWSchedulerDataObject));
+
+            for (Type type = typeof(JWSchedulerDataObject); type != null && type != typeof(object); type = type.BaseType)
+            {
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    try
+                    {
+                        Type fieldType = field.FieldType;
+                        if (field.GetValue(dataObject) != null || fieldType.IsValueType || fieldType.IsAbstract || fieldType.IsInterface
+                            || fieldType == typeof(string) || (fieldType.Namespace ?? "").StartsWith("System.Windows")
+                            || fieldType.GetConstructor(Type.EmptyTypes) == null)
+                        {
+                            continue;
+                        }
+                        field.SetValue(dataObject, Activator.CreateInstance(fieldType));
+                    }
+                    catch (Exception)
+                    {
+                        // A field of a Windows-only type (e.g. DispatcherTimer) stays null: the printers do not use it.
+                    }
+                }
+            }
+
+            dataObject.Congregation.Name = "Congregation Lund";
+            dataObject.CongregationLanguageCultureInfo = CultureInfo.GetCultureInfo("en-US");
+            dataObject.Settings.DateFormat = "yyyy-MM-dd";
+            dataObject.Settings.ShortDateFormat = "yyyy-MM-dd";
+
+            ProgramUI ui = dataObject.CongregationLanguageUI;
+            ui.Printed = "Printed";
+            ui.Name = "Name";
+            ui.Months = "Months";
+            ui.StartDate = "Start date";
+            ui.LastPioneerSchool = "Last pioneer school";
+            ui.Email = "Email";
+            ui.Phone = "Phone";
+            return dataObject;
+        }
+
+        private static string Template(string path, params OpenXmlElement[] blocks)
+        {
+            using (WordprocessingDocument document = WordprocessingDocument.Create(path, WordprocessingDocumentType.Document))
+            {
+                MainDocumentPart main = document.AddMainDocumentPart();
+                main.Document = new W.Document(new W.Body(blocks.Concat(new OpenXmlElement[]
+                {
+                    new W.SectionProperties(new W.PageSize { Width = 11906, Height = 16838 },
+                        new W.PageMargin { Top = 1134, Bottom = 1134, Left = 1134, Right = 1134, Header = 567, Footer = 567, Gutter = 0 })
+                })));
+            }
+            return path;
+        }
+
+        private static W.Paragraph Paragraph(string text)
+        {
+            return new W.Paragraph(new W.Run(new W.Text(text) { Space = SpaceProcessingModeValues.Preserve }));
+        }
+
+        private static W.Table Table(params string[][] rows)
+        {
+            int columns = rows[0].Length;
+            var table = new W.Table(
+                new W.TableProperties(new W.TableWidth { Width = "5000", Type = W.TableWidthUnitValues.Pct }),
+                new W.TableGrid(Enumerable.Range(0, columns).Select(i => new W.GridColumn { Width = (9638 / columns).ToString() })));
+            foreach (string[] row in rows)
+            {
+                table.AppendChild(new W.TableRow(row.Select(cell => new W.TableCell(
+                    new W.TableCellProperties(new W.TableCellWidth { Width = (9638 / columns).ToString(), Type = W.TableWidthUnitValues.Dxa }),
+                    Paragraph(cell)))));
+            }
+            return table;
+        }
+
+        private static string RowText(W.TableRow row)
+        {
+            return string.Join("|", row.Elements<W.TableCell>().Select(c => string.Join(" ", c.Elements<W.Paragraph>().Select(p => p.InnerText).Where(t => t.Length > 0))));
+        }
+
+        private static string WordText(string path)
+        {
+            using (WordprocessingDocument document = WordprocessingDocument.Open(path, false))
+            {
+                return Squeeze(string.Concat(document.MainDocumentPart.Document.Body.Descendants<W.Text>().Select(t => t.Text)));
+            }
+        }
+
+        private static string PdfText(string path)
+        {
+            using (PdfDocument pdf = PdfDocument.Open(path))
+            {
+                return Squeeze(string.Concat(pdf.GetPages().Select(p => p.Text)));
+            }
+        }
+
+        /// <summary>The text without white space, so a line wrap or word spacing in the PDF does not matter.</summary>
+        private static string Squeeze(string text)
+        {
+            return new string(text.Where(c => !char.IsWhiteSpace(c)).ToArray());
+        }
+
+        #endregion
+    }
+}
