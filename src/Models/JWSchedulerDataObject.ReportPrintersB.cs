@@ -6,7 +6,7 @@ namespace JW_Scheduler.Models
     public partial class JWSchedulerDataObject
     {
         /// <summary>
-        /// Date the territory was last completed; null if it never was.
+        /// Date the territory was last completed (the latest completed assignment), or null if it was never completed.
         /// </summary>
         public DateTime? GetTerritoryDateLastCompleted(int territoryID)
         {
