@@ -78,8 +78,8 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
                 // signed out check
                 if (SelectedTerritoryDateAssigned is not null)
                 {
-                    var view = new CustomWarningSmallView(JWSchedulerDataObject.ProgramUI.WarningTerritoryCurrentlyAssignedWarning, JWSchedulerDataObject.ProgramUI.AreYouSure) { Owner = Application.Current.MainWindow, DataContext = this };
-                    if ((bool)!view.ShowDialog())
+                    var warningView = new CustomWarningSmallView(JWSchedulerDataObject.ProgramUI.WarningTerritoryCurrentlyAssignedWarning, JWSchedulerDataObject.ProgramUI.AreYouSure) { Owner = Application.Current.MainWindow, DataContext = this };
+                    if ((bool)!warningView.ShowDialog())
                     {
                         return;
                     }

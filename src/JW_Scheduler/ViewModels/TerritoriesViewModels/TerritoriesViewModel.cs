@@ -1,4 +1,3 @@
-using JW_Scheduler.Globals;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.ViewModels.CongregationViewModels;
@@ -13,7 +12,6 @@ using System.Net.NetworkInformation;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
-using static JW_Scheduler.Globals.TerritoryUtilities;
 using JW_Scheduler.UI_Objects.Enums;
 using static JW_Scheduler.UI_Objects.ProgramConstants;
 

@@ -268,17 +268,17 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
             {
                 if (SelectedAssignedTerritoryAssignment.PublisherID != 0)
                 {
-                    SelectedTerritoryAssignToTypeIndex = (int)TerritoryAssignmentTypes.Person;
+                    SelectedTerritoryAssignToTypeIndex = (int)TerritoryAssignToTypes.Publisher;
                     SelectedPublisher = JWSchedulerDataObject.PersonListAssignTerritory.FirstOrDefault(x => x.PersonID == SelectedAssignedTerritoryAssignment.PublisherID);
                 }
                 else if (SelectedAssignedTerritoryAssignment.FieldServiceGroupID != 0)
                 {
-                    SelectedTerritoryAssignToTypeIndex = (int)TerritoryAssignmentTypes.Group;
+                    SelectedTerritoryAssignToTypeIndex = (int)TerritoryAssignToTypes.FieldServiceGroup;
                     SelectedFieldServiceGroup = JWSchedulerDataObject.FieldServiceGroupsList.FirstOrDefault(x => x.ID == SelectedAssignedTerritoryAssignment.FieldServiceGroupID);
                 }
                 else if (SelectedAssignedTerritoryAssignment.PublicSpeakerCongregationID != String.Empty)
                 {
-                    SelectedTerritoryAssignToTypeIndex = (int)TerritoryAssignmentTypes.Congregation;
+                    SelectedTerritoryAssignToTypeIndex = (int)TerritoryAssignToTypes.NeighborCongregation;
                     SelectedPublicSpeakerCongregation = JWSchedulerDataObject.PublicSpeakerCongregationsList.FirstOrDefault(x => x.ID == SelectedAssignedTerritoryAssignment.PublicSpeakerCongregationID);
                 }
             }
