@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
-using static JW_Scheduler.Helpers.ResourceDictionary;
 
 namespace JW_Scheduler.DataConnection
 {

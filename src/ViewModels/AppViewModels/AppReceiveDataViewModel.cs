@@ -616,7 +616,7 @@ namespace JW_Scheduler.ViewModels.AppViewModels
         {
             JWSchedulerDataObject.AddUpdateTerritoryAddress(territoryAddress, false, true);
 
-            if (territoryAddress.AddressType == TerritoryAddressTypes.Apartment)
+            if (territoryAddress.AddressType == (int)TerritoryAddressTypes.Apartment)
             {
                 var territoryAddressApartment = JWSchedulerDataObject.ReceivedNewApartments.FirstOrDefault(x => x.TerritoryAddressID == territoryAddress.ID);
                 if (territoryAddressApartment != null)

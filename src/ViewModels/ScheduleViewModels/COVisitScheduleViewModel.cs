@@ -1235,7 +1235,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
             SelectedCOEvent = JWSchedulerDataObject.CongregationEventsList
                                                    .FirstOrDefault(x => x.StartDate.HasValue
                                                                         && x.StartDate.Value.Date >= DateTime.Now.AddDays(-7).Date
-                                                                        && x.Type == CongregationEventTypes.CircuitOverseerVisit
+                                                                        && x.Type == EventTypes.CircuitOverseer
                                                                         && x.LanguageGroupID == SelectedLanguageGroup?.ID);
 
             RefreshView();

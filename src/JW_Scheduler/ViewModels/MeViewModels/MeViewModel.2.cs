@@ -36,7 +36,7 @@ namespace JW_Scheduler.ViewModels.MeViewModels
             for (var date = currentWeekStart; date < currentWeekStart.AddMonths(JWSchedulerDataObject.Settings.PublicTalksNotScheduledPeriod); date = date.AddDays(7))
             {
                 // skip possible congregation weekend meetings
-                if (JWSchedulerDataObject.GetCongregationEventThisWeekend(date) != null)
+                if (HelperMethods.GetCongregationEventThisWeekend(JWSchedulerDataObject, date, -2) != null)
                 {
                     continue;
                 }
@@ -171,7 +171,7 @@ namespace JW_Scheduler.ViewModels.MeViewModels
             for (var date = currentWeekStart; date < currentWeekStart.AddDays(JWSchedulerDataObject.Settings.WeekendAssignmentsNotScheduledPeriod * 7); date = date.AddDays(7))
             {
                 // skip possible congregation weekend meetings
-                if (JWSchedulerDataObject.GetCongregationEventThisWeekend(date) != null)
+                if (HelperMethods.GetCongregationEventThisWeekend(JWSchedulerDataObject, date, -2) != null)
                 {
                     continue;
                 }

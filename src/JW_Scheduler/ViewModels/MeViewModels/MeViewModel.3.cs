@@ -1,7 +1,6 @@
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views;
-using JW_Scheduler.Views.MeViews;
 using JW_Scheduler.Views.OtherViews;
 using JW_Scheduler.Views.PersonsViews;
 using MicroMvvm;

@@ -1739,8 +1739,8 @@ namespace JW_Scheduler.ViewModels.MeViewModels
         {
             IsRefreshing = true;
             var results = await JWSchedulerDataObject.RefreshRegistrationKeyAsync();
-            var didRefreshServer = results.didRefreshServer;
-            RefreshErrorMessage = results.errorMessage;
+            var didRefreshServer = results.Item1;
+            RefreshErrorMessage = results.Item2;
             UpdatePaymentData();
             IsRefreshing = false;
 

@@ -303,7 +303,7 @@ namespace JW_Scheduler.ViewModels.MeViewModels
             NewAddress1ID = NewAddress2ID = NewAddress3ID = NewAddress4ID = NewAddress5ID = NewAddress6ID = 0;
             NewAddress1Display = NewAddress2Display = NewAddress3Display = NewAddress4Display = NewAddress5Display = NewAddress6Display = "";
             count = 0;
-            foreach (TerritoryAddress territoryAddress in JWSchedulerDataObject.TerritoryAddressesList.Where(x => x.Status == TerritoryAddressStatus.New))
+            foreach (TerritoryAddress territoryAddress in JWSchedulerDataObject.TerritoryAddressesList.Where(x => x.Status == (int)TerritoryAddressStatusTypes.NewFromPublisher))
             {
                 count++;
                 #region #1
@@ -556,8 +556,8 @@ namespace JW_Scheduler.ViewModels.MeViewModels
             LiteratureRequestedDisplay = LiteratureWaitingToDeliverDisplay = "";
             LiteratureWaitingToDeliverCount = LiteratureRequestedCount = 0;
 
-            LiteratureRequestedCount = JWSchedulerDataObject.LiteratureRequestsList.Count(x => x.Status is Enums.LiteratureRequestStatus.Submitted);
-            LiteratureWaitingToDeliverCount = JWSchedulerDataObject.LiteratureRequestsList.Count(x => x.Status is Enums.LiteratureRequestStatus.Ordered);
+            LiteratureRequestedCount = JWSchedulerDataObject.LiteratureRequestsList.Count(x => x.Status == (int)Enums.LiteratureRequestStatus.Submitted);
+            LiteratureWaitingToDeliverCount = JWSchedulerDataObject.LiteratureRequestsList.Count(x => x.Status == (int)Enums.LiteratureRequestStatus.Ordered);
 
             if (LiteratureRequestedCount > 0)
             {

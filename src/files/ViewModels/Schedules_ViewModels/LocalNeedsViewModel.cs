@@ -203,7 +203,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
             Title = "<TITLE>"
          };
 
-         JWSchedulerDataObject.AddUpdateLocalNeed(SelectedLocalNeed, IgnoreLastModified: false);
+         JWSchedulerDataObject.AddUpdateLocalNeed(SelectedLocalNeed, fromSharing: false);
       }
 
       public ICommand DeleteLocalNeed

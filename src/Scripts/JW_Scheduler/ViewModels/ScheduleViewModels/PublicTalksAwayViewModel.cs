@@ -229,7 +229,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
             {
                 if (SelectedDate != DateTime.MinValue)
                 {
-                    return HelperMethods.GetCongregationEventThisWeekend(JWSchedulerDataObject, SelectedDate.Date);
+                    return HelperMethods.GetCongregationEventThisWeekend(JWSchedulerDataObject, SelectedDate.Date, -2);
                 }
                 return null;
             }
@@ -678,7 +678,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
             DateTime date;
             for (date = HelperMethods.GetNextWeekday(DateTime.UtcNow.Date.AddMonths(-3), DayOfWeek.Saturday); date <= DateTime.UtcNow.Date.AddMonths(18); date = date.AddDays(7.0))
             {
-                bool hasEvent = HelperMethods.GetCongregationEventThisWeekend(JWSchedulerDataObject, date) != null;
+                bool hasEvent = HelperMethods.GetCongregationEventThisWeekend(JWSchedulerDataObject, date, -2) != null;
                 int num = JWSchedulerDataObject.AssignmentsList.Count((Assignment x) => x.Date.Date == date.Date && x.Type == AssignmentTypes.AwayPublicTalk);
                 bool tooManySpeakersAway = JWSchedulerDataObject.Settings.MaximumAwaySpeakersPerWeek > 0 && num >= JWSchedulerDataObject.Settings.MaximumAwaySpeakersPerWeek;
                 DisplayAwayPublicTalkSchedule displayAwayPublicTalkSchedule = new DisplayAwayPublicTalkSchedule
@@ -895,7 +895,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
             assignment.Notes = Notes;
             if (assignment2 == null)
             {
-                JWSchedulerDataObject.AddUpdateAssignment(assignment);
+                JWSchedulerDataObject.AddUpdateAssignment(assignment, false);
             }
             SelectedPublicSpeaker = null;
         }
@@ -1135,7 +1135,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
                         assignment2.OutlineNumber = assignment.OutlineNumber;
                     }
                     JWSchedulerDataObject.DeleteAssignment(assignment.ID);
-                    JWSchedulerDataObject.AddUpdateAssignment(assignment2);
+                    JWSchedulerDataObject.AddUpdateAssignment(assignment2, false);
                 }
                 SetPublicTalkAwaySchedule();
             }
