@@ -329,7 +329,7 @@ namespace JW_Scheduler.ViewModels.CongregationSharingViewModels
                     };
 
                     SelectedSharedPerson = sharedPerson;
-                    JWSchedulerDataObject.AddSharedPerson(SelectedSharedPerson);
+                    JWSchedulerDataObject.AddSharedPerson(SelectedSharedPerson, false);
                 }
             }
         }
@@ -485,7 +485,7 @@ namespace JW_Scheduler.ViewModels.CongregationSharingViewModels
                         // Make sure no shared persons with the same email as mine exists in the backup file
                         foreach (var sharedPerson in sharedPersons.Where(x => x.Email != JWSchedulerDataObject.Settings.Email))
                         {
-                            JWSchedulerDataObject.AddSharedPerson(sharedPerson);
+                            JWSchedulerDataObject.AddSharedPerson(sharedPerson, false);
                         }
                     }
                     else
@@ -598,7 +598,7 @@ namespace JW_Scheduler.ViewModels.CongregationSharingViewModels
                             // Make sure no shared persons with the same email as mine exists in the backup file
                             foreach (var sharedPerson in sharedPersons.Where(x => x.Email != JWSchedulerDataObject.Settings.Email))
                             {
-                                JWSchedulerDataObject.AddSharedPerson(sharedPerson);
+                                JWSchedulerDataObject.AddSharedPerson(sharedPerson, false);
                             }
                         }
                         else

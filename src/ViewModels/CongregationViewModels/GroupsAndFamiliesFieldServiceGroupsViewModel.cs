@@ -62,7 +62,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
         {
             get
             {
-                return SelectedFieldServiceGroup != null && SelectedFieldServiceGroup.ID > 0 && JWSchedulerDataObject.ProgramStatus != ProgramTypes.Closed && JWSchedulerDataObject.UserAccess.PersonInformationAccess == ViewAccessTypes.Edit;
+                return SelectedFieldServiceGroup != null && SelectedFieldServiceGroup.ID > 0 && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Unloaded && JWSchedulerDataObject.UserAccess.PersonInformationAccess == ViewAccessTypes.Edit;
             }
         }
 
@@ -767,7 +767,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         private bool CanNewFieldServiceGroupExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != ProgramTypes.Closed && JWSchedulerDataObject.UserAccess.PersonInformationAccess == ViewAccessTypes.Edit;
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Unloaded && JWSchedulerDataObject.UserAccess.PersonInformationAccess == ViewAccessTypes.Edit;
         }
 
         private void NewFieldServiceGroupExecute()
@@ -787,7 +787,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         private bool CanDeleteFieldServiceGroupExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != ProgramTypes.Closed && JWSchedulerDataObject.UserAccess.PersonInformationAccess == ViewAccessTypes.Edit && CanEditSelectedFieldServiceGroup;
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Unloaded && JWSchedulerDataObject.UserAccess.PersonInformationAccess == ViewAccessTypes.Edit && CanEditSelectedFieldServiceGroup;
         }
 
         private void DeleteFieldServiceGroupExecute()
@@ -830,7 +830,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         public void Drop(GongSolutions.Wpf.DragDrop.IDropInfo dropInfo)
         {
-            if (JWSchedulerDataObject.ProgramStatus != ProgramTypes.Closed && JWSchedulerDataObject.UserAccess.PersonInformationAccess == ViewAccessTypes.Edit)
+            if (JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Unloaded && JWSchedulerDataObject.UserAccess.PersonInformationAccess == ViewAccessTypes.Edit)
             {
                 List<Person> personsList = new List<Person>();
                 if (dropInfo.Data is Person)

@@ -4,7 +4,6 @@ using MicroMvvm;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using WPF.EventCalendar;
 
 namespace JW_Scheduler.ViewModels.CongregationViewModels
 {
@@ -148,7 +147,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                 }
                 else if (SelectedCalendarAwayPeriodsToShowType == CalendarAwayPeriodsToShowTypes.AllPioneers)
                 {
-                    personIDs = JWSchedulerDataObject.PersonsListHere.Where(x => x.PioneerStatus != PioneerStatus.No || JWSchedulerDataObject.PublisherReportsList.ToList().Any(y => y.PersonID == x.PersonID && (y.Date.Month == DateTime.Now.Month && y.Date.Year == DateTime.Now.Year) && y.AP)).Select(x => x.ID).ToList();
+                    personIDs = JWSchedulerDataObject.PersonsListHere.Where(x => x.PioneerStatus != PioneerStatusTypes.No || JWSchedulerDataObject.PublisherReportsList.ToList().Any(y => y.PersonID == x.PersonID && (y.Date.Month == DateTime.Now.Month && y.Date.Year == DateTime.Now.Year) && y.AP)).Select(x => x.ID).ToList();
                     //this includes when the person is only half way through the month. So not only preserved/temp pioneers will show but also brothers currently pioneering on the PR.
                 }
                 else

@@ -1,6 +1,5 @@
 using Firebase.Auth;
 using Google.Cloud.Firestore;
-using JW_Scheduler.Backup;
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;

@@ -439,7 +439,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
             if (dialogResult == true)
             {
-                JWSchedulerDataObject.RemovePublicSpeakerCongregation(SelectedPublicSpeakerCongregation.ID, false);
+                JWSchedulerDataObject.DeletePublicSpeakerCongregation(SelectedPublicSpeakerCongregation.ID);
 
                 RaisePropertyChanged("PublicSpeakerCongregationList");
 
@@ -495,7 +495,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
             if (dialogResult == true)
             {
-                JWSchedulerDataObject.RemovePublicSpeaker(SelectedPublicSpeaker.ID, false);
+                JWSchedulerDataObject.DeletePublicSpeaker(SelectedPublicSpeaker.ID);
 
                 RaisePropertyChanged("PublicSpeakersList");
             }
