@@ -83,7 +83,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         private bool CanDetectDataProblemsExecute()
         {
-            return JWSchedulerDataObject.RegistrationProcessor.ProgramStatus != Enums.ProgramStatusTypes.PendingRegistration;
+            return JWSchedulerDataObject.ProgramStatus != Enums.ProgramStatusTypes.PendingRegistration;
         }
 
         private void DetectDataProblemsExecuteAsync()
@@ -104,7 +104,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         private bool CanRemoveProblemDataExecute()
         {
-            return JWSchedulerDataObject.RegistrationProcessor.ProgramStatus != Enums.ProgramStatusTypes.PendingRegistration
+            return JWSchedulerDataObject.ProgramStatus != Enums.ProgramStatusTypes.PendingRegistration
                    && !string.IsNullOrWhiteSpace(DataProblemsLog);
         }
 
@@ -372,7 +372,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
             string deficienciesLog = "";
             foreach (Assignment assignment in JWSchedulerDataObject.AssignmentsList.ToList())
             {
-                if (assignment.Type == AssignmentTypes.PublicTalk && string.IsNullOrWhiteSpace(assignment.PublicSpeakerCongregationID) && string.IsNullOrWhiteSpace(assignment.OtherCongregationName) && assignment.UserID == 0 && string.IsNullOrWhiteSpace(assignment.VisitingSpeakerName))
+                if (assignment.Type == AssignmentTypes.PublicTalk && string.IsNullOrWhiteSpace(assignment.PublicSpeakerCongregationID) && string.IsNullOrWhiteSpace(assignment.VisitingCongregationName) && assignment.PersonID == 0 && string.IsNullOrWhiteSpace(assignment.VisitingSpeakerName))
                 {
                     deficienciesLog += " - Local Public Talk Assignment found with no Congregation and no Public Speaker. Date: " + assignment.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + Environment.NewLine;
                     if (removeProblemData)
@@ -380,9 +380,9 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                         JWSchedulerDataObject.DeleteAssignment(assignment.ID);
                     }
                 }
-                else if (assignment.Type == AssignmentTypes.AwayPublicTalk && assignment.UserID >= 0)
+                else if (assignment.Type == AssignmentTypes.AwayPublicTalk && assignment.PersonID >= 0)
                 {
-                    if (assignment.OutgoingTalkCongregationID == "" && assignment.OtherCongregationName == "")
+                    if (assignment.OutgoingTalkCongregationID == "" && assignment.VisitingCongregationName == "")
                     {
                         deficienciesLog += " - Away Public Talk Assignment found, but no Outgoing Congregation." + Environment.NewLine;
                         if (removeProblemData)
@@ -390,9 +390,9 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                             JWSchedulerDataObject.DeleteAssignment(assignment.ID);
                         }
                     }
-                    else if (!JWSchedulerDataObject.PersonsListHere.Any(x => x.PersonID == assignment.UserID && x.UseForPublicTalksAway))
+                    else if (!JWSchedulerDataObject.PersonsListHere.Any(x => x.PersonID == assignment.PersonID && x.UseForPublicTalksAway))
                     {
-                        deficienciesLog += " - Away Public Talk Assignment found, but Person not found. PersonID: " + assignment.UserID + Environment.NewLine;
+                        deficienciesLog += " - Away Public Talk Assignment found, but Person not found. PersonID: " + assignment.PersonID + Environment.NewLine;
                         if (removeProblemData)
                         {
                             JWSchedulerDataObject.DeleteAssignment(assignment.ID);
@@ -415,9 +415,9 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                     }
                     if (assignment.Type == AssignmentTypes.AwayPublicTalk)
                     {
-                        foreach (Assignment assignment2 in JWSchedulerDataObject.AssignmentsList.Where(x => x.Date.Date == assignment.Date.Date && x.Type == AssignmentTypes.AwayPublicTalk && x.UserID != -5 && x.UserID == assignment.UserID && x.ID != assignment.ID))
+                        foreach (Assignment assignment2 in JWSchedulerDataObject.AssignmentsList.Where(x => x.Date.Date == assignment.Date.Date && x.Type == AssignmentTypes.AwayPublicTalk && x.PersonID != -5 && x.PersonID == assignment.PersonID && x.ID != assignment.ID))
                         {
-                            deficienciesLog += " - Duplicate Away Public Talk Assignment found. " + assignment2.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + ", Person ID: " + assignment.UserID + Environment.NewLine;
+                            deficienciesLog += " - Duplicate Away Public Talk Assignment found. " + assignment2.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + ", Person ID: " + assignment.PersonID + Environment.NewLine;
                             if (removeProblemData)
                             {
                                 JWSchedulerDataObject.DeleteAssignment(assignment2.ID);
@@ -436,7 +436,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
             string deficienciesLog = "";
             foreach (Duty duty in JWSchedulerDataObject.DutiesList.ToList())
             {
-                if (duty.AssignTo == AssignToTypes.Person)
+                if (duty.AssignTo == ScheduleAssignToTypes.Person)
                 {
                     if (!JWSchedulerDataObject.PersonsListHere.Any(x => duty.UserID > 0 && x.PersonID == duty.UserID))
                     {
@@ -447,7 +447,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                         }
                     }
                 }
-                else if (duty.AssignTo == AssignToTypes.FieldServiceGroup)
+                else if (duty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                 {
                     if (!JWSchedulerDataObject.FieldServiceGroupsList.Any(x => x.ID == duty.UserID))
                     {
@@ -458,7 +458,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                         }
                     }
                 }
-                else if (duty.AssignTo == AssignToTypes.OtherGroup)
+                else if (duty.AssignTo == ScheduleAssignToTypes.OtherGroup)
                 {
                     if (!JWSchedulerDataObject.OtherGroupsList.Any(x => x.ID == duty.UserID))
                     {
