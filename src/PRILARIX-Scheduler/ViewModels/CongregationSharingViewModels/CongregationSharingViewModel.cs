@@ -476,7 +476,7 @@ namespace JW_Scheduler.ViewModels.CongregationSharingViewModels
 
                                 if (JWSchedulerDataObject.Settings.IsNewSharingServer)
                                 {
-                                    _ = JWSchedulerDataObject.SharingConnector1.PushSharedData(SharedDataTypes.PublisherReport);
+                                    _ = JWSchedulerDataObject.SharingConnector1.ProcessPushData(SharedDataTypes.PublisherReport);
                                 }
                                 else
                                 {
@@ -498,7 +498,7 @@ namespace JW_Scheduler.ViewModels.CongregationSharingViewModels
 
                             if (JWSchedulerDataObject.Settings.IsNewSharingServer)
                             {
-                                _ = JWSchedulerDataObject.SharingConnector1.PushSharedData(SharedDataTypes.PublisherReport);
+                                _ = JWSchedulerDataObject.SharingConnector1.ProcessPushData(SharedDataTypes.PublisherReport);
                             }
                             else
                             {
@@ -828,7 +828,7 @@ namespace JW_Scheduler.ViewModels.CongregationSharingViewModels
 
                                     foreach (SharedDataTypes sharedDataType in Enum.GetValues(typeof(SharedDataTypes)))
                                     {
-                                        await Task.Run(() => JWSchedulerDataObject.SharingConnector1.PushSharedData(sharedDataType));
+                                        await Task.Run(() => JWSchedulerDataObject.SharingConnector1.ProcessPushData(sharedDataType));
                                     }
 
                                     if (_enabledSharing)
@@ -1140,11 +1140,11 @@ namespace JW_Scheduler.ViewModels.CongregationSharingViewModels
                 {
                     if (JWSchedulerDataObject.Congregation != null && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject.Congregation.ID))
                     {
-                        _ = JWSchedulerDataObject.SharingConnector1.ResendVerificationCode(JWSchedulerDataObject.Congregation.ID);
+                        JWSchedulerDataObject.SharingConnector1.ResendVerificationCode(JWSchedulerDataObject.Congregation.ID);
                     }
                     else if (HelperMethods.IsCongregationIDValid(CongregationID))
                     {
-                        _ = JWSchedulerDataObject.SharingConnector1.ResendVerificationCode(CongregationID);
+                        JWSchedulerDataObject.SharingConnector1.ResendVerificationCode(CongregationID);
                     }
                     else
                     {
@@ -1161,11 +1161,11 @@ namespace JW_Scheduler.ViewModels.CongregationSharingViewModels
                 {
                     if (JWSchedulerDataObject.Congregation != null && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject.Congregation.ID))
                     {
-                        _ = JWSchedulerDataObject.SharingConnector.ResendVerificationCode(JWSchedulerDataObject.Congregation.ID);
+                        JWSchedulerDataObject.SharingConnector.ResendVerificationCode(JWSchedulerDataObject.Congregation.ID);
                     }
                     else if (HelperMethods.IsCongregationIDValid(CongregationID))
                     {
-                        _ = JWSchedulerDataObject.SharingConnector.ResendVerificationCode(CongregationID);
+                        JWSchedulerDataObject.SharingConnector.ResendVerificationCode(CongregationID);
                     }
                     else
                     {
