@@ -1,6 +1,5 @@
 using Firebase.Auth;
 using Google.Cloud.Firestore;
-using JW_Scheduler.Backup;
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
@@ -477,7 +476,7 @@ namespace JW_Scheduler.ViewModels.CongregationSharingViewModels
 
                                 if (JWSchedulerDataObject.Settings.IsNewSharingServer)
                                 {
-                                    _ = JWSchedulerDataObject.SharingConnector1.PushSharedData(SharedDataTypes.PublisherReport);
+                                    _ = JWSchedulerDataObject.SharingConnector1.ProcessPushData(SharedDataTypes.PublisherReport);
                                 }
                                 else
                                 {
@@ -499,7 +498,7 @@ namespace JW_Scheduler.ViewModels.CongregationSharingViewModels
 
                             if (JWSchedulerDataObject.Settings.IsNewSharingServer)
                             {
-                                _ = JWSchedulerDataObject.SharingConnector1.PushSharedData(SharedDataTypes.PublisherReport);
+                                _ = JWSchedulerDataObject.SharingConnector1.ProcessPushData(SharedDataTypes.PublisherReport);
                             }
                             else
                             {
@@ -829,7 +828,7 @@ namespace JW_Scheduler.ViewModels.CongregationSharingViewModels
 
                                     foreach (SharedDataTypes sharedDataType in Enum.GetValues(typeof(SharedDataTypes)))
                                     {
-                                        await Task.Run(() => JWSchedulerDataObject.SharingConnector1.PushSharedData(sharedDataType));
+                                        await Task.Run(() => JWSchedulerDataObject.SharingConnector1.ProcessPushData(sharedDataType));
                                     }
 
                                     if (_enabledSharing)
@@ -1141,11 +1140,11 @@ namespace JW_Scheduler.ViewModels.CongregationSharingViewModels
                 {
                     if (JWSchedulerDataObject.Congregation != null && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject.Congregation.ID))
                     {
-                        _ = JWSchedulerDataObject.SharingConnector1.ResendVerificationCode(JWSchedulerDataObject.Congregation.ID);
+                        JWSchedulerDataObject.SharingConnector1.ResendVerificationCode(JWSchedulerDataObject.Congregation.ID);
                     }
                     else if (HelperMethods.IsCongregationIDValid(CongregationID))
                     {
-                        _ = JWSchedulerDataObject.SharingConnector1.ResendVerificationCode(CongregationID);
+                        JWSchedulerDataObject.SharingConnector1.ResendVerificationCode(CongregationID);
                     }
                     else
                     {
@@ -1162,11 +1161,11 @@ namespace JW_Scheduler.ViewModels.CongregationSharingViewModels
                 {
                     if (JWSchedulerDataObject.Congregation != null && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject.Congregation.ID))
                     {
-                        _ = JWSchedulerDataObject.SharingConnector.ResendVerificationCode(JWSchedulerDataObject.Congregation.ID);
+                        JWSchedulerDataObject.SharingConnector.ResendVerificationCode(JWSchedulerDataObject.Congregation.ID);
                     }
                     else if (HelperMethods.IsCongregationIDValid(CongregationID))
                     {
-                        _ = JWSchedulerDataObject.SharingConnector.ResendVerificationCode(CongregationID);
+                        JWSchedulerDataObject.SharingConnector.ResendVerificationCode(CongregationID);
                     }
                     else
                     {
