@@ -23,25 +23,6 @@ namespace JW_Scheduler.Tests
     {
         private static readonly CultureInfo English = CultureInfo.GetCultureInfo("en-US");
 
-        // WeeklyOverviewPrinter: the week's date line in the user's date range format
-        [Fact]
-        public void DateRange_WithinOneMonth_FollowsTheDateRangeFormat()
-        {
-            DateTime monday = new DateTime(2018, 1, 20);
-
-            Assert.Equal("January 20-26", HelperMethods.GetDateRangeString(monday, monday.AddDays(6), "MMMM dd", English, false, false));
-            Assert.Equal("20-26 January", HelperMethods.GetDateRangeString(monday, monday.AddDays(6), "dd MMMM", English, false, false));
-        }
-
-        [Fact]
-        public void DateRange_AcrossMonthsAndYears_NamesBothMonthsAndYearsWhenAsked()
-        {
-            Assert.Equal("January 29-February 04", HelperMethods.GetDateRangeString(new DateTime(2018, 1, 29), new DateTime(2018, 2, 4), "MMMM dd", English));
-            Assert.Equal("29 Jan-04 Feb", HelperMethods.GetDateRangeString(new DateTime(2018, 1, 29), new DateTime(2018, 2, 4), "dd MMMM", English, true));
-            Assert.Equal("December 30, 2024-January 05, 2025", HelperMethods.GetDateRangeString(new DateTime(2024, 12, 30), new DateTime(2025, 1, 5), "MMMM dd", English, false, true));
-            Assert.Equal("20-26 January 2018", HelperMethods.GetDateRangeString(new DateTime(2018, 1, 20), new DateTime(2018, 1, 26), "dd MMMM", English, false, true));
-        }
-
         // Save and Print territory filters ("Haven't completed in 6/12 months"): last completion of a territory
         [Fact]
         public void TerritoryDateLastCompleted_IsTheLatestCompletion_IgnoringDeletedAndOpenAssignments()

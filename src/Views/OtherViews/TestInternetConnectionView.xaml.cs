@@ -5,10 +5,7 @@ namespace JW_Scheduler.Views.OtherViews
 {
     /// <summary>
     /// Interaction logic for TestInternetConnectionView.xaml
-<<<<<<< HEAD
-=======
     /// Runs the internet connection test (TestInternetConnection) and shows the name look-up and connection result of the four test servers (null: not tested, true: passed, false: failed).
->>>>>>> va
     /// </summary>
     public partial class TestInternetConnectionView : Window
     {
