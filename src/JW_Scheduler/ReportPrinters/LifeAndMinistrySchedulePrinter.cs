@@ -471,7 +471,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                             templateDocument.Replace("<LP2W" + w.ToString() + ">", living2Theme + langChar1 + midweekSchedule.Living2Length.ToString() + " " + langUI.MinutesAbbreviation + langChar2, true, true);
                         }
 
-                        if (HelperMethods.GetApplyPartType(PartTypes.Apply4, midweekSchedule) == ApplyTypes.dNone)
+                        if (HelperMethods.GetApplyPartType(PartTypes.Apply4, midweekSchedule) == ApplyPartTypes.None)
                         {
                             if (templateFile.Contains("Simple"))
                             {
@@ -506,7 +506,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                             }
                         }
 
-                        if (HelperMethods.GetApplyPartType(PartTypes.Apply3, midweekSchedule) == ApplyTypes.dNone)
+                        if (HelperMethods.GetApplyPartType(PartTypes.Apply3, midweekSchedule) == ApplyPartTypes.None)
                         {
                             if (templateFile.Contains("Simple"))
                             {

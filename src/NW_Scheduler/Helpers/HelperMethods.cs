@@ -268,7 +268,7 @@ namespace JW_Scheduler.Helpers
 
         internal static string GetTerritoryAddressDisplay(JWSchedulerDataObject JWSchedulerDataObject, TerritoryAddress territoryAddress, 
             string apartmentNumber, bool showCitySuburb, bool showPostalCode, bool showStateProvince,
-            bool showName, bool showPhone, string status)
+            bool showName = false, bool showPhone = false, string status = "")
         {
             string addressString;
             if (!string.IsNullOrWhiteSpace(apartmentNumber))

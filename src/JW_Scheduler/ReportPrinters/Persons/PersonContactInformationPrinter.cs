@@ -249,7 +249,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                                 }
                                 else
                                 {
-                                    table.AddRow(isCopy: true);
+                                    table.AddRow(isCopyFormat: true);
                                     tableRowIndex++;
 
                                     table.Rows[tableRowIndex].Cells[0].AddParagraph().AppendText(personName);

@@ -90,7 +90,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                 if (includeOtherSpeakers)
                 {
                     // Check that there are assignments for speakers that are not in JWSchedulerDataObject.PublicSpeakerCongregationsList
-                    foreach (Assignment assignment in JWSchedulerDataObject.AssignmentsList.Where(x => x.Type == AssignmentType.PublicTalk &&
+                    foreach (Assignment assignment in JWSchedulerDataObject.AssignmentsList.Where(x => x.Type == AssignmentTypes.PublicTalk &&
                                                                                                        string.IsNullOrWhiteSpace(x.PublicSpeakerCongregationID) &&
                                                                                                        !string.IsNullOrWhiteSpace(x.VisitingCongregationName) &&
                                                                                                        x.Date.Date >= startMonth.Date && x.Date.Date < endMonth.Date.AddMonths(1)).OrderBy(x => x.Date))
@@ -114,13 +114,13 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
 
                     if (publicSpeakerCongregation.ID == "OTHER")
                     {
-                        visitingSpeakerAssignments = JWSchedulerDataObject.AssignmentsList.Where(x => x.Type == AssignmentType.PublicTalk &&
+                        visitingSpeakerAssignments = JWSchedulerDataObject.AssignmentsList.Where(x => x.Type == AssignmentTypes.PublicTalk &&
                                                                                                                       x.VisitingCongregationName == publicSpeakerCongregation.Name &&
                                                                                                                       x.Date.Date >= startMonth.Date.AddDays(-1) && x.Date.Date < endMonth.Date.AddMonths(1)).OrderBy(x => x.Date).ToList();
                     }
                     else
                     {
-                        visitingSpeakerAssignments = JWSchedulerDataObject.AssignmentsList.Where(x => x.Type == AssignmentType.PublicTalk &&
+                        visitingSpeakerAssignments = JWSchedulerDataObject.AssignmentsList.Where(x => x.Type == AssignmentTypes.PublicTalk &&
                                                                                                                       x.PublicSpeakerCongregationID == publicSpeakerCongregation.ID &&
                                                                                                                       x.Date.Date >= startMonth.Date.AddDays(-1) && x.Date.Date < endMonth.Date.AddMonths(1)).OrderBy(x => x.Date).ToList();
                     }
@@ -214,7 +214,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                             Duty hospitalityAssignment = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Type == DutyTypes.Hospitality && x.Date.Date == assignment.Date.Date);
                             if (hospitalityAssignment != null)
                             {
-                                if (hospitalityAssignment.AssignTo == DutyAssigneeTypes.Person)
+                                if (hospitalityAssignment.AssignTo == ScheduleAssignToTypes.Person)
                                 {
                                     Person hospitalityPerson = JWSchedulerDataObject.PersonsList.FirstOrDefault(x => x.PersonID == hospitalityAssignment.UserID);
                                     if (hospitalityPerson != null)

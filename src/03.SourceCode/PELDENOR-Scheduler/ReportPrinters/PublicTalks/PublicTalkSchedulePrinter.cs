@@ -470,7 +470,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                     var language = JWSchedulerDataObject.Languages.FirstOrDefault(x => x.Code == LanguageGroup.LanguageCode);
                     if (language != null)
                     {
-                        languageUI = DataConnection.FileReader.LoadProgramUI(LanguageGroup.LanguageCode).ProgramUI;
+                        languageUI = DataConnection.FileReader.LoadProgramUI(LanguageGroup.LanguageCode).Item3;
                         languageCultureInfo = new System.Globalization.CultureInfo(language.CultureInfoCode);
                         languageOutlines = DataConnection.FileReader.LoadOutlines(LanguageGroup.LanguageCode);
                     }

@@ -156,7 +156,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
             }
             catch (Exception ex)
             {
-                ex.HandlePrintingException(JWSchedulerDataObject.ProgramUI);
+                HelperMethods.HandlePrintingException(ex, JWSchedulerDataObject.ProgramUI);
                 return false;
             }
         }

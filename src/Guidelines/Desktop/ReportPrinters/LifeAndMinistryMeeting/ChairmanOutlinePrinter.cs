@@ -229,7 +229,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                     tableCLMScheduleOutlines.Rows.RemoveAt(19);
                             }
 
-                            if (Helpers.HelperMethods.GetApplyPartType(UI_Objects.Enums.PartTypes.Apply4, clmSchedule) == Models.Enums.ApplyPartTypes.NotGiven)
+                            if (Helpers.HelperMethods.GetApplyPartType(UI_Objects.Enums.PartTypes.Apply4, clmSchedule) == UI_Objects.Enums.ApplyPartTypes.NotGiven)
                             {
                                 if (templateFilePath.Contains("Notes"))
                                 {
@@ -240,7 +240,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                     tableCLMScheduleOutlines.Rows.RemoveAt(14);
                             }
 
-                            if (Helpers.HelperMethods.GetApplyPartType(UI_Objects.Enums.PartTypes.Apply3, clmSchedule) == Models.Enums.ApplyPartTypes.NotGiven)
+                            if (Helpers.HelperMethods.GetApplyPartType(UI_Objects.Enums.PartTypes.Apply3, clmSchedule) == UI_Objects.Enums.ApplyPartTypes.NotGiven)
                             {
                                 if (templateFilePath.Contains("Notes"))
                                 {

@@ -74,14 +74,14 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                 for (int i = 0; i < 26; i++)
                 {
                     var currentSaturday = firstSaturday.AddDays(i * 7);
-                    HelperMethods.GetCongregationEventThisWeekend(JWSchedulerDataObject, currentSaturday);
+                    HelperMethods.GetCongregationEventThisWeekend(JWSchedulerDataObject, currentSaturday, -2);
                     rowCounter = 1;
                     foreach (var person in JWSchedulerDataObject.PersonsListHere.Where(x => x.UseForPublicTalksAway || (includeLocalSpeakers && x.UseForPublicTalksLocal)).OrderBy(x => x.FullNameReverse))
                     {
-                        var availabilityForWeekend = HelperMethods.GetPublicSpeakerAvailability(JWSchedulerDataObject, currentSaturday, person);
+                        var availabilityForWeekend = HelperMethods.GetPublicSpeakerAvailability(JWSchedulerDataObject, currentSaturday, person, false);
 
-                        var availabilityType = availabilityForWeekend.availability;
-                        var requestStatus = availabilityForWeekend.requestStatus;
+                        var availabilityType = availabilityForWeekend.Item1;
+                        var requestStatus = availabilityForWeekend.Item4;
 
                         Color bgColour = Color.Transparent;
                         if (availabilityType == PublicTalkOutlineAvailabilityTypes.CongregationEvent)

@@ -152,7 +152,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                 }
 
                                 // Timings E/F/G/H/I
-                                List<DateTime> meetingTimingsByCongregationLanguage = HelperMethods.GetMidweekMeetingTimings(JWSchedulerDataObject, cLMScheduleThisWeek, LanguageGroup);
+                                List<DateTime> meetingTimingsByCongregationLanguage = HelperMethods.GetMidweekMeetingTimings(JWSchedulerDataObject, cLMScheduleThisWeek, LanguageGroup, congregationEvent);
                                 templateDocument.Replace("<TE>", meetingTimingsByCongregationLanguage[4].ToString(JWSchedulerDataObject.Settings.TimeFormatShort), true, true);
                                 templateDocument.Replace("<TF>", meetingTimingsByCongregationLanguage[5].ToString(JWSchedulerDataObject.Settings.TimeFormatShort), true, true);
                                 templateDocument.Replace("<TG>", meetingTimingsByCongregationLanguage[6].ToString(JWSchedulerDataObject.Settings.TimeFormatShort), true, true);

@@ -100,7 +100,7 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
 
 					if (territory.CategoryID != 0)
 					{
-						templateDocument.Replace("<CATEGORY>", JWSchedulerDataObject.GetTerritoryCategoryDisplayName(territory.CategoryID, 0), true, true);
+						templateDocument.Replace("<CATEGORY>", JWSchedulerDataObject.GetTerritoryCategoryDisplayName(territory.CategoryID), true, true);
 					}
 
 					int textSize = 11;
