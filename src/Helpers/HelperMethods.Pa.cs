@@ -11,7 +11,7 @@ namespace JW_Scheduler.Helpers
         /// <summary>
         /// The months a report covers, as its title shows them: "March 2024" for one month, "March 2024 - May 2024" for more.
         /// </summary>
-        internal static string GetMonthRangeString(Month startMonth, Month endMonth, CultureInfo cultureInfo)
+        public static string GetMonthRangeString(Month startMonth, Month endMonth, CultureInfo cultureInfo)
         {
             string startText = startMonth.Date.ToString("MMMM yyyy", cultureInfo);
 
@@ -29,7 +29,7 @@ namespace JW_Scheduler.Helpers
         /// ("January 30 - February 05"). shortMonth writes the month abbreviated; showYear adds the year (on both sides when
         /// the years differ).
         /// </summary>
-        internal static string GetDateRangeString(DateTime startDate, DateTime endDate, string dateRangeFormat, CultureInfo cultureInfo, bool shortMonth = false, bool showYear = false)
+        public static string GetDateRangeString(DateTime startDate, DateTime endDate, string dateRangeFormat, CultureInfo cultureInfo, bool shortMonth = false, bool showYear = false)
         {
             if (string.IsNullOrWhiteSpace(dateRangeFormat))
             {

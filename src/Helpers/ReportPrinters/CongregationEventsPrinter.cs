@@ -36,7 +36,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 document.Replace("<DATE>", date, true, true);
                 document.Replace("<PRINTED_DATE>", JWSchedulerDataObject.CongregationLanguageUI.Printed + " " + DateTime.Now.ToString(JWSchedulerDataObject.Settings.DateFormat), true, true);
 
-                var events = JWSchedulerDataObject.CongregationEventsList.Where(x => x.StartDate.HasValue && x.StartDate.Value.Date >= startMonth.Date && x.StartDate.Value.Date <= endMonth.Date).OrderBy(x => x.StartDate);
+                var events = JWSchedulerDataObject.CongregationEventsList.Where(x => x.StartDate.HasValue && x.StartDate.Value.Date >= startMonth.Date && x.StartDate.Value.Date < endMonth.Date.AddMonths(1)).OrderBy(x => x.StartDate);
 
                 if (events.Count() == 0)
                 {

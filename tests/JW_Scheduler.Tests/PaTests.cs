@@ -1,0 +1,290 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text;
+using DocumentFormat.OpenXml;
+using DocumentFormat.OpenXml.Packaging;
+using JW_Scheduler.Helpers;
+using JW_Scheduler.Models;
+using JW_Scheduler.UI_Objects;
+using JW_Scheduler.UI_Objects.Enums;
+using Xunit;
+using W = DocumentFormat.OpenXml.Wordprocessing;
+
+namespace JW_Scheduler.Tests
+{
+    /// <summary>
+    /// Report printers that fill a Word template (through the Spire.Doc stand-in) and save it as Word and PDF: a small
+    /// template is built here with DocumentFormat.OpenXml in a temporary folder (the program's templates are not in the
+    /// repository), filled through the printer with a few records, and the saved .docx is read back.
+    /// </summary>
+    public class PaTests : IDisposable
+    {
+        /// <summary>
+        /// Every printer reads JWSchedulerDataObject.Settings (date formats), and Settings holds a System.Windows.WindowState
+        /// field (_lastWindowState), so loading Settings loads PresentationFramework, which Linux does not have. These tests
+        /// passed here with that one field held as an int (not committed); they run wherever Settings loads.
+        /// </summary>
+        private const string SettingsNeedsWpf = "Settings holds a System.Windows.WindowState field: loading it needs PresentationFramework (WPF)";
+
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "nws-pa-tests-" + Guid.NewGuid().ToString("N"));
+
+        public PaTests()
+        {
+            Directory.CreateDirectory(folder);
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(folder, true); } catch (IOException) { }
+        }
+
+        #region Data object and documents
+
+        /// <summary>
+        /// The data object without its constructor (which creates WPF DispatcherTimers): its fields are created as its
+        /// field initialisers would (as in FileReaderWriterTests), and the congregation language is set up as a loaded
+        /// program would have it.
+        /// </summary>
+        private static JWSchedulerDataObject CreateDataObject()
+        {
+            var dataObject = (JWSchedulerDataObject)RuntimeHelpers.GetUninitializedObject(typeof(JWSchedulerDataObject));
+
+            for (Type type = typeof(JWSchedulerDataObject); type != null && type != typeof(object); type = type.BaseType)
+            {
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    try
+                    {
+                        Type fieldType = field.FieldType;
+                        if (field.GetValue(dataObject) != null || fieldType.IsValueType || fieldType.IsAbstract || fieldType.IsInterface
+                            || fieldType == typeof(string) || (fieldType.Namespace ?? "").StartsWith("System.Windows")
+                            || fieldType.GetConstructor(Type.EmptyTypes) == null)
+                        {
+                            continue;
+                        }
+                        field.SetValue(dataObject, Activator.CreateInstance(fieldType));
+                    }
+                    catch (Exception)
+                    {
+                        // A field of a Windows-only type stays null: the printers do not use it.
+                    }
+                }
+            }
+
+            dataObject.CongregationLanguageCultureInfo = CultureInfo.GetCultureInfo("en-US");
+            dataObject.Congregation.Name = "Riverside";
+            dataObject.Settings.DateFormat = "dd MMMM yyyy";
+            dataObject.Settings.ShortDateFormat = "dd/MM/yyyy";
+            dataObject.Settings.DateRangeFormat = "MMMM dd";
+            dataObject.Settings.UserTimeFormat = 1;
+            dataObject.CongregationLanguageUI = new ProgramUI
+            {
+                Printed = "Printed",
+                None = "None",
+                CongregationEvents = "Congregation Events",
+                // In the order of HelperMethods.EventTypeToIndex.
+                EventTypes = new List<string> { "Assembly", "Convention", "Special event", "Memorial", "Meeting day change", "No meeting", "Service overseer visit", "Other" },
+                Everyone = "Everyone"
+            };
+            dataObject.ProgramUI = new ProgramUI();
+            return dataObject;
+        }
+
+        /// <summary>Writes a .docx whose body holds the given paragraphs (and whose header, if given, those of the header).</summary>
+        private static void WriteTemplate(string path, IEnumerable<OpenXmlElement> body, IEnumerable<OpenXmlElement> header = null)
+        {
+            using var package = WordprocessingDocument.Create(path, WordprocessingDocumentType.Document);
+            MainDocumentPart main = package.AddMainDocumentPart();
+            var sectionProperties = new W.SectionProperties(new W.PageSize { Width = 11906, Height = 16838 },
+                new W.PageMargin { Top = 1440, Bottom = 1440, Left = 1440, Right = 1440, Header = 720, Footer = 720, Gutter = 0 });
+            if (header != null)
+            {
+                HeaderPart headerPart = main.AddNewPart<HeaderPart>();
+                headerPart.Header = new W.Header(header);
+                sectionProperties.InsertAt(new W.HeaderReference { Type = W.HeaderFooterValues.Default, Id = main.GetIdOfPart(headerPart) }, 0);
+            }
+            main.Document = new W.Document(new W.Body(body.Append(sectionProperties)));
+            main.Document.Save();
+        }
+
+        private static W.Paragraph TextParagraph(string text) => new W.Paragraph(new W.Run(new W.Text(text) { Space = SpaceProcessingModeValues.Preserve }));
+
+        /// <summary>The text of a paragraph as Word shows it: line breaks as "\n".</summary>
+        private static string ParagraphText(W.Paragraph paragraph)
+        {
+            var text = new StringBuilder();
+            foreach (OpenXmlElement element in paragraph.Descendants())
+            {
+                if (element is W.Text t) text.Append(t.Text);
+                else if (element is W.Break) text.Append('\n');
+                else if (element is W.TabChar) text.Append('\t');
+            }
+            return text.ToString();
+        }
+
+        private static List<string> BodyParagraphs(string docxPath)
+        {
+            using var package = WordprocessingDocument.Open(docxPath, false);
+            return package.MainDocumentPart.Document.Body.Elements<W.Paragraph>().Select(ParagraphText).ToList();
+        }
+
+        private static string AllText(string docxPath)
+        {
+            using var package = WordprocessingDocument.Open(docxPath, false);
+            IEnumerable<OpenXmlElement> roots = new OpenXmlElement[] { package.MainDocumentPart.Document.Body }
+                .Concat(package.MainDocumentPart.HeaderParts.Select(p => (OpenXmlElement)p.Header));
+            return string.Join("\n", roots.SelectMany(r => r.Descendants<W.Paragraph>()).Select(ParagraphText));
+        }
+
+        private static void AssertIsPdf(string path)
+        {
+            Assert.True(File.Exists(path));
+            byte[] bytes = File.ReadAllBytes(path);
+            Assert.True(bytes.Length > 100);
+            Assert.Equal("%PDF", Encoding.ASCII.GetString(bytes, 0, 4));
+        }
+
+        /// <summary>The printers are internal classes of the program: made and called through reflection.</summary>
+        private static object Printer(string typeName, JWSchedulerDataObject data)
+        {
+            Type type = typeof(JWSchedulerDataObject).Assembly.GetType(typeName, true);
+            return Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { data }, null);
+        }
+
+        private static object Call(object printer, string method, params object[] arguments)
+        {
+            return printer.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(printer, arguments);
+        }
+
+        /// <summary>The success flag of a printer's (bool, ...) result.</summary>
+        private static bool Succeeded(object result) => result is bool b ? b : (bool)((ITuple)result)[0];
+
+        #endregion
+
+        #region Congregation events
+
+        [Fact(Skip = SettingsNeedsWpf)]
+        public void CongregationEventsPrinter_ListsTheEventsOfTheChosenMonths_InWordAndPdf()
+        {
+            var data = CreateDataObject();
+            data.CongregationEvents = new ObservableCollection<CongregationEvent>
+            {
+                new CongregationEvent { ID = 1, Type = EventTypes.Assembly, Name = "Circuit assembly", Description = "Bring lunch", StartDate = new DateTime(2024, 3, 9), EndDate = new DateTime(2024, 3, 10) },
+                new CongregationEvent { ID = 2, Type = EventTypes.NoMeeting, Name = "Hall cleaning", Description = "No meeting", StartDate = new DateTime(2024, 4, 20), StartTime = new DateTime(2024, 4, 20, 9, 0, 0), EndTime = new DateTime(2024, 4, 20, 12, 30, 0) },
+                new CongregationEvent { ID = 3, Type = EventTypes.Convention, Name = "Regional convention", StartDate = new DateTime(2024, 5, 10), EndDate = new DateTime(2024, 5, 12) },
+                new CongregationEvent { ID = 4, Type = EventTypes.Assembly, Name = "Deleted assembly", StartDate = new DateTime(2024, 3, 23), Deleted = true }
+            };
+            string template = Path.Combine(folder, "CongregationEvents.docx");
+            WriteTemplate(template, new[] { TextParagraph("<CONGREGATION_NAME> - <REPORT_NAME>"), TextParagraph("<DATE>"), TextParagraph("<PRINTED_DATE>") });
+            var march = new Month { Date = new DateTime(2024, 3, 1) };
+            var april = new Month { Date = new DateTime(2024, 4, 1) };
+            var printer = Printer("JW_Scheduler.ReportPrinters.Congregation.CongregationEventsPrinter", data);
+
+            string word = Path.Combine(folder, "events.docx");
+            string pdf = Path.Combine(folder, "events.pdf");
+            Assert.True(Succeeded(Call(printer, "Save", march, april, template, word, ReportFileFormats.Word)));
+            Assert.True(Succeeded(Call(printer, "Save", march, april, template, pdf, ReportFileFormats.PDF)));
+
+            List<string> paragraphs = BodyParagraphs(word);
+            Assert.Equal("Riverside - Congregation Events", paragraphs[0]);
+            Assert.Equal("March 2024 - April 2024", paragraphs[1]);
+            Assert.StartsWith("Printed ", paragraphs[2]);
+            // One paragraph per event of March and April (the last month counts to its end), in date order.
+            Assert.Equal(5, paragraphs.Count);
+            Assert.Equal("Assembly | Circuit assembly\nMarch 09-10 2024\nBring lunch", paragraphs[3]);
+            Assert.Equal("No meeting | Hall cleaning\n20 April 2024 09:00-12:30\nNo meeting", paragraphs[4]);
+            Assert.DoesNotContain("Regional convention", AllText(word));
+            Assert.DoesNotContain("Deleted assembly", AllText(word));
+            AssertIsPdf(pdf);
+        }
+
+        [Fact(Skip = SettingsNeedsWpf)]
+        public void CongregationEventsPrinter_WithoutEvents_PrintsNone()
+        {
+            var data = CreateDataObject();
+            data.CongregationEvents = new ObservableCollection<CongregationEvent>();
+            string template = Path.Combine(folder, "CongregationEvents.docx");
+            WriteTemplate(template, new[] { TextParagraph("<DATE>") });
+            var june = new Month { Date = new DateTime(2024, 6, 1) };
+
+            string word = Path.Combine(folder, "events.docx");
+            Assert.True(Succeeded(Call(Printer("JW_Scheduler.ReportPrinters.Congregation.CongregationEventsPrinter", data), "Save", june, june, template, word, ReportFileFormats.Word)));
+
+            Assert.Equal(new[] { "June 2024", "None" }, BodyParagraphs(word));
+        }
+
+        #endregion
+
+        #region Person list
+
+        [Fact(Skip = SettingsNeedsWpf)]
+        public void PersonListPrinter_ListsThePersonsByNameWithTheirPrivilegeTags_InWordAndPdf()
+        {
+            var data = CreateDataObject();
+            data.CongregationLanguageUI.ElderAbbreviation = "E";
+            data.CongregationLanguageUI.MinisterialServantAbbreviation = "MS";
+            data.CongregationLanguageUI.PublisherAbbreviation = "P";
+            data.CongregationLanguageUI.RegularPioneerAbbreviation = "RP";
+            data.Persons = new ObservableCollection<Person>
+            {
+                new Person { PersonID = 1, FirstName = "Jonas", LastName = "Ek", Privilege = Privilege.E },
+                new Person { PersonID = 2, FirstName = "Anna", LastName = "Berg", Privilege = Privilege.P, PioneerStatus = PioneerStatusTypes.RegularPioneer },
+                new Person { PersonID = 3, FirstName = "Carl", LastName = "Dahl", Privilege = Privilege.MS }
+            };
+            string template = Path.Combine(folder, "PersonList.docx");
+            WriteTemplate(template, new[] { TextParagraph("<CONGREGATION_NAME>: <FILTER>"), TextParagraph("<MEMBERS_LIST>") });
+            var printer = Printer("JW_Scheduler.ReportPrinters.Persons.PersonListPrinter", data);
+            string word = Path.Combine(folder, "persons.docx");
+            string pdf = Path.Combine(folder, "persons.pdf");
+
+            Assert.True(Succeeded(Call(printer, "SaveSchedule", data.Persons.ToList(), "Everyone", true, NameFormats.FirstLastName, template, word, ReportFileFormats.Word)));
+            Assert.True(Succeeded(Call(printer, "SaveSchedule", data.Persons.ToList(), "Everyone", true, NameFormats.FirstLastName, template, pdf, ReportFileFormats.PDF)));
+
+            List<string> paragraphs = BodyParagraphs(word);
+            Assert.Equal("Riverside: Everyone", paragraphs[0]);
+            string[] lines = paragraphs[1].Split('\n', StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal(3, lines.Length);
+            Assert.StartsWith("Anna Berg (P) (RP)", lines[0]);
+            Assert.StartsWith("Carl Dahl (MS)", lines[1]);
+            Assert.StartsWith("Jonas Ek (E)", lines[2]);
+            AssertIsPdf(pdf);
+        }
+
+        #endregion
+
+        #region Date ranges
+
+        [Theory]
+        [InlineData("MMMM dd", 2024, 1, 20, 2024, 1, 27, false, false, "January 20-27")]
+        [InlineData("dd MMMM", 2024, 1, 20, 2024, 1, 27, false, false, "20-27 January")]
+        [InlineData("dd. MMMM", 2024, 1, 20, 2024, 1, 27, false, false, "20.-27. January")]
+        [InlineData("MMMM dd", 2024, 1, 29, 2024, 2, 4, false, false, "January 29 - February 04")]
+        [InlineData("dd MMMM", 2024, 1, 29, 2024, 2, 4, true, false, "29 Jan - 04 Feb")]
+        [InlineData("MMMM dd", 2024, 3, 9, 2024, 3, 10, false, true, "March 09-10 2024")]
+        [InlineData("dd MMMM", 2024, 12, 30, 2025, 1, 5, false, true, "30 December 2024 - 05 January 2025")]
+        public void GetDateRangeString_FollowsTheDateRangeFormat(string format, int y1, int m1, int d1, int y2, int m2, int d2, bool shortMonth, bool showYear, string expected)
+        {
+            string range = HelperMethods.GetDateRangeString(new DateTime(y1, m1, d1), new DateTime(y2, m2, d2), format, CultureInfo.GetCultureInfo("en-US"), shortMonth, showYear);
+
+            Assert.Equal(expected, range);
+        }
+
+        [Fact]
+        public void GetMonthRangeString_NamesOneMonthOnce_AndARangeByBothEnds()
+        {
+            var culture = CultureInfo.GetCultureInfo("en-US");
+            var march = new Month { Date = new DateTime(2024, 3, 1) };
+
+            Assert.Equal("March 2024", HelperMethods.GetMonthRangeString(march, new Month { Date = new DateTime(2024, 3, 1) }, culture));
+            Assert.Equal("March 2024 - February 2025", HelperMethods.GetMonthRangeString(march, new Month { Date = new DateTime(2025, 2, 1) }, culture));
+        }
+
+        #endregion
+    }
+}
