@@ -28,7 +28,6 @@ namespace JW_Scheduler.Tests
         // Every printer reads JWSchedulerDataObject.Settings (DateFormat for <PRINTED_DATE>), and Settings keeps a field of the
         // WPF enum WindowState (_lastWindowState), so the Settings type does not load where WPF is missing. The tests pass
         // once that field is stored as an int behind the unchanged LastWindowState property.
-        private const string SettingsNeedsWpf = "Settings holds a System.Windows.WindowState field, which does not load on Linux";
 
         private readonly string folder = Path.Combine(Path.GetTempPath(), "nws-printers-b-" + Guid.NewGuid().ToString("N"));
 
@@ -48,7 +47,7 @@ namespace JW_Scheduler.Tests
             }
         }
 
-        [Fact(Skip = SettingsNeedsWpf)]
+        [Fact]
         public void MissingReports_ListsPublishersWithoutMinistryReportByGroup_AndReturnsTheOverseers()
         {
             var data = CreateDataObject();
@@ -106,7 +105,7 @@ namespace JW_Scheduler.Tests
             }
         }
 
-        [Fact(Skip = SettingsNeedsWpf)]
+        [Fact]
         public void Pioneers_FillsEachPioneerTable_AndDropsTheEmptySpecialPioneerAndMissionaryTables()
         {
             var data = CreateDataObject();
@@ -182,7 +181,7 @@ namespace JW_Scheduler.Tests
             Assert.DoesNotContain("2019-09-01", pdfText);
         }
 
-        [Fact(Skip = SettingsNeedsWpf)]
+        [Fact]
         public void PersonsMissingInformation_ListsOnlyPersonsHereWithMissingCheckedFields()
         {
             var data = CreateDataObject();

@@ -138,15 +138,15 @@ namespace JW_Scheduler.Models
             get { return "#" + ProgramConstants.BUILD_VERSION; }
         }
 
-        private WindowState _lastWindowState;
+        private int _lastWindowState;
         public WindowState LastWindowState
         {
-            get { return _lastWindowState; }
+            get { return (WindowState)_lastWindowState; }
             set
             {
-                if (_lastWindowState != value)
+                if (_lastWindowState != (int)value)
                 {
-                    _lastWindowState = value;
+                    _lastWindowState = (int)value;
                     RaisePropertyChanged("LastWindowState");
                 }
             }
