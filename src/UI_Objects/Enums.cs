@@ -247,7 +247,6 @@ namespace JW_Scheduler.UI_Objects.Enums
         NoMeeting,
         Other,
         ServiceOverseerVisit,
-        CircuitOverseerVisit,
         Generic,
         HoliDay,
         MeetingCancel,
@@ -1309,8 +1308,9 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum LiteratureRequestStatus
     {
-        Ordered,
-        Submitted
+        // A new request has Status 0; LiteratureViewModel reads 3 as delivered and 4 as cancelled.
+        Submitted,
+        Ordered
     }
 
     public enum Living1Types

@@ -1156,7 +1156,7 @@ namespace JW_Scheduler.DataConnection
 
             // Upcoming Circuit Overseer Visit Event ... prepare the week's assignments
 
-            CongregationEvent upcomingCOVisitEvent = JWSchedulerDataObject.CongregationEventsList.FirstOrDefault(x => x.Type == EventTypes.CircuitOverseerVisit && x.StartDate != null && x.StartDate.Value >= DateTime.Now);
+            CongregationEvent upcomingCOVisitEvent = JWSchedulerDataObject.CongregationEventsList.FirstOrDefault(x => x.Type == EventTypes.CircuitOverseer && x.StartDate != null && x.StartDate.Value >= DateTime.Now);
             if (upcomingCOVisitEvent != null)
             {
                 var currentWeekMondayDate = HelperMethods.GetNextWeekday(upcomingCOVisitEvent.StartDate.Value.AddDays(-2), DayOfWeek.Monday);

@@ -154,7 +154,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                     CongregationEvent? eventThisMidweek = JWSchedulerDataObject.GetEventThisMidweek(week.Date, LanguageGroup.ID);
                     if (eventThisMidweek != null)
                     {
-                        if (eventThisMidweek.Type == EventTypes.CircuitOverseerVisit)
+                        if (eventThisMidweek.Type == EventTypes.CircuitOverseer)
                         {
                             dt = week.Date.AddDays(1);
                         }
@@ -305,7 +305,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                     if (afg != null)
                         templateDocument.Replace("<AUX_COUNSELOR>", langUI.AuxiliaryClassroomCounselor + " / " + langUI.Attendance, true, true);
 
-                    if (eventThisMidweek != null && eventThisMidweek.Type == EventTypes.CircuitOverseerVisit)
+                    if (eventThisMidweek != null && eventThisMidweek.Type == EventTypes.CircuitOverseer)
                     {
                         templateDocument.Replace("<CBSW" + w + ">", midweekSchedule.CBSDescription + langChar1 + "30" + langUI.SPACECHAR + langUI.MinutesAbbreviation + langChar2, true, true);
                         templateDocument.Replace("<COND_READW" + w + ">", "", true, true);
@@ -346,7 +346,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                     {
                         Table tab = templateDocument.Sections[n].Tables[j] as Table;
 
-                        if (eventThisMidweek != null && eventThisMidweek.Type == EventTypes.CircuitOverseerVisit)
+                        if (eventThisMidweek != null && eventThisMidweek.Type == EventTypes.CircuitOverseer)
                         {
                             if (templateFile.Contains("Simple"))
                             {
@@ -976,7 +976,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                     templateDocument.Replace("<LP2W" + w.ToString() + "_MEM>", sOTHERNAME, true, true);
                     templateDocument.Replace("<LP3W" + w.ToString() + "_MEM>", sKEYNAME, true, true);
 
-                    if (eventThisMidweek != null && eventThisMidweek.Type == EventTypes.CircuitOverseerVisit)
+                    if (eventThisMidweek != null && eventThisMidweek.Type == EventTypes.CircuitOverseer)
                     {
                         sCFG8Name = langUI.CircuitOverseerAbbreviation + ": " + midweekSchedule.COName.Trim();
                         sCNDNAME = langUI.CircuitOverseerAbbreviation + ": " + midweekSchedule.COName.Trim();
