@@ -401,12 +401,12 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                     };
 
                     // check settings.
-                    if (JWSchedulerDataObject.Settings.FileOutputFormatIndex == 0)
+                    if (JWSchedulerDataObject.Settings.FileOutputFormatIndex == (int)ReportFileFormats.Word)
                     {
                         saveFileDialog.DefaultExt = ".docx";
                         saveFileDialog.Filter = "DOCX (.docx)|*.docx";
                     }
-                    else if (JWSchedulerDataObject.Settings.FileOutputFormatIndex == 1)
+                    else if (JWSchedulerDataObject.Settings.FileOutputFormatIndex == (int)ReportFileFormats.PDF)
                     {
                         saveFileDialog.DefaultExt = ".pdf";
                         saveFileDialog.Filter = "PDF (.pdf)|*.pdf";
@@ -416,7 +416,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         saveFileDialog.DefaultExt = ".png";
                         saveFileDialog.Filter = "PNG (.png)|*.png";
                     }
-                    else if (JWSchedulerDataObject.Settings.FileOutputFormatIndex == 3)
+                    else if (JWSchedulerDataObject.Settings.FileOutputFormatIndex == (int)ReportFileFormats.XPS)
                     {
                         saveFileDialog.DefaultExt = ".xps";
                         saveFileDialog.Filter = "XPS (.xps)|*.xps";

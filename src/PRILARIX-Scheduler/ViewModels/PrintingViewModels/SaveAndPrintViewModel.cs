@@ -10,10 +10,10 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
     /// </summary>
     internal partial class SaveAndPrintViewModel : MicroMvvm.ObservableObject
     {
-        private string GetSelectedFilterText(bool includeGroup = true)
+        private string GetSelectedFilterText(bool censor = true)
         {
             var mainFilter = "";
-            if (includeGroup)
+            if (censor)
             {
                 if (JWSchedulerDataObject.SelectedGroupIndex == 0)
                 {

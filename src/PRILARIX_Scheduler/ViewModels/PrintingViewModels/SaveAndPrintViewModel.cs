@@ -58,58 +58,58 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                 switch (SelectedReportType)
                 {
                     case ReportTypes.WeeklyOverview:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new WeeklyOverviewPrinter(JWSchedulerDataObject).SaveSchedule(languageGroup: SelectedLanguageGroup, weeks: Weeks.Where(predicate: x => x.IsSelected).ToList(), includeFieldService: IncludeFieldService, includeAddresses: IncludeAddresses, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, template: SelectedTemplate, filePath: outputFile, fileFormat: fileFormat);
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new WeeklyOverviewPrinter(JWSchedulerDataObject).SaveSchedule(selectedLanguageGroup: SelectedLanguageGroup, weeks: Weeks.Where(predicate: x => x.IsSelected).ToList(), includeFieldService: IncludeFieldService, includeAddresses: IncludeAddresses, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, template: SelectedTemplate, outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.FieldServiceGroups:
                         result = new FieldServiceGroupsPrinter(JWSchedulerDataObject).SaveSchedule(
                             groupByFamily: GroupByFamily,
-                            showTotals: IncludeTotals,
-                            showFieldServiceMeetings: IncludeFieldServiceMeetings,
-                            showAddresses: IncludeAddresses,
-                            showPrivilegeTags: IncludePrivilegeTags,
+                            includeTotals: IncludeTotals,
+                            includeFieldServiceMeetings: IncludeFieldServiceMeetings,
+                            includeAddresses: IncludeAddresses,
+                            includePrivilegeTags: IncludePrivilegeTags,
                             showUnassigned: ShowUnassigned,
                             showFamilyHeadsOnly: ShowFamilyHeadsOnly,
-                            showInactive: IncludeInactive,
-                            showChildren: IncludeChildren,
-                            showCLMStudents: IncludeCLMStudents,
+                            includeInactive: IncludeInactive,
+                            includeChildren: IncludeChildren,
+                            includeCLMStudents: IncludeCLMStudents,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.OtherGroups:
-                        result = new OtherGroupsPrinter(JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new OtherGroupsPrinter(JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.CongregationAnnouncements:
-                        result = new CongregationAnnouncementsPrinter(JWSchedulerDataObject).Save(templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new CongregationAnnouncementsPrinter(JWSchedulerDataObject).Save(templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         JWSchedulerDataObject.DiagnosticsReport.CongregationAnnouncements = true;
                         break;
                     case ReportTypes.CongregationEvents:
-                        result = new CongregationEventsPrinter(JWSchedulerDataObject).Save(startMonth: SelectedStartMonth, endMonth: SelectedEndMonth, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new CongregationEventsPrinter(JWSchedulerDataObject).Save(startMonth: SelectedStartMonth, endMonth: SelectedEndMonth, templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         JWSchedulerDataObject.DiagnosticsReport.CongregationEvents = true;
                         break;
                     case ReportTypes.CongregationSummary:
-                        result = new CongregationSummaryPrinter(JWSchedulerDataObject).SaveSchedule(selectedMonth: SelectedMonth, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new CongregationSummaryPrinter(JWSchedulerDataObject).SaveSchedule(selectedMonth: SelectedMonth, templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.CongregationResponsibilities:
-                        result = new CongregationResponsibilitiesPrinter(JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new CongregationResponsibilitiesPrinter(JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.S88MeetingAttendanceRecord:
                         if (IncludeGraphs)
                         {
                             Application.Current.Dispatcher.Invoke(callback: delegate
                             {
-                                var midweekChart = _chartGenerator.CreateMidweekMeetingAttendanceChart(meetingAttendanceTypes: SelectedMeetingAttendanceType, language: SelectedLanguageGroup, startMonth: YearsList.Where(predicate: x => x.IsSelected).FirstOrDefault().Number);
-                                var weekendChart = _chartGenerator.CreateWeekendMeetingAttendanceChart(meetingAttendanceTypes: SelectedMeetingAttendanceType, language: SelectedLanguageGroup, startMonth: YearsList.Where(predicate: x => x.IsSelected).FirstOrDefault().Number);
+                                var midweekChart = _chartGenerator.CreateMidweekMeetingAttendanceChart(selectedMeetingAttendanceType: SelectedMeetingAttendanceType, selectedLanguageGroup: SelectedLanguageGroup, year: YearsList.Where(predicate: x => x.IsSelected).FirstOrDefault().Number);
+                                var weekendChart = _chartGenerator.CreateWeekendMeetingAttendanceChart(selectedMeetingAttendanceType: SelectedMeetingAttendanceType, selectedLanguageGroup: SelectedLanguageGroup, year: YearsList.Where(predicate: x => x.IsSelected).FirstOrDefault().Number);
                                 result = new S88MeetingAttendancePrinter(JWSchedulerDataObject).SaveSchedule(
                                     midweekMeetingAttendanceType: SelectedMeetingAttendanceType,
-                                    languageGroup: SelectedLanguageGroup,
+                                    selectedLanguageGroup: SelectedLanguageGroup,
                                     selectedYear: YearsList.Where(predicate: x => x.IsSelected).FirstOrDefault(),
                                     midweekChart: midweekChart,
                                     weekendChart: weekendChart,
                                     combinedMeetingAttendance: CombinedMeetingAttendance,
-                                    templateFile: SelectedTemplate.FilePath,
-                                    filePath: outputFile,
+                                    templateFilePath: SelectedTemplate.FilePath,
+                                    outputFile: outputFile,
                                     fileFormat: fileFormat);
                             });
                         }
@@ -117,21 +117,21 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         {
                             result = new S88MeetingAttendancePrinter(JWSchedulerDataObject).SaveSchedule(
                                         midweekMeetingAttendanceType: SelectedMeetingAttendanceType,
-                                        languageGroup: SelectedLanguageGroup,
+                                        selectedLanguageGroup: SelectedLanguageGroup,
                                         selectedYear: YearsList.Where(predicate: x => x.IsSelected).FirstOrDefault(),
                                         midweekChart: Array.Empty<byte>(),
                                         weekendChart: Array.Empty<byte>(),
                                         combinedMeetingAttendance: CombinedMeetingAttendance,
-                                        templateFile: SelectedTemplate.FilePath,
-                                        filePath: outputFile,
+                                        templateFilePath: SelectedTemplate.FilePath,
+                                        outputFile: outputFile,
                                         fileFormat: fileFormat);
                         }
                         break;
                     case ReportTypes.LiteratureRequests:
-                        result = new LiteratureRequestsPrinter(JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new LiteratureRequestsPrinter(JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.LiteratureRequestsRecurring:
-                        result = new LiteratureRequestsRecurringPrinter(JWSchedulerDataObject).Save(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new LiteratureRequestsRecurringPrinter(JWSchedulerDataObject).Save(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.AllAssignmentsAndDutiesByPerson:
                         (result, JWSchedulerDataObject.PersonsWithPart) = new AllAssignmentsAndDutiesByPersonPrinter(JWSchedulerDataObject).SaveSchedule(
@@ -140,29 +140,29 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             endDate: SelectedEndMonth,
                             sendIndividually: SendIndividually,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.S10CongregationAnalysisReport:
-                        result = new S10CongregationAnalysisReportPrinter(JWSchedulerDataObject).SaveSchedule(selectedYear: SelectedYear, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new S10CongregationAnalysisReportPrinter(JWSchedulerDataObject).SaveSchedule(year: SelectedYear, templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.S21PublisherCards:
                         (result, JWSchedulerDataObject.PersonsWithPart) = new PublisherCardsPrinter(JWSchedulerDataObject).SavePublisherCards(
                             SelectedPersonsToPrint.OrderBy(keySelector: x => x.FullNameReverse).ToList(),
-                            yearsList: YearsList.Where(predicate: x => x.IsSelected).ToList(),
+                            years: YearsList.Where(predicate: x => x.IsSelected).ToList(),
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
                             combineInto1File: CombineInto1File,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFolder: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.S21PublisherCardsForCO:
                         result = new PublisherCardsPrinter(JWSchedulerDataObject).SavePublisherCardsForCO(
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
                             combineInto1File: CombineInto1File,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFolder: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.CongregationFieldServiceSummary:
@@ -170,12 +170,12 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         {
                             Application.Current.Dispatcher.Invoke(callback: delegate
                             {
-                                var chart = _chartGenerator.CreateFieldServiceBibleStudiesChart(date: SelectedMonth.Date);
+                                var chart = _chartGenerator.CreateFieldServiceBibleStudiesChart(endDate: SelectedMonth.Date);
                                 result = new CongregationFieldServiceSummaryPrinter(JWSchedulerDataObject).SaveSchedule(
                                     selectedMonth: SelectedMonth,
                                     bibleStudiesChart: chart,
-                                    templateFile: SelectedTemplate.FilePath,
-                                    filePath: outputFile,
+                                    templateFilePath: SelectedTemplate.FilePath,
+                                    outputFile: outputFile,
                                     fileFormat: fileFormat);
                             });
                         }
@@ -184,8 +184,8 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             result = new CongregationFieldServiceSummaryPrinter(JWSchedulerDataObject).SaveSchedule(
                                     selectedMonth: SelectedMonth,
                                     bibleStudiesChart: Array.Empty<byte>(),
-                                    templateFile: SelectedTemplate.FilePath,
-                                    filePath: outputFile,
+                                    templateFilePath: SelectedTemplate.FilePath,
+                                    outputFile: outputFile,
                                     fileFormat: fileFormat);
                         }
                         break;
@@ -201,27 +201,27 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         result = new GroupFieldServiceSummaryPrinter(JWSchedulerDataObject).SaveSchedule(
                             selectedMonth: SelectedMonth,
                             group: group,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.PublishersFieldServiceSummary:
                         (result, JWSchedulerDataObject.PersonsWithPart) = new PublishersFieldServiceSummaryPrinter(JWSchedulerDataObject).SaveSchedule(
-                            selectedMonth: SelectedMonth,
+                            month: SelectedMonth,
                             persons: SelectedPersonsToPrint.ToList(),
-                            selectedFilterText: GetSelectedFilterText(censor: true),
+                            filterText: GetSelectedFilterText(censor: true),
                             separateByGroup: SeparateByGroup,
                             sendIndividually: SendIndividually,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.JWOrgSummary:
                         result = new JWOrgSummaryPrinter(JWSchedulerDataObject).SaveSchedule(
                             selectedMonth: SelectedMonth,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.GroupFieldServiceReportsCollection:
@@ -229,8 +229,8 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             selectedMonth: SelectedMonth,
                             sendIndividually: SendIndividually,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.MissingReports:
@@ -239,32 +239,32 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             includeInactive: IncludeInactive,
                             sendIndividually: SendIndividually,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.Pioneers:
                         result = new PioneersPrinter(JWSchedulerDataObject).SaveSchedule(
-                            selectedMonth: SelectedMonth,
+                            month: SelectedMonth,
                             showDetails: ShowDetails,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.RegularPioneerHours:
                         result = new RegularPioneerHoursPrinter(JWSchedulerDataObject).SaveSchedule(
-                            selectedYear: SelectedYear,
+                            serviceYear: SelectedYear,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.Baptised1Year:
                         result = new Baptised1YearPrinter(JWSchedulerDataObject).SaveSchedule(
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.PersonList:
@@ -273,8 +273,8 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             GetSelectedFilterText(censor: true),
                             includePrivilegeTags: IncludePrivilegeTags,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.PersonContactInformation:
@@ -285,29 +285,29 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             groupByFamily: GroupByFamily,
                             sendIndividually: SendIndividually,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.PersonDetailedInformation:
-                        if (JWSchedulerDataObject.UserAccess.PersonSpiritualAccess == SecurityAccess.None)
+                        if (JWSchedulerDataObject.UserAccess.PersonSpiritualAccess == ViewAccessTypes.None)
                         {
                             IncludeSpiritual = false;
                         }
-                        if (JWSchedulerDataObject.UserAccess.PersonAssignAccess == SecurityAccess.None)
+                        if (JWSchedulerDataObject.UserAccess.PersonAssignAccess == ViewAccessTypes.None)
                         {
                             IncludeAssign = false;
                         }
-                        result = new PersonDetailedInformationPrinter(JWSchedulerDataObject).SaveSchedule(persons: SelectedPersonsToPrint.ToList(), includeSpiritual: IncludeSpiritual, includeAssign: IncludeAssign, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new PersonDetailedInformationPrinter(JWSchedulerDataObject).SaveSchedule(persons: SelectedPersonsToPrint.ToList(), includeSpiritual: IncludeSpiritual, includeAssign: IncludeAssign, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.PersonInformationCheck:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new PersonInformationCheckPrinter(JWSchedulerDataObject).SaveSchedule(SelectedPersonsToPrint.ToList(), sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new PersonInformationCheckPrinter(JWSchedulerDataObject).SaveSchedule(SelectedPersonsToPrint.ToList(), sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.PersonsMissingInformation:
                         result = new PersonsMissingInformationPrinter(JWSchedulerDataObject).SaveSchedule(
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.EmergencyContactList:
@@ -319,8 +319,8 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             separateByGroup: SeparateByGroup,
                             groupByFamily: GroupByFamily,
                             sendIndividually: SendIndividually,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.EmergencyContactListCondensed:
@@ -332,10 +332,10 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             separateByGroup: SeparateByGroup,
                             groupByFamily: GroupByFamily,
                             includeAddresses: IncludeAddresses,
-                            showNotes: ShowEmergencyNotes,
+                            showEmergencyNotes: ShowEmergencyNotes,
                             showFirstEmergencyContactOnly: ShowFirstEmergencyContactOnly,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.PersonsSpiritualSummary:
@@ -346,32 +346,32 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             groupByFamily: GroupByFamily,
                             sendIndividually: SendIndividually,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.PersonAwayPeriods:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new PersonAwayPeriodsPrinter(JWSchedulerDataObject).SaveSchedule(persons: SelectedPersonsToPrint.ToList(), showAwayPeriodConflicts: ShowAwayPeriodConflicts, selectedFilterText: GetSelectedFilterText(censor: true), separateByGroup: SeparateByGroup, groupByFamily: GroupByFamily, sendIndividually: SendIndividually, useShortDateFormat: UseShortDateFormat, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new PersonAwayPeriodsPrinter(JWSchedulerDataObject).SaveSchedule(persons: SelectedPersonsToPrint.ToList(), showAwayPeriodConflicts: ShowAwayPeriodConflicts, filterText: GetSelectedFilterText(censor: true), separateByGroup: SeparateByGroup, groupByFamily: GroupByFamily, sendIndividually: SendIndividually, shortDateFormat: UseShortDateFormat, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.LastVisited:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new LastVisitedPrinter(JWSchedulerDataObject).Save(SelectedPersonsToPrint.ToList(), selectedFilterText: GetSelectedFilterText(censor: true), separateByGroup: SeparateByGroup, sendIndividually: SendIndividually, useShortDateFormat: UseShortDateFormat, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new LastVisitedPrinter(JWSchedulerDataObject).Save(SelectedPersonsToPrint.ToList(), filterText: GetSelectedFilterText(censor: true), separateByGroup: SeparateByGroup, sendIndividually: SendIndividually, shortDateFormat: UseShortDateFormat, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.AppPersons:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new AppPersonsPrinter(JWSchedulerDataObject).SaveSchedule(SelectedPersonsToPrint.ToList(), selectedFilterText: GetSelectedFilterText(censor: true), separateByGroup: SeparateByGroup, sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new AppPersonsPrinter(JWSchedulerDataObject).SaveSchedule(SelectedPersonsToPrint.ToList(), filterText: GetSelectedFilterText(censor: true), separateByGroup: SeparateByGroup, sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.PersonsWithPrintedPublications:
                         result = new PersonsWithPrintedPublicationsPrinter(JWSchedulerDataObject).SaveSchedule(
                             groupByFieldServiceGroup: GroupByFieldServiceGroup,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.PersonsWithKingdomHallKey:
                         result = new PersonsWithKingdomHallKeyPrinter(JWSchedulerDataObject).SaveSchedule(
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.CongregationResponsibilitiesByPerson:
@@ -380,15 +380,15 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             GetSelectedFilterText(censor: false),
                             includeGroupResponsibilities: IncludeGroupResponsibilities,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.UserAccess:
                         result = new UserAccessPrinter(JWSchedulerDataObject).SaveSchedule(
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.ApprovedAssignmentsAndDutiesByPerson:
@@ -397,36 +397,36 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             GetSelectedFilterText(censor: true),
                             separateByGroup: SeparateByGroup,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.LifeAndMinistrySchedule:
                         (result, JWSchedulerDataObject.PersonsWithPart) = new LifeAndMinistrySchedulePrinter(JWSchedulerDataObject).SaveSchedule(
-                            languageGroup: SelectedLanguageGroup,
+                            selectedLanguageGroup: SelectedLanguageGroup,
                             weeks: Weeks.Where(predicate: x => x.IsSelected).ToList(),
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
                             template: SelectedTemplate,
-                            filePath: outputFile,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.ChairmanOutline:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new ChairmanOutlinePrinter(JWSchedulerDataObject).SaveSchedule(languageGroup: SelectedLanguageGroup, weeks: Weeks.Where(predicate: x => x.IsSelected).ToList(), sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new ChairmanOutlinePrinter(JWSchedulerDataObject).SaveSchedule(selectedLanguageGroup: SelectedLanguageGroup, weeks: Weeks.Where(predicate: x => x.IsSelected).ToList(), sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.AssignmentSlips:
                         (result, JWSchedulerDataObject.PersonsWithPart) = new AssignmentSlipsPrinter(JWSchedulerDataObject).SaveSchedule(
-                            languageGroup: SelectedLanguageGroup,
+                            selectedLanguageGroup: SelectedLanguageGroup,
                             weeks: Weeks.Where(predicate: x => x.IsSelected).ToList(),
-                            slipOption: (SlipOptions)SelectedSlipOption,
+                            selectedSlipOption: (SlipOptions)SelectedSlipOption,
                             showContactDetails: ShowContactDetails,
                             sendIndividually: SendIndividually,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.SchoolWorksheets:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new SchoolWorksheetsPrinter(JWSchedulerDataObject).SaveSchedule(languageGroup: SelectedLanguageGroup, weeks: Weeks.Where(predicate: x => x.IsSelected).ToList(), sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new SchoolWorksheetsPrinter(JWSchedulerDataObject).SaveSchedule(selectedLanguageGroup: SelectedLanguageGroup, weeks: Weeks.Where(predicate: x => x.IsSelected).ToList(), sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.ApprovedCLMAssignmentsByPerson:
                         result = new ApprovedCLMAssignmentsByPerson(JWSchedulerDataObject).SaveSchedule(
@@ -434,74 +434,74 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             GetSelectedFilterText(censor: true),
                             separateByGroup: SeparateByGroup,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.SchoolUsageHistory:
                         result = new SchoolUsageHistoryPrinter(JWSchedulerDataObject).SaveSchedule(
-                            startDate: SelectedStartMonth,
-                            endDate: SelectedEndMonth,
+                            startMonth: SelectedStartMonth,
+                            endMonth: SelectedEndMonth,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.NonSchoolUsageHistory:
                         result = new NonSchoolUsageHistoryPrinter(JWSchedulerDataObject).SaveSchedule(
-                            startDate: SelectedStartMonth,
-                            endDate: SelectedEndMonth,
+                            startMonth: SelectedStartMonth,
+                            endMonth: SelectedEndMonth,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.LocalNeeds:
                         result = new LocalNeedsPrinter(JWSchedulerDataObject).Save(
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.PublicTalkSchedule:
                         if (SelectedTemplate.FilePath.Contains(value: "Alternate"))
                         {
                             result = new PublicTalkSchedulePrinter(JWSchedulerDataObject).SaveAlternateSchedule(
-                                languageGroup: SelectedLanguageGroup,
+                                selectedLanguageGroup: SelectedLanguageGroup,
                                 startMonth: SelectedStartMonth,
                                 endMonth: SelectedEndMonth,
                                 showOutlineNumbers: ShowOutlineNumbers,
                                 includeHospitality: IncludeHospitality,
                                 includeAwaySpeakers: IncludeAwaySpeakers,
                                 nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                                templateFile: SelectedTemplate.FilePath,
-                                filePath: outputFile,
+                                templateFilePath: SelectedTemplate.FilePath,
+                                outputFile: outputFile,
                                 fileFormat: fileFormat);
                         }
                         else
                         {
                             result = new PublicTalkSchedulePrinter(JWSchedulerDataObject).SaveSchedule(
-                            languageGroup: SelectedLanguageGroup,
+                            selectedLanguageGroup: SelectedLanguageGroup,
                             startMonth: SelectedStartMonth,
                             endMonth: SelectedEndMonth,
                             showOutlineNumbers: ShowOutlineNumbers,
                             includeHospitality: IncludeHospitality,
                             includeAwaySpeakers: IncludeAwaySpeakers,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         }
                         break;
                     case ReportTypes.PublicTalkAssignments:
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new PublicTalkAssignmentsPrinter(JWSchedulerDataObject).SaveSchedule(startDate: SelectedStartMonth, endDate: SelectedEndMonth, sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new PublicTalkAssignmentsPrinter(JWSchedulerDataObject).SaveSchedule(startMonth: SelectedStartMonth, endMonth: SelectedEndMonth, sendIndividually: SendIndividually, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.AwayPublicTalksList:
                         (result, JWSchedulerDataObject.PersonsWithPart) = new AwayPublicTalksListPrinter(JWSchedulerDataObject).SaveSchedule(
                             includeContactDetails: ShowContactDetails,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.PublicSpeakersList:
@@ -511,30 +511,30 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             _selectedPublicSpeakerCongregations = JWSchedulerDataObject.PublicSpeakerCongregationsWithSelf;
                         }
                         result = new PublicSpeakersListPrinter(JWSchedulerDataObject).SaveSchedule(
-                            selectedPublicSpeakerCongregations: _selectedPublicSpeakerCongregations,
-                            includeLocalCongregation: IncludeLocalSpeakers,
+                            publicSpeakerCongregations: _selectedPublicSpeakerCongregations,
+                            includeLocalSpeakers: IncludeLocalSpeakers,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.PublicSpeakersAvailability:
                         result = new PublicSpeakersAvailabilityPrinter(JWSchedulerDataObject).SaveSchedule(
-                            month: SelectedMonth.Date,
-                            includeLocalCongregation: IncludeLocalSpeakers,
+                            startDate: SelectedMonth.Date,
+                            includeLocalSpeakers: IncludeLocalSpeakers,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.UpcomingPublicSpeakers:
                         (result, JWSchedulerDataObject.PersonsWithPart) = new UpcomingPublicSpeakersPrinter(JWSchedulerDataObject).SaveSchedule(
                             startMonth: SelectedStartMonth,
                             endMonth: SelectedEndMonth,
-                            visitingSpeakersOnly: VisitingSpeakersOnly,
+                            visitingOnly: VisitingSpeakersOnly,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.VisitingSpeakerInvitations:
@@ -545,31 +545,31 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             includeOtherSpeakers: IncludeOtherSpeakers,
                             sendIndividually: SendIndividually,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.PublicTalkHistory:
                         result = new PublicTalkHistoryPrinter(
-                            data: JWSchedulerDataObject).SaveSchedule(
-                            languageGroup: SelectedLanguageGroup,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            jwSchedulerDataObject: JWSchedulerDataObject).SaveSchedule(
+                            selectedLanguageGroup: SelectedLanguageGroup,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.PublicTalkHistoryByPerson:
                         (result, JWSchedulerDataObject.PersonsWithPart) = new PublicTalkHistoryByPersonPrinter(
-                            data: JWSchedulerDataObject).SaveSchedule(
+                            jwSchedulerDataObject: JWSchedulerDataObject).SaveSchedule(
                             persons: SelectedPersonsToPrint.ToList(),
                             sendIndividually: SendIndividually,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.PublicSpeakersExchangeSummary:
                         PublicSpeakerCongregation publicSpeakerCongregation = JWSchedulerDataObject.PublicSpeakerCongregationsList.FirstOrDefault(x => x.ID == SelectedPublicSpeakerCongregationID);
-                        (result, JWSchedulerDataObject.PersonsWithPart) = new PublicSpeakersExchangeSummaryPrinter(JWSchedulerDataObject).SaveSchedule(publicSpeakerCongregation, ShowContactDetails, (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        (result, JWSchedulerDataObject.PersonsWithPart) = new PublicSpeakersExchangeSummaryPrinter(JWSchedulerDataObject).SaveSchedule(publicSpeakerCongregation, ShowContactDetails, (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.PublicSpeakersExchangeHistory:
                         _selectedPublicSpeakerCongregations = JWSchedulerDataObject.PublicSpeakerCongregationsList.Where(x => x.ID == SelectedPublicSpeakerCongregationID).ToList();
@@ -580,35 +580,35 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         (result, JWSchedulerDataObject.PersonsWithPart) = new PublicSpeakersExchangeHistoryPrinter(JWSchedulerDataObject).SaveSchedule(
                             _selectedPublicSpeakerCongregations,
                             FutureDatesOnly,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.PublicTalkOutlineAvailability:
                         result = new PublicTalkOutlineAvailabilityPrinter(JWSchedulerDataObject).SaveSchedule(
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.WeekendAssignmentsPersonList:
                         result = new WeekendAssignmentsPersonListPrinter(JWSchedulerDataObject).SaveSchedule(
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.FieldServiceSchedule:
                         if (SelectedTemplate.FilePath.Contains(value: "1 Week"))
                         {
-                            (result, JWSchedulerDataObject.PersonsWithPart) = new FieldServiceSchedulePrinter(JWSchedulerDataObject).SaveScheduleWeek(weeks: Weeks.Where(predicate: x => x.IsSelected).OrderBy(keySelector: x => x.Date).ToList(), includeTerritories: IncludeTerritories, includeAddresses: IncludeAddresses, simplifyGroupArrangements: SimplifyGroupArrangements, hideGroupArrangements: HideGroupArrangements, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                            (result, JWSchedulerDataObject.PersonsWithPart) = new FieldServiceSchedulePrinter(JWSchedulerDataObject).SaveScheduleWeek(weeks: Weeks.Where(predicate: x => x.IsSelected).OrderBy(keySelector: x => x.Date).ToList(), includeTerritories: IncludeTerritories, includeAddresses: IncludeAddresses, simplifyGroupArrangements: SimplifyGroupArrangements, hideGroupArrangements: HideGroupArrangements, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         }
                         else if (SelectedTemplate.FilePath.Contains(value: "Monthly"))
                         {
-                            (result, JWSchedulerDataObject.PersonsWithPart) = new FieldServiceSchedulePrinter(JWSchedulerDataObject).SaveScheduleMonth(selectedMonth: SelectedMonth, weeks: null, includeTerritories: IncludeTerritories, includeAddresses: IncludeAddresses, simplifyGroupArrangements: SimplifyGroupArrangements, hideGroupArrangements: HideGroupArrangements, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                            (result, JWSchedulerDataObject.PersonsWithPart) = new FieldServiceSchedulePrinter(JWSchedulerDataObject).SaveScheduleMonth(month: SelectedMonth, weeks: null, includeTerritories: IncludeTerritories, includeAddresses: IncludeAddresses, simplifyGroupArrangements: SimplifyGroupArrangements, hideGroupArrangements: HideGroupArrangements, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         }
                         else
                         {
-                            (result, JWSchedulerDataObject.PersonsWithPart) = new FieldServiceSchedulePrinter(JWSchedulerDataObject).SaveScheduleMonth(weeks: Weeks.Where(predicate: x => x.IsSelected).OrderBy(keySelector: x => x.Date).ToList(), selectedMonth: null, includeTerritories: IncludeTerritories, includeAddresses: IncludeAddresses, simplifyGroupArrangements: SimplifyGroupArrangements, hideGroupArrangements: HideGroupArrangements, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                            (result, JWSchedulerDataObject.PersonsWithPart) = new FieldServiceSchedulePrinter(JWSchedulerDataObject).SaveScheduleMonth(weeks: Weeks.Where(predicate: x => x.IsSelected).OrderBy(keySelector: x => x.Date).ToList(), month: null, includeTerritories: IncludeTerritories, includeAddresses: IncludeAddresses, simplifyGroupArrangements: SimplifyGroupArrangements, hideGroupArrangements: HideGroupArrangements, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         }
                         break;
                     case ReportTypes.PublicWitnessingSchedule:
@@ -618,12 +618,12 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                                 weeks: Weeks.Where(predicate: x => x.IsSelected).OrderBy(keySelector: x => x.Date).ToList(),
                                 showReservedShiftsOnly: ShowReservedShiftsOnly,
                                 nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                                templateFile: SelectedTemplate.FilePath, filePath: outputFile,
+                                templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile,
                                 fileFormat: fileFormat);
                         }
                         else if (SelectedTemplate.FilePath.Contains(value: "Month"))
                         {
-                            (result, JWSchedulerDataObject.PersonsWithPart) = new PublicWitnessingSchedulePrinter(JWSchedulerDataObject).SaveScheduleMonth(selectedMonth: SelectedMonth, showReservedShiftsOnly: ShowReservedShiftsOnly, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                            (result, JWSchedulerDataObject.PersonsWithPart) = new PublicWitnessingSchedulePrinter(JWSchedulerDataObject).SaveScheduleMonth(selectedMonth: SelectedMonth, showReservedShiftsOnly: ShowReservedShiftsOnly, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         }
                         else
                         {
@@ -631,15 +631,15 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                                 weeks: Weeks.Where(predicate: x => x.IsSelected).OrderBy(keySelector: x => x.Date).ToList(),
                                 showReservedShiftsOnly: ShowReservedShiftsOnly,
                                 nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                                templateFile: SelectedTemplate.FilePath,
-                                filePath: outputFile,
+                                templateFilePath: SelectedTemplate.FilePath,
+                                outputFile: outputFile,
                                 fileFormat: fileFormat);
                         }
                         break;
                     case ReportTypes.PublicWitnessingLocationsUtilization:
                         result = new PublicWitnessingLocationsUtilizationPrinter(JWSchedulerDataObject).Save(
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.PublicWitnessingPublishersReservations:
@@ -647,34 +647,34 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             SelectedPersonsToPrint.ToList(),
                             GetSelectedFilterText(censor: true),
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.TerritoryAssignmentRecords:
                         result = new TerritoryAssignmentRecordsPrinter(JWSchedulerDataObject).SaveSchedule(
-                            selectedYears: YearsList.Where(predicate: x => x.IsSelected).OrderBy(keySelector: x => x.Number).ToList(),
-                            selectedTerritoryType: SelectedTerritoryTypeIndex,
+                            serviceYears: YearsList.Where(predicate: x => x.IsSelected).OrderBy(keySelector: x => x.Number).ToList(),
+                            selectedTerritoryTypeIndex: SelectedTerritoryTypeIndex,
                             selectedTerritoryCategory: SelectedTerritoryCategory,
-                            selectedTerritoryCategoryType: SelectedTerritoryAreaIndex,
+                            selectedTerritoryAreaIndex: SelectedTerritoryAreaIndex,
                             useActualLastCompletedDate: UseActualLastCompletedDate,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.TerritoriesAssigned:
                         (result, JWSchedulerDataObject.PersonsWithPart) = new TerritoriesAssignedPrinter(JWSchedulerDataObject).SaveSchedule(
                             sendIndividually: SendIndividually,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.AvailableTerritories:
                         result = new AvailableTerritoriesPrinter(JWSchedulerDataObject).SaveSchedule(
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.TerritoryCoverage:
@@ -685,11 +685,11 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                                 var chart = _chartGenerator.CreateTerritoryCoverageChart();
                                 result = new TerritoryCoveragePrinter(JWSchedulerDataObject).SaveSchedule(
                                     territoryCoverageChart: chart,
-                                    selectedTerritoryType: SelectedTerritoryTypeIndex,
+                                    selectedTerritoryTypeIndex: SelectedTerritoryTypeIndex,
                                     selectedTerritoryCategory: SelectedTerritoryCategory,
-                                    selectedTerritoryCategoryType: SelectedTerritoryAreaIndex,
-                                    templateFile: SelectedTemplate.FilePath,
-                                    filePath: outputFile,
+                                    selectedTerritoryAreaIndex: SelectedTerritoryAreaIndex,
+                                    templateFilePath: SelectedTemplate.FilePath,
+                                    outputFile: outputFile,
                                     fileFormat: fileFormat);
                             });
                         }
@@ -697,11 +697,11 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         {
                             result = new TerritoryCoveragePrinter(JWSchedulerDataObject).SaveSchedule(
                                 territoryCoverageChart: Array.Empty<byte>(),
-                                selectedTerritoryType: SelectedTerritoryTypeIndex,
+                                selectedTerritoryTypeIndex: SelectedTerritoryTypeIndex,
                                 selectedTerritoryCategory: SelectedTerritoryCategory,
-                                selectedTerritoryCategoryType: SelectedTerritoryAreaIndex,
-                                templateFile: SelectedTemplate.FilePath,
-                                filePath: outputFile,
+                                selectedTerritoryAreaIndex: SelectedTerritoryAreaIndex,
+                                templateFilePath: SelectedTemplate.FilePath,
+                                outputFile: outputFile,
                                 fileFormat: fileFormat);
                         }
                         break;
@@ -711,7 +711,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             includeTerritoryCardsNotes1: IncludeTerritoryCardsNotes1, 
                             includeTerritoryCardsNotes2: IncludeTerritoryCardsNotes2, 
                             includeAddresses: IncludeAddresses, 
-                            territoryAddressStatusType: TerritoryAddressStatusTypeIndex, 
+                            selectedAddressStatusType: TerritoryAddressStatusTypeIndex, 
                             showAddressStatus: ShowAddressStatus, 
                             showAddressNotes: ShowAddressNotes, 
                             showCitySuburb: ShowCitySuburb, 
@@ -719,28 +719,28 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             showStateProvince: ShowStateProvince, 
                             showName: ShowName, 
                             showPhone: ShowPhone, 
-                            showQRCode: IncludeTerritoryCardsQRCode, 
+                            includeQRCode: IncludeTerritoryCardsQRCode, 
                             sendIndividually: SendIndividually, 
-                            templateFile: SelectedTemplate.FilePath, 
-                            filePath: outputFile, fileFormat: fileFormat);
+                            templateFilePath: SelectedTemplate.FilePath, 
+                            outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.TerritoryAddresses:
                         (result, JWSchedulerDataObject.PersonsWithPart) = new TerritoryAddressesPrinter(JWSchedulerDataObject).Save(
                             SelectedTerritorysToPrint, 
-                            territoryAddressStatusType: TerritoryAddressStatusTypeIndex, 
+                            selectedAddressStatusType: TerritoryAddressStatusTypeIndex, 
                             includeTerritoryCardsNotes1: IncludeTerritoryCardsNotes1, 
                             includeTerritoryCardsNotes2: IncludeTerritoryCardsNotes2, 
                             showAddressStatus: ShowAddressStatus, 
-                            showAddressNotes: ShowAddressNotes, 
+                            includeAddressNotes: ShowAddressNotes, 
                             showCitySuburb: ShowCitySuburb, 
                             showPostalCode: ShowPostalCode, 
                             showStateProvince: ShowStateProvince, 
                             showName: ShowName, 
                             showPhone: ShowPhone, 
-                            includeNotHomeAndHomeColumns: IncludeNotHomeAndHomeColumns, 
+                            includeNotHomeAtHomeColumns: IncludeNotHomeAndHomeColumns, 
                             sendIndividually: SendIndividually, 
-                            templateFile: SelectedTemplate.FilePath, 
-                            filePath: outputFile, fileFormat: fileFormat);
+                            templateFilePath: SelectedTemplate.FilePath, 
+                            outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.LetterWritingMaps:
                         (result, JWSchedulerDataObject.PersonsWithPart) = new TerritoryLetterWritingMapsPrinter(JWSchedulerDataObject).Save(
@@ -748,15 +748,15 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             includeTerritoryCardsNotes1: IncludeTerritoryCardsNotes1, 
                             includeTerritoryCardsNotes2: IncludeTerritoryCardsNotes2, 
                             showAddressStatus: ShowAddressStatus, 
-                            showAddressNotes: ShowAddressNotes, 
+                            includeAddressNotes: ShowAddressNotes, 
                             showCitySuburb: ShowCitySuburb, 
                             showPostalCode: ShowPostalCode, 
                             showStateProvince: ShowStateProvince, 
                             showName: ShowName, 
                             showPhone: ShowPhone, 
                             sendIndividually: SendIndividually, 
-                            templateFile: SelectedTemplate.FilePath, 
-                            filePath: outputFile, fileFormat: fileFormat);
+                            templateFilePath: SelectedTemplate.FilePath, 
+                            outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.PhoneWitnessingMaps:
                         (result, JWSchedulerDataObject.PersonsWithPart) = new TerritoryPhoneWitnessingMapsPrinter(JWSchedulerDataObject).SaveSchedule(
@@ -764,102 +764,102 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                             includeTerritoryCardsNotes1: IncludeTerritoryCardsNotes1, 
                             includeTerritoryCardsNotes2: IncludeTerritoryCardsNotes2, 
                             sendIndividually: SendIndividually, 
-                            templateFile: SelectedTemplate.FilePath, 
-                            filePath: outputFile, fileFormat: fileFormat);
+                            templateFilePath: SelectedTemplate.FilePath, 
+                            outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.TerritoryNotes:
                         result = new TerritoryNotesPrinter(JWSchedulerDataObject).SaveSchedule(
                             SelectedTerritorysToPrint, 
                             notesAreAboutTerritories: SelectedTerritoryNotesType == 0, 
-                            templateFile: SelectedTemplate.FilePath, 
-                            filePath: outputFile, fileFormat: fileFormat);
+                            templateFilePath: SelectedTemplate.FilePath, 
+                            outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.AddressNotesFromPublishers:
                         result = new AddressNotesFromPublishersPrinter(JWSchedulerDataObject).Save(
-                            templateFile: SelectedTemplate.FilePath, 
-                            filePath: outputFile, fileFormat: fileFormat);
+                            templateFilePath: SelectedTemplate.FilePath, 
+                            outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.Campaigns:
                         result = new TerritoryCampaignsPrinter(JWSchedulerDataObject).Save(
-                            templateFile: SelectedTemplate.FilePath, 
-                            filePath: outputFile, fileFormat: fileFormat);
+                            templateFilePath: SelectedTemplate.FilePath, 
+                            outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.FieldServiceAssignmentsPersonList:
-                        result = new FieldServiceAssignmentsPersonListPrinter(JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new FieldServiceAssignmentsPersonListPrinter(JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.DutiesSchedule:
                         (result, JWSchedulerDataObject.PersonsWithPart) = new DutiesSchedulePrinter(JWSchedulerDataObject).SaveSchedule(
-                            startDate: SelectedStartMonth,
-                            endDate: SelectedEndMonth,
+                            startMonth: SelectedStartMonth,
+                            endMonth: SelectedEndMonth,
                             showDayNames: ShowDayNames,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.CleaningSchedule:
                         (result, JWSchedulerDataObject.PersonsWithPart) = new CleaningSchedulePrinter(JWSchedulerDataObject).SaveSchedule(
-                            startDate: SelectedStartMonth,
-                            endDate: SelectedEndMonth,
+                            startMonth: SelectedStartMonth,
+                            endMonth: SelectedEndMonth,
                             includeCleaningDescription: IncludeCleaningDescription,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.GardenCareSchedule:
                         (result, JWSchedulerDataObject.PersonsWithPart) = new GardenCareSchedulePrinter(JWSchedulerDataObject).SaveSchedule(
-                            startDate: SelectedStartMonth,
-                            endDate: SelectedEndMonth,
+                            startMonth: SelectedStartMonth,
+                            endMonth: SelectedEndMonth,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.DutiesPersonList:
-                        result = new DutiesPersonListPrinter(JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new DutiesPersonListPrinter(JWSchedulerDataObject).SaveSchedule(nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.DutiesUsageHistory:
                         result = new DutiesUsageHistoryPrinter(JWSchedulerDataObject).SaveSchedule(
-                            startDate: SelectedStartMonth,
-                            endDate: SelectedEndMonth,
+                            startMonth: SelectedStartMonth,
+                            endMonth: SelectedEndMonth,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.MaintenanceCalendar:
-                        result = new MaintenanceCalendarPrinter(JWSchedulerDataObject).SaveSchedule(year: SelectedYear.Number, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new MaintenanceCalendarPrinter(JWSchedulerDataObject).SaveSchedule(year: SelectedYear.Number, templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.MaintenanceScheduleYearly:
-                        result = new MaintenanceScheduleYearlyPrinter(JWSchedulerDataObject).SaveSchedule(year: SelectedYear.Number, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new MaintenanceScheduleYearlyPrinter(JWSchedulerDataObject).SaveSchedule(year: SelectedYear.Number, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.MaintenanceScheduleMonthly:
-                        result = new MaintenanceScheduleMonthlyPrinter(JWSchedulerDataObject).SaveSchedule(month: SelectedMonth.Date, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFile: SelectedTemplate.FilePath, filePath: outputFile, fileFormat: fileFormat);
+                        result = new MaintenanceScheduleMonthlyPrinter(JWSchedulerDataObject).SaveSchedule(month: SelectedMonth.Date, nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex, templateFilePath: SelectedTemplate.FilePath, outputFile: outputFile, fileFormat: fileFormat);
                         break;
                     case ReportTypes.MaintenanceDutiesByPerson:
                         (result, JWSchedulerDataObject.PersonsWithPart) = new MaintenanceDutiesByPersonPrinter(JWSchedulerDataObject).SaveSchedule(
-                            startDate: SelectedStartMonth,
-                            endDate: SelectedEndMonth,
+                            startMonth: SelectedStartMonth,
+                            endMonth: SelectedEndMonth,
                             sendIndividually: SendIndividually,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.CircuitOverseerReport:
                         Application.Current.Dispatcher.Invoke(callback: delegate
                         {
-                            var meetingChart = _chartGenerator.CreateMeetingAttendanceChart(meetingAttendance: JWSchedulerDataObject.LanguageGroupsAll.FirstOrDefault());
-                            var fieldServiceChart = _chartGenerator.CreateFieldServiceBibleStudiesChart(date: SelectedMonth.Date);
+                            var meetingChart = _chartGenerator.CreateMeetingAttendanceChart(selectedLanguageGroup: JWSchedulerDataObject.LanguageGroupsAll.FirstOrDefault());
+                            var fieldServiceChart = _chartGenerator.CreateFieldServiceBibleStudiesChart(endDate: SelectedMonth.Date);
                             result = new CircuitOverseerReportPrinter(JWSchedulerDataObject).Save(
                             startDate: SelectedStartMonth.Date,
                             endDate: SelectedEndMonth.Date,
-                            congregationChart: meetingChart,
-                            fieldServiceChart: fieldServiceChart,
+                            meetingAttendanceChart: meetingChart,
+                            bibleStudiesChart: fieldServiceChart,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         });
                         break;
@@ -867,38 +867,38 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         if (SelectedTemplate.FilePath.Contains(value: "Alternate"))
                         {
                             result = new COVisitSchedulePrinter(JWSchedulerDataObject).SaveScheduleAlternate(
-                            COVisit: NextCOVisit,
+                            nextCOVisit: NextCOVisit,
                             includeAddresses: IncludeAddresses,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         }
                         else
                         {
                             result = new COVisitSchedulePrinter(JWSchedulerDataObject).SaveSchedule(
-                            COVisit: NextCOVisit,
+                            nextCOVisit: NextCOVisit,
                             includeAddresses: IncludeAddresses,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         }
                         break;
                     case ReportTypes.CODetailsHostShepherdingMeals:
                         result = new CODetailsHostShepherdingMealsPrinter(JWSchedulerDataObject).SaveSchedule(
-                            COVisit: NextCOVisit,
+                            coVisitEvent: NextCOVisit,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                     case ReportTypes.COListScheduledFieldMinistry:
                         result = new COListScheduledFieldMinistryPrinter(JWSchedulerDataObject).SaveSchedule(
-                            COVisit: NextCOVisit,
+                            coVisitEvent: NextCOVisit,
                             nameFormat: (NameFormats)JWSchedulerDataObject.Settings.SelectedNameFormatIndex,
-                            templateFile: SelectedTemplate.FilePath,
-                            filePath: outputFile,
+                            templateFilePath: SelectedTemplate.FilePath,
+                            outputFile: outputFile,
                             fileFormat: fileFormat);
                         break;
                 }
@@ -907,7 +907,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
             {
                 Application.Current.Dispatcher.Invoke(callback: delegate
                 {
-                    _ = new CustomErrorSmallView(reason: $"{JWSchedulerDataObject.ProgramUI.TemplateNotExist} {JWSchedulerDataObject.ProgramUI.Expecting}: {SelectedTemplate.FilePath}", solution: "")
+                    _ = new CustomErrorSmallView(message1: $"{JWSchedulerDataObject.ProgramUI.TemplateNotExist} {JWSchedulerDataObject.ProgramUI.Expecting}: {SelectedTemplate.FilePath}", message2: "")
                     {
                         Owner = Application.Current.MainWindow,
                         DataContext = this,
