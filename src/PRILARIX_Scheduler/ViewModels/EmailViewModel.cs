@@ -162,7 +162,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
             }
             else if (SelectedSpecialEmailFilter == 15) //Publishers who didn't submit Service Report this month
             {
-                EmailToPersonsFilteredList = JWSchedulerDataObject.EmailToPersonsAssignFilter.Where(x => (x.Privilege != Privilege.No && x.Active && !x.DoesNotReportHere && !JWSchedulerDataObject.PublisherReportsList.Any(y => y.Month == DateTime.Now.Month && y.Year == DateTime.Now.Year && y.PersonID == x.ID))).ToList();
+                EmailToPersonsFilteredList = JWSchedulerDataObject.EmailToPersonsAssignFilter.Where(x => (x.Privilege != Privilege.No && x.Active && !x.DoesNotReportHere && !JWSchedulerDataObject.PublisherReportsList.Any(y => y.Date.Month == DateTime.Now.Month && y.Date.Year == DateTime.Now.Year && y.PersonID == x.PersonID))).ToList();
             }
             else if (SelectedSpecialEmailFilter == 16) //Shared persons not connected in the last six months
             {

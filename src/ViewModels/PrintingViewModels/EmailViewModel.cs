@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection.Emit;
 using System.Windows;
 using System.Windows.Media.Media3D;
+using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
@@ -26,7 +27,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
 
             /////// Missing Person Information
 
-            Person? groupOverseer = JWSchedulerDataObject.PersonsList.FirstOrDefault(x => x.PersonID == personID);
+            Person? groupOverseer = JWSchedulerDataObject.PersonsList.FirstOrDefault(x => x.ID == personID);
             if (groupOverseer.GroupResponsibility is GroupResponsibilities.Overseer || groupOverseer.GroupResponsibility is GroupResponsibilities.Assistant)
             {
                 FieldServiceGroup? fieldServiceGroup = JWSchedulerDataObject.FieldServiceGroupsList.FirstOrDefault(x => x.ID == groupOverseer.FieldServiceGroupID);
@@ -99,7 +100,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         {
                             foreach (EmergencyContact emergencyContact in emergencyContactsList)
                             {
-                                if (emergencyContact.CongregationPerson && !JWSchedulerDataObject.PersonsListHere.Any(x => x.PersonID == emergencyContact.PersonContactID))
+                                if (emergencyContact.CongregationPerson && !JWSchedulerDataObject.PersonsListHere.Any(x => x.PersonID == emergencyContact.CongregationPersonID))
                                 {
                                     contactMissingInformation += emergencyContact.Name + " (" + JWSchedulerDataObject.CongregationLanguageUI.NotLinked + "), ";
                                 }
@@ -154,24 +155,24 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
             DateTime endDate = startDate.Date.AddDays(6);
 
             List<Person> personsWithAssignments = new();
-            if (emailAssignmentType is EmailAssignmentDutiesTypes.None || emailAssignmentType is EmailAssignmentDutiesTypes.CLMSchool || emailAssignmentType is EmailAssignmentDutiesTypes.CLMNonSchool || emailAssignmentType is EmailAssignmentDutiesTypes.All)
+            if (emailAssignmentType is EmailAssignmentDutiesTypes.CLMAll || emailAssignmentType is EmailAssignmentDutiesTypes.CLMSchool || emailAssignmentType is EmailAssignmentDutiesTypes.CLMNonSchool || emailAssignmentType is EmailAssignmentDutiesTypes.All)
             {
                 // CLM Assignments
-                var cLMAssignments = JWSchedulerDataObject.CLMAssignmentsList.Where(x => x.AssignDate.Value.Date >= startDate.Date && x.AssignDate.Value.Date <= endDate.Date);
+                var cLMAssignments = JWSchedulerDataObject.CLMAssignmentsList.Where(x => x.Date.Date >= startDate.Date && x.Date.Date <= endDate.Date);
                 if (emailAssignmentType is EmailAssignmentDutiesTypes.CLMSchool)
                 {
-                    cLMAssignments = JWSchedulerDataObject.CLMAssignmentsList.Where(x => x.AssignDate.Value.Date >= startDate.Date && x.AssignDate.Value.Date <= endDate.Date && x.Type == AssignmentTypes.CLMSchool);
+                    cLMAssignments = JWSchedulerDataObject.CLMAssignmentsList.Where(x => x.Date.Date >= startDate.Date && x.Date.Date <= endDate.Date && x.PartType.IsSchoolPart());
                 }
                 else if (emailAssignmentType is EmailAssignmentDutiesTypes.CLMNonSchool)
                 {
-                    cLMAssignments = JWSchedulerDataObject.CLMAssignmentsList.Where(x => x.AssignDate.Value.Date >= startDate.Date && x.AssignDate.Value.Date <= endDate.Date && x.Type != AssignmentTypes.CLMSchool);
+                    cLMAssignments = JWSchedulerDataObject.CLMAssignmentsList.Where(x => x.Date.Date >= startDate.Date && x.Date.Date <= endDate.Date && !x.PartType.IsSchoolPart());
                 }
 
                 foreach (var cLMAssignment in cLMAssignments)
                 {
-                    if (!personsWithAssignments.Any(x => x.PersonID == cLMAssignment.UIDPerson))
+                    if (!personsWithAssignments.Any(x => x.PersonID == cLMAssignment.PersonID))
                     {
-                        Person? person = JWSchedulerDataObject.EmailToPersonsAssignFilter.FirstOrDefault(x => x.PersonID == cLMAssignment.UIDPerson);
+                        Person? person = JWSchedulerDataObject.EmailToPersonsAssignFilter.FirstOrDefault(x => x.PersonID == cLMAssignment.PersonID);
                         if (person is not null)
                         {
                             personsWithAssignments.Add(person);
@@ -183,18 +184,18 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
             if (emailAssignmentType is EmailAssignmentDutiesTypes.Weekend || emailAssignmentType is EmailAssignmentDutiesTypes.All)
             {
                 // Weekend Assignments
-                foreach (var assignment in JWSchedulerDataObject.AssignmentsList.Where(x => x.Date.Value.Date >= startDate.Date && x.Date.Value.Date <= endDate.Date))
+                foreach (var assignment in JWSchedulerDataObject.AssignmentsList.Where(x => x.Date.Date >= startDate.Date && x.Date.Date <= endDate.Date))
                 {
-                    if (!personsWithAssignments.Any(x => x.PersonID == assignment.PersonChairmanID))
+                    if (!personsWithAssignments.Any(x => x.PersonID == assignment.PersonID))
                     {
                         Person? person = null;
                         if (assignment.Type is AssignmentTypes.LocalCBS || assignment.Type is AssignmentTypes.AwayPublicTalk)
                         {
-                            person = JWSchedulerDataObject.EmailToPersonsAssignFilter.FirstOrDefault(x => x.PersonID == assignment.PersonChairmanID);
+                            person = JWSchedulerDataObject.EmailToPersonsAssignFilter.FirstOrDefault(x => x.PersonID == assignment.PersonID);
                         }
                         else
                         {
-                            person = JWSchedulerDataObject.EmailToPersonsAssignFilter.FirstOrDefault(x => x.PersonID == assignment.PersonChairmanID);
+                            person = JWSchedulerDataObject.EmailToPersonsAssignFilter.FirstOrDefault(x => x.PersonID == assignment.PersonID);
                         }
 
                         if (person is not null)
@@ -205,13 +206,13 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                 }
 
                 // Duties
-                foreach (var duty in JWSchedulerDataObject.DutiesList.Where(x => x.Date.Value.Date >= startDate.Date && x.Date.Value.Date <= endDate.Date && x.DutyType is DutyTypes.WeekendMeeting))
+                foreach (var duty in JWSchedulerDataObject.DutiesList.Where(x => x.Date.Date >= startDate.Date && x.Date.Date <= endDate.Date && x.Type is DutyTypes.WeekendMeeting))
                 {
                     if (duty.AssignTo is ScheduleAssignToTypes.Person)
                     {
-                        if (!personsWithAssignments.Any(x => x.PersonID == duty.Person))
+                        if (!personsWithAssignments.Any(x => x.PersonID == duty.UserID))
                         {
-                            Person? person = JWSchedulerDataObject.EmailToPersonsAssignFilter.FirstOrDefault(x => x.PersonID == duty.Person);
+                            Person? person = JWSchedulerDataObject.EmailToPersonsAssignFilter.FirstOrDefault(x => x.PersonID == duty.UserID);
                             if (person is not null)
                             {
                                 personsWithAssignments.Add(person);
@@ -220,7 +221,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                     }
                     else if (duty.AssignTo is ScheduleAssignToTypes.FieldServiceGroup)
                     {
-                        Person? groupOverseer = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.FieldServiceGroupID == duty.FieldServiceGroup && x.GroupResponsibility is GroupResponsibilities.Overseer);
+                        Person? groupOverseer = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.FieldServiceGroupID == duty.UserID && x.GroupResponsibility is GroupResponsibilities.Overseer);
                         if (groupOverseer is not null && !personsWithAssignments.Any(x => x.PersonID == groupOverseer.PersonID))
                         {
                             Person? person = JWSchedulerDataObject.EmailToPersonsAssignFilter.FirstOrDefault(x => x.PersonID == groupOverseer.PersonID);
@@ -236,11 +237,11 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
             if (emailAssignmentType is EmailAssignmentDutiesTypes.FieldService || emailAssignmentType is EmailAssignmentDutiesTypes.All)
             {
                 // Field Service Assignments
-                foreach (var assignment in JWSchedulerDataObject.AssignmentsList.Where(x => x.Date.Value.Date >= startDate.Date && x.Date.Value.Date <= endDate.Date))
+                foreach (var assignment in JWSchedulerDataObject.AssignmentsList.Where(x => x.Date.Date >= startDate.Date && x.Date.Date <= endDate.Date))
                 {
-                    if (!personsWithAssignments.Any(x => x.PersonID == assignment.PersonChairmanID))
+                    if (!personsWithAssignments.Any(x => x.PersonID == assignment.PersonID))
                     {
-                        Person? person = JWSchedulerDataObject.EmailToPersonsAssignFilter.FirstOrDefault(x => x.PersonID == assignment.PersonChairmanID);
+                        Person? person = JWSchedulerDataObject.EmailToPersonsAssignFilter.FirstOrDefault(x => x.PersonID == assignment.PersonID);
                         if (person is not null)
                         {
                             personsWithAssignments.Add(person);
@@ -252,11 +253,11 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
             if (emailAssignmentType is EmailAssignmentDutiesTypes.LocalPublicTalk || emailAssignmentType is EmailAssignmentDutiesTypes.All)
             {
                 // Local Public Talks
-                foreach (var assignment in JWSchedulerDataObject.AssignmentsList.Where(x => x.Date.Value.Date >= startDate.Date && x.Date.Value.Date <= endDate.Date))
+                foreach (var assignment in JWSchedulerDataObject.AssignmentsList.Where(x => x.Date.Date >= startDate.Date && x.Date.Date <= endDate.Date))
                 {
                     if (assignment.PublicSpeakerCongregationID == JWSchedulerDataObject.Congregation.ID)
                     {
-                        Person? person = JWSchedulerDataObject.EmailToPersonsAssignFilter.FirstOrDefault(x => x.PersonID == assignment.PublicSpeakerID);
+                        Person? person = JWSchedulerDataObject.EmailToPersonsAssignFilter.FirstOrDefault(x => x.ID == assignment.SpeakerID);
                         if (person is not null && !personsWithAssignments.Any(x => x.PersonID == person.PersonID))
                         {
                             personsWithAssignments.Add(person);
@@ -264,7 +265,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                     }
                     else if (!string.IsNullOrWhiteSpace(assignment.PublicSpeakerCongregationID))
                     {
-                        Person? person = JWSchedulerDataObject.PublicSpeakersList.FirstOrDefault(x => x.PersonID == assignment.PublicSpeakerID);
+                        Person? person = JWSchedulerDataObject.PublicSpeakersList.FirstOrDefault(x => x.ID == assignment.SpeakerID);
                         if (person is not null && !personsWithAssignments.Any(x => x.PersonID == person.PersonID))
                         {
                             personsWithAssignments.Add(person);
@@ -287,11 +288,11 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
 
             List<Person> personsWithDuties = new();
             // Duties
-            foreach (var duty in JWSchedulerDataObject.DutiesList.Where(x => x.Date.Value.Date >= startDate.Date && x.Date.Value.Date <= endDate.Date && x.DutyType is DutyTypes.WeekendMeeting))
+            foreach (var duty in JWSchedulerDataObject.DutiesList.Where(x => x.Date.Date >= startDate.Date && x.Date.Date <= endDate.Date && x.Type is DutyTypes.WeekendMeeting))
             {
-                if (!personsWithDuties.Any(x => x.PersonID == duty.Person))
+                if (!personsWithDuties.Any(x => x.PersonID == duty.UserID))
                 {
-                    Person? person = JWSchedulerDataObject.EmailToPersonsAssignFilter.FirstOrDefault(x => x.PersonID == duty.Person);
+                    Person? person = JWSchedulerDataObject.EmailToPersonsAssignFilter.FirstOrDefault(x => x.PersonID == duty.UserID);
                     if (person is not null)
                     {
                         personsWithDuties.Add(person);

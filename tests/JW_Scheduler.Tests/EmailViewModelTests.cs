@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using JW_Scheduler.Models;
+using JW_Scheduler.UI_Objects;
+using JW_Scheduler.UI_Objects.Enums;
+using Xunit;
+
+namespace JW_Scheduler.Tests
+{
+    /// <summary>
+    /// The e-mailing job (EmailViewModel, internal, reached by reflection): the recipients the special filters find for the
+    /// selected week, and the message text built from a template and its tags. The data object is made without its
+    /// constructor (WPF DispatcherTimers), as in FileReaderWriterTests.
+    /// </summary>
+    public class EmailViewModelTests
+    {
+        private static readonly Type EmailViewModelType = typeof(JWSchedulerDataObject).Assembly.GetType("JW_Scheduler.ViewModels.PrintingViewModels.EmailViewModel");
+        private const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        private static JWSchedulerDataObject CreateDataObject()
+        {
+            var dataObject = (JWSchedulerDataObject)RuntimeHelpers.GetUninitializedObject(typeof(JWSchedulerDataObject));
+
+            for (Type type = typeof(JWSchedulerDataObject); type != null && type != typeof(object); type = type.BaseType)
+            {
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    try
+                    {
+                        Type fieldType = field.FieldType;
+                        if (field.GetValue(dataObject) != null || fieldType.IsValueType || fieldType.IsAbstract || fieldType.IsInterface
+                            || fieldType == typeof(string) || (fieldType.Namespace ?? "").StartsWith("System.Windows")
+                            || fieldType.GetConstructor(Type.EmptyTypes) == null)
+                        {
+                            continue;
+                        }
+                        field.SetValue(dataObject, Activator.CreateInstance(fieldType));
+                    }
+                    catch (Exception)
+                    {
+                        // A field of a Windows-only type stays null: the e-mail code does not use it.
+                    }
+                }
+            }
+
+            dataObject.Settings = new Settings { DateFormat = "yyyy-MM-dd" };
+            dataObject.Congregation = new Congregation { ID = "C1", Name = "Central" };
+            dataObject.CongregationLanguageCultureInfo = CultureInfo.InvariantCulture;
+            dataObject.CongregationLanguageUI = new ProgramUI { Chairman = "Chairman", BibleReading = "Bible Reading", ApplyYourselfToTheFieldMinistry = "Apply" };
+            dataObject.ProgramUI = new ProgramUI { Hospitality = "Hospitality" };
+            dataObject.SelectedEmailToPersonsFilter = (int)EmailToPersonsFilterTypes.Congregation;
+            dataObject.SelectedEmailToAssignFilter = 0;
+            return dataObject;
+        }
+
+        private static object CreateEmailViewModel(JWSchedulerDataObject dataObject)
+        {
+            return Activator.CreateInstance(EmailViewModelType, Members, null, new object[] { dataObject }, null);
+        }
+
+        private static T Get<T>(object viewModel, string property) => (T)EmailViewModelType.GetProperty(property, Members).GetValue(viewModel);
+
+        private static void Set(object viewModel, string property, object value) => EmailViewModelType.GetProperty(property, Members).SetValue(viewModel, value);
+
+        private static object Call(object viewModel, string method, params object[] arguments) => EmailViewModelType.GetMethod(method, Members).Invoke(viewModel, arguments);
+
+        private static DateTime SelectedWeek(object viewModel) => Get<List<DateTime>>(viewModel, "EmailFilterPeriods")[Get<int>(viewModel, "SelectedEmailFilterPeriod")];
+
+        /// <summary>
+        /// Anna (chairman), Ben (apply part) and Dora (Bible reading, no e-mail address) have parts in the selected week,
+        /// Carl only the week after; Ben's field service group (5) has the hospitality duty that week.
+        /// </summary>
+        private static (JWSchedulerDataObject dataObject, object viewModel, DateTime week) CreateCongregation()
+        {
+            var dataObject = CreateDataObject();
+            dataObject.Persons = new ObservableCollection<Person>
+            {
+                new Person { CongregationID = "C1", PersonID = 1, FirstName = "Anna", LastName = "Berg", Email = "anna@example.com", Privilege = Privilege.PUB, Active = true },
+                new Person { CongregationID = "C1", PersonID = 2, FirstName = "Ben", LastName = "Ek", Email = "ben@example.com", Privilege = Privilege.PUB, Active = true, FieldServiceGroupID = 5 },
+                new Person { CongregationID = "C1", PersonID = 3, FirstName = "Carl", LastName = "Dahl", Email = "carl@example.com", Privilege = Privilege.PUB, Active = true },
+                new Person { CongregationID = "C1", PersonID = 4, FirstName = "Dora", LastName = "Falk", Privilege = Privilege.PUB, Active = true }
+            };
+
+            var viewModel = CreateEmailViewModel(dataObject);
+            DateTime week = SelectedWeek(viewModel);
+
+            dataObject.CLMAssignments = new ObservableCollection<CLMAssignment>
+            {
+                new CLMAssignment { ID = 1, PersonID = 1, Date = week.AddDays(2), PartType = PartTypes.Chairman },
+                new CLMAssignment { ID = 2, PersonID = 2, Date = week.AddDays(2), PartType = PartTypes.Apply1 },
+                new CLMAssignment { ID = 3, PersonID = 3, Date = week.AddDays(9), PartType = PartTypes.Chairman },
+                new CLMAssignment { ID = 4, PersonID = 4, Date = week.AddDays(2), PartType = PartTypes.BibleReading }
+            };
+            dataObject.Duties = new ObservableCollection<Duty>
+            {
+                new Duty { ID = 1, Date = week.AddDays(5), Type = DutyTypes.Hospitality, AssignTo = ScheduleAssignToTypes.FieldServiceGroup, UserID = 5 },
+                new Duty { ID = 2, Date = week.AddDays(5), Type = DutyTypes.Hospitality, AssignTo = ScheduleAssignToTypes.FieldServiceGroup, UserID = 6 }
+            };
+
+            return (dataObject, viewModel, week);
+        }
+
+        [Fact]
+        public void AddQuickStepEmails_CLMAssignmentsFilter_AddsThoseWithAPartInTheSelectedWeek()
+        {
+            var (_, viewModel, _) = CreateCongregation();
+
+            Set(viewModel, "SelectedSpecialEmailFilter", 2); // CLM assignments
+            Call(viewModel, "AddQuickStepEmails");
+
+            Assert.Equal(new[] { "Anna", "Ben", "Dora" }, Get<ObservableCollection<Person>>(viewModel, "PersonsToEmail").Select(x => x.FirstName).OrderBy(x => x));
+
+            // Dora has no e-mail address: nothing to send her
+            var emails = Get<ObservableCollection<Email>>(viewModel, "Emails");
+            Assert.Equal(new[] { "anna@example.com", "ben@example.com" }, emails.Select(x => x.EmailAddress).OrderBy(x => x));
+            Assert.All(emails, x => Assert.True(!x.SendCc && !x.SendBcc && x.Result == EmailResultTypes.Unsent));
+            Assert.Equal("C1-2", emails.Single(x => x.FirstName == "Ben").PersonID);
+
+            // Those added are no longer offered
+            Assert.Empty(Get<List<Person>>(viewModel, "EmailToPersonsFilteredList"));
+        }
+
+        [Fact]
+        public void SchoolAndNonSchoolFilters_SplitTheWeeksCLMParts()
+        {
+            var (_, viewModel, _) = CreateCongregation();
+
+            Set(viewModel, "SelectedSpecialEmailFilter", 3); // CLM school parts
+            Assert.Equal(new[] { "Ben", "Dora" }, Get<List<Person>>(viewModel, "EmailToPersonsFilteredList").Select(x => x.FirstName).OrderBy(x => x));
+
+            Set(viewModel, "SelectedSpecialEmailFilter", 4); // CLM non-school parts
+            Assert.Equal(new[] { "Anna" }, Get<List<Person>>(viewModel, "EmailToPersonsFilteredList").Select(x => x.FirstName));
+
+            // The week after: Carl's part only
+            Set(viewModel, "SelectedEmailFilterPeriod", Get<int>(viewModel, "SelectedEmailFilterPeriod") + 1);
+            Assert.Equal(new[] { "Carl" }, Get<List<Person>>(viewModel, "EmailToPersonsFilteredList").Select(x => x.FirstName));
+        }
+
+        [Fact]
+        public void ReportsNotReceivedFilter_FindsActivePublishersWithoutAReportThisMonth()
+        {
+            var (dataObject, viewModel, _) = CreateCongregation();
+            dataObject.Persons.Single(x => x.PersonID == 3).Privilege = Privilege.No;         // not a publisher
+            dataObject.Persons.Single(x => x.PersonID == 4).DoesNotReportHere = true;
+            dataObject.PublisherReports = new ObservableCollection<PublisherReport>
+            {
+                new PublisherReport { PersonID = 1, Date = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1) },
+                new PublisherReport { PersonID = 2, Date = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddYears(-1) }
+            };
+
+            Set(viewModel, "SelectedSpecialEmailFilter", 15);
+
+            Assert.Equal(new[] { "Ben" }, Get<List<Person>>(viewModel, "EmailToPersonsFilteredList").Select(x => x.FirstName));
+        }
+
+        [Fact]
+        public void MessageText_FromTheCustomTemplate_HasTheRecipientsNameAssignmentsAndGroupDuties()
+        {
+            var (dataObject, viewModel, week) = CreateCongregation();
+            dataObject.EmailTemplates = new ObservableCollection<EmailTemplate>
+            {
+                new EmailTemplate { ID = 1, CategoryID = 1, LinkID = 1, Subject = "Default", Message = "Default message" },
+                new EmailTemplate { ID = 100, CategoryID = 1, LinkID = 1, Custom = true, Subject = "Your assignments", Message = "Dear [TO_FIRST_NAME]," + Environment.NewLine + "[CLM_ASSIGNMENTS_ALL]" + Environment.NewLine + "[DUTIES]" }
+            };
+
+            Set(viewModel, "SelectedEmailTemplateCategory", 1);
+            Set(viewModel, "EmailTemplatesCustomSelected", true);
+            Set(viewModel, "SelectedCustomEmailTemplate", Get<List<EmailTemplate>>(viewModel, "EmailTemplatesInCategory").Single(x => x.Custom));
+            Set(viewModel, "SelectedDefaultEmailTemplate", Get<List<EmailTemplate>>(viewModel, "EmailTemplatesInCategory").Single(x => !x.Custom));
+            Call(viewModel, "LoadEmailTemplateExecute", false);
+            Assert.Equal("Your assignments", Get<string>(viewModel, "SubjectText"));
+
+            Call(viewModel, "AddEmails", dataObject.PersonsList.Where(x => x.PersonID == 2).ToList(), EmailSendTypes.To);
+            Email ben = Get<ObservableCollection<Email>>(viewModel, "Emails").Single();
+            string message = (string)Call(viewModel, "AddTagsToText", false, Get<string>(viewModel, "MessageText"), ben, new List<EmailAttachment>());
+
+            string wednesday = week.AddDays(2).ToString("yyyy-MM-dd");
+            string saturday = week.AddDays(5).ToString("yyyy-MM-dd");
+            Assert.Equal("Dear Ben,<br>" + wednesday + " - Apply #1<br>" + saturday + " - Hospitality", message);
+
+            // Added below the message already written, the subject is kept
+            Set(viewModel, "EmailTemplatesCustomSelected", false);
+            Call(viewModel, "LoadEmailTemplateExecute", true);
+            Assert.Equal("Your assignments", Get<string>(viewModel, "SubjectText"));
+            Assert.EndsWith(Environment.NewLine + Environment.NewLine + "Default message", Get<string>(viewModel, "MessageText"));
+        }
+    }
+}
