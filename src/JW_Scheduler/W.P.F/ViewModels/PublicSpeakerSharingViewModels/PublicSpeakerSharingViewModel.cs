@@ -552,8 +552,8 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
         {
             get
             {
-                return !OutgoingRequestsSelected && SelectedPublicSpeakerRequest != null && (SelectedPublicSpeakerRequest.RequestStatus == Enums.PublicSpeakerRequestStatuses.NewRequest ||
-                    SelectedPublicSpeakerRequest.RequestStatus == Enums.PublicSpeakerRequestStatuses.Edited);
+                return !OutgoingRequestsSelected && SelectedPublicSpeakerRequest != null && (SelectedPublicSpeakerRequest.RequestStatus == PublicSpeakerRequestStatuses.NewRequest ||
+                    SelectedPublicSpeakerRequest.RequestStatus == PublicSpeakerRequestStatuses.Edited);
             }
         }
 
@@ -563,8 +563,8 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
             {
                 if(!OutgoingRequestsSelected && SelectedPublicSpeakerRequest != null)
                 {
-                    if(SelectedPublicSpeakerRequest.RequestStatus == Enums.PublicSpeakerRequestStatuses.ConfirmedUpdated ||
-                        SelectedPublicSpeakerRequest.RequestStatus == Enums.PublicSpeakerRequestStatuses.Cancelled)
+                    if(SelectedPublicSpeakerRequest.RequestStatus == PublicSpeakerRequestStatuses.ConfirmedUpdated ||
+                        SelectedPublicSpeakerRequest.RequestStatus == PublicSpeakerRequestStatuses.Cancelled)
                     {
                         return SelectedPublicSpeakerRequest.ActionRequired;
                     }
@@ -577,8 +577,8 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
         {
             get
             {
-                return !OutgoingRequestsSelected && ShowIncomingAcknowledgeRequest == false && SelectedPublicSpeakerRequest != null && (SelectedPublicSpeakerRequest.RequestStatus == Enums.PublicSpeakerRequestStatuses.RepliedApprovals ||
-                    SelectedPublicSpeakerRequest.RequestStatus == Enums.PublicSpeakerRequestStatuses.Confirmed || SelectedPublicSpeakerRequest.RequestStatus == Enums.PublicSpeakerRequestStatuses.ConfirmedUpdated);
+                return !OutgoingRequestsSelected && ShowIncomingAcknowledgeRequest == false && SelectedPublicSpeakerRequest != null && (SelectedPublicSpeakerRequest.RequestStatus == PublicSpeakerRequestStatuses.RepliedApprovals ||
+                    SelectedPublicSpeakerRequest.RequestStatus == PublicSpeakerRequestStatuses.Confirmed || SelectedPublicSpeakerRequest.RequestStatus == PublicSpeakerRequestStatuses.ConfirmedUpdated);
             }
         }
 
@@ -586,8 +586,8 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
         {
             get
             {
-                return SelectedPublicSpeakerRequest != null && (SelectedPublicSpeakerRequest.RequestStatus == Enums.PublicSpeakerRequestStatuses.NewRequest ||
-                    SelectedPublicSpeakerRequest.RequestStatus == Enums.PublicSpeakerRequestStatuses.Edited);
+                return SelectedPublicSpeakerRequest != null && (SelectedPublicSpeakerRequest.RequestStatus == PublicSpeakerRequestStatuses.NewRequest ||
+                    SelectedPublicSpeakerRequest.RequestStatus == PublicSpeakerRequestStatuses.Edited);
             }
         }
 
@@ -595,8 +595,8 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
         {
             get
             {
-                return SelectedApprovedPublicSpeaker != null && (SelectedPublicSpeakerRequest != null && (SelectedPublicSpeakerRequest.RequestStatus == Enums.PublicSpeakerRequestStatuses.RepliedApprovals ||
-                    SelectedPublicSpeakerRequest.RequestStatus == Enums.PublicSpeakerRequestStatuses.Confirmed || SelectedPublicSpeakerRequest.RequestStatus == Enums.PublicSpeakerRequestStatuses.ConfirmedUpdated));
+                return SelectedApprovedPublicSpeaker != null && (SelectedPublicSpeakerRequest != null && (SelectedPublicSpeakerRequest.RequestStatus == PublicSpeakerRequestStatuses.RepliedApprovals ||
+                    SelectedPublicSpeakerRequest.RequestStatus == PublicSpeakerRequestStatuses.Confirmed || SelectedPublicSpeakerRequest.RequestStatus == PublicSpeakerRequestStatuses.ConfirmedUpdated));
             }
         }
 
@@ -604,8 +604,8 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
         {
             get
             {
-                return SelectedPublicSpeakerRequest != null && (SelectedPublicSpeakerRequest.RequestStatus == Enums.PublicSpeakerRequestStatuses.Cancelled ||
-                    SelectedPublicSpeakerRequest.RequestStatus == Enums.PublicSpeakerRequestStatuses.RepliedNoApprovals);
+                return SelectedPublicSpeakerRequest != null && (SelectedPublicSpeakerRequest.RequestStatus == PublicSpeakerRequestStatuses.Cancelled ||
+                    SelectedPublicSpeakerRequest.RequestStatus == PublicSpeakerRequestStatuses.RepliedNoApprovals);
             }
         }
 
