@@ -1,0 +1,113 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using JW_Scheduler.DataConnection;
+using JW_Scheduler.Models;
+using JW_Scheduler.UI_Objects;
+using JW_Scheduler.UI_Objects.Enums;
+using JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels;
+using Xunit;
+
+namespace JW_Scheduler.Tests
+{
+    /// <summary>
+    /// SharingConnector.ProcessPushData (the old sharing server's push, which CongregationSharingViewModel runs when sharing is
+    /// enabled) and the reply rules of PublicSpeakerSharingViewModel. The connector is not signed in (no Firestore database), so
+    /// PushSharedData sends nothing: what is tested is which shared data lists are pushed, seen in their renewed local timestamps.
+    /// </summary>
+    public class SharingViewModelsTests
+    {
+        private static JWSchedulerDataObject CreateDataObject()
+        {
+            var dataObject = (JWSchedulerDataObject)RuntimeHelpers.GetUninitializedObject(typeof(JWSchedulerDataObject));
+
+            for (Type type = typeof(JWSchedulerDataObject); type != null && type != typeof(object); type = type.BaseType)
+            {
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    try
+                    {
+                        Type fieldType = field.FieldType;
+                        if (field.GetValue(dataObject) != null || fieldType.IsValueType || fieldType.IsAbstract || fieldType.IsInterface
+                            || fieldType == typeof(string) || (fieldType.Namespace ?? "").StartsWith("System.Windows")
+                            || fieldType.GetConstructor(Type.EmptyTypes) == null)
+                        {
+                            continue;
+                        }
+                        field.SetValue(dataObject, Activator.CreateInstance(fieldType));
+                    }
+                    catch (Exception)
+                    {
+                        // A field of a Windows-only type stays null: the code tested does not use it.
+                    }
+                }
+            }
+
+            dataObject.ProgramUI.PushData = "Push data";
+            dataObject.ProgramUI.PushDataMessage2 = "";
+            return dataObject;
+        }
+
+        private static SharingConnector CreateConnector(JWSchedulerDataObject dataObject)
+        {
+            return new SharingConnector(dataObject) { SharingStatus = SharingStatusTypes.Connected };
+        }
+
+        [Fact]
+        public async Task ProcessPushData_OneType_RenewsOnlyThatListsTimestamp()
+        {
+            var dataObject = CreateDataObject();
+            dataObject.UserAccess.CongregationSharingAccess = ViewAccessTypes.Edit;
+            dataObject.UserAccess.PersonInformationAccess = ViewAccessTypes.Edit;
+            dataObject.DataTimestamps.CongregationTimestamp = 5;
+            dataObject.DataTimestamps.CongregationAppTimestamp = 5;
+            dataObject.DataTimestamps.PersonsTimestamp = 5;
+
+            await CreateConnector(dataObject).ProcessPushData(SharedDataTypes.Congregation, false);
+
+            Assert.True(dataObject.DataTimestamps.CongregationTimestamp >= long.Parse(DateTime.UtcNow.AddMinutes(-1).ToString("yyyyMMddHHmmss")));
+            Assert.Equal(5, dataObject.DataTimestamps.CongregationAppTimestamp);
+            Assert.Equal(5, dataObject.DataTimestamps.PersonsTimestamp);
+        }
+
+        [Fact]
+        public async Task ProcessPushData_AllData_PushesEveryListTheUserMayEditAndNoOther()
+        {
+            var dataObject = CreateDataObject();
+            dataObject.UserAccess.CongregationSharingAccess = ViewAccessTypes.Edit;
+            dataObject.UserAccess.PersonInformationAccess = ViewAccessTypes.Edit;
+            dataObject.UserAccess.TerritoriesAccess = ViewAccessTypes.View;
+            dataObject.DataTimestamps.CongregationAppTimestamp = 5;
+            dataObject.DataTimestamps.PersonsTimestamp = 5;
+            dataObject.DataTimestamps.CongregationTerritoryTimestamp = 5;
+
+            await CreateConnector(dataObject).ProcessPushData(SharedDataTypes.Congregation, true);
+
+            Assert.NotEqual(5, dataObject.DataTimestamps.CongregationAppTimestamp);
+            Assert.NotEqual(5, dataObject.DataTimestamps.PersonsTimestamp);
+            Assert.Equal(5, dataObject.DataTimestamps.CongregationTerritoryTimestamp);
+        }
+
+        [Fact]
+        public void IncomingRequest_ReplyCanBeSentOnlyWhileOpenOrReplied()
+        {
+            var dataObject = CreateDataObject();
+            var viewModel = new PublicSpeakerSharingViewModel(dataObject);
+
+            viewModel.SelectedPublicSpeakerRequest = new PublicSpeakerRequest { ID = 1, RequestStatus = PublicSpeakerRequestStatuses.NewRequest };
+            Assert.True(viewModel.CanSendIncomingRequestReply);
+
+            viewModel.SelectedPublicSpeakerRequest = new PublicSpeakerRequest { ID = 2, RequestStatus = PublicSpeakerRequestStatuses.RepliedApprovals };
+            Assert.True(viewModel.CanSendIncomingRequestReply);
+
+            viewModel.SelectedPublicSpeakerRequest = new PublicSpeakerRequest { ID = 3, RequestStatus = PublicSpeakerRequestStatuses.Cancelled };
+            Assert.False(viewModel.CanSendIncomingRequestReply);
+
+            viewModel.OutgoingRequestsSelected = true;
+            viewModel.SelectedPublicSpeakerRequest = new PublicSpeakerRequest { ID = 4, RequestStatus = PublicSpeakerRequestStatuses.NewRequest };
+            Assert.False(viewModel.CanSendIncomingRequestReply);
+        }
+    }
+}
