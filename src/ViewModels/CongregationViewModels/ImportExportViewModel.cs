@@ -26,7 +26,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         private bool CanExportCLMScheduleExecute()
         {
-            return JWSchedulerDataObject.UserAccess.ScheduleLifeAndMinistryMeetingAccess != AccessTypes.None;
+            return JWSchedulerDataObject.UserAccess.ScheduleLifeAndMinistryMeetingAccess != ViewAccessTypes.None;
         }
 
         private async void ExportCLMScheduleExecute()
@@ -126,7 +126,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         private bool CanExportDutiesExecute()
         {
-            return JWSchedulerDataObject.UserAccess.ScheduleDutiesAccess != AccessTypes.None;
+            return JWSchedulerDataObject.UserAccess.ScheduleDutiesAccess != ViewAccessTypes.None;
         }
 
         private async void ExportDutiesExecute()
@@ -223,7 +223,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         private bool CanExportTerritoriesExecute()
         {
-            return JWSchedulerDataObject.UserAccess.TerritoriesAccess != AccessTypes.None;
+            return JWSchedulerDataObject.UserAccess.TerritoriesAccess != ViewAccessTypes.None;
         }
 
         private void ExportTerritoriesExecute()
