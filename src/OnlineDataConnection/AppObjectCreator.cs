@@ -2,6 +2,7 @@ using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using Newtonsoft.Json;
 using System;
+using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 
@@ -103,7 +104,7 @@ namespace JW_Scheduler.DataConnection
             {
                 sendJSONObject.cL = JWSchedulerDataObject.CongregationLanguage.Code == "E" ? JWSchedulerDataObject.CongregationLanguage.EnglishName : JWSchedulerDataObject.CongregationLanguage.Name;
                 sendJSONObject.tLangs = (from x in JWSchedulerDataObject.CongregationTerritory.LanguagesList
-                                         select new l<int, string>(x.ID, x.Name)).ToList();
+                                         select new KeyValuePair<int, string>(x.ID, x.Name)).ToList();
             }
             else
             {

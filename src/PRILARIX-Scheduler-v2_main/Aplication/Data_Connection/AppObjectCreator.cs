@@ -15,7 +15,7 @@ namespace JW_Scheduler.DataConnection
         private static List<ExpandoObject> CreateCOVisitActivitiesObject(JWSchedulerDataObject JWSchedulerDataObject, int congregationEventID)
         {
             List<ExpandoObject> appObjects = [];
-            foreach (var cOVisitActivity in JWSchedulerDataObject.COVisitActivitiesList.Where(z => z.CongregationEventID == congregationEventID).OrderBy(y => y.Date))
+            foreach (var cOVisitActivity in JWSchedulerDataObject.COVisitActivitiesList.Where(z => z.EventID == congregationEventID).OrderBy(y => y.Date))
             {
                 dynamic appObject = new ExpandoObject();
                 appObject.dT = cOVisitActivity.Date.ToString("yyyy-MM-dd HH':'mm':'ss");
@@ -54,11 +54,11 @@ namespace JW_Scheduler.DataConnection
 
             foreach (var languageGroup in JWSchedulerDataObject.LanguageGroupsMidweekMeeting)
             {
-                DateTime date = HelperMethods.GetNextWeekday(DateTime.Now.AddDays(-6), DayOfWeek.Monday);
+                DateTime date = HelperMethods.GetNextWeekday(DateTime.Now.AddDays(-6), DayOfWeek.Monday).Date;
 
                 while (date < DateTime.Now.AddMonths(monthsToSendSchedule))
                 {
-                    CLMSchedule? schedule = JWSchedulerDataObject.CLMSchedulesList.FirstOrDefault(x => x.Date == date && x.LanguageGroup == languageGroup.Name);
+                    CLMSchedule? schedule = JWSchedulerDataObject.CLMSchedulesList.FirstOrDefault(x => x.Date == date && x.LanguageGroupID == languageGroup.ID);
 
                     if (schedule != null)
                     {
@@ -104,11 +104,11 @@ namespace JW_Scheduler.DataConnection
 
             foreach (var languageGroup in JWSchedulerDataObject.LanguageGroupsMidweekMeeting)
             {
-                DateTime date = HelperMethods.GetNextWeekday(DateTime.Now.AddDays(-6), DayOfWeek.Monday);
+                DateTime date = HelperMethods.GetNextWeekday(DateTime.Now.AddDays(-6), DayOfWeek.Monday).Date;
 
                 while (date < DateTime.Now.AddMonths(monthsToSendSchedule))
                 {
-                    CLMSchedule? schedule = JWSchedulerDataObject.CLMSchedulesList.FirstOrDefault(x => x.Date == date && x.LanguageGroup == languageGroup.Name);
+                    CLMSchedule? schedule = JWSchedulerDataObject.CLMSchedulesList.FirstOrDefault(x => x.Date == date && x.LanguageGroupID == languageGroup.ID);
 
                     if (schedule != null)
                     {
