@@ -1,0 +1,446 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using DocumentFormat.OpenXml;
+using DocumentFormat.OpenXml.Packaging;
+using JW_Scheduler.Models;
+using JW_Scheduler.UI_Objects;
+using JW_Scheduler.UI_Objects.Enums;
+using UglyToad.PdfPig;
+using Xunit;
+using W = DocumentFormat.OpenXml.Wordprocessing;
+
+namespace JW_Scheduler.Tests
+{
+    /// <summary>
+    /// The printers of SaveAndPrintViewModel.ProcessReport written from the report names (AllAssignmentsAndDutiesByPerson,
+    /// GroupFieldServiceSummary, PersonDetailedInformation, CongregationResponsibilitiesByPerson): each test writes a small
+    /// template .docx, runs the printer's SaveSchedule and reads the result back. The printers are internal, so they are
+    /// made and called through reflection; the data object is made without its constructor (WPF DispatcherTimers).
+    /// </summary>
+    public class P2PrinterTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "nws-printers-p2-" + Guid.NewGuid().ToString("N"));
+
+        public P2PrinterTests()
+        {
+            Directory.CreateDirectory(folder);
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                Directory.Delete(folder, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        [Fact]
+        public void AllAssignmentsAndDuties_ListsEachPersonsPartsInTheMonthsByMeetingDate_AndReturnsThePersonsPrinted()
+        {
+            var data = CreateDataObject();
+            string congregationID = data.Congregation.ID;
+
+            data.FieldServiceGroups = new ObservableCollection<FieldServiceGroup> { new FieldServiceGroup { ID = 3, Name = "Group North" } };
+            data.Persons = new ObservableCollection<Person>
+            {
+                new Person { PersonID = 1, FirstName = "Anna", LastName = "Berg", CongregationID = congregationID, FieldServiceGroupID = 3 },
+                new Person { PersonID = 2, FirstName = "Jonas", LastName = "Ek", CongregationID = congregationID, FieldServiceGroupID = 3 },
+                new Person { PersonID = 3, FirstName = "Lena", LastName = "Holm", CongregationID = congregationID }
+            };
+            data.CLMAssignments = new ObservableCollection<CLMAssignment>
+            {
+                new CLMAssignment { PersonID = 1, Date = new DateTime(2024, 3, 4), PartType = PartTypes.BibleReading },
+                new CLMAssignment { PersonID = 1, Date = new DateTime(2024, 5, 6), PartType = PartTypes.OpeningPrayer } // after the end month
+            };
+            data.CLMSchedules = new ObservableCollection<CLMSchedule> { new CLMSchedule { Date = new DateTime(2024, 3, 4) } };
+            data.Assignments = new ObservableCollection<Assignment>
+            {
+                new Assignment { PersonID = 2, Date = new DateTime(2024, 3, 9), Type = AssignmentTypes.Chairman },
+                new Assignment { PersonID = 2, Date = new DateTime(2024, 4, 13), Type = AssignmentTypes.LocalPublicTalk, PublicSpeakerCongregationID = congregationID, OutlineNumber = 12, OutlineName = "God's Love" },
+                // a visiting speaker with the same number in his own congregation is not Jonas
+                new Assignment { PersonID = 2, Date = new DateTime(2024, 4, 20), Type = AssignmentTypes.LocalPublicTalk, PublicSpeakerCongregationID = "other", OutlineNumber = 5 },
+                new Assignment { PersonID = 1, Date = new DateTime(2024, 4, 27), Type = AssignmentTypes.WatchtowerReader, Deleted = true }
+            };
+            data.Duties = new ObservableCollection<Duty>
+            {
+                new Duty { UserID = 3, AssignTo = ScheduleAssignToTypes.FieldServiceGroup, Date = new DateTime(2024, 3, 16), Type = DutyTypes.CleaningType1U1 },
+                new Duty { UserID = 1, AssignTo = ScheduleAssignToTypes.Person, Date = new DateTime(2024, 3, 23), Type = DutyTypes.Duty1P1 },
+                new Duty { UserID = 1, AssignTo = ScheduleAssignToTypes.Person, Date = new DateTime(2024, 2, 24), Type = DutyTypes.Duty1P1 } // before the start month
+            };
+            data.CongregationSchedule.Duty1Name = "Microphones";
+            data.CongregationSchedule.CleaningType1 = "Weekly cleaning";
+            data.CongregationLanguageUI.AllAssignmentsAndDutiesByPerson = "All assignments and duties";
+            data.CongregationLanguageUI.Date = "Date";
+            data.CongregationLanguageUI.Assignments = "Assignments";
+            data.CongregationLanguageUI.BibleReading = "Bible Reading";
+            data.CongregationLanguageUI.Chairman = "Chairman";
+            data.CongregationLanguageUI.LocalPublicTalk = "Public Talk";
+
+            string template = Template(Path.Combine(folder, "AllAssignments.docx"),
+                Table(new[] { "<CONGREGATION_NAME> - <REPORT_NAME>", "<PERSON_NAME>", "<DATE_RANGE>" }),
+                Table(new[] { "<DATE>", "<ASSIGNMENTS>" }, new[] { "", "" }),
+                Paragraph("<PRINTED_DATE>"));
+
+            string word = Path.Combine(folder, "AllAssignmentsOut.docx");
+            var (success, personIDs) = ((bool, List<string>))Save("JW_Scheduler.ReportPrinters.Duties.AllAssignmentsAndDutiesByPersonPrinter", data,
+                data.Persons.ToList(), new Month { Date = new DateTime(2024, 3, 1) }, new Month { Date = new DateTime(2024, 4, 1) }, false,
+                NameFormats.FirstLastName, template, word, ReportFileFormats.Word);
+
+            Assert.True(success);
+            // Lena has nothing in the period: no section, not returned
+            Assert.Equal(new[] { congregationID + "-1", congregationID + "-2" }, personIDs);
+
+            using (WordprocessingDocument document = WordprocessingDocument.Open(word, false))
+            {
+                List<W.Table> tables = document.MainDocumentPart.Document.Body.Descendants<W.Table>().ToList();
+                Assert.Equal(4, tables.Count);
+
+                Assert.Equal("Congregation Lund - All assignments and duties|Anna Berg|March 2024 - April 2024", RowText(tables[0].Elements<W.TableRow>().First()));
+                // midweek part on the Wednesday of its week, her own meeting duty on the Sunday; the group's cleaning on its own date
+                Assert.Equal(new[] { "Date|Assignments", "2024-03-06|3. Bible Reading", "2024-03-16|Weekly cleaning (Group North)", "2024-03-24|Microphones" },
+                    tables[1].Elements<W.TableRow>().Select(RowText).ToList());
+
+                Assert.Equal("Congregation Lund - All assignments and duties|Jonas Ek|March 2024 - April 2024", RowText(tables[2].Elements<W.TableRow>().First()));
+                Assert.Equal(new[] { "Date|Assignments", "2024-03-10|Chairman", "2024-03-16|Weekly cleaning (Group North)", "2024-04-14|Public Talk: #12 God's Love" },
+                    tables[3].Elements<W.TableRow>().Select(RowText).ToList());
+
+                Assert.DoesNotContain("Lena", document.MainDocumentPart.Document.Body.InnerText);
+            }
+
+            string pdf = Path.Combine(folder, "AllAssignmentsOut.pdf");
+            var (pdfSuccess, _) = ((bool, List<string>))Save("JW_Scheduler.ReportPrinters.Duties.AllAssignmentsAndDutiesByPersonPrinter", data,
+                data.Persons.ToList(), new Month { Date = new DateTime(2024, 3, 1) }, new Month { Date = new DateTime(2024, 3, 1) }, false,
+                NameFormats.FirstLastName, template, pdf, ReportFileFormats.PDF);
+
+            Assert.True(pdfSuccess);
+            string pdfText = PdfText(pdf);
+            Assert.Contains(Squeeze("Microphones"), pdfText);
+            Assert.Contains(Squeeze("Chairman"), pdfText);
+            // April is outside a March-only period
+            Assert.DoesNotContain(Squeeze("God's Love"), pdfText);
+        }
+
+        [Fact]
+        public void GroupFieldServiceSummary_ListsTheGroupsReportsWithTotals_AndTheInactiveWhoDidNotReportApart()
+        {
+            var data = CreateDataObject();
+            var month = new Month { Date = new DateTime(2024, 3, 1) };
+
+            data.FieldServiceGroups = new ObservableCollection<FieldServiceGroup>
+            {
+                new FieldServiceGroup { ID = 1, Name = "Group North" },
+                new FieldServiceGroup { ID = 2, Name = "Group South" }
+            };
+            data.Persons = new ObservableCollection<Person>
+            {
+                new Person { PersonID = 1, FirstName = "Anna", LastName = "Berg", Privilege = Privilege.BP, FieldServiceGroupID = 1, Active = true },
+                new Person { PersonID = 2, FirstName = "Jonas", LastName = "Ek", Privilege = Privilege.BP, FieldServiceGroupID = 1, Active = true },
+                new Person { PersonID = 3, FirstName = "Lena", LastName = "Holm", Privilege = Privilege.BP, FieldServiceGroupID = 1, Active = false },
+                new Person { PersonID = 4, FirstName = "Olof", LastName = "Nord", Privilege = Privilege.BP, FieldServiceGroupID = 2, Active = true },
+                new Person { PersonID = 5, FirstName = "Per", LastName = "Alm", Privilege = Privilege.No, FieldServiceGroupID = 1, Active = true }
+            };
+            data.PublisherReports = new ObservableCollection<PublisherReport>
+            {
+                new PublisherReport { PersonID = 1, Date = new DateTime(2024, 3, 1), SharedInMinistry = true, BibleStudies = 2, AP = true, Hours = 30, Remarks = "Auxiliary" },
+                new PublisherReport { PersonID = 2, Date = new DateTime(2024, 3, 1), SharedInMinistry = true, BibleStudies = 1, Remarks = "" },
+                new PublisherReport { PersonID = 2, Date = new DateTime(2024, 2, 1), SharedInMinistry = true, BibleStudies = 5, Remarks = "" },
+                new PublisherReport { PersonID = 4, Date = new DateTime(2024, 3, 1), SharedInMinistry = true, BibleStudies = 4, Remarks = "" }
+            };
+            data.CongregationLanguageUI.GroupFieldServiceSummary = "Group summary";
+            data.CongregationLanguageUI.Total = "Total";
+            data.CongregationLanguageUI.Inactive = "Inactive";
+
+            string template = Template(Path.Combine(folder, "GroupSummary.docx"),
+                Table(new[] { "<CONGREGATION_NAME>", "<REPORT_NAME> <GROUP_NAME>", "<DATE>" }),
+                Table(new[] { "N", "S", "B", "A", "H", "C", "R" }, new[] { "", "", "", "", "", "", "" }),
+                Paragraph("<INACTIVE>: <INACTIVE_LIST>"));
+
+            string word = Path.Combine(folder, "GroupSummaryOut.docx");
+            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Duties.GroupFieldServiceSummaryPrinter", data,
+                month, data.FieldServiceGroups[0], template, word, ReportFileFormats.Word));
+
+            using (WordprocessingDocument document = WordprocessingDocument.Open(word, false))
+            {
+                List<W.Table> tables = document.MainDocumentPart.Document.Body.Elements<W.Table>().ToList();
+                Assert.Equal("Congregation Lund|Group summary Group North|March 2024", RowText(tables[0].Elements<W.TableRow>().First()));
+
+                // ordered by last name; the February report and the other group are not counted; Per is no publisher
+                Assert.Equal(new[]
+                {
+                    "N|S|B|A|H|C|R",
+                    "Anna Berg|þ|2|þ|30||Auxiliary",
+                    "Jonas Ek|þ|1|¨|||",
+                    "Total|2|3|1|30||"
+                }, tables[1].Elements<W.TableRow>().Select(RowText).ToList());
+
+                string text = document.MainDocumentPart.Document.Body.InnerText;
+                Assert.Contains("Inactive: Lena Holm", text);
+                Assert.DoesNotContain("Olof", text);
+                Assert.DoesNotContain("Per Alm", text);
+            }
+        }
+
+        [Fact]
+        public void CongregationResponsibilitiesByPerson_ListsEachPersonsResponsibilities_AssistantsMarked_GroupOnRequest()
+        {
+            var data = CreateDataObject();
+            data.FieldServiceGroups = new ObservableCollection<FieldServiceGroup> { new FieldServiceGroup { ID = 1, Name = "Group North" } };
+            data.Persons = new ObservableCollection<Person>
+            {
+                new Person { PersonID = 1, FirstName = "Anna", LastName = "Berg", Privilege = Privilege.BP },
+                new Person { PersonID = 2, FirstName = "Jonas", LastName = "Ek", Privilege = Privilege.E, FieldServiceGroupID = 1, GroupResponsibility = GroupResponsibilities.Overseer },
+                new Person { PersonID = 3, FirstName = "Lena", LastName = "Holm", Privilege = Privilege.MS, FieldServiceGroupID = 1, GroupResponsibility = GroupResponsibilities.Assistant }
+            };
+            data.Congregation.SecretaryPersonID = 2;
+            data.Congregation.SecretaryAssistant1PersonID = 3;
+            data.Congregation.KingdomHallOperatingCommittee2PersonID = 2;
+            data.Congregation.CustomResponsibility1Title = "Website";
+            data.Congregation.CustomResponsibility1Assistant2PersonID = 3;
+
+            ProgramUI ui = data.CongregationLanguageUI;
+            ui.CongregationResponsibilitiesByPerson = "Responsibilities by person";
+            ui.Secretary = "Secretary";
+            ui.Assistant = "Assistant";
+            ui.SPACECHAR = " ";
+            ui.KHOperatingCommittee = "KH Operating Committee";
+            ui.GroupOverseer = "Group overseer";
+            ui.GroupAssistant = "Group assistant";
+
+            string template = Template(Path.Combine(folder, "Responsibilities.docx"),
+                Table(new[] { "<CONGREGATION_NAME>", "<REPORT_NAME>", "<FILTER>" }),
+                Table(new[] { "<NAME>", "" }, new[] { "", "" }));
+
+            string word = Path.Combine(folder, "ResponsibilitiesOut.docx");
+            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Duties.CongregationResponsibilitiesByPersonPrinter", data,
+                data.Persons.ToList(), "Elders and servants", true, NameFormats.FirstLastName, template, word, ReportFileFormats.Word));
+
+            using (WordprocessingDocument document = WordprocessingDocument.Open(word, false))
+            {
+                List<W.Table> tables = document.MainDocumentPart.Document.Body.Elements<W.Table>().ToList();
+                Assert.Equal("Congregation Lund|Responsibilities by person|Elders and servants", RowText(tables[0].Elements<W.TableRow>().First()));
+                // Anna has none and is left out
+                Assert.Equal(new[]
+                {
+                    "Name|",
+                    "Jonas Ek|Secretary KH Operating Committee Group overseer (Group North)",
+                    "Lena Holm|Secretary (Assistant) Website (Assistant) Group assistant (Group North)"
+                }, tables[1].Elements<W.TableRow>().Select(RowText).ToList());
+            }
+
+            // without the group responsibilities
+            string pdf = Path.Combine(folder, "ResponsibilitiesOut.pdf");
+            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Duties.CongregationResponsibilitiesByPersonPrinter", data,
+                data.Persons.ToList(), "Elders and servants", false, NameFormats.FirstLastName, template, pdf, ReportFileFormats.PDF));
+            string pdfText = PdfText(pdf);
+            Assert.Contains(Squeeze("Website (Assistant)"), pdfText);
+            Assert.DoesNotContain(Squeeze("Group overseer"), pdfText);
+        }
+
+        [Fact]
+        public void PersonDetailedInformation_PrintsASectionPerPerson_SpiritualAndApprovedAssignmentsOnlyWhenIncluded()
+        {
+            var data = CreateDataObject();
+            data.FieldServiceGroups = new ObservableCollection<FieldServiceGroup> { new FieldServiceGroup { ID = 1, Name = "Group North" } };
+            data.Persons = new ObservableCollection<Person>
+            {
+                new Person { PersonID = 1, FirstName = "Anna", LastName = "Berg", Gender = Gender.Female, Address = "Storgatan 1", Email = "anna@example.org", PhoneMobile = "0701",
+                    FieldServiceGroupID = 1, Privilege = Privilege.BP, Active = true, Regular = true, DateOfBaptism = new DateTime(2010, 6, 5), UseForHospitality = true },
+                new Person { PersonID = 2, FirstName = "Jonas", LastName = "Ek", Gender = Gender.Male, Privilege = Privilege.E, Active = true, Regular = true,
+                    UseForWeekendChairman = true, UseForDuty1 = true }
+            };
+            data.CongregationSchedule.Duty1Name = "Microphones";
+
+            ProgramUI ui = data.CongregationLanguageUI;
+            ui.PersonDetailedInformation = "Detailed information";
+            ui.Address = "Address";
+            ui.Mobile = "Mobile";
+            ui.Gender = "Gender";
+            ui.Male = "Male";
+            ui.Female = "Female";
+            ui.FieldServiceGroup = "Group";
+            ui.Privilege = "Privilege";
+            ui.Publisher = "Publisher";
+            ui.Elder = "Elder";
+            ui.Status = "Status";
+            ui.Active = "Active";
+            ui.Baptised = "Baptised";
+            ui.Anointed = "Anointed";
+            ui.CLMStudent = "CLM student";
+            ui.Yes = "Yes";
+            ui.No = "No";
+            ui.Assignments = "Assignments";
+            ui.And = "and";
+            ui.Duties = "duties";
+            ui.SPACECHAR = " ";
+            ui.Chairman = "Chairman";
+            ui.Hospitality = "Hospitality";
+
+            string template = Template(Path.Combine(folder, "Detailed.docx"),
+                Table(new[] { "<CONGREGATION_NAME>", "<REPORT_NAME>", "<PERSON_NAME>" }),
+                Table(new[] { "", "" }, new[] { "", "" }));
+
+            string word = Path.Combine(folder, "DetailedOut.docx");
+            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Duties.PersonDetailedInformationPrinter", data,
+                data.Persons.ToList(), true, true, NameFormats.FirstLastName, template, word, ReportFileFormats.Word));
+
+            using (WordprocessingDocument document = WordprocessingDocument.Open(word, false))
+            {
+                List<W.Table> tables = document.MainDocumentPart.Document.Body.Descendants<W.Table>().ToList();
+                Assert.Equal(4, tables.Count);
+                Assert.Equal("Congregation Lund|Detailed information|Anna Berg", RowText(tables[0].Elements<W.TableRow>().First()));
+                Assert.Equal(new[]
+                {
+                    "|",
+                    "Name|Anna Berg",
+                    "Address|Storgatan 1",
+                    "Phone|Mobile: 0701",
+                    "Email|anna@example.org",
+                    "Gender|Female",
+                    "Group|Group North",
+                    "Privilege|Publisher",
+                    "Status|Active",
+                    "Baptised|2010-06-05",
+                    "Anointed|No",
+                    "CLM student|No",
+                    "Assignments and duties|Hospitality"
+                }, tables[1].Elements<W.TableRow>().Select(RowText).ToList());
+
+                Assert.Equal("Congregation Lund|Detailed information|Jonas Ek", RowText(tables[2].Elements<W.TableRow>().First()));
+                List<string> jonas = tables[3].Elements<W.TableRow>().Select(RowText).ToList();
+                Assert.Contains("Privilege|Elder", jonas);
+                Assert.Contains("Assignments and duties|Chairman Microphones", jonas);
+            }
+
+            // without the spiritual and assignment information (a user without that access)
+            string pdf = Path.Combine(folder, "DetailedOut.pdf");
+            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Duties.PersonDetailedInformationPrinter", data,
+                data.Persons.ToList(), false, false, NameFormats.FirstLastName, template, pdf, ReportFileFormats.PDF));
+            string pdfText = PdfText(pdf);
+            Assert.Contains(Squeeze("Storgatan 1"), pdfText);
+            Assert.DoesNotContain("Baptised", pdfText);
+            Assert.DoesNotContain("Elder", pdfText);
+            Assert.DoesNotContain("Microphones", pdfText);
+        }
+
+        #region Helpers
+
+        /// <summary>Makes the internal printer with the data object and calls its SaveSchedule.</summary>
+        private static object Save(string printerType, JWSchedulerDataObject data, params object[] arguments)
+        {
+            Type type = typeof(JWSchedulerDataObject).Assembly.GetType(printerType, true);
+            object printer = Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { data }, null);
+            MethodInfo save = type.GetMethod("SaveSchedule", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            return save.Invoke(printer, arguments);
+        }
+
+        private static JWSchedulerDataObject CreateDataObject()
+        {
+            var dataObject = (JWSchedulerDataObject)RuntimeHelpers.GetUninitializedObject(typeof(JWSchedulerDataObject));
+
+            for (Type type = typeof(JWSchedulerDataObject); type != null && type != typeof(object); type = type.BaseType)
+            {
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    try
+                    {
+                        Type fieldType = field.FieldType;
+                        if (field.GetValue(dataObject) != null || fieldType.IsValueType || fieldType.IsAbstract || fieldType.IsInterface
+                            || fieldType == typeof(string) || (fieldType.Namespace ?? "").StartsWith("System.Windows")
+                            || fieldType.GetConstructor(Type.EmptyTypes) == null)
+                        {
+                            continue;
+                        }
+                        field.SetValue(dataObject, Activator.CreateInstance(fieldType));
+                    }
+                    catch (Exception)
+                    {
+                        // A field of a Windows-only type (e.g. DispatcherTimer) stays null: the printers do not use it.
+                    }
+                }
+            }
+
+            dataObject.Congregation.ID = "C1";
+            dataObject.Congregation.Name = "Congregation Lund";
+            dataObject.Congregation.MidweekMeetingDay = DayOfWeek.Wednesday;
+            dataObject.Congregation.WeekendMeetingDay = DayOfWeek.Sunday;
+            dataObject.CongregationLanguageCultureInfo = CultureInfo.GetCultureInfo("en-US");
+            dataObject.Settings.DateFormat = "yyyy-MM-dd";
+            dataObject.Settings.ShortDateFormat = "yyyy-MM-dd";
+            dataObject.Settings.SelectedNameFormatIndex = (int)NameFormats.FirstLastName;
+
+            ProgramUI ui = dataObject.CongregationLanguageUI;
+            ui.Printed = "Printed";
+            ui.Name = "Name";
+            ui.Email = "Email";
+            ui.Phone = "Phone";
+            return dataObject;
+        }
+
+        private static string Template(string path, params OpenXmlElement[] blocks)
+        {
+            using (WordprocessingDocument document = WordprocessingDocument.Create(path, WordprocessingDocumentType.Document))
+            {
+                MainDocumentPart main = document.AddMainDocumentPart();
+                main.Document = new W.Document(new W.Body(blocks.Concat(new OpenXmlElement[]
+                {
+                    new W.SectionProperties(new W.PageSize { Width = 11906, Height = 16838 },
+                        new W.PageMargin { Top = 1134, Bottom = 1134, Left = 1134, Right = 1134, Header = 567, Footer = 567, Gutter = 0 })
+                })));
+            }
+            return path;
+        }
+
+        private static W.Paragraph Paragraph(string text)
+        {
+            return new W.Paragraph(new W.Run(new W.Text(text) { Space = SpaceProcessingModeValues.Preserve }));
+        }
+
+        private static W.Table Table(params string[][] rows)
+        {
+            int columns = rows[0].Length;
+            var table = new W.Table(
+                new W.TableProperties(new W.TableWidth { Width = "5000", Type = W.TableWidthUnitValues.Pct }),
+                new W.TableGrid(Enumerable.Range(0, columns).Select(i => new W.GridColumn { Width = (9638 / columns).ToString() })));
+            foreach (string[] row in rows)
+            {
+                table.AppendChild(new W.TableRow(row.Select(cell => new W.TableCell(
+                    new W.TableCellProperties(new W.TableCellWidth { Width = (9638 / columns).ToString(), Type = W.TableWidthUnitValues.Dxa }),
+                    Paragraph(cell)))));
+            }
+            return table;
+        }
+
+        /// <summary>The cells joined by "|", the non-empty lines of a cell joined by a space.</summary>
+        private static string RowText(W.TableRow row)
+        {
+            return string.Join("|", row.Elements<W.TableCell>().Select(c => string.Join(" ", c.Descendants<W.Paragraph>()
+                .SelectMany(p => string.Concat(p.Descendants().Select(e => e is W.Text t ? t.Text : e is W.Break ? "\n" : "")).Split('\n'))
+                .Where(t => t.Length > 0))));
+        }
+
+        private static string PdfText(string path)
+        {
+            using (PdfDocument pdf = PdfDocument.Open(path))
+            {
+                return Squeeze(string.Concat(pdf.GetPages().Select(p => p.Text)));
+            }
+        }
+
+        /// <summary>The text without white space, so a line wrap or word spacing in the PDF does not matter.</summary>
+        private static string Squeeze(string text)
+        {
+            return new string(text.Where(c => !char.IsWhiteSpace(c)).ToArray());
+        }
+
+        #endregion
+    }
+}
