@@ -22,17 +22,17 @@ namespace JW_Scheduler.ReportPrinters.Congregation
             JWSchedulerDataObject = jWSchedulerDataObject;
         }
 
-        public (bool success, List<string> attachments) SaveSchedule(bool sendIndividually, string templateFilePath, string outputFile, ReportFileFormats fileFormat)
+        public (bool success, List<string> attachments) SaveSchedule(bool sendIndividually, NameFormats nameFormat, string templateFilePath, string outputFile, ReportFileFormats fileFormat)
         {
             var attachments = new List<string>();
             try
             {
-                JWSchedulerDataObject.CurrentProgress = 0;
+                JWSchedulerDataObject.WaitingProgressPercent = 0;
 
                 _ = 100d / JWSchedulerDataObject.FieldServiceGroupsListWithUnassigned.Count();
 
                 var mainDocument = new Document();
-                var currentAssignedTerritories = JWSchedulerDataObject.Territories.Where(x => x.DateAssigned != null && x.DateCompleted == null && x.PublisherID > 0).ToList();
+                var currentAssignedTerritories = JWSchedulerDataObject.TerritoryAssignmentsList.Where(x => x.DateAssigned != null && x.DateCompleted == null && (x.PublisherID > 0 || x.FieldServiceGroupID > 0)).ToList();
 
                 if (currentAssignedTerritories.Count == 0)
                 {
@@ -58,7 +58,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                     var persons = JWSchedulerDataObject.Persons
                         .Where(x => x.FieldServiceGroupID == group.ID && currentAssignedTerritories.Any(y => y.PublisherID == x.PersonID)).ToList();
 
-                    var territories = currentAssignedTerritories.Where(x => persons.Any(y => y.PersonID == x.PublisherID && y.FieldServiceGroupID == group.ID)).ToList();
+                    var territories = currentAssignedTerritories.Where(x => persons.Any(y => y.PersonID == x.PublisherID && y.FieldServiceGroupID == group.ID) || (x.PublisherID == 0 && x.FieldServiceGroupID == group.ID)).ToList();
 
                     if (territories.Count != 0)
                     {
@@ -96,15 +96,8 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                         foreach (var item in territories.OrderBy(x => x.DateAssigned))
                         {
-                            var terrNumber = item.DisplayNumber;
-                            if (item.TypeID != 0)
-                            {
-                                var terrTag = JWSchedulerDataObject.TerritoryTypes.FirstOrDefault(x => x.ID == item.TypeID);
-                                if (terrTag != null)
-                                {
-                                    terrNumber = terrTag.Code + "-" + item.DisplayNumber;
-                                }
-                            }
+                            var terrNumber = JWSchedulerDataObject.GetTerritoryNumber(item.TerritoryID);
+                            var assignedTo = item.PublisherID > 0 ? JWSchedulerDataObject.GetPersonName(item.PublisherID, nameFormat) : JWSchedulerDataObject.GetFieldServiceGroupName(item.FieldServiceGroupID);
 
                             // Check if it is the first time adding to table
                             if (rowCounter == 1)
@@ -112,7 +105,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                                 // Add to first row the terr number, assigned person, and date assigned
                                 table1.Rows[rowCounter].Cells[0].Paragraphs[0].Text = terrNumber;
 
-                                table1.Rows[rowCounter].Cells[1].Paragraphs[0].Text = JWSchedulerDataObject.GetPersonDisplayName(item.PublisherID);
+                                table1.Rows[rowCounter].Cells[1].Paragraphs[0].Text = assignedTo;
 
                                 TextRange tr = table1.Rows[rowCounter].Cells[2].Paragraphs[0].AppendText(item.DateAssigned.Value.ToString(JWSchedulerDataObject.Settings.ShortDateFormat));
                                 tr.CharacterFormat.FontSize = 12;
@@ -142,7 +135,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                                 TextRange tr = paragraph.AppendText(terrNumber);
                                 tr.CharacterFormat.FontSize = 12;
 
-                                tr = paragraph2.AppendText(JWSchedulerDataObject.GetPersonDisplayName(item.PublisherID));
+                                tr = paragraph2.AppendText(assignedTo);
                                 tr.CharacterFormat.FontSize = 12;
 
                                 tr = paragraph3.AppendText(item.DateAssigned.Value.ToString(JWSchedulerDataObject.Settings.ShortDateFormat));
