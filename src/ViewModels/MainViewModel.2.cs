@@ -17,7 +17,6 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Input;
 using Application = System.Windows.Application;
-using JWLibraryDatabaseHelper;
 using JW_Scheduler.Models;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.UI_Objects.Enums;

@@ -190,14 +190,6 @@ namespace JW_Scheduler.ViewModels
 
         #region Delete congregation data
 
-        public ICommand DeleteCongregation
-        {
-            get
-            {
-                return new RelayCommand(new Action(DeleteCongregationExecute), new Func<bool>(CanDeleteCongregationExecute));
-            }
-        }
-
         private bool CanDeleteCongregationExecute()
         {
             return !String.IsNullOrWhiteSpace(JWSchedulerDataObject?.Congregation?.ID);

@@ -1,7 +1,6 @@
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
-using JW_Scheduler.Services;
 using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.ViewModels.AppViewModels;
 using JW_Scheduler.ViewModels.CongregationSharingViewModels;

@@ -11,7 +11,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
-using static JW_Scheduler.JWSchedulerDataObject;
+using static JW_Scheduler.Models.JWSchedulerDataObject;
 using JW_Scheduler.UI_Objects.Enums;
 
 namespace JW_Scheduler.ViewModels

@@ -8,7 +8,6 @@ using JW_Scheduler.ViewModels.CongregationViewModels;
 using JW_Scheduler.ViewModels.TerritoriesViewModels;
 using JW_Scheduler.Views.OtherViews;
 using MicroMvvm;
-using ScheduleXML;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -17,7 +16,6 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Threading;
 using ThinkGeo.Core;
-using WPFCalendar;
 
 namespace JW_Scheduler.ViewModels
 {
