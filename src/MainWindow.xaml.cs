@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.Windows;
+using JW_Scheduler.ViewModels;
 
 namespace JW_Scheduler
 {
@@ -10,6 +11,10 @@ namespace JW_Scheduler
         public MainWindow()
         {
             InitializeComponent();
+
+            // MainViewModel is internal: set from here. Its constructor loads the data, creates the view models
+            // and hooks this window's Loaded and Closing events.
+            DataContext = new MainViewModel();
         }
     }
 }

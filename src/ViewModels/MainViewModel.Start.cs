@@ -473,6 +473,325 @@ namespace JW_Scheduler.ViewModels
         }
         #endregion
 
+        #region Quick step, dialogs
+        private bool _isProcessingQuickStep;
+        /// <summary>
+        /// True while a quick step (dialog, e-mails, printing) is being prepared
+        /// </summary>
+        public bool IsProcessingQuickStep
+        {
+            get { return _isProcessingQuickStep; }
+            set
+            {
+                if (!Equals(_isProcessingQuickStep, value))
+                {
+                    _isProcessingQuickStep = value;
+                    RaisePropertyChanged("IsProcessingQuickStep");
+                }
+            }
+        }
+
+        private QuickStepOptions _quickStepOption;
+        /// <summary>
+        /// Whether the quick step dialog asks for a month, a range of months or weeks
+        /// </summary>
+        public QuickStepOptions QuickStepOption
+        {
+            get { return _quickStepOption; }
+            set
+            {
+                if (!Equals(_quickStepOption, value))
+                {
+                    _quickStepOption = value;
+                    RaisePropertyChanged("QuickStepOption");
+                }
+            }
+        }
+
+        private Month _quickStepSelectedMonth;
+        /// <summary>
+        /// The month chosen in the quick step dialog; choosing one fills QuickStepWeeks
+        /// </summary>
+        public Month QuickStepSelectedMonth
+        {
+            get { return _quickStepSelectedMonth; }
+            set
+            {
+                if (!Equals(_quickStepSelectedMonth, value))
+                {
+                    _quickStepSelectedMonth = value;
+                    RaisePropertyChanged("QuickStepSelectedMonth");
+                    SetQuickStepWeeks();
+                }
+            }
+        }
+
+        private Month _quickStepSelectedStartMonth;
+        public Month QuickStepSelectedStartMonth
+        {
+            get { return _quickStepSelectedStartMonth; }
+            set
+            {
+                if (!Equals(_quickStepSelectedStartMonth, value))
+                {
+                    _quickStepSelectedStartMonth = value;
+                    RaisePropertyChanged("QuickStepSelectedStartMonth");
+                }
+            }
+        }
+
+        private Month _quickStepSelectedEndMonth;
+        public Month QuickStepSelectedEndMonth
+        {
+            get { return _quickStepSelectedEndMonth; }
+            set
+            {
+                if (!Equals(_quickStepSelectedEndMonth, value))
+                {
+                    _quickStepSelectedEndMonth = value;
+                    RaisePropertyChanged("QuickStepSelectedEndMonth");
+                }
+            }
+        }
+
+        private int _quickStepSelectedPublicTalkEmailType;
+        public int QuickStepSelectedPublicTalkEmailType
+        {
+            get { return _quickStepSelectedPublicTalkEmailType; }
+            set
+            {
+                if (!Equals(_quickStepSelectedPublicTalkEmailType, value))
+                {
+                    _quickStepSelectedPublicTalkEmailType = value;
+                    RaisePropertyChanged("QuickStepSelectedPublicTalkEmailType");
+                }
+            }
+        }
+
+        private int _quickStepSelectedQuickStepCLMReminderType;
+        public int QuickStepSelectedQuickStepCLMReminderType
+        {
+            get { return _quickStepSelectedQuickStepCLMReminderType; }
+            set
+            {
+                if (!Equals(_quickStepSelectedQuickStepCLMReminderType, value))
+                {
+                    _quickStepSelectedQuickStepCLMReminderType = value;
+                    RaisePropertyChanged("QuickStepSelectedQuickStepCLMReminderType");
+                }
+            }
+        }
+
+        private bool _quickStepCopyYourPublicTalkCoordinator;
+        public bool QuickStepCopyYourPublicTalkCoordinator
+        {
+            get { return _quickStepCopyYourPublicTalkCoordinator; }
+            set
+            {
+                if (!Equals(_quickStepCopyYourPublicTalkCoordinator, value))
+                {
+                    _quickStepCopyYourPublicTalkCoordinator = value;
+                    RaisePropertyChanged("QuickStepCopyYourPublicTalkCoordinator");
+                }
+            }
+        }
+
+        private bool _quickStepCopyTheirPublicTalkCoordinator;
+        public bool QuickStepCopyTheirPublicTalkCoordinator
+        {
+            get { return _quickStepCopyTheirPublicTalkCoordinator; }
+            set
+            {
+                if (!Equals(_quickStepCopyTheirPublicTalkCoordinator, value))
+                {
+                    _quickStepCopyTheirPublicTalkCoordinator = value;
+                    RaisePropertyChanged("QuickStepCopyTheirPublicTalkCoordinator");
+                }
+            }
+        }
+
+        private bool _quickStepEmergencyContactListCondensed;
+        public bool QuickStepEmergencyContactListCondensed
+        {
+            get { return _quickStepEmergencyContactListCondensed; }
+            set
+            {
+                if (!Equals(_quickStepEmergencyContactListCondensed, value))
+                {
+                    _quickStepEmergencyContactListCondensed = value;
+                    RaisePropertyChanged("QuickStepEmergencyContactListCondensed");
+                }
+            }
+        }
+
+        private bool _isProcessingOpenCongregation;
+        public bool IsProcessingOpenCongregation
+        {
+            get { return _isProcessingOpenCongregation; }
+            set
+            {
+                if (!Equals(_isProcessingOpenCongregation, value))
+                {
+                    _isProcessingOpenCongregation = value;
+                    RaisePropertyChanged("IsProcessingOpenCongregation");
+                }
+            }
+        }
+
+        private bool _alsoDeleteFromSharing;
+        /// <summary>
+        /// Chosen in the delete congregation dialog: also delete the congregation from the sharing server
+        /// </summary>
+        public bool AlsoDeleteFromSharing
+        {
+            get { return _alsoDeleteFromSharing; }
+            set
+            {
+                if (!Equals(_alsoDeleteFromSharing, value))
+                {
+                    _alsoDeleteFromSharing = value;
+                    RaisePropertyChanged("AlsoDeleteFromSharing");
+                }
+            }
+        }
+
+        private bool _alsoDisableApp;
+        /// <summary>
+        /// Chosen in the delete congregation dialog: also disable the publisher app
+        /// </summary>
+        public bool AlsoDisableApp
+        {
+            get { return _alsoDisableApp; }
+            set
+            {
+                if (!Equals(_alsoDisableApp, value))
+                {
+                    _alsoDisableApp = value;
+                    RaisePropertyChanged("AlsoDisableApp");
+                }
+            }
+        }
+
+        private string _closingViewMessage;
+        /// <summary>
+        /// What the closing window shows while the program saves and closes
+        /// </summary>
+        public string ClosingViewMessage
+        {
+            get { return _closingViewMessage; }
+            set
+            {
+                if (!Equals(_closingViewMessage, value))
+                {
+                    _closingViewMessage = value;
+                    RaisePropertyChanged("ClosingViewMessage");
+                }
+            }
+        }
+
+        private EmailAttachment _selectedEmailAttachment;
+        public EmailAttachment SelectedEmailAttachment
+        {
+            get { return _selectedEmailAttachment; }
+            set
+            {
+                if (!Equals(_selectedEmailAttachment, value))
+                {
+                    _selectedEmailAttachment = value;
+                    RaisePropertyChanged("SelectedEmailAttachment");
+                }
+            }
+        }
+
+        private string _password;
+        /// <summary>
+        /// The program password typed in to unlock the program
+        /// </summary>
+        public string Password
+        {
+            get { return _password; }
+            set
+            {
+                if (!Equals(_password, value))
+                {
+                    _password = value;
+                    RaisePropertyChanged("Password");
+                }
+            }
+        }
+
+        private string _betaProblemsFoundText;
+        public string BetaProblemsFoundText
+        {
+            get { return _betaProblemsFoundText; }
+            set
+            {
+                if (!Equals(_betaProblemsFoundText, value))
+                {
+                    _betaProblemsFoundText = value;
+                    RaisePropertyChanged("BetaProblemsFoundText");
+                }
+            }
+        }
+
+        private string _betaCommentsText;
+        public string BetaCommentsText
+        {
+            get { return _betaCommentsText; }
+            set
+            {
+                if (!Equals(_betaCommentsText, value))
+                {
+                    _betaCommentsText = value;
+                    RaisePropertyChanged("BetaCommentsText");
+                }
+            }
+        }
+
+        private string _firstName;
+        public string FirstName
+        {
+            get { return _firstName; }
+            set
+            {
+                if (!Equals(_firstName, value))
+                {
+                    _firstName = value;
+                    RaisePropertyChanged("FirstName");
+                }
+            }
+        }
+
+        private string _email;
+        public string Email
+        {
+            get { return _email; }
+            set
+            {
+                if (!Equals(_email, value))
+                {
+                    _email = value;
+                    RaisePropertyChanged("Email");
+                }
+            }
+        }
+
+        /// <summary>
+        /// The months offered in the quick step dialog
+        /// </summary>
+        public ObservableCollection<Month> QuickStepMonthsList { get; } = new ObservableCollection<Month>();
+
+        /// <summary>
+        /// The midweek meeting weeks of QuickStepSelectedMonth (SetQuickStepWeeks)
+        /// </summary>
+        public ObservableCollection<Week> QuickStepWeeks { get; } = new ObservableCollection<Week>();
+
+        /// <summary>
+        /// Files attached to the e-mail being written
+        /// </summary>
+        public ObservableCollection<EmailAttachment> EmailAttachments { get; } = new ObservableCollection<EmailAttachment>();
+        #endregion
+
         #region Navigation history
         /// <summary>
         /// The last views visited (UpdateNavigationHistory keeps at most five)

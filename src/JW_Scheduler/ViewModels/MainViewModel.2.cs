@@ -177,7 +177,7 @@ namespace JW_Scheduler.ViewModels
                 ClosingViewMessage = JWSchedulerDataObject.ProgramUI.ClosingViewMessageCreatingAutomaticBackup;
                 await Task.Run(() =>
                 {
-                    FileWriter.WriteAutomaticBackup(false);
+                    JWSchedulerDataObject.FileWriter.WriteAutomaticBackup(false);
                 });
             }
 

@@ -656,11 +656,11 @@ namespace JW_Scheduler.ViewModels
             RaisePropertyChanged("QuickStepWeeks");
         }
        
-        private void dnd() => FileWriter.ClearUpdatesFolder(false);
+        private void dnd() => JWSchedulerDataObject.FileWriter.ClearUpdatesFolder(false);
 
-        private void dne() => FileWriter.ClearAttachmentsFolder(false);
+        private void dne() => JWSchedulerDataObject.FileWriter.ClearAttachmentsFolder(false);
 
-        private void dnf() => FileWriter.ClearTempFolder(true);
+        private void dnf() => JWSchedulerDataObject.FileWriter.ClearTempFolder(true);
 
         private Task dng() => CongregationSharingViewModel.ProcessConnect(JWSchedulerDataObject?.Congregation?.ID, false);
 
@@ -680,6 +680,6 @@ namespace JW_Scheduler.ViewModels
             DataContext = this
         }.ShowDialog();
 
-        private void dno() => FileWriter.WriteAutomaticBackup(false);
+        private void dno() => JWSchedulerDataObject.FileWriter.WriteAutomaticBackup(false);
     }
 }

@@ -27,18 +27,18 @@ namespace JW_Scheduler.ViewModels
             EmailViewModel.ClearExistingEmails();
             QuickStepLoadEmailTemplate((int)EmailMessageTypes.AfterUpdatingTheMaintenancePage, (int)SpecificEmailMessageForAfterUpdatingTheMaintenancePage.MaintenanceTask);
 
-            var maintenanceTask = MaintenanceTasksList.FirstOrDefault(x => x.ID == ID);
+            var maintenanceTask = JWSchedulerDataObject.MaintenanceTasksList.FirstOrDefault(x => x.ID == ID);
 
             if (maintenanceTask != null)
             {
                 var personsToEmail = new List<Person>();
                 var assignedPersonsString = "";
 
-                foreach (var duty in DutiesList.Where(x => x.MaintenanceTaskID == maintenanceTask.ID))
+                foreach (var duty in JWSchedulerDataObject.DutiesList.Where(x => x.MaintenanceTaskID == maintenanceTask.ID))
                 {
                     if (duty.AssignTo == ScheduleAssignToTypes.IndividualBrother)
                     {
-                        var personToEmail = PersonsListHere.FirstOrDefault(x => x.PersonID == duty.AssignTo_Indv_PersonID);
+                        var personToEmail = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == duty.AssignTo_Indv_PersonID);
                         if (personToEmail != null && !personsToEmail.Contains(personToEmail))
                         {
                             personsToEmail.Add(personToEmail);
@@ -46,7 +46,7 @@ namespace JW_Scheduler.ViewModels
                     }
                     else if (duty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                     {
-                        var personToEmail = PersonsListHere.FirstOrDefault(x => x.PersonID == duty.AssignTo_Group_OverseerPersonID);
+                        var personToEmail = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == duty.AssignTo_Group_OverseerPersonID);
                         if (personToEmail != null && !personsToEmail.Contains(personToEmail))
                         {
                             personsToEmail.Add(personToEmail);
@@ -54,13 +54,13 @@ namespace JW_Scheduler.ViewModels
                     }
                     else if (duty.AssignTo == ScheduleAssignToTypes.OtherGroup)
                     {
-                        var otherGroup = OtherGroupsList.FirstOrDefault(x => x.ID == duty.AssignTo_OtherGroups_OtherGroupID);
+                        var otherGroup = JWSchedulerDataObject.OtherGroupsList.FirstOrDefault(x => x.ID == duty.AssignTo_OtherGroups_OtherGroupID);
 
                         if (otherGroup != null)
                         {
                             foreach (var personID in otherGroup.PersonsInGroup)
                             {
-                                var personToEmail = PersonsListHere.FirstOrDefault(x => x.PersonID == personID);
+                                var personToEmail = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == personID);
                                 if (personToEmail != null && !personsToEmail.Contains(personToEmail))
                                 {
                                     personsToEmail.Add(personToEmail);
@@ -130,7 +130,7 @@ namespace JW_Scheduler.ViewModels
                 {
                     if (QuickStepCopyTheirPublicTalkCoordinator)
                     {
-                        var speakerCongregation = PublicSpeakerCongregationsList.FirstOrDefault(x => x.ID == speaker.CongregationID);
+                        var speakerCongregation = JWSchedulerDataObject.PublicSpeakerCongregationsList.FirstOrDefault(x => x.ID == speaker.CongregationID);
 
                         if (speakerCongregation != null)
                         {
@@ -139,7 +139,7 @@ namespace JW_Scheduler.ViewModels
                                 var newPtcPerson = new Person()
                                 {
                                     CongregationID = speakerCongregation.ID,
-                                    PersonID = PersonsNextID(),
+                                    PersonID = JWSchedulerDataObject.PersonsNextID(),
 
                                     FirstName = speakerCongregation.PTCFirstName,
                                     LastName = speakerCongregation.PTCLastName,
@@ -154,22 +154,22 @@ namespace JW_Scheduler.ViewModels
                             }
                             else if (!string.IsNullOrWhiteSpace(speaker.Email) && !string.IsNullOrWhiteSpace(speakerCongregation.PTCEmail) && speaker.Email.ToUpper() == speakerCongregation.PTCEmail.ToUpper())
                             {
-                                errorString += Environment.NewLine + Environment.NewLine + "Public Talk Coordinator Email is the same as the Public Speaker Email (" + ProgramUI.NeighborCongregation + ")" + Environment.NewLine + ProgramUI.NoPublicTalkCoordinatorFoundMessage;
+                                errorString += Environment.NewLine + Environment.NewLine + "Public Talk Coordinator Email is the same as the Public Speaker Email (" + JWSchedulerDataObject.ProgramUI.NeighborCongregation + ")" + Environment.NewLine + JWSchedulerDataObject.ProgramUI.NoPublicTalkCoordinatorFoundMessage;
                             }
                             else
                             {
-                                errorString += Environment.NewLine + Environment.NewLine + ProgramUI.NoPublicTalkCoordinatorFound + " (" + ProgramUI.NeighborCongregation + ")" + Environment.NewLine + ProgramUI.NoPublicTalkCoordinatorFoundMessage;
+                                errorString += Environment.NewLine + Environment.NewLine + JWSchedulerDataObject.ProgramUI.NoPublicTalkCoordinatorFound + " (" + JWSchedulerDataObject.ProgramUI.NeighborCongregation + ")" + Environment.NewLine + JWSchedulerDataObject.ProgramUI.NoPublicTalkCoordinatorFoundMessage;
                             }
                         }
                         else
                         {
-                            errorString += Environment.NewLine + Environment.NewLine + ProgramUI.NoPublicTalkCoordinatorFound + " (" + ProgramUI.NeighborCongregation + ")" + Environment.NewLine + ProgramUI.NoPublicTalkCoordinatorFoundMessage;
+                            errorString += Environment.NewLine + Environment.NewLine + JWSchedulerDataObject.ProgramUI.NoPublicTalkCoordinatorFound + " (" + JWSchedulerDataObject.ProgramUI.NeighborCongregation + ")" + Environment.NewLine + JWSchedulerDataObject.ProgramUI.NoPublicTalkCoordinatorFoundMessage;
                         }
                     }
 
                     if (QuickStepCopyYourPublicTalkCoordinator)
                     {
-                        var myPtcPerson = PersonsListHere.FirstOrDefault(x => x.PersonID == Congregation.PublicTalkCoordinatorPersonID);
+                        var myPtcPerson = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.PublicTalkCoordinatorPersonID);
 
                         if (myPtcPerson != null)
                         {
@@ -177,17 +177,17 @@ namespace JW_Scheduler.ViewModels
                             var LastName = myPtcPerson.LastName;
                             var Email = myPtcPerson.Email;
 
-                            if (CongregationSchedule.UseCongregationPublicTalksEmail && !string.IsNullOrWhiteSpace(CongregationSchedule.CongregationPublicTalksEmail))
+                            if (JWSchedulerDataObject.CongregationSchedule.UseCongregationPublicTalksEmail && !string.IsNullOrWhiteSpace(JWSchedulerDataObject.CongregationSchedule.CongregationPublicTalksEmail))
                             {
-                                Email = CongregationSchedule.CongregationPublicTalksEmail;
+                                Email = JWSchedulerDataObject.CongregationSchedule.CongregationPublicTalksEmail;
                             }
 
                             if (!string.IsNullOrWhiteSpace(FirstName) && !string.IsNullOrWhiteSpace(Email) && (string.IsNullOrWhiteSpace(speaker.Email) || speaker.Email.ToUpper() != Email.ToUpper()))
                             {
                                 var newPtcPerson = new Person()
                                 {
-                                    CongregationID = Congregation.ID,
-                                    PersonID = PersonsNextID(),
+                                    CongregationID = JWSchedulerDataObject.Congregation.ID,
+                                    PersonID = JWSchedulerDataObject.PersonsNextID(),
 
                                     FirstName = FirstName,
                                     LastName = LastName,
@@ -202,11 +202,11 @@ namespace JW_Scheduler.ViewModels
                             }
                             else if (!string.IsNullOrWhiteSpace(speaker.Email) && !string.IsNullOrWhiteSpace(Email) && speaker.Email.ToUpper() == Email.ToUpper())
                             {
-                                errorString += Environment.NewLine + Environment.NewLine + "Your Public Talk Coordinator Email is the same as the Public Speaker Email (" + ProgramUI.NeighborCongregation + ")" + Environment.NewLine + ProgramUI.NoPublicTalkCoordinatorFoundMessage;
+                                errorString += Environment.NewLine + Environment.NewLine + "Your Public Talk Coordinator Email is the same as the Public Speaker Email (" + JWSchedulerDataObject.ProgramUI.NeighborCongregation + ")" + Environment.NewLine + JWSchedulerDataObject.ProgramUI.NoPublicTalkCoordinatorFoundMessage;
                             }
                             else
                             {
-                                errorString += Environment.NewLine + Environment.NewLine + ProgramUI.NoPublicTalkCoordinatorFound + " (" + Congregation.Name + ")";
+                                errorString += Environment.NewLine + Environment.NewLine + JWSchedulerDataObject.ProgramUI.NoPublicTalkCoordinatorFound + " (" + JWSchedulerDataObject.Congregation.Name + ")";
                             }
                         }
                     }
@@ -293,14 +293,14 @@ namespace JW_Scheduler.ViewModels
 
                 if (QuickStepCopyTheirPublicTalkCoordinator && speaker != null)
                 {
-                    var speakerCongregation = PublicSpeakerCongregationsList.FirstOrDefault(x => x.ID == speaker.CongregationID);
+                    var speakerCongregation = JWSchedulerDataObject.PublicSpeakerCongregationsList.FirstOrDefault(x => x.ID == speaker.CongregationID);
 
                     if (speakerCongregation != null && !string.IsNullOrWhiteSpace(speakerCongregation.Name) && !string.IsNullOrWhiteSpace(speakerCongregation.PTCEmail))
                     {
                         var newPtcPerson = new Person()
                         {
                             CongregationID = speakerCongregation.ID,
-                            PersonID = PersonsNextID(),
+                            PersonID = JWSchedulerDataObject.PersonsNextID(),
 
                             FirstName = speakerCongregation.PTCFirstName,
                             LastName = speakerCongregation.PTCLastName,
@@ -315,13 +315,13 @@ namespace JW_Scheduler.ViewModels
                     }
                     else
                     {
-                        errorString += Environment.NewLine + Environment.NewLine + ProgramUI.NoPublicTalkCoordinatorFound + " (" + ProgramUI.NeighborCongregation + ")" + Environment.NewLine + ProgramUI.NoPublicTalkCoordinatorFoundMessage;
+                        errorString += Environment.NewLine + Environment.NewLine + JWSchedulerDataObject.ProgramUI.NoPublicTalkCoordinatorFound + " (" + JWSchedulerDataObject.ProgramUI.NeighborCongregation + ")" + Environment.NewLine + JWSchedulerDataObject.ProgramUI.NoPublicTalkCoordinatorFoundMessage;
                     }
                 }
 
                 if (QuickStepCopyYourPublicTalkCoordinator)
                 {
-                    var myPtcPerson = PersonsListHere.FirstOrDefault(x => x.PersonID == Congregation.PublicTalkCoordinatorPersonID);
+                    var myPtcPerson = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.PublicTalkCoordinatorPersonID);
 
                     if (myPtcPerson != null)
                     {
@@ -329,17 +329,17 @@ namespace JW_Scheduler.ViewModels
                         var LastName = myPtcPerson.LastName;
                         var Email = myPtcPerson.Email;
 
-                        if (CongregationSchedule.UseCongregationPublicTalksEmail && !string.IsNullOrWhiteSpace(CongregationSchedule.CongregationPublicTalksEmail))
+                        if (JWSchedulerDataObject.CongregationSchedule.UseCongregationPublicTalksEmail && !string.IsNullOrWhiteSpace(JWSchedulerDataObject.CongregationSchedule.CongregationPublicTalksEmail))
                         {
-                            Email = CongregationSchedule.CongregationPublicTalksEmail;
+                            Email = JWSchedulerDataObject.CongregationSchedule.CongregationPublicTalksEmail;
                         }
 
                         if (!string.IsNullOrWhiteSpace(FirstName) && !string.IsNullOrWhiteSpace(Email))
                         {
                             var newPtcPerson = new Person()
                             {
-                                CongregationID = Congregation.ID,
-                                PersonID = PersonsNextID(),
+                                CongregationID = JWSchedulerDataObject.Congregation.ID,
+                                PersonID = JWSchedulerDataObject.PersonsNextID(),
 
                                 FirstName = FirstName,
                                 LastName = LastName,
@@ -354,7 +354,7 @@ namespace JW_Scheduler.ViewModels
                         }
                         else
                         {
-                            errorString += Environment.NewLine + Environment.NewLine + ProgramUI.NoPublicTalkCoordinatorFound + " (" + Congregation.Name + ")";
+                            errorString += Environment.NewLine + Environment.NewLine + JWSchedulerDataObject.ProgramUI.NoPublicTalkCoordinatorFound + " (" + JWSchedulerDataObject.Congregation.Name + ")";
                         }
                     }
                 }
@@ -541,7 +541,7 @@ namespace JW_Scheduler.ViewModels
             var personsToEmail = new List<Person>();
             foreach (var publicTalkCoordinator in EmailViewModel.EmailToPersonsFilteredList)
             {
-                if (AssignmentsList.Any(x => x.Date.Date >= DateTime.Now.Date && x.Type == AssignmentTypes.Speaker && x.PublicSpeakerCongregationID == publicTalkCoordinator.CongregationID && !x.SpeakerConfirmed))
+                if (JWSchedulerDataObject.AssignmentsList.Any(x => x.Date.Date >= DateTime.Now.Date && x.Type == AssignmentTypes.Speaker && x.PublicSpeakerCongregationID == publicTalkCoordinator.CongregationID && !x.SpeakerConfirmed))
                 {
                     if (publicTalkCoordinator != null && !personsToEmail.Contains(publicTalkCoordinator))
                     {
@@ -571,7 +571,7 @@ namespace JW_Scheduler.ViewModels
         void QuickStepSendPublicTalkCoordinatorEmailExecute(string congregationID)
         {
             ResetEmailToFilters();
-            var publicSpeakerCongregation = PublicSpeakerCongregationsList.FirstOrDefault(x => x.ID == congregationID);
+            var publicSpeakerCongregation = JWSchedulerDataObject.PublicSpeakerCongregationsList.FirstOrDefault(x => x.ID == congregationID);
 
             if (publicSpeakerCongregation != null)
             {

@@ -32,17 +32,17 @@ namespace JW_Scheduler.ViewModels
                 //Clear Updates, Attachments, Temp Folders on Startup -----
                 _ = Task.Run(() =>
                 {
-                    FileWriter.ClearUpdatesFolder(false);
+                    JWSchedulerDataObject.FileWriter.ClearUpdatesFolder(false);
                 });
 
                 _ = Task.Run(() =>
                 {
-                    FileWriter.ClearAttachmentsFolder(false);
+                    JWSchedulerDataObject.FileWriter.ClearAttachmentsFolder(false);
                 });
 
                 _ = Task.Run(() =>
                 {
-                    FileWriter.ClearTempFolder(true);
+                    JWSchedulerDataObject.FileWriter.ClearTempFolder(true);
                 });
 
                 _startupLog += MainWindow.StartupStopwatch.Elapsed.ToString(ProgramConstants.STARTUP_LOG_TIME_FORMAT) + ": Cleared Updates, Attachments, Temp Folders" + Environment.NewLine;
