@@ -4,9 +4,7 @@ using Google.Cloud.Firestore;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.Views.AppViews;
 using JW_Scheduler.Views.CongregationViews;
-using JW_Scheduler.Views.MeViews;
 using JW_Scheduler.Views.OtherViews;
 using MicroMvvm;
 using Microsoft.Identity.Client;
@@ -179,7 +177,7 @@ namespace JW_Scheduler.ViewModels
                 ClosingViewMessage = JWSchedulerDataObject.ProgramUI.ClosingViewMessageCreatingAutomaticBackup;
                 await Task.Run(() =>
                 {
-                    FileWriter.WriteAutomaticBackup(false);
+                    JWSchedulerDataObject.FileWriter.WriteAutomaticBackup(false);
                 });
             }
 
