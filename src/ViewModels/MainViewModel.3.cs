@@ -5,6 +5,7 @@ using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.ViewModels;
 using JW_Scheduler.ViewModels.AppViewModels;
 using JW_Scheduler.Views;
+using JW_Scheduler.Views.AppViews;
 using JW_Scheduler.Views.OtherViews;
 using MicroMvvm;
 using System;
@@ -342,7 +343,7 @@ namespace JW_Scheduler.ViewModels
             MainHeading = JWSchedulerDataObject.ProgramUI.TerritoriesListAndMap;
 
             // V4.0.0 RC19 - we will load other maps when this views loads
-            TerritoriesViewModel.StartMapLoading(max: 3);
+            TerritoriesViewModel.StartMapLoading(3);
 
             int halfDefaultColumnSizeOfView = (JWSchedulerDataObject.Settings.LastWindowWidth - 44 - 10 - 46) / 2;
 
@@ -393,7 +394,7 @@ namespace JW_Scheduler.ViewModels
         private void SelectTerritoriesMasterMapViewExecute()
         {
             // RC19 - Load multiple maps
-            TerritoriesMasterMapViewModel.StartMapLoading(max: 3);
+            TerritoriesMasterMapViewModel.StartMapLoading(3);
 
             MainHeading = JWSchedulerDataObject.ProgramUI.MasterTerritoryMap;
             UpdateNavigationHistory(AllViews.TerritoriesMasterMapView);
@@ -494,7 +495,7 @@ namespace JW_Scheduler.ViewModels
             // Give users a warning to them to remember the PIN when they view the app for the first time in the session
             if (JWSchedulerDataObject?.CongregationApp.AppEnabled == true
                 && JWSchedulerDataObject.AppConnector.AppStatus == AppStatus.Connected
-                && JWSchedulerDataObject.UserAccess.CongregationSharingAccess != CongregationSharingAccessLevel.None
+                && JWSchedulerDataObject.UserAccess.CongregationSharingAccess != ViewAccessTypes.None
                 && JWSchedulerDataObject.Settings.SeenCongregationPINMessage == false)
             {
                 AppCongregationPINReminderView appCongregationPINReminderView = new()

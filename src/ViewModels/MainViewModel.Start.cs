@@ -59,6 +59,9 @@ namespace JW_Scheduler.ViewModels
             _publicTalksLocalOpenPublicSpeakerSharingRequestEventHandler = new PropertyChangedEventHandler(PublicTalksLocalOpenPublicSpeakerSharingRequestEvent);
             _publicTalksLocalAwayPublicSpeakerSharingRequestEventHandler = new PropertyChangedEventHandler(PublicTalksAwayOpenPublicSpeakerSharingRequestEvent);
 
+            UpdateConnector = new UpdateConnector(JWSchedulerDataObject);
+            UpdateConnector.PropertyChanged += UpdateConnectorChanged;
+
             CreateViewModels();
             _startupLog += MainWindow.StartupStopwatch.Elapsed.ToString(ProgramConstants.STARTUP_LOG_TIME_FORMAT) + ": ViewModels Created" + Environment.NewLine;
 
@@ -77,6 +80,11 @@ namespace JW_Scheduler.ViewModels
         /// True when the program data loaded without errors (MainWindow_LoadedAsync only starts the program then)
         /// </summary>
         public bool LoadedSuccesfully { get; private set; }
+
+        /// <summary>
+        /// Checks for program updates (at start and after the password is entered); a found update opens the updates view
+        /// </summary>
+        public UpdateConnector UpdateConnector { get; private set; }
 
         private string _startupLog = "";
         #endregion
@@ -141,6 +149,8 @@ namespace JW_Scheduler.ViewModels
         public HelpViewModel HelpViewModel { get; private set; }
         public HelpRequestPersonalViewModel HelpRequestPersonalViewModel { get; private set; }
         public HelpOfferPersonalViewModel HelpOfferPersonalViewModel { get; private set; }
+        public HelpVideosViewModel HelpVideosViewModel { get; private set; }
+        public HelpTestimonialsViewModel HelpTestimonialsViewModel { get; private set; }
         public MeViewModel MeViewModel { get; private set; }
         public TasksViewModel TasksViewModel { get; private set; }
         public TasksUserViewModel TasksUserViewModel { get; private set; }

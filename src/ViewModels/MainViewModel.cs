@@ -58,7 +58,7 @@ namespace JW_Scheduler.ViewModels
             }
 
             // Clear current data.
-            await JWSchedulerDataObject.ClearCurrentDataAsync();
+            await JWSchedulerDataObject.ClearCurrentDataAsync(true);
 
             await Task.Run(() => DataMaintenance.PerformDataMaintenance(JWSchedulerDataObject));
 
@@ -78,7 +78,7 @@ namespace JW_Scheduler.ViewModels
 
             // Assign congregation.
             Congregation congregation = new Congregation() { ID = congregationID, Sample = true , LanguageCode = "E"};
-            await Task.Run(() => JWSchedulerDataObject.UpdateCongregation(congregation));
+            await Task.Run(() => JWSchedulerDataObject.UpdateCongregation(congregation, false));
 
             // Create sample data.
             await Task.Run(() => SampleCongregationGenerator.GenerateSampleData(JWSchedulerDataObject));
@@ -159,7 +159,7 @@ namespace JW_Scheduler.ViewModels
             {
                 if (JWSchedulerDataObject?.Congregation?.ID!= "")
                 {
-                    CustomWarningSmallView customWarningSmallView = new CustomWarningSmallView(JWSchedulerDataObject.ProgramUI.WarningRestoreCongregationOverwriteExisting, JWSchedulerDataObject.ProgramUI.AreYouSure)
+                    CustomWarningSmallView customWarningSmallView = new CustomWarningSmallView(JWSchedulerDataObject.ProgramUI.RestoreCongregationOverwriteExisting, JWSchedulerDataObject.ProgramUI.AreYouSure)
                     {
                         Owner = Application.Current.MainWindow,
                         DataContext = this
@@ -198,7 +198,7 @@ namespace JW_Scheduler.ViewModels
         private async void DeleteCongregationExecute()
         {
             // Get confirmation.
-            CustomWarningSmallView customWarningSmallView = new CustomWarningSmallView(JWSchedulerDataObject.ProgramUI.ConfirmDeleteCurrentCongregation, JWSchedulerDataObject.ProgramUI.AreYouSure)
+            CustomWarningSmallView customWarningSmallView = new CustomWarningSmallView(JWSchedulerDataObject.ProgramUI.ConfirmDeleteCongregationMessage, JWSchedulerDataObject.ProgramUI.AreYouSure)
             {
                 Owner = Application.Current.MainWindow,
                 DataContext = this
@@ -209,7 +209,7 @@ namespace JW_Scheduler.ViewModels
             }
 
             // Clear all data.
-            await JWSchedulerDataObject.ClearCurrentDataAsync();
+            await JWSchedulerDataObject.ClearCurrentDataAsync(true);
 
             // Return to Welcome view.
             SelectedViewModel = WelcomeViewModel;
@@ -578,7 +578,7 @@ namespace JW_Scheduler.ViewModels
             {
                 UpdateNavigationHistory(AllViews.CongregationFieldServiceReportView);
             }
-            CongregationFieldServiceReportViewModel.SelectedCongregationFieldServiceReport = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Month == DateTime.Now.Month.ToString() && x.Year == DateTime.Now.Year);
+            CongregationFieldServiceReportViewModel.SelectedCongregationFieldServiceReport = JWSchedulerDataObject.CongregationFieldServiceReports.FirstOrDefault(x => x.Date.Month == DateTime.Now.Month && x.Date.Year == DateTime.Now.Year);
             CongregationFieldServiceReportViewModel.SetAllData();
             SelectedViewModel = CongregationFieldServiceReportViewModel;
             SelectedMainView = MainViews.CongregationView;

@@ -4,6 +4,7 @@ using Google.Cloud.Firestore;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects.Enums;
+using JW_Scheduler.Views.AppViews;
 using JW_Scheduler.Views.CongregationViews;
 using JW_Scheduler.Views.OtherViews;
 using MicroMvvm;
@@ -56,7 +57,7 @@ namespace JW_Scheduler.ViewModels
                             await JWSchedulerDataObject.SharingConnector1.RemoveCongregationAndSharedData(JWSchedulerDataObject.Congregation.ID);
                         }
 
-                        CongregationSharingViewModel.DisconnectCongregation(SendMessage: false);
+                        CongregationSharingViewModel.DisconnectCongregation();
 
                         JWSchedulerDataObject.SharingConnector1.SharingStatus = SharingStatusTypes.NotConnected;
                     }
@@ -72,7 +73,7 @@ namespace JW_Scheduler.ViewModels
                             await JWSchedulerDataObject.SharingConnector.RemoveCongregationAndSharedData(JWSchedulerDataObject.Congregation.ID);
                         }
 
-                        CongregationSharingViewModel.DisconnectCongregation(SendMessage: false);
+                        CongregationSharingViewModel.DisconnectCongregation();
 
                         JWSchedulerDataObject.SharingConnector.SharingStatus = SharingStatusTypes.NotConnected;
                     }
@@ -90,7 +91,7 @@ namespace JW_Scheduler.ViewModels
                     }
                 }
 
-                await JWSchedulerDataObject.ClearCurrentDataAsync(ClearSharingData: true);
+                await JWSchedulerDataObject.ClearCurrentDataAsync(true);
 
                 JWSchedulerDataObject.Settings.SharedPersonID = 0;
                 JWSchedulerDataObject.Settings.JWSchedulerAccountPassword = "";

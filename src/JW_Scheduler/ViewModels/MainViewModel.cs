@@ -9,6 +9,7 @@ using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.ViewModels.CongregationViewModels;
 using JW_Scheduler.ViewModels.PrintingViewModels;
+using JW_Scheduler.Views.MeViews;
 using JW_Scheduler.Views.OtherViews;
 using JW_Scheduler.Views.ScheduleViews;
 using MicroMvvm;
@@ -130,7 +131,7 @@ internal partial class MainViewModel : ObservableObject
              date >= new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(-1);
              date = date.AddMonths(-1)) QuickStepMonthsList.Add(new Month
                 { Date = date, Number = date.Month, Name = date.Date.ToString("MMMM yyyy", JWSchedulerDataObject.CongregationLanguageCultureInfo) });
-        QuickStepSelectedMonth = QuickStepMonthsList.Where(x => x.IsCurrent).FirstOrDefault();
+        QuickStepSelectedMonth = QuickStepMonthsList.Where(x => x.Number == DateTime.Now.Month).FirstOrDefault();
         if (new QuickStepOptionsView
             {
                 Owner = Application.Current.MainWindow,
@@ -169,7 +170,7 @@ internal partial class MainViewModel : ObservableObject
              date >= new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(-1);
              date = date.AddMonths(-1)) QuickStepMonthsList.Add(new Month
                 { Date = date, Number = date.Month, Name = date.Date.ToString("MMMM yyyy", JWSchedulerDataObject.CongregationLanguageCultureInfo) });
-        QuickStepSelectedMonth = QuickStepMonthsList.Where(x => x.IsCurrent).FirstOrDefault();
+        QuickStepSelectedMonth = QuickStepMonthsList.Where(x => x.Number == DateTime.Now.Month).FirstOrDefault();
         if (new QuickStepOptionsView
             {
                 Owner = Application.Current.MainWindow,
@@ -208,7 +209,7 @@ internal partial class MainViewModel : ObservableObject
              date >= new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(-1);
              date = date.AddMonths(-1)) QuickStepMonthsList.Add(new Month
                 { Date = date, Number = date.Month, Name = date.Date.ToString("MMMM yyyy", JWSchedulerDataObject.CongregationLanguageCultureInfo) });
-        QuickStepSelectedMonth = QuickStepMonthsList.Where(x => x.IsCurrent).FirstOrDefault();
+        QuickStepSelectedMonth = QuickStepMonthsList.Where(x => x.Number == DateTime.Now.Month).FirstOrDefault();
         if (new QuickStepOptionsView
             {
                 Owner = Application.Current.MainWindow,

@@ -152,6 +152,10 @@ namespace JW_Scheduler.ViewModels
 
             HelpOfferPersonalViewModel = new HelpOfferPersonalViewModel(this.JWSchedulerDataObject);
 
+            HelpVideosViewModel = new HelpVideosViewModel(this.JWSchedulerDataObject);
+
+            HelpTestimonialsViewModel = new HelpTestimonialsViewModel(this.JWSchedulerDataObject);
+
             MeViewModel = new MeViewModel(this.JWSchedulerDataObject);
 
             TasksViewModel = new TasksViewModel(this.JWSchedulerDataObject);

@@ -38,7 +38,7 @@ namespace JW_Scheduler.ViewModels
                 {
                     if (duty.AssignTo == ScheduleAssignToTypes.IndividualBrother)
                     {
-                        var personToEmail = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == duty.AssignTo_Indv_PersonID);
+                        var personToEmail = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == duty.UserID);
                         if (personToEmail != null && !personsToEmail.Contains(personToEmail))
                         {
                             personsToEmail.Add(personToEmail);
@@ -46,7 +46,7 @@ namespace JW_Scheduler.ViewModels
                     }
                     else if (duty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                     {
-                        var personToEmail = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == duty.AssignTo_Group_OverseerPersonID);
+                        var personToEmail = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.FieldServiceGroupID == duty.UserID && x.GroupResponsibility == GroupResponsibilities.Overseer);
                         if (personToEmail != null && !personsToEmail.Contains(personToEmail))
                         {
                             personsToEmail.Add(personToEmail);
@@ -54,13 +54,13 @@ namespace JW_Scheduler.ViewModels
                     }
                     else if (duty.AssignTo == ScheduleAssignToTypes.OtherGroup)
                     {
-                        var otherGroup = JWSchedulerDataObject.OtherGroupsList.FirstOrDefault(x => x.ID == duty.AssignTo_OtherGroups_OtherGroupID);
+                        var otherGroup = JWSchedulerDataObject.OtherGroupsList.FirstOrDefault(x => x.ID == duty.UserID);
 
                         if (otherGroup != null)
                         {
                             foreach (var personID in otherGroup.PersonsInGroup)
                             {
-                                var personToEmail = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == personID);
+                                var personToEmail = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.ID == personID);
                                 if (personToEmail != null && !personsToEmail.Contains(personToEmail))
                                 {
                                     personsToEmail.Add(personToEmail);

@@ -4,6 +4,7 @@ using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.ViewModels.OtherViewModels;
 using JW_Scheduler.ViewModels.PrintingViewModels;
+using JW_Scheduler.Views.MeViews;
 using MicroMvvm;
 using System;
 using System.Data;
