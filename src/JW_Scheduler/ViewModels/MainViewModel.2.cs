@@ -6,7 +6,6 @@ using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.Views.AppViews;
 using JW_Scheduler.Views.CongregationViews;
-using JW_Scheduler.Views.MeViews;
 using JW_Scheduler.Views.OtherViews;
 using MicroMvvm;
 using Microsoft.Identity.Client;
@@ -58,7 +57,7 @@ namespace JW_Scheduler.ViewModels
                             await JWSchedulerDataObject.SharingConnector1.RemoveCongregationAndSharedData(JWSchedulerDataObject.Congregation.ID);
                         }
 
-                        CongregationSharingViewModel.DisconnectCongregation(SendMessage: false);
+                        CongregationSharingViewModel.DisconnectCongregation();
 
                         JWSchedulerDataObject.SharingConnector1.SharingStatus = SharingStatusTypes.NotConnected;
                     }
@@ -74,7 +73,7 @@ namespace JW_Scheduler.ViewModels
                             await JWSchedulerDataObject.SharingConnector.RemoveCongregationAndSharedData(JWSchedulerDataObject.Congregation.ID);
                         }
 
-                        CongregationSharingViewModel.DisconnectCongregation(SendMessage: false);
+                        CongregationSharingViewModel.DisconnectCongregation();
 
                         JWSchedulerDataObject.SharingConnector.SharingStatus = SharingStatusTypes.NotConnected;
                     }
@@ -92,7 +91,7 @@ namespace JW_Scheduler.ViewModels
                     }
                 }
 
-                await JWSchedulerDataObject.ClearCurrentDataAsync(ClearSharingData: true);
+                await JWSchedulerDataObject.ClearCurrentDataAsync(true);
 
                 JWSchedulerDataObject.Settings.SharedPersonID = 0;
                 JWSchedulerDataObject.Settings.JWSchedulerAccountPassword = "";
@@ -179,7 +178,7 @@ namespace JW_Scheduler.ViewModels
                 ClosingViewMessage = JWSchedulerDataObject.ProgramUI.ClosingViewMessageCreatingAutomaticBackup;
                 await Task.Run(() =>
                 {
-                    FileWriter.WriteAutomaticBackup(false);
+                    JWSchedulerDataObject.FileWriter.WriteAutomaticBackup(false);
                 });
             }
 

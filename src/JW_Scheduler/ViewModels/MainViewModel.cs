@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Google.Apis.Gmail.v1;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
@@ -132,7 +131,7 @@ internal partial class MainViewModel : ObservableObject
              date >= new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(-1);
              date = date.AddMonths(-1)) QuickStepMonthsList.Add(new Month
                 { Date = date, Number = date.Month, Name = date.Date.ToString("MMMM yyyy", JWSchedulerDataObject.CongregationLanguageCultureInfo) });
-        QuickStepSelectedMonth = QuickStepMonthsList.Where(x => x.IsCurrent).FirstOrDefault();
+        QuickStepSelectedMonth = QuickStepMonthsList.Where(x => x.Number == DateTime.Now.Month).FirstOrDefault();
         if (new QuickStepOptionsView
             {
                 Owner = Application.Current.MainWindow,
@@ -171,7 +170,7 @@ internal partial class MainViewModel : ObservableObject
              date >= new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(-1);
              date = date.AddMonths(-1)) QuickStepMonthsList.Add(new Month
                 { Date = date, Number = date.Month, Name = date.Date.ToString("MMMM yyyy", JWSchedulerDataObject.CongregationLanguageCultureInfo) });
-        QuickStepSelectedMonth = QuickStepMonthsList.Where(x => x.IsCurrent).FirstOrDefault();
+        QuickStepSelectedMonth = QuickStepMonthsList.Where(x => x.Number == DateTime.Now.Month).FirstOrDefault();
         if (new QuickStepOptionsView
             {
                 Owner = Application.Current.MainWindow,
@@ -210,7 +209,7 @@ internal partial class MainViewModel : ObservableObject
              date >= new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).AddMonths(-1);
              date = date.AddMonths(-1)) QuickStepMonthsList.Add(new Month
                 { Date = date, Number = date.Month, Name = date.Date.ToString("MMMM yyyy", JWSchedulerDataObject.CongregationLanguageCultureInfo) });
-        QuickStepSelectedMonth = QuickStepMonthsList.Where(x => x.IsCurrent).FirstOrDefault();
+        QuickStepSelectedMonth = QuickStepMonthsList.Where(x => x.Number == DateTime.Now.Month).FirstOrDefault();
         if (new QuickStepOptionsView
             {
                 Owner = Application.Current.MainWindow,

@@ -1,7 +1,6 @@
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
-using JW_Scheduler.Services;
 using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.ViewModels.AppViewModels;
 using JW_Scheduler.ViewModels.CongregationSharingViewModels;
@@ -152,6 +151,10 @@ namespace JW_Scheduler.ViewModels
             HelpRequestPersonalViewModel = new HelpRequestPersonalViewModel(this.JWSchedulerDataObject);
 
             HelpOfferPersonalViewModel = new HelpOfferPersonalViewModel(this.JWSchedulerDataObject);
+
+            HelpVideosViewModel = new HelpVideosViewModel(this.JWSchedulerDataObject);
+
+            HelpTestimonialsViewModel = new HelpTestimonialsViewModel(this.JWSchedulerDataObject);
 
             MeViewModel = new MeViewModel(this.JWSchedulerDataObject);
 
@@ -657,11 +660,11 @@ namespace JW_Scheduler.ViewModels
             RaisePropertyChanged("QuickStepWeeks");
         }
        
-        private void dnd() => FileWriter.ClearUpdatesFolder(false);
+        private void dnd() => JWSchedulerDataObject.FileWriter.ClearUpdatesFolder(false);
 
-        private void dne() => FileWriter.ClearAttachmentsFolder(false);
+        private void dne() => JWSchedulerDataObject.FileWriter.ClearAttachmentsFolder(false);
 
-        private void dnf() => FileWriter.ClearTempFolder(true);
+        private void dnf() => JWSchedulerDataObject.FileWriter.ClearTempFolder(true);
 
         private Task dng() => CongregationSharingViewModel.ProcessConnect(JWSchedulerDataObject?.Congregation?.ID, false);
 
@@ -681,6 +684,6 @@ namespace JW_Scheduler.ViewModels
             DataContext = this
         }.ShowDialog();
 
-        private void dno() => FileWriter.WriteAutomaticBackup(false);
+        private void dno() => JWSchedulerDataObject.FileWriter.WriteAutomaticBackup(false);
     }
 }

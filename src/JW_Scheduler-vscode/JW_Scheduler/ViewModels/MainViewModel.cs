@@ -8,7 +8,6 @@ using JW_Scheduler.ViewModels.CongregationViewModels;
 using JW_Scheduler.ViewModels.TerritoriesViewModels;
 using JW_Scheduler.Views.OtherViews;
 using MicroMvvm;
-using ScheduleXML;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -17,7 +16,6 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Threading;
 using ThinkGeo.Core;
-using WPFCalendar;
 
 namespace JW_Scheduler.ViewModels
 {
@@ -34,17 +32,17 @@ namespace JW_Scheduler.ViewModels
                 //Clear Updates, Attachments, Temp Folders on Startup -----
                 _ = Task.Run(() =>
                 {
-                    FileWriter.ClearUpdatesFolder(false);
+                    JWSchedulerDataObject.FileWriter.ClearUpdatesFolder(false);
                 });
 
                 _ = Task.Run(() =>
                 {
-                    FileWriter.ClearAttachmentsFolder(false);
+                    JWSchedulerDataObject.FileWriter.ClearAttachmentsFolder(false);
                 });
 
                 _ = Task.Run(() =>
                 {
-                    FileWriter.ClearTempFolder(true);
+                    JWSchedulerDataObject.FileWriter.ClearTempFolder(true);
                 });
 
                 _startupLog += MainWindow.StartupStopwatch.Elapsed.ToString(ProgramConstants.STARTUP_LOG_TIME_FORMAT) + ": Cleared Updates, Attachments, Temp Folders" + Environment.NewLine;
