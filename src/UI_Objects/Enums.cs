@@ -1,5 +1,5 @@
 // The program's enums. Where one enum stood under several names (ProgramStatuses, ProgramStatus, CongregationProgramStatuses,
-// DutyAssignedToTypes, CircuitStatus, Genders) or one member under several spellings, the callers use the one kept here.
+// DutyAssignedToTypes, CircuitStatus, Genders...) or one member under several spellings, the callers use the one kept here.
 namespace JW_Scheduler.UI_Objects.Enums
 {
     public enum NameFormats
@@ -758,12 +758,6 @@ namespace JW_Scheduler.UI_Objects.Enums
         NotRequested
     }
 
-    public enum CongregationEventTypes
-    {
-        CircuitOverseerVisit,
-        COVisit,
-        SpecialTalk
-    }
 
     public enum CongregationSharingViews
     {
@@ -852,11 +846,6 @@ namespace JW_Scheduler.UI_Objects.Enums
         StudentAndAssistant
     }
 
-    public enum AssignmentType
-    {
-        PublicTalk,
-        SourceTalk
-    }
 
     public enum GroupsAndFamiliesViews
     {
@@ -872,12 +861,6 @@ namespace JW_Scheduler.UI_Objects.Enums
         JWorg
     }
 
-    public enum AssignToTypes
-    {
-        Person,
-        FieldServiceGroup,
-        OtherGroup
-    }
 
     public enum CongregationViews
     {
@@ -1227,10 +1210,6 @@ namespace JW_Scheduler.UI_Objects.Enums
         Subtype2
     }
 
-    public enum ProgramTypes
-    {
-        Closed
-    }
 
     public enum PublicWitnessingViews
     {
@@ -1245,10 +1224,6 @@ namespace JW_Scheduler.UI_Objects.Enums
         Subtype3
     }
 
-    public enum AccessTypes
-    {
-        None
-    }
 
     public enum AllowSelfAssignTerritoriesOptions
     {
@@ -1272,12 +1247,6 @@ namespace JW_Scheduler.UI_Objects.Enums
         UserTasksView
     }
 
-    public enum TerritoryAssignmentTypes
-    {
-        Congregation,
-        Group,
-        Person
-    }
 
     public enum ApartmentBuildingTypes
     {
@@ -1379,10 +1348,6 @@ namespace JW_Scheduler.UI_Objects.Enums
         Week
     }
 
-    public enum DutyAssigneeTypes
-    {
-        Person
-    }
 
     public enum EmailToAssignFilterTypes
     {
@@ -1424,10 +1389,6 @@ namespace JW_Scheduler.UI_Objects.Enums
         LocalServer = -4
     }
 
-    public enum TerritoryAddressStatus
-    {
-        New
-    }
 
     public enum TerritoryAddressStatuses
     {
