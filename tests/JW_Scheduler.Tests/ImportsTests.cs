@@ -54,28 +54,7 @@ namespace JW_Scheduler.Tests
         /// <summary>The data object without its constructor (WPF DispatcherTimers), its collections created as its field initialisers would.</summary>
         private static JWSchedulerDataObject CreateDataObject()
         {
-            var dataObject = (JWSchedulerDataObject)RuntimeHelpers.GetUninitializedObject(typeof(JWSchedulerDataObject));
-            for (Type type = typeof(JWSchedulerDataObject); type != null && type != typeof(object); type = type.BaseType)
-            {
-                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    try
-                    {
-                        Type fieldType = field.FieldType;
-                        if (field.GetValue(dataObject) != null || fieldType.IsValueType || fieldType.IsAbstract || fieldType.IsInterface
-                            || fieldType == typeof(string) || (fieldType.Namespace ?? "").StartsWith("System.Windows")
-                            || fieldType.GetConstructor(Type.EmptyTypes) == null)
-                        {
-                            continue;
-                        }
-                        field.SetValue(dataObject, Activator.CreateInstance(fieldType));
-                    }
-                    catch (Exception)
-                    {
-                        // Windows-only field types stay null: the import code under test does not use them.
-                    }
-                }
-            }
+            var dataObject = TestData.CreateDataObject();
             return dataObject;
         }
 

@@ -47,7 +47,7 @@ namespace JW_Scheduler.Tests
 
         private static JWSchedulerDataObject CreateDataObject()
         {
-            var dataObject = (JWSchedulerDataObject)RuntimeHelpers.GetUninitializedObject(typeof(JWSchedulerDataObject));
+            var dataObject = TestData.CreateDataObject();
             dataObject.Settings = new Settings { DateFormat = "yyyy-MM-dd" };
             return dataObject;
         }

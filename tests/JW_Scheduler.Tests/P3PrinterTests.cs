@@ -366,29 +366,7 @@ namespace JW_Scheduler.Tests
 
         private static JWSchedulerDataObject CreateDataObject()
         {
-            var dataObject = (JWSchedulerDataObject)RuntimeHelpers.GetUninitializedObject(typeof(JWSchedulerDataObject));
-
-            for (Type type = typeof(JWSchedulerDataObject); type != null && type != typeof(object); type = type.BaseType)
-            {
-                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    try
-                    {
-                        Type fieldType = field.FieldType;
-                        if (field.GetValue(dataObject) != null || fieldType.IsValueType || fieldType.IsAbstract || fieldType.IsInterface
-                            || fieldType == typeof(string) || (fieldType.Namespace ?? "").StartsWith("System.Windows")
-                            || fieldType.GetConstructor(Type.EmptyTypes) == null)
-                        {
-                            continue;
-                        }
-                        field.SetValue(dataObject, Activator.CreateInstance(fieldType));
-                    }
-                    catch (Exception)
-                    {
-                        // A field of a Windows-only type (e.g. DispatcherTimer) stays null: the printers do not use it.
-                    }
-                }
-            }
+            var dataObject = TestData.CreateDataObject();
 
             dataObject.Congregation.Name = "Congregation Lund";
             dataObject.CongregationLanguageCultureInfo = CultureInfo.GetCultureInfo("en-US");

@@ -23,26 +23,6 @@ namespace JW_Scheduler.Tests
     {
         private static readonly CultureInfo English = CultureInfo.GetCultureInfo("en-US");
 
-        // Save and Print territory filters ("Haven't completed in 6/12 months"): last completion of a territory
-        [Fact]
-        public void TerritoryDateLastCompleted_IsTheLatestCompletion_IgnoringDeletedAndOpenAssignments()
-        {
-            var dataObject = (JWSchedulerDataObject)RuntimeHelpers.GetUninitializedObject(typeof(JWSchedulerDataObject));
-            dataObject.TerritoryAssignments = new ObservableCollection<TerritoryAssignment>
-            {
-                new TerritoryAssignment { TerritoryID = 5, DateAssigned = new DateTime(2024, 1, 1), DateCompleted = new DateTime(2024, 3, 1) },
-                new TerritoryAssignment { TerritoryID = 5, DateAssigned = new DateTime(2024, 4, 1), DateCompleted = new DateTime(2024, 6, 1) },
-                new TerritoryAssignment { TerritoryID = 5, DateAssigned = new DateTime(2024, 7, 1), DateCompleted = new DateTime(2024, 9, 1), Deleted = true },
-                new TerritoryAssignment { TerritoryID = 5, DateAssigned = new DateTime(2024, 10, 1) },
-                new TerritoryAssignment { TerritoryID = 6, DateAssigned = new DateTime(2024, 2, 1), DateCompleted = new DateTime(2024, 12, 1) },
-                new TerritoryAssignment { TerritoryID = 7, DateAssigned = new DateTime(2024, 2, 1) },
-            };
-
-            Assert.Equal(new DateTime(2024, 6, 1), dataObject.GetTerritoryDateLastCompleted(5));
-            Assert.Null(dataObject.GetTerritoryDateLastCompleted(7));
-            Assert.Null(dataObject.GetTerritoryDateLastCompleted(8));
-        }
-
         private static object CreateSaveAndPrintViewModel(JWSchedulerDataObject dataObject, ReportTypes reportType, Template selectedTemplate)
         {
             Type type = typeof(JWSchedulerDataObject).Assembly.GetType("JW_Scheduler.ViewModels.PrintingViewModels.SaveAndPrintViewModel");
@@ -61,7 +41,7 @@ namespace JW_Scheduler.Tests
         [Fact]
         public void ReportName_IsTheTemplateName_WithoutCustomMarkOrInvalidCharacters()
         {
-            var dataObject = (JWSchedulerDataObject)RuntimeHelpers.GetUninitializedObject(typeof(JWSchedulerDataObject));
+            var dataObject = TestData.CreateDataObject();
 
             Assert.DoesNotContain("/", (string)Call(CreateSaveAndPrintViewModel(dataObject, ReportTypes.FieldServiceGroups, new Template { Name = "* Groups A/B" }), "GetReportName"));
             Assert.Equal("Groups AB", Call(CreateSaveAndPrintViewModel(dataObject, ReportTypes.FieldServiceGroups, new Template { Name = "* Groups A/B" }), "GetReportName"));

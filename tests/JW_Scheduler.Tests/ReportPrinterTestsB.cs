@@ -253,7 +253,7 @@ namespace JW_Scheduler.Tests
         [Fact]
         public void TerritoryDateLastCompleted_IsTheLatestCompletionOfThatTerritory_IgnoringDeletedAndOpenAssignments()
         {
-            var data = (JWSchedulerDataObject)RuntimeHelpers.GetUninitializedObject(typeof(JWSchedulerDataObject));
+            var data = TestData.CreateDataObject();
             data.TerritoryAssignments = new ObservableCollection<TerritoryAssignment>
             {
                 new TerritoryAssignment { TerritoryID = 7, DateAssigned = new DateTime(2023, 1, 5), DateCompleted = new DateTime(2023, 4, 2) },
@@ -283,29 +283,7 @@ namespace JW_Scheduler.Tests
 
         private static JWSchedulerDataObject CreateDataObject()
         {
-            var dataObject = (JWSchedulerDataObject)RuntimeHelpers.GetUninitializedObject(typeof(JWSchedulerDataObject));
-
-            for (Type type = typeof(JWSchedulerDataObject); type != null && type != typeof(object); type = type.BaseType)
-            {
-                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    try
-                    {
-                        Type fieldType = field.FieldType;
-                        if (field.GetValue(dataObject) != null || fieldType.IsValueType || fieldType.IsAbstract || fieldType.IsInterface
-                            || fieldType == typeof(string) || (fieldType.Namespace ?? "").StartsWith("System.Windows")
-                            || fieldType.GetConstructor(Type.EmptyTypes) == null)
-                        {
-                            continue;
-                        }
-                        field.SetValue(dataObject, Activator.CreateInstance(fieldType));
-                    }
-                    catch (Exception)
-                    {
-                        // A field of a Windows-only type (e.g. DispatcherTimer) stays null: the printers do not use it.
-                    }
-                }
-            }
+            var dataObject = TestData.CreateDataObject();
 
             dataObject.Congregation.Name = "Congregation Lund";
             dataObject.CongregationLanguageCultureInfo = CultureInfo.GetCultureInfo("en-US");
