@@ -2,6 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using Google.Apis.Auth.OAuth2;
+using JW_Scheduler.DataConnection;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects.Enums;
@@ -277,6 +282,34 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                 RaisePropertyChanged("SendingStatus");
             }
         }
+
+        /// <summary>
+        /// Sends the e-mails (SendAllEmailsAsync).
+        /// </summary>
+        public ICommand SendAllEmails => new RelayCommand(SendAllEmailsExecute, () => Emails.Count > 0 && SendingStatus != EmailResultTypes.Sending);
+
+        private async void SendAllEmailsExecute()
+        {
+            SendingStatus = EmailResultTypes.Sending;
+            await SendAllEmailsAsync(new CancellationTokenSource());
+        }
+
+        /// <summary>
+        /// Sends a test message to the sender's own address (TestEmailAsync), signing in to Google first when sending from Gmail.
+        /// </summary>
+        public ICommand TestEmail => new RelayCommand(TestEmailExecute, () => SendingStatus != EmailResultTypes.Sending);
+
+        private async void TestEmailExecute()
+        {
+            SendingStatus = EmailResultTypes.Sending;
+            UserCredential userCredential = JWSchedulerDataObject.Settings.SendFromGmail ? await GoogleAccessConnector.AuthenticateGoogle(JWSchedulerDataObject.Settings.SenderEmail) : null;
+            await Task.Run(() => TestEmailAsync(userCredential));
+        }
+
+        /// <summary>
+        /// Loads the selected template into the e-mail (LoadEmailTemplateExecute); the parameter true adds it to the message.
+        /// </summary>
+        public ICommand LoadEmailTemplate => new RelayCommand<bool>(LoadEmailTemplateExecute);
 
         public string SendFromGoogleAuthenticatedStatusText => JWSchedulerDataObject.Settings.SendFromGmailSignedIn ? JWSchedulerDataObject.ProgramUI.SignedInSuccesfully : JWSchedulerDataObject.ProgramUI.NotSignedIn;
 
