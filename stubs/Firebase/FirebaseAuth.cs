@@ -1,6 +1,7 @@
 // Stand-in for the NuGet package FirebaseAuthentication.net (namespace Firebase.Auth), not served by
 // any registry here. A plain local sign-in service: SignInWithCustomTokenAsync accepts only tokens
-// issued by stubs/SignInServer (see StandInTokens.cs); e-mail/password sign-in always fails.
+// issued by stubs/SignInServer (see StandInTokens.cs); e-mail/password sign-in accepts only the phone app's
+// messaging account that src/Config.json names (FIREBASE_NW_PUBLISHER_MESSAGING_SERVER_EMAIL / _PW) and refuses any other.
 using System;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
@@ -31,7 +32,10 @@ namespace Firebase.Auth
         public async Task<FirebaseAuthLink> SignInWithEmailAndPasswordAsync(string email, string password)
         {
             await Task.Yield();
-            throw new FirebaseAuthException("OPERATION_NOT_ALLOWED: the stand-in sign-in service has no e-mail/password accounts.");
+            // STAND-IN VALUES, not an account of any real service: the same pair is in src/Config.json.
+            if (email == "messaging@nw-scheduler.local" && password == "nw-messaging-stand-in-password")
+                return new FirebaseAuthLink(email, "app");
+            throw new FirebaseAuthException("INVALID_PASSWORD: the stand-in sign-in service knows only the configured messaging account.");
         }
     }
 
