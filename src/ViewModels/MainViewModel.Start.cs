@@ -47,6 +47,14 @@ namespace JW_Scheduler.ViewModels
                 _startupLog += log;
             }
 
+            if (success)
+            {
+                // The registration key is checked against the loaded settings (e-mail) and congregation (ID)
+                JWSchedulerDataObject.SetFreeTrialExpiry();
+                (success, error) = JWSchedulerDataObject.LoadLocalRegistrationKey();
+                JWSchedulerDataObject.LoadConnections();
+            }
+
             if (!success)
             {
                 LogWriter.WriteErrorLog("MainViewModel() " + error);
