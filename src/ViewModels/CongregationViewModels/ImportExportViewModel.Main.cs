@@ -192,6 +192,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                 {
                     Process proc = new Process();
                     proc.StartInfo.FileName = dialog.FileName;
+                    proc.StartInfo.UseShellExecute = true;
                     proc.StartInfo.Verb = "";
                     try
                     {
@@ -342,6 +343,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                 {
                     Process proc = new Process();
                     proc.StartInfo.FileName = dialog.FileName;
+                    proc.StartInfo.UseShellExecute = true;
                     proc.StartInfo.Verb = "";
                     try
                     {

@@ -58,6 +58,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                 {
                     Process proc = new Process();
                     proc.StartInfo.FileName = dialog.FileName;
+                    proc.StartInfo.UseShellExecute = true;
                     proc.StartInfo.Verb = "";
                     try
                     {
@@ -158,6 +159,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                 {
                     Process proc = new Process();
                     proc.StartInfo.FileName = dialog.FileName;
+                    proc.StartInfo.UseShellExecute = true;
                     proc.StartInfo.Verb = "";
                     try
                     {
@@ -266,6 +268,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                 {
                     Process proc = new Process();
                     proc.StartInfo.FileName = dialog.FileName;
+                    proc.StartInfo.UseShellExecute = true;
                     proc.StartInfo.Verb = "";
                     try
                     {
@@ -347,6 +350,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                 {
                     Process proc = new Process();
                     proc.StartInfo.FileName = dialog.FileName;
+                    proc.StartInfo.UseShellExecute = true;
                     proc.StartInfo.Verb = "";
                     try
                     {
@@ -397,6 +401,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                 {
                     Process proc = new Process();
                     proc.StartInfo.FileName = dialog.FileName;
+                    proc.StartInfo.UseShellExecute = true;
                     proc.StartInfo.Verb = "";
                     try
                     {

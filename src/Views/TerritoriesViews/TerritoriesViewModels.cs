@@ -362,6 +362,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
                 Process CreatePublisherTagProcess = new Process();
 
                 CreatePublisherTagProcess.StartInfo.FileName = ProgramConstants.MAPS_FOLDER_NEW + SelectedTerritory.MapFileName;
+                CreatePublisherTagProcess.StartInfo.UseShellExecute = true;
                 CreatePublisherTagProcess.StartInfo.Verb = "";
 
                 try

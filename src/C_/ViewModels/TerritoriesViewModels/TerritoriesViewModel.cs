@@ -120,6 +120,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
                         {
                             Process process = new Process();
                             process.StartInfo.FileName = dialogSave.FileName;
+                            process.StartInfo.UseShellExecute = true;
                             process.StartInfo.Verb = "";
                             try
                             {

@@ -144,6 +144,7 @@ namespace JW_Scheduler.ViewModels.OtherViewModels
             Process folder = new Process();
 
             folder.StartInfo.FileName = ProgramConstants.ERROR_LOGS_FOLDER;
+            folder.StartInfo.UseShellExecute = true;
             folder.StartInfo.Verb = "";
 
             try
@@ -163,6 +164,7 @@ namespace JW_Scheduler.ViewModels.OtherViewModels
             Process folder = new Process();
 
             folder.StartInfo.FileName = ProgramConstants.DATA_MAINTENANCE_LOGS_FOLDER;
+            folder.StartInfo.UseShellExecute = true;
             folder.StartInfo.Verb = "";
 
             try
@@ -182,6 +184,7 @@ namespace JW_Scheduler.ViewModels.OtherViewModels
             Process folder = new Process();
 
             folder.StartInfo.FileName = ProgramConstants.DATA_EXPIRED_LOGS_FOLDER;
+            folder.StartInfo.UseShellExecute = true;
             folder.StartInfo.Verb = "";
 
             try
@@ -201,6 +204,7 @@ namespace JW_Scheduler.ViewModels.OtherViewModels
             Process folder = new Process();
 
             folder.StartInfo.FileName = ProgramConstants.DATA_ADD_UPDATE_DELETE_LOGS_FOLDER;
+            folder.StartInfo.UseShellExecute = true;
             folder.StartInfo.Verb = "";
 
             try

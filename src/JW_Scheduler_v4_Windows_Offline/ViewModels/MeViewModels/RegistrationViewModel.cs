@@ -1990,7 +1990,7 @@ namespace JW_Scheduler.ViewModels.MeViewModels
 
                 try
                 {
-                    System.Diagnostics.Process.Start(paymentLink);
+                    System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(paymentLink) { UseShellExecute = true });
                 }
                 catch (Exception)
                 {
@@ -2029,7 +2029,7 @@ namespace JW_Scheduler.ViewModels.MeViewModels
         {
             try
             {
-                System.Diagnostics.Process.Start(ProgramConstants.REFUND_POLICY_FILENAME);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(ProgramConstants.REFUND_POLICY_FILENAME) { UseShellExecute = true });
             }
             catch (Exception)
             {
@@ -2067,7 +2067,7 @@ namespace JW_Scheduler.ViewModels.MeViewModels
         {
             try
             {
-                System.Diagnostics.Process.Start(ProgramConstants.LICENSE_AGREEMENT_FILENAME);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(ProgramConstants.LICENSE_AGREEMENT_FILENAME) { UseShellExecute = true });
             }
             catch (Exception)
             {
@@ -2105,7 +2105,7 @@ namespace JW_Scheduler.ViewModels.MeViewModels
         {
             try
             {
-                System.Diagnostics.Process.Start(ProgramConstants.PRIVACY_POLICY_FILENAME);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(ProgramConstants.PRIVACY_POLICY_FILENAME) { UseShellExecute = true });
             }
             catch (Exception)
             {

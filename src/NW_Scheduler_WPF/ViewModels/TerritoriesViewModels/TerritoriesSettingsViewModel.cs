@@ -700,6 +700,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
             Process prc = new Process();
 
             prc.StartInfo.FileName = ProgramConstants.MAP_CACHE_FOLDER;
+            prc.StartInfo.UseShellExecute = true;
             prc.StartInfo.Verb = "";
             try
             {

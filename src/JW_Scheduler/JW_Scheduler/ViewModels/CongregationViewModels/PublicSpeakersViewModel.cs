@@ -555,6 +555,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                     {
                         Process process = new Process();
                         process.StartInfo.FileName = dlg.FileName;
+                        process.StartInfo.UseShellExecute = true;
                         process.StartInfo.Verb = "";
                         try
                         {

@@ -49,6 +49,7 @@ internal partial class SaveAndPrintViewModel : ObservableObject
             // open pdf
             Process proc = new();
             proc.StartInfo.FileName = outputFile;
+            proc.StartInfo.UseShellExecute = true;
             proc.StartInfo.Verb = "";
             try
             {
@@ -93,6 +94,7 @@ internal partial class SaveAndPrintViewModel : ObservableObject
                         // open pdf
                         Process proc = new();
                         proc.StartInfo.FileName = outputFile;
+                        proc.StartInfo.UseShellExecute = true;
                         proc.StartInfo.Verb = "";
                         try
                         {
