@@ -602,6 +602,17 @@ namespace JW_Scheduler.ViewModels
             JWSchedulerDataObject.FeedbackPositiveText = "";
         }
 
+        /// <summary>
+        /// Welcome's way on, once the user's first name and e-mail are entered: the first screen the start would choose
+        /// </summary>
+        public ICommand GetStarted
+        {
+            get
+            {
+                return new RelayCommand(new Action(SelectInitialViewModel));
+            }
+        }
+
         private void SelectInitialViewModel()
         {
             if (string.IsNullOrWhiteSpace(JWSchedulerDataObject.Settings.FirstName) || string.IsNullOrWhiteSpace(JWSchedulerDataObject.Settings.Email))
