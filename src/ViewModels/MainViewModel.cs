@@ -41,6 +41,14 @@ namespace JW_Scheduler.ViewModels
     {
         #region New Congregation fom sample data
 
+        public ICommand SampleCongregation
+        {
+            get
+            {
+                return new RelayCommand(new Action(SampleCongregationExecute));
+            }
+        }
+
         private async void SampleCongregationExecute()
         {
             // Check if data already exists.
@@ -189,6 +197,14 @@ namespace JW_Scheduler.ViewModels
         #endregion
 
         #region Delete congregation data
+
+        public ICommand DeleteCongregationCommand
+        {
+            get
+            {
+                return new RelayCommand(new Action(DeleteCongregation), new Func<bool>(CanDeleteCongregationExecute));
+            }
+        }
 
         private bool CanDeleteCongregationExecute()
         {
