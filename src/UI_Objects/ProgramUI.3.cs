@@ -18,6 +18,7 @@ namespace JW_Scheduler.UI_Objects
         public string CLMExplorer { get; set; }
         public string CSV { get; set; }
         public string Deckhand { get; set; }
+        public string OK { get; set; }
         public string Deny { get; set; }
         public string GoogleKML { get; set; }
         public string Hourglass { get; set; }
