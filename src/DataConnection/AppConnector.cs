@@ -77,7 +77,7 @@ namespace JW_Scheduler.DataConnection
                     (AuthenticationTokenResponse authenticationTokenResponse, string ErrorMessageStr) = await GetAuthenticationToken(appServer, congregationPIN);
                     if (authenticationTokenResponse.result == "NOT_ENABLED" || authenticationTokenResponse.result == "ENABLED")
                     {
-                        appStatus = (authenticationTokenResponse.result == "NOT_ENABLED") ? AppStatus.AppNotEnabled : AppStatus.AppEnabled;
+                        appStatus = (authenticationTokenResponse.result == "NOT_ENABLED") ? AppStatus.NoData : AppStatus.Connected;
                         ErrorMessage = "";
 
                         // CREATE DB USING THE TOKEN

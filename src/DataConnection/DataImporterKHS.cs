@@ -1560,7 +1560,7 @@ namespace JW_Scheduler.DataConnection
 
                                 if (!string.IsNullOrWhiteSpace(cLMAssignmentKHS.living1_theme))
                                 {
-                                    if (clmScheduleWeek.Living1Type == (int)LivingAsChristiansTypes.MyTurn)
+                                    if (clmScheduleWeek.Living1Type == (int)LivingTypes.MyTurn)
                                     {
                                         returnMessage += "   - Living 1 Theme: " + cLMAssignmentKHS.living1_theme + Environment.NewLine;
                                         clmScheduleWeek.Living1Theme = cLMAssignmentKHS.living1_theme;
@@ -1588,7 +1588,7 @@ namespace JW_Scheduler.DataConnection
                                 }
                                 if (!string.IsNullOrWhiteSpace(cLMAssignmentKHS.living2_theme))
                                 {
-                                    if (clmScheduleWeek.Living2Type == (int)LivingAsChristiansTypes.MyTurn)
+                                    if (clmScheduleWeek.Living2Type == (int)LivingTypes.MyTurn)
                                     {
                                         returnMessage += "   - Living 2 Theme: " + cLMAssignmentKHS.living2_theme + Environment.NewLine;
                                         clmScheduleWeek.Living2Theme = cLMAssignmentKHS.living2_theme;

@@ -34,7 +34,6 @@ namespace JW_Scheduler.Models
                         case UI_Objects.Enums.TerritoryAddressStatusTypes.Custom3: statusTypes.Add(CongregationApp.AppTerritoryMapCustom3ButtonText); break;
                         case UI_Objects.Enums.TerritoryAddressStatusTypes.Home: statusTypes.Add(CongregationLanguageUI.Home); break;
                         case UI_Objects.Enums.TerritoryAddressStatusTypes.NewFromPublisher: statusTypes.Add(CongregationLanguageUI.NewFromPublisher); break;
-                        case UI_Objects.Enums.TerritoryAddressStatusTypes.AtHome: statusTypes.Add(CongregationLanguageUI.AtHome); break;
                         case UI_Objects.Enums.TerritoryAddressStatusTypes.Completed: statusTypes.Add(CongregationLanguageUI.Completed); break;
                         case UI_Objects.Enums.TerritoryAddressStatusTypes.Uncompleted: statusTypes.Add(CongregationLanguageUI.NotCompleted); break;
                         default: statusTypes.Add(statusType.ToString()); break;

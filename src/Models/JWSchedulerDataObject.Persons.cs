@@ -26,6 +26,8 @@ namespace JW_Scheduler.Models
                     case EmailToPersonsFilterTypes.WhereMissingInformationOrEmergencyContacts:
                         // The group overseers and assistants are told about the persons in their group with missing information
                         return PersonsListHere.Where(x => x.GroupResponsibility == GroupResponsibilities.Overseer || x.GroupResponsibility == GroupResponsibilities.Assistant).ToList();
+                    case EmailToPersonsFilterTypes.Elders:
+                        return PersonsListHere.Where(x => x.Privilege == Privilege.E).ToList();
                     default:
                         return new List<Person>();
                 }

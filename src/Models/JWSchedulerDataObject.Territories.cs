@@ -456,7 +456,6 @@ namespace JW_Scheduler.Models
                         case UI_Objects.Enums.TerritoryAddressStatusTypes.Custom3: statusTypes.Add(CongregationApp.AppTerritoryMapCustom3ButtonText); break;
                         case UI_Objects.Enums.TerritoryAddressStatusTypes.Home: statusTypes.Add(ProgramUI.Home); break;
                         case UI_Objects.Enums.TerritoryAddressStatusTypes.NewFromPublisher: statusTypes.Add(ProgramUI.NewFromPublisher); break;
-                        case UI_Objects.Enums.TerritoryAddressStatusTypes.AtHome: statusTypes.Add(ProgramUI.AtHome); break;
                         case UI_Objects.Enums.TerritoryAddressStatusTypes.Completed: statusTypes.Add(ProgramUI.Completed); break;
                         case UI_Objects.Enums.TerritoryAddressStatusTypes.Uncompleted: statusTypes.Add(ProgramUI.NotCompleted); break;
                         default: statusTypes.Add(statusType.ToString()); break;

@@ -4,7 +4,8 @@ namespace JW_Scheduler.UI_Objects.Enums
 {
     public enum SpecificEmailMessageForAfterUpdatingTheMaintenancePage
     {
-        MaintenanceTask = 1
+        // In AssignmentsAndDuties, where the quick steps use 1 to 6 and 8 (upcoming maintenance tasks).
+        MaintenanceTask = 7
     }
 
     public enum SpecificEmailMessageForPublicTalks

@@ -194,13 +194,13 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum ScheduleAssignToTypes
     {
-        FieldServiceGroup,
+        // SelectedAssignToTypeIndex in the garden care and cleaning views: Person, Field service group, Other group.
+        // A duty assigned to one brother or publisher is assigned to a Person.
         Person,
+        FieldServiceGroup,
         OtherGroup,
         NeighborCongregation,
-        Congregation,
-        IndividualBrother,
-        Publisher
+        Congregation
     }
 
     public enum GroupResponsibilities
@@ -238,6 +238,8 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum EventTypes
     {
+        // The Events screen stores these through HelperMethods.IndexToEventType (ProgramUI.EventTypes is in its order).
+        // The circuit overseer's visit (the midweek meeting on Tuesday, the service talk, no CBS) is CircuitOverseer.
         None,
         MeetingDayChange,
         Assembly,
@@ -246,27 +248,18 @@ namespace JW_Scheduler.UI_Objects.Enums
         Memorial,
         NoMeeting,
         Other,
-        ServiceOverseerVisit,
-        Generic,
-        HoliDay,
-        MeetingCancel,
-        MidweekChange,
-        Normal,
-        OC,
-        Regular,
-        ServiceMeeting,
-        VisitingSpeakerDay
+        ServiceOverseerVisit
     }
 
     public enum PioneerStatusTypes
     {
-        None,
+        // Not a pioneer (a new Person's PioneerStatus), formerly also named None.
+        No,
         RegularPioneer,
         SpecialPioneer,
         AuxiliaryPioneer,
         FieldMissionary,
-        InactivePublisher,
-        No
+        InactivePublisher
     }
 
     public enum Gender
@@ -308,7 +301,6 @@ namespace JW_Scheduler.UI_Objects.Enums
         Custom1 = 5,
         Custom2 = 6,
         Custom3 = 7,
-        AtHome,
         Completed,
         Uncompleted
     }
@@ -433,12 +425,11 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum TerritoryTypes
     {
-        Phone,
-        Business,
-        LetterWriting,
+        // A territory made without a type is an in-person territory (the former Address / Territory names).
         InPerson,
-        Address,
-        Territory
+        Phone,
+        LetterWriting,
+        Business
     }
 
     public enum PublicSpeakerRequestStatus
@@ -490,26 +481,30 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum Privilege
     {
+        // PUB is the (baptised) publisher, formerly also named P and BP.
         None,
         E,
         MS,
         No,
         UBP,
-        PUB,
-        P,
-        BP
+        PUB
     }
 
     public enum EmailSpecialFilterTypes
     {
-        EveryoneInReport,
-        Everyone,
-        Elders,
-        MonthsReportsNotReceived,
-        PersonFieldServiceGroupOverseer,
-        PublicSpeaker,
-        PublicSpeakerCongregation,
-        PublicTalkCoordinatorsInReport
+        // EmailViewModel.SetEmailToPersonsFilteredList reads SelectedSpecialEmailFilter by these numbers (0 to 22).
+        Everyone = 0,
+        EveryoneInReport = 1,
+        PublicSpeaker = 10,
+        PublicSpeakerCongregation = 13,
+        PublicTalkCoordinatorsInReport = 14,
+        MonthsReportsNotReceived = 15,
+        OtherSharedPersonNotConnected = 16,
+        AppPersonNotConnected = 17,
+        AppPersonOldProgram = 19,
+        Elders = 20,
+        AppCircuitOverseerNotConnected = 21,
+        PersonFieldServiceGroupOverseer = 23
     }
 
     public enum PublicSpeakerSharingStatus
@@ -617,15 +612,14 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum AppStatus
     {
-        Connected,
-        Error,
-        AppServerNull,
-        CodeIncorrect,
+        // A connector that never connected is not connected. Connect's "ENABLED" is Connected, "NOT_ENABLED" is NoData.
+        NotConnected,
         Connecting,
+        Connected,
         NoData,
-        AppEnabled,
-        AppNotEnabled,
-        NotConnected
+        Error,
+        CodeIncorrect,
+        AppServerNull
     }
 
     public enum ApplyPartTypes
@@ -689,11 +683,12 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum COVisitTimeCategories
     {
-        Afternoon,
-        Evening,
-        Lunch,
+        // COVisitSchedulePrinter: the table row is the category + 1, the rows in the order of the day.
         Morning,
-        EveningMeal
+        Lunch,
+        Afternoon,
+        EveningMeal,
+        Evening
     }
 
     public enum QuickStepOptions
@@ -738,8 +733,8 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum COVisitMeetingTypes
     {
+        // The life and ministry meeting is the MidweekMeeting (COVisitSchedulePrinter).
         EldersAndServants,
-        LifeAndMinistryMeeting,
         Pioneer,
         WeekendMeeting,
         MidweekMeeting
@@ -818,20 +813,22 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum TerritoryAssignToTypes
     {
+        // SelectedTerritoryAssignToTypeIndex: 0 a publisher, 1 a field service group (as the older TerritoriesViewModel reads it).
+        Publisher,
         FieldServiceGroup,
-        NeighborCongregation,
-        Publisher
+        NeighborCongregation
     }
 
     public enum ReportCategories
     {
-        CLM,
-        CO,
-        Duties,
-        FieldService,
-        Persons,
-        PublicTalks,
-        Territory
+        // SaveAndPrintViewModel.SelectedReportCategoryIndex, as MainViewModel's NavigatePrint... set it (9: SetNextCOVisit).
+        Persons = 2,
+        CLM = 3,
+        PublicTalks = 4,
+        FieldService = 5,
+        Duties = 6,
+        Territory = 7,
+        CO = 9
     }
 
     public enum RequestHelpTypes
@@ -890,16 +887,18 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum EmailMessageTypes
     {
-        AfterUpdatingTheMaintenancePage,
-        PublicTalks
+        // E-mail template categories (CategoryTypes): maintenance tasks are in AssignmentsAndDuties.
+        AfterUpdatingTheMaintenancePage = 1,
+        PublicTalks = 3
     }
 
     public enum TerritoryFilterTypes
     {
-        Area,
-        AssignedTo,
-        Group,
-        Type
+        // TerritoriesViewModel.SelectedTerritoryFilterIndex (SetTerritoriesListFiltered): 0 is no filter.
+        Type = 1,
+        Area = 2,
+        AssignedTo = 3,
+        Group = 4
     }
 
     public enum DataTypesCanRestore
@@ -1011,9 +1010,10 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum TerritoryMasterMapPaperSizes
     {
-        A1,
-        A2,
+        // In the order of UserInterface.TerritoryMasterMapPaperSizes (smallest first).
         A3,
+        A2,
+        A1,
         ANSI_B,
         ANSI_C,
         ANSI_D,
@@ -1024,9 +1024,11 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum CategoryTypes
     {
-        Meetings,
-        Persons,
-        PublisherReporting
+        // E-mail template categories: the folder index in FileReader.LoadDefaultEmailTemplates
+        // (Schedules, AssignmentsAndDuties, LifeAndMinistryMeeting, PublicTalks, FieldServiceReports, Territory, Persons, Other).
+        Meetings = 0,
+        PublisherReporting = 4,
+        Persons = 6
     }
 
     public enum AppViews
@@ -1065,8 +1067,9 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum GardenCareAssignByPeriods
     {
-        Month,
-        Week
+        // CongregationSchedule.GardenCareAssignByPeriod: 0 by week, 1 by month (printers, app objects, sample congregation).
+        Week,
+        Month
     }
 
     public enum DataImportTypes
@@ -1104,8 +1107,9 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum EmailTemplateCategories
     {
-        AccountLinking,
-        SchedulerSchedule
+        // E-mail template categories (CategoryTypes).
+        SchedulerSchedule = 0,
+        AccountLinking = 7
     }
 
     public enum HourglassDataToImportTypes
@@ -1117,7 +1121,8 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum AccountLinkingOptions
     {
-        AppInvitationToLinkAccountEmail,
+        // E-mail template numbers start at 1.
+        AppInvitationToLinkAccountEmail = 1,
         AppInvitationWithOldProgramEmail,
         OtherInvitationToLinkAccountEmail
     }
@@ -1138,36 +1143,24 @@ namespace JW_Scheduler.UI_Objects.Enums
         Standard
     }
 
-    public enum ReportFilterTypes
-    {
-        Meetings,
-        Miscellaneous
-    }
-
-    public enum EmailFilterTypes
-    {
-        None,
-        AppCircuitOverseerNotConnected,
-        AppPersonNotConnected,
-        AppPersonOldProgram,
-        OtherSharedPersonNotConnected
-    }
-
     public enum EmailToPersonsFilterTypes
     {
+        // ResetEmailToFilters sets 0 (everyone); the quick steps to all elders set 8.
+        Everyone,
         AppointedBrothers_SP,
         Congregation,
-        Everyone,
-        WhereMissingInformationOrEmergencyContacts
+        WhereMissingInformationOrEmergencyContacts,
+        Elders = 8
     }
 
     public enum PersonTypes
     {
-        Subtype1,
-        Subtype2,
-        Subtype4,
-        Subtype5,
-        Subtype6
+        // E-mail template numbers (start at 1) in the Persons category.
+        Subtype1 = 1,
+        Subtype2 = 2,
+        Subtype4 = 4,
+        Subtype5 = 5,
+        Subtype6 = 6
     }
 
     public enum TerritoriesMainViews
@@ -1177,11 +1170,6 @@ namespace JW_Scheduler.UI_Objects.Enums
         TerritoriesListAndMap,
         TerritoriesMasterMap,
         TerritoriesSettings
-    }
-
-    public enum ApplyTypes
-    {
-        dNone
     }
 
     public enum CalendarAwayPeriodsToShowTypes
@@ -1206,7 +1194,8 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum MeetingTypes
     {
-        Subtype1,
+        // E-mail template numbers (start at 1) in the Schedules category.
+        Subtype1 = 1,
         Subtype2
     }
 
@@ -1219,7 +1208,8 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum PublisherReportingTypes
     {
-        Subtype1,
+        // E-mail template numbers (start at 1) in the FieldServiceReports category.
+        Subtype1 = 1,
         Subtype2,
         Subtype3
     }
@@ -1238,6 +1228,8 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum LivingTypes
     {
+        // CLMSchedule.Living1Type..Living3Type: 1 is the local needs part.
+        MyTurn,
         LocalNeeds
     }
 
@@ -1247,11 +1239,6 @@ namespace JW_Scheduler.UI_Objects.Enums
         UserTasksView
     }
 
-
-    public enum ApartmentBuildingTypes
-    {
-        ApartmentBuilding
-    }
 
     public enum AppDataActions
     {
@@ -1267,8 +1254,9 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum CleaningAssignByOptions
     {
-        Meeting,
-        Week
+        // CongregationSchedule.CleaningAssignBy: 0 by week (from the Monday), 1 by meeting.
+        Week,
+        Meeting
     }
 
     public enum CustomTaskTypes
@@ -1280,26 +1268,6 @@ namespace JW_Scheduler.UI_Objects.Enums
         // A new request has Status 0; LiteratureViewModel reads 3 as delivered and 4 as cancelled.
         Submitted,
         Ordered
-    }
-
-    public enum Living1Types
-    {
-        LocalNeed
-    }
-
-    public enum Living2Types
-    {
-        LocalNeed
-    }
-
-    public enum Living3Types
-    {
-        LocalNeed
-    }
-
-    public enum LivingAsChristiansTypes
-    {
-        MyTurn
     }
 
     public enum PaperOrientations
@@ -1316,21 +1284,10 @@ namespace JW_Scheduler.UI_Objects.Enums
         WeekToDate
     }
 
-    public enum TerritoryAddressStatues
-    {
-        NotAtHomeAddress,
-        Deleted
-    }
-
     public enum TerritoryMasterMapQualityTypes
     {
-        HighQuality,
-        StandardQuality
-    }
-
-    public enum AddressTypes
-    {
-        Apartment
+        StandardQuality,
+        HighQuality
     }
 
     public enum AssignBy
@@ -1340,7 +1297,8 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum AssignByPeriod
     {
-        endOfTheMonth
+        // CongregationSchedule.GardenCareAssignByPeriod: 1 is by month.
+        endOfTheMonth = 1
     }
 
     public enum DutyAssignByPeriods
@@ -1371,7 +1329,8 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum ScheduleEmailTemplateOptions
     {
-        SendReminderForPublicSpeakerAndHospitality
+        // E-mail template number in the Schedules category, after MeetingTypes' 1 and 2.
+        SendReminderForPublicSpeakerAndHospitality = 3
     }
 
     public enum Schools
@@ -1392,7 +1351,8 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum TerritoryAddressStatuses
     {
-        DeadOrGone
+        // No status the program sets (TerritoryAddressStatusTypes are 0 and up): the addresses left out for it are none.
+        DeadOrGone = -1
     }
 
     public enum UnavailablePeriodType

@@ -47,9 +47,9 @@ namespace JW_Scheduler.Tests
             dataObject.TerritoryCategories = new ObservableCollection<TerritoryCategory> { Category(1, "B", "Business") };
             dataObject.Territories = new ObservableCollection<Territory>
             {
-                new Territory { ID = 10, Number = 12, CategoryID = 1, Type = TerritoryTypes.Address },
-                new Territory { ID = 20, Number = 3, CategoryID = 0, Type = TerritoryTypes.Address },
-                new Territory { ID = 30, Number = 4, CategoryID = 0, Type = TerritoryTypes.Address, Deleted = true }
+                new Territory { ID = 10, Number = 12, CategoryID = 1, Type = TerritoryTypes.InPerson },
+                new Territory { ID = 20, Number = 3, CategoryID = 0, Type = TerritoryTypes.InPerson },
+                new Territory { ID = 30, Number = 4, CategoryID = 0, Type = TerritoryTypes.InPerson, Deleted = true }
             };
             dataObject.TerritoryAddresses = new ObservableCollection<TerritoryAddress>
             {

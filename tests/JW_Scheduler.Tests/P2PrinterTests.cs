@@ -142,10 +142,10 @@ namespace JW_Scheduler.Tests
             };
             data.Persons = new ObservableCollection<Person>
             {
-                new Person { PersonID = 1, FirstName = "Anna", LastName = "Berg", Privilege = Privilege.BP, FieldServiceGroupID = 1, Active = true },
-                new Person { PersonID = 2, FirstName = "Jonas", LastName = "Ek", Privilege = Privilege.BP, FieldServiceGroupID = 1, Active = true },
-                new Person { PersonID = 3, FirstName = "Lena", LastName = "Holm", Privilege = Privilege.BP, FieldServiceGroupID = 1, Active = false },
-                new Person { PersonID = 4, FirstName = "Olof", LastName = "Nord", Privilege = Privilege.BP, FieldServiceGroupID = 2, Active = true },
+                new Person { PersonID = 1, FirstName = "Anna", LastName = "Berg", Privilege = Privilege.PUB, FieldServiceGroupID = 1, Active = true },
+                new Person { PersonID = 2, FirstName = "Jonas", LastName = "Ek", Privilege = Privilege.PUB, FieldServiceGroupID = 1, Active = true },
+                new Person { PersonID = 3, FirstName = "Lena", LastName = "Holm", Privilege = Privilege.PUB, FieldServiceGroupID = 1, Active = false },
+                new Person { PersonID = 4, FirstName = "Olof", LastName = "Nord", Privilege = Privilege.PUB, FieldServiceGroupID = 2, Active = true },
                 new Person { PersonID = 5, FirstName = "Per", LastName = "Alm", Privilege = Privilege.No, FieldServiceGroupID = 1, Active = true }
             };
             data.PublisherReports = new ObservableCollection<PublisherReport>
@@ -196,7 +196,7 @@ namespace JW_Scheduler.Tests
             data.FieldServiceGroups = new ObservableCollection<FieldServiceGroup> { new FieldServiceGroup { ID = 1, Name = "Group North" } };
             data.Persons = new ObservableCollection<Person>
             {
-                new Person { PersonID = 1, FirstName = "Anna", LastName = "Berg", Privilege = Privilege.BP },
+                new Person { PersonID = 1, FirstName = "Anna", LastName = "Berg", Privilege = Privilege.PUB },
                 new Person { PersonID = 2, FirstName = "Jonas", LastName = "Ek", Privilege = Privilege.E, FieldServiceGroupID = 1, GroupResponsibility = GroupResponsibilities.Overseer },
                 new Person { PersonID = 3, FirstName = "Lena", LastName = "Holm", Privilege = Privilege.MS, FieldServiceGroupID = 1, GroupResponsibility = GroupResponsibilities.Assistant }
             };
@@ -253,7 +253,7 @@ namespace JW_Scheduler.Tests
             data.Persons = new ObservableCollection<Person>
             {
                 new Person { PersonID = 1, FirstName = "Anna", LastName = "Berg", Gender = Gender.Female, Address = "Storgatan 1", Email = "anna@example.org", PhoneMobile = "0701",
-                    FieldServiceGroupID = 1, Privilege = Privilege.BP, Active = true, Regular = true, DateOfBaptism = new DateTime(2010, 6, 5), UseForHospitality = true },
+                    FieldServiceGroupID = 1, Privilege = Privilege.PUB, Active = true, Regular = true, DateOfBaptism = new DateTime(2010, 6, 5), UseForHospitality = true },
                 new Person { PersonID = 2, FirstName = "Jonas", LastName = "Ek", Gender = Gender.Male, Privilege = Privilege.E, Active = true, Regular = true,
                     UseForWeekendChairman = true, UseForDuty1 = true }
             };

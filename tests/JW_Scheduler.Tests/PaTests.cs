@@ -211,7 +211,7 @@ namespace JW_Scheduler.Tests
             data.Persons = new ObservableCollection<Person>
             {
                 new Person { PersonID = 1, FirstName = "Jonas", LastName = "Ek", Privilege = Privilege.E },
-                new Person { PersonID = 2, FirstName = "Anna", LastName = "Berg", Privilege = Privilege.P, PioneerStatus = PioneerStatusTypes.RegularPioneer },
+                new Person { PersonID = 2, FirstName = "Anna", LastName = "Berg", Privilege = Privilege.PUB, PioneerStatus = PioneerStatusTypes.RegularPioneer },
                 new Person { PersonID = 3, FirstName = "Carl", LastName = "Dahl", Privilege = Privilege.MS }
             };
             string template = Path.Combine(folder, "PersonList.docx");

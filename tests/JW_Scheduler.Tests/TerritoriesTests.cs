@@ -84,7 +84,7 @@ namespace JW_Scheduler.Tests
         public void TerritoryObject_CarriesTheAddresses_OnlyWhenAsked_AndTheSizeGrowsWithThem()
         {
             var dataObject = CreateDataObject();
-            var territory = new Territory { ID = 5, Number = 12, Type = TerritoryTypes.Address };
+            var territory = new Territory { ID = 5, Number = 12, Type = TerritoryTypes.InPerson };
             dataObject.Territories = new ObservableCollection<Territory> { territory };
             dataObject.TerritoryAddressApartments = new ObservableCollection<TerritoryAddressApartment>();
             dataObject.TerritoryAddresses = new ObservableCollection<TerritoryAddress>();

@@ -16,7 +16,7 @@ namespace JW_Scheduler.DataConnection
 
                 if (territory != null)
                 {
-                    var teroryAddressses = JWSchedulerDataObject.TerritoryAddressesList.Where(x => x.TerritoryID == territory.ID && x.Status != (int)JW_Scheduler.UI_Objects.Enums.TerritoryAddressStatues.Deleted).ToList();
+                    var teroryAddressses = JWSchedulerDataObject.TerritoryAddressesList.Where(x => x.TerritoryID == territory.ID && x.Status != (int)JW_Scheduler.UI_Objects.Enums.TerritoryAddressStatuses.DeadOrGone).ToList();
                     IDictionary<string, object> aObj = new ExpandoObject();
                     foreach (var tAddress in teroryAddressses)
                     {
@@ -26,7 +26,7 @@ namespace JW_Scheduler.DataConnection
                         td.s = tAddress.Status;
                         td.lID = tAddress.LanguageID;
 
-                        if (tAddress.Status == (int)JW_Scheduler.UI_Objects.Enums.TerritoryAddressStatues.NotAtHomeAddress)
+                        if (tAddress.Status == (int)JW_Scheduler.UI_Objects.Enums.TerritoryAddressStatusTypes.NotHome)
                         {
                             td.nH = tAddress.NotHomeAttempt;
                         }
@@ -128,7 +128,7 @@ namespace JW_Scheduler.DataConnection
                         td.s = tAddress.Status;
                         td.lID = tAddress.LanguageID;
 
-                        if (tAddress.Status == (int)JW_Scheduler.UI_Objects.Enums.TerritoryAddressStatues.NotAtHomeAddress)
+                        if (tAddress.Status == (int)JW_Scheduler.UI_Objects.Enums.TerritoryAddressStatusTypes.NotHome)
                         {
                             td.nH = tAddress.NotHomeAttempt;
                         }

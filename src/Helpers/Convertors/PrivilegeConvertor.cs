@@ -22,7 +22,7 @@ namespace JW_Scheduler.Helpers
                 {
                     return programInterface.MinisterialServantAbbreviation;
                 }
-                else if (priv == Privilege.P)
+                else if (priv == Privilege.PUB)
                 {
                     return programInterface.PublisherAbbreviation;
                 }

@@ -56,7 +56,7 @@ namespace JW_Scheduler.Helpers
                             {
                                 numAvailable++;
                             } 
-                            else if (apartment.Status == (int)TerritoryAddressStatusTypes.AtHome)
+                            else if (apartment.Status == (int)TerritoryAddressStatusTypes.Home)
                             {
                                 numAtHome++;
                             }

@@ -260,7 +260,7 @@ namespace JW_Scheduler.DataConnection
                                     {
                                         logMessage += "   - Territory Address (Apartment Number) already exists. Not adding. " + apartmentNumber + "/" + territoryAddress.LogAddress + " (Territory ID #" + territory.ID + ")" + Environment.NewLine;
                                     }
-                                    existingAddress.AddressType = (int)ApartmentBuildingTypes.ApartmentBuilding;
+                                    existingAddress.AddressType = (int)TerritoryAddressTypes.Apartment;
                                 }
                                 else
                                 {
@@ -292,7 +292,7 @@ namespace JW_Scheduler.DataConnection
                                         Notes = territoryAddress.Notes,
                                     };
                                     JWSchedulerDataObject.AddUpdateTerritoryAddressApartment(newTerritoryAddress, false, false);
-                                    territoryAddress.AddressType = (int)ApartmentBuildingTypes.ApartmentBuilding;
+                                    territoryAddress.AddressType = (int)TerritoryAddressTypes.Apartment;
                                 }
 
 

@@ -49,7 +49,7 @@ namespace JW_Scheduler.Helpers
         //This function returns an object with indices, that's why it just refers to the language settings' event types. If the selected index changes, they should be changed here as well.
         public static int EventTypeToIndex(EventTypes eventType)
         {
-            if (eventType == EventTypes.None)
+            if (eventType == EventTypes.CircuitOverseer)
                 return 2;
             else if (eventType == EventTypes.Assembly)
                 return 0;

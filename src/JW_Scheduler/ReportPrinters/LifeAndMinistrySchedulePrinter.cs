@@ -296,9 +296,9 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                         templateDocument.Replace("<AP1W" + w.ToString() + ">", apply1, true, true);
                     if (!string.IsNullOrWhiteSpace(apply2))
                         templateDocument.Replace("<AP2W" + w.ToString() + ">", apply2, true, true);
-                    if (!string.IsNullOrWhiteSpace(apply3) && midweekSchedule.Apply3Type != (int)ApplyTypes.dNone)
+                    if (!string.IsNullOrWhiteSpace(apply3) && midweekSchedule.Apply3Type != (int)ApplyPartTypes.None)
                         templateDocument.Replace("<AP3W" + w.ToString() + ">", apply3, true, true);
-                    if (!string.IsNullOrWhiteSpace(apply4) && midweekSchedule.Apply4Type != (int)ApplyTypes.dNone)
+                    if (!string.IsNullOrWhiteSpace(apply4) && midweekSchedule.Apply4Type != (int)ApplyPartTypes.None)
                         templateDocument.Replace("<AP4W" + w.ToString() + ">", apply4, true, true);
 
                     var afg = JWSchedulerDataObject.FieldServiceGroupsList.FirstOrDefault(x => x.ID == midweekSchedule.School1AttendanceGroupID);

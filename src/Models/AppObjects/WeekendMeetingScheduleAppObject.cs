@@ -953,7 +953,7 @@ namespace JW_Scheduler.Models
                 EventType = congregationEventThisWeekend.Type;
             }
             // Service Talk
-            if (congregationEventThisWeekend != null && congregationEventThisWeekend.Type == EventTypes.ServiceMeeting)
+            if (congregationEventThisWeekend != null && congregationEventThisWeekend.Type == EventTypes.CircuitOverseer)
             {
                 COServiceTalkThemeAndSong = congregationEventThisWeekend.WeekendServiceTalkTheme;
                 if (congregationEventThisWeekend.WeekendClosingSong != 0)

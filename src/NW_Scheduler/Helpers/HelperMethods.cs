@@ -97,7 +97,7 @@ namespace JW_Scheduler.Helpers
             DateTime StartTime13 = DateTime.MinValue;
             DateTime StartTime14 = DateTime.MinValue;
             DateTime OCTalkTime = DateTime.MinValue;
-            if (cOEvent?.Type == EventTypes.OC)
+            if (cOEvent?.Type == EventTypes.CircuitOverseer)
             {
                 OCTalkTime = StartTime10.AddMinutes(cLMSchedule.Living1Length + cLMSchedule.Living2Length + cLMSchedule.Living3Length); // OC Talk
                 StartTime13 = OCTalkTime.AddMinutes(3); // Concluding End Talk

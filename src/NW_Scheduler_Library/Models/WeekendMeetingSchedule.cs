@@ -416,7 +416,7 @@ namespace JW_Scheduler.Models
 
             if (congregationEvent != null)
             {
-                if (congregationEvent.Type == Enums.EventTypes.ServiceMeeting)
+                if (congregationEvent.Type == Enums.EventTypes.CircuitOverseer)
                 {
                     this.COServiceTalkThemeAndSong = congregationEvent.WeekendServiceTalkTheme;
 

@@ -66,7 +66,7 @@ namespace JW_Scheduler.DataConnection
                             // Midweek Meeting
                             var midweekEvent = JWSchedulerDataObject.GetEventThisMidweek(duty.Date, -2);
 
-                            if (midweekEvent != null && midweekEvent.Type == EventTypes.MidweekChange)
+                            if (midweekEvent != null && midweekEvent.Type == EventTypes.CircuitOverseer)
                             {
                                 dateTime = duty.Date.AddDays(1);
                                 
@@ -117,7 +117,7 @@ namespace JW_Scheduler.DataConnection
                                 // Midweek Meeting
                                 var midweekEvent = JWSchedulerDataObject.GetEventThisMidweek(duty.Date, -2);
 
-                                if (midweekEvent != null && midweekEvent.Type == EventTypes.MidweekChange)
+                                if (midweekEvent != null && midweekEvent.Type == EventTypes.CircuitOverseer)
                                 {
                                     dateTime = duty.Date.AddDays(1);
 
@@ -229,7 +229,7 @@ namespace JW_Scheduler.DataConnection
                     }
 
                     // AssignTo
-                    if (duty.AssignTo == ScheduleAssignToTypes.Publisher)
+                    if (duty.AssignTo == ScheduleAssignToTypes.Person)
                     {
                         appDutyDataObjectDetails.pID = duty.UserID.ToString();
                         appDutyDataObjectDetails.uN = JWSchedulerDataObject.GetPersonName(duty.UserID, NameFormats.DisplayName);
@@ -256,7 +256,7 @@ namespace JW_Scheduler.DataConnection
 
                         if (secondUserDuty != null)
                         {
-                            if (secondUserDuty.AssignTo == ScheduleAssignToTypes.Publisher)
+                            if (secondUserDuty.AssignTo == ScheduleAssignToTypes.Person)
                             {
                                 appDutyDataObjectDetails.u2N = JWSchedulerDataObject.GetPersonName(secondUserDuty.UserID, NameFormats.DisplayName);
                             }
@@ -283,7 +283,7 @@ namespace JW_Scheduler.DataConnection
 
                         foreach (Duty secondUserDuty in multileAssignDuties)
                         {
-                            if (secondUserDuty.AssignTo == ScheduleAssignToTypes.Publisher)
+                            if (secondUserDuty.AssignTo == ScheduleAssignToTypes.Person)
                             {
                                 secondUsers += JWSchedulerDataObject.GetPersonName(secondUserDuty.UserID, NameFormats.DisplayName) + Environment.NewLine;
                             }

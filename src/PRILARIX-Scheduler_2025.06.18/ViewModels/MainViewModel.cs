@@ -160,7 +160,7 @@ namespace JW_Scheduler.ViewModels
             IsProcessingQuickStep = true;
 
             QuickStepLoadEmailTemplate((int)EmailTemplateCategories.AccountLinking, (int)AccountLinkingOptions.OtherInvitationToLinkAccountEmail);
-            EmailViewModel.SelectedSpecialEmailFilter = (int)EmailFilterTypes.OtherSharedPersonNotConnected;
+            EmailViewModel.SelectedSpecialEmailFilter = (int)EmailSpecialFilterTypes.OtherSharedPersonNotConnected;
             EmailViewModel.AddQuickStepEmails();
 
             IsProcessingQuickStep = false;
@@ -183,7 +183,7 @@ namespace JW_Scheduler.ViewModels
             IsProcessingQuickStep = true;
 
             QuickStepLoadEmailTemplate((int)EmailTemplateCategories.AccountLinking, (int)AccountLinkingOptions.AppInvitationToLinkAccountEmail);
-            EmailViewModel.SelectedSpecialEmailFilter = (int)EmailFilterTypes.AppPersonNotConnected;
+            EmailViewModel.SelectedSpecialEmailFilter = (int)EmailSpecialFilterTypes.AppPersonNotConnected;
             EmailViewModel.AddQuickStepEmails();
 
             IsProcessingQuickStep = false;
@@ -231,7 +231,7 @@ namespace JW_Scheduler.ViewModels
             IsProcessingQuickStep = true;
 
             QuickStepLoadEmailTemplate((int)EmailTemplateCategories.AccountLinking, (int)AccountLinkingOptions.AppInvitationToLinkAccountEmail);
-            EmailViewModel.SelectedSpecialEmailFilter = (int)EmailFilterTypes.AppCircuitOverseerNotConnected;
+            EmailViewModel.SelectedSpecialEmailFilter = (int)EmailSpecialFilterTypes.AppCircuitOverseerNotConnected;
             EmailViewModel.AddQuickStepEmails();
 
             IsProcessingQuickStep = false;
@@ -254,7 +254,7 @@ namespace JW_Scheduler.ViewModels
             IsProcessingQuickStep = true;
 
             QuickStepLoadEmailTemplate((int)EmailTemplateCategories.AccountLinking, (int)AccountLinkingOptions.AppInvitationWithOldProgramEmail);
-            EmailViewModel.SelectedSpecialEmailFilter = (int)EmailFilterTypes.AppPersonOldProgram;
+            EmailViewModel.SelectedSpecialEmailFilter = (int)EmailSpecialFilterTypes.AppPersonOldProgram;
             EmailViewModel.AddQuickStepEmails();
 
             IsProcessingQuickStep = false;
@@ -345,7 +345,7 @@ namespace JW_Scheduler.ViewModels
             JWSchedulerDataObject.SelectedEmailToAssignFilter = 0;
             JWSchedulerDataObject.SelectedEmailToPersonsFilter = 0;
             JWSchedulerDataObject.SelectedGroupIndex = 0;
-            EmailViewModel.SelectedSpecialEmailFilter = (int)EmailFilterTypes.None;
+            EmailViewModel.SelectedSpecialEmailFilter = (int)EmailSpecialFilterTypes.Everyone;
             EmailViewModel.SetEmailToPersonsFilteredList();
         }
 

@@ -36,7 +36,7 @@ namespace JW_Scheduler.ViewModels
 
                 foreach (var duty in JWSchedulerDataObject.DutiesList.Where(x => x.MaintenanceTaskID == maintenanceTask.ID))
                 {
-                    if (duty.AssignTo == ScheduleAssignToTypes.IndividualBrother)
+                    if (duty.AssignTo == ScheduleAssignToTypes.Person)
                     {
                         var personToEmail = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == duty.UserID);
                         if (personToEmail != null && !personsToEmail.Contains(personToEmail))

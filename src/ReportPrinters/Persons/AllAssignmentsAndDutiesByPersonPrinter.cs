@@ -200,7 +200,7 @@ namespace JW_Scheduler.ReportPrinters.Duties
             // Duties: the person's own, his field service group's and those of the other groups he is in
             foreach (Duty duty in JWSchedulerDataObject.DutiesList.Where(x => x.Date.Date >= fromDate && x.Date.Date < untilDate))
             {
-                bool personDuty = (duty.AssignTo == ScheduleAssignToTypes.Person || duty.AssignTo == ScheduleAssignToTypes.IndividualBrother || duty.AssignTo == ScheduleAssignToTypes.Publisher) && duty.UserID == person.PersonID;
+                bool personDuty = duty.AssignTo == ScheduleAssignToTypes.Person && duty.UserID == person.PersonID;
                 bool groupDuty = duty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup && person.FieldServiceGroupID > 0 && duty.UserID == person.FieldServiceGroupID;
                 bool otherGroupDuty = false;
                 if (duty.AssignTo == ScheduleAssignToTypes.OtherGroup)

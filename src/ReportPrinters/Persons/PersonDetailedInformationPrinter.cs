@@ -327,7 +327,7 @@ namespace JW_Scheduler.ReportPrinters.Duties
             {
                 return ui.MinisterialServant;
             }
-            else if (person.Privilege == Privilege.BP)
+            else if (person.Privilege == Privilege.PUB)
             {
                 return ui.Publisher;
             }

@@ -345,7 +345,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
 
             var dates = "";
 
-            if (person.PioneerStatus != PioneerStatusTypes.None)
+            if (person.PioneerStatus != PioneerStatusTypes.No)
             {
                 if (person.DateOfRP.HasValue)
                 {

@@ -420,7 +420,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
             {
                 foreach (Duty duty in JWSchedulerDataObject.DutiesList.Where(x => x.Date.Date >= startDate.Date && x.Date.Date <= endDate).OrderBy(x => x.Date))
                 {
-                    bool personDuty = (duty.AssignTo is ScheduleAssignToTypes.Person or ScheduleAssignToTypes.IndividualBrother or ScheduleAssignToTypes.Publisher) && duty.UserID == person.PersonID;
+                    bool personDuty = duty.AssignTo is ScheduleAssignToTypes.Person && duty.UserID == person.PersonID;
                     bool groupDuty = duty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup && person.FieldServiceGroupID > 0 && duty.UserID == person.FieldServiceGroupID;
                     if (personDuty || groupDuty)
                     {

@@ -562,7 +562,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
                 return;
             }
 
-            if (SelectedTerritory.Type == TerritoryTypes.Address || SelectedTerritory.Type == TerritoryTypes.Business)
+            if (SelectedTerritory.Type == TerritoryTypes.InPerson || SelectedTerritory.Type == TerritoryTypes.Business)
             {
                 if (String.IsNullOrWhiteSpace(SelectedTerritory.MapPolygon))
                 {

@@ -21,7 +21,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintPublicWitnessingScheduleExecute()
         {
             SelectSaveAndPrintViewExecute();
-            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportFilterTypes.Meetings;
+            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.FieldService;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.PublicWitnessingSchedule;
         }
         public ICommand NavigatePrintCOVisitSchedule
@@ -35,7 +35,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintCOVisitScheduleExecute()
         {
             SelectSaveAndPrintViewExecute();
-            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportFilterTypes.Miscellaneous;
+            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.CO;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.CircuitOverseerVisitSchedule;
         }
         public ICommand NavigatePrintCOReport
@@ -49,7 +49,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintCOReportExecute()
         {
             SelectSaveAndPrintViewExecute();
-            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportFilterTypes.Miscellaneous;
+            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.CO;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.CircuitOverseerReport;
         }
         public ICommand NavigatePrintDetailsOfHostShepherdingMeals
@@ -63,7 +63,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintDetailsOfHostShepherdingMealsExecute()
         {
             SelectSaveAndPrintViewExecute();
-            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportFilterTypes.Miscellaneous;
+            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.CO;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.CODetailsHostShepherdingMeals;
         }
         public ICommand NavigatePrintPublisherRecordsCO
@@ -77,7 +77,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintPublisherRecordsCOExecute()
         {
             SelectSaveAndPrintViewExecute();
-            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportFilterTypes.Miscellaneous;
+            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.CO;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.S21PublisherCardsForCO;
         }
         public ICommand NavigatePrintCOListScheduledFieldMinistry
@@ -91,7 +91,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintCOListScheduledFieldMinistryExecute()
         {
             SelectSaveAndPrintViewExecute();
-            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportFilterTypes.Miscellaneous;
+            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.CO;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.COListScheduledFieldMinistry;
         }
         public ICommand NavigateEmail

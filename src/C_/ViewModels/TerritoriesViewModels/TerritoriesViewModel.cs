@@ -248,7 +248,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
 
         private bool CanConvertAddressesToLetterWritingExecute()
         {
-            if (SelectedTerritory is not null && (SelectedTerritory.Type == TerritoryTypes.Territory || SelectedTerritory.Type == TerritoryTypes.Business) && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.None)
+            if (SelectedTerritory is not null && (SelectedTerritory.Type == TerritoryTypes.InPerson || SelectedTerritory.Type == TerritoryTypes.Business) && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.None)
             {
                 return JWSchedulerDataObject.UserAccess.TerritoriesAccess == ViewAccessTypes.Edit;
             }
@@ -457,7 +457,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
 
         private bool CanConvertAddressesToPhoneWitnessingExecute()
         {
-            if (SelectedTerritory is not null && (SelectedTerritory.Type == TerritoryTypes.Territory || SelectedTerritory.Type == TerritoryTypes.Business) && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.None)
+            if (SelectedTerritory is not null && (SelectedTerritory.Type == TerritoryTypes.InPerson || SelectedTerritory.Type == TerritoryTypes.Business) && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.None)
             {
                 return JWSchedulerDataObject.UserAccess.TerritoriesAccess == ViewAccessTypes.Edit;
             }

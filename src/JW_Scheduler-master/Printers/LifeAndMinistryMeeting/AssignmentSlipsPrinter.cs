@@ -89,7 +89,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                         var congregationEvent = JWSchedulerDataObject.GetEventThisMidweek(schedule.Date, LanguageGroup.ID);
                         if (congregationEvent is not null)
                         {
-                            if (congregationEvent.Type == EventTypes.MeetingCancel)
+                            if (congregationEvent.Type == EventTypes.CircuitOverseer)
                             {
                                 date = schedule.Date.AddDays(1);
                             }

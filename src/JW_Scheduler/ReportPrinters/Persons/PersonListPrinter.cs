@@ -130,7 +130,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
             {
                 tags += "(" + JWSchedulerDataObject.CongregationLanguageUI.MinisterialServantAbbreviation + ")";
             }
-            else if (person.Privilege == JW_Scheduler.UI_Objects.Enums.Privilege.P)
+            else if (person.Privilege == JW_Scheduler.UI_Objects.Enums.Privilege.PUB)
             {
                 tags += "(" + JWSchedulerDataObject.CongregationLanguageUI.PublisherAbbreviation + ")";
             }

@@ -334,7 +334,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                 return JWSchedulerDataObject.CongregationLanguageUI.ElderAbbreviation;
             else if (person.Privilege == Privilege.MS)
                 return JWSchedulerDataObject.CongregationLanguageUI.MinisterialServantAbbreviation;
-            else if (person.Privilege == Privilege.BP)
+            else if (person.Privilege == Privilege.PUB)
                 return JWSchedulerDataObject.CongregationLanguageUI.PublisherAbbreviation;
             else if (person.Privilege == Privilege.UBP)
                 return JWSchedulerDataObject.CongregationLanguageUI.UnbaptisedPublisherAbbreviation;
@@ -377,7 +377,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                 return Color.Blue;
             else if (person.Privilege == Privilege.MS)
                 return Color.DeepSkyBlue;
-            else if (person.Privilege == Privilege.BP)
+            else if (person.Privilege == Privilege.PUB)
                 return Color.Black;
 
             return Color.Gray;

@@ -56,7 +56,7 @@ namespace JW_Scheduler.Models
 
                 else if (partType == PartTypes.Living1)
                 {
-                    if (schedule.Living1Type == (int)Living1Types.LocalNeed)
+                    if (schedule.Living1Type == (int)LivingTypes.LocalNeeds)
                     {
                         var localNeed = LocalNeedsList.FirstOrDefault(x => x.ID == schedule.Living1LocalNeedsID);
                         if (localNeed != null)
@@ -71,7 +71,7 @@ namespace JW_Scheduler.Models
                 }
                 else if (partType == PartTypes.Living2)
                 {
-                    if (schedule.Living2Type == (int)Living2Types.LocalNeed)
+                    if (schedule.Living2Type == (int)LivingTypes.LocalNeeds)
                     {
                         var localNeed = LocalNeedsList.FirstOrDefault(x => x.ID == schedule.Living2LocalNeedsID);
                         if (localNeed != null)
@@ -86,7 +86,7 @@ namespace JW_Scheduler.Models
                 }
                 else if (partType == PartTypes.Living3)
                 {
-                    if (schedule.Living3Type == (int)Living3Types.LocalNeed)
+                    if (schedule.Living3Type == (int)LivingTypes.LocalNeeds)
                     {
                         var localNeed = LocalNeedsList.FirstOrDefault(x => x.ID == schedule.Living3LocalNeedsID);
                         if (localNeed != null)
@@ -143,7 +143,7 @@ namespace JW_Scheduler.Models
 
                 else if (partType == PartTypes.Living1)
                 {
-                    if (schedule.Living1Type == (int)Living1Types.LocalNeed)
+                    if (schedule.Living1Type == (int)LivingTypes.LocalNeeds)
                     {
                         var localNeed = LocalNeedsList.FirstOrDefault(x => x.ID == schedule.Living1LocalNeedsID);
                         if (localNeed != null)
@@ -154,7 +154,7 @@ namespace JW_Scheduler.Models
                 }
                 else if (partType == PartTypes.Living2)
                 {
-                    if (schedule.Living2Type == (int)Living2Types.LocalNeed)
+                    if (schedule.Living2Type == (int)LivingTypes.LocalNeeds)
                     {
                         var localNeed = LocalNeedsList.FirstOrDefault(x => x.ID == schedule.Living2LocalNeedsID);
                         if (localNeed != null)
@@ -165,7 +165,7 @@ namespace JW_Scheduler.Models
                 }
                 else if (partType == PartTypes.Living3)
                 {
-                    if (schedule.Living3Type == (int)Living3Types.LocalNeed)
+                    if (schedule.Living3Type == (int)LivingTypes.LocalNeeds)
                     {
                         var localNeed = LocalNeedsList.FirstOrDefault(x => x.ID == schedule.Living3LocalNeedsID);
                         if (localNeed != null)

@@ -219,7 +219,7 @@ namespace JW_Scheduler.ViewModels.MeViewModels
             if (partType == PartTypes.Living2 && string.IsNullOrWhiteSpace(cLMSchedule.Living2Theme)) return false;
             if (partType == PartTypes.Living3 && string.IsNullOrWhiteSpace(cLMSchedule.Living3Theme)) return false;
 
-            if (midweekCongregationEvent != null && midweekCongregationEvent.Type == EventTypes.Generic)
+            if (midweekCongregationEvent != null && midweekCongregationEvent.Type == EventTypes.CircuitOverseer)
             {
                 if (partType == PartTypes.CBS || partType == PartTypes.CBSReader) return false;
                 if (school > 1) return false; // Only schedule 1 school week for public and convention days

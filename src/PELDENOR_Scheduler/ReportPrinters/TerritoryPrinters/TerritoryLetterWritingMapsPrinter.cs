@@ -85,7 +85,7 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
                     int addressCounter = 0;
                     foreach (var address in JWSchedulerDataObject.TerritoryAddressesList.Where(x => x.TerritoryID == territory.ID && x.Status != (int)TerritoryAddressStatuses.DeadOrGone).OrderBy(x => x.Suburb).ThenBy(x => x.Street).ThenBy(x=> HelperMethods.GetNumbersFromString(x.Number)).ToList())
                     {
-                        if (address.AddressType == (int)AddressTypes.Apartment)
+                        if (address.AddressType == (int)TerritoryAddressTypes.Apartment)
                         {
                             foreach (var apartment in JWSchedulerDataObject.TerritoryAddressApartments.Where(x => x.TerritoryAddressID == address.ID).OrderBy(x=> HelperMethods.GetNumbersFromString(x.Number)))
                             {

@@ -436,7 +436,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
                 {
                     DateTime midweekDateTime = HelperMethods.MondayDateToCongregationMidweekMeetingDateTime(date.Date, JWSchedulerDataObject);
 
-                    if (congregationEvent != null && congregationEvent.Type == EventTypes.HoliDay)
+                    if (congregationEvent != null && congregationEvent.Type == EventTypes.CircuitOverseer)
                     {
                         midweekDateTime = HelperMethods.GetNextWeekday(date.Date, DayOfWeek.Tuesday);
                     }

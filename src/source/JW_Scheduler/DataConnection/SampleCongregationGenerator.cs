@@ -1084,7 +1084,7 @@ namespace JW_Scheduler.DataConnection
                 Date = new DateTime(congregationEvent.StartDate.Value.Year, congregationEvent.StartDate.Value.Month, congregationEvent.StartDate.Value.Day, 19, 30, 0),
                 EventID = congregationEvent.ID,
                 Type = COVisitActivityTypes.Meeting,
-                MeetingType = COVisitMeetingTypes.LifeAndMinistryMeeting,
+                MeetingType = COVisitMeetingTypes.MidweekMeeting,
                 TimeCategory = COVisitTimeCategories.Evening
             });
             JWSchedulerDataObject.AddUpdateCOVisitActivity(new COVisitActivity

@@ -120,7 +120,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                     {
                         // Public Talk
                         var outline = languageOutlines.FirstOrDefault(x => x.Number == publicTalkAssignment.OutlineNumber);
-                        if (congregationEvent == null || congregationEvent.Type == EventTypes.Normal || congregationEvent.Type == EventTypes.MeetingDayChange)
+                        if (congregationEvent == null || congregationEvent.Type == EventTypes.CircuitOverseer || congregationEvent.Type == EventTypes.MeetingDayChange)
                         {
                             if (outline != null)
                             {
@@ -152,7 +152,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                         }
 
                         //Closing Song
-                        if (congregationEvent != null && congregationEvent.Type == EventTypes.Normal && !string.IsNullOrEmpty(congregationEvent.WeekendServiceTalkTheme))
+                        if (congregationEvent != null && congregationEvent.Type == EventTypes.CircuitOverseer && !string.IsNullOrEmpty(congregationEvent.WeekendServiceTalkTheme))
                         {
                             publicTalkString = publicTalkString + Environment.NewLine + languageUI.ServiceTalk + ": " + congregationEvent.WeekendServiceTalkTheme + " (" + languageUI.ClosingSong + " " + congregationEvent.WeekendClosingSong + ")";
                         }
@@ -570,7 +570,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                     {
                         // Public Talk
                         var outline = languageOutlines.FirstOrDefault(x => x.Number == publicTalkAssignment.OutlineNumber);
-                        if (congregationEvent == null || congregationEvent.Type == EventTypes.Normal || congregationEvent.Type == EventTypes.MeetingDayChange)
+                        if (congregationEvent == null || congregationEvent.Type == EventTypes.CircuitOverseer || congregationEvent.Type == EventTypes.MeetingDayChange)
                         {
                             if(outline != null)
                             {
@@ -599,7 +599,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                             publicTalkString = publicTalkString + " (" + languageUI.Song + " " + publicTalkAssignment.Song + ")";
                         }
 
-                        if(congregationEvent != null && congregationEvent.Type == EventTypes.Normal && !string.IsNullOrEmpty(congregationEvent.WeekendServiceTalkTheme))
+                        if(congregationEvent != null && congregationEvent.Type == EventTypes.CircuitOverseer && !string.IsNullOrEmpty(congregationEvent.WeekendServiceTalkTheme))
                         {
                             publicTalkString = publicTalkString + Environment.NewLine + languageUI.ServiceTalk + ": " + congregationEvent.WeekendServiceTalkTheme + " (" + languageUI.ClosingSong + " " + congregationEvent.WeekendClosingSong + ")";
                         }
@@ -679,7 +679,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
 
                     var date2 = HelperMethods.SaturdayDateToCongregationWeekendMeetingDateTime(date.Date, JWSchedulerDataObject, LanguageGroup, null, 0).ToString(JWSchedulerDataObject.Settings.DateFormat);
 
-                    if (congregationEvent != null && congregationEvent.Type != EventTypes.Normal)
+                    if (congregationEvent != null && congregationEvent.Type != EventTypes.CircuitOverseer)
                     {
                         // Add End Date of Congregation Event if exist
                         if (congregationEvent.EndDate != null)

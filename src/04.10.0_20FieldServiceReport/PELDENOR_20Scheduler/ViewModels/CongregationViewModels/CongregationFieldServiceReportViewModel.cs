@@ -179,7 +179,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                     int count = 0;
                     int BibleStudies = 0;
 
-                    IEnumerable<Person> activePersons = JWSchedulerDataObject.PersonsListReportHere.Where(x => x.PioneerStatus == PioneerStatusTypes.None ||
+                    IEnumerable<Person> activePersons = JWSchedulerDataObject.PersonsListReportHere.Where(x => x.PioneerStatus == PioneerStatusTypes.No ||
                                                                                                                 x.PioneerStatus == PioneerStatusTypes.AuxiliaryPioneer ||
                                                                                                                 (x.PioneerStatus == PioneerStatusTypes.RegularPioneer && x.DateOfRP.HasValue ? x.DateOfRP.Value.Date > SelectedCongregationFieldServiceReport.Date.Date : false));
                     List<Person> people = new List<Person>();
@@ -249,7 +249,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                     int BibleStudies = 0;
                     float hours = 0f;
 
-                    IEnumerable<Person> activePersons = JWSchedulerDataObject.PersonsListReportHere.Where(x => x.PioneerStatus == PioneerStatusTypes.None ||
+                    IEnumerable<Person> activePersons = JWSchedulerDataObject.PersonsListReportHere.Where(x => x.PioneerStatus == PioneerStatusTypes.No ||
                                                                                                                 x.PioneerStatus == PioneerStatusTypes.AuxiliaryPioneer ||
                                                                                                                 (x.PioneerStatus == PioneerStatusTypes.RegularPioneer && x.DateOfRP.HasValue ? x.DateOfRP.Value.Date > SelectedCongregationFieldServiceReport.Date.Date : false));
 

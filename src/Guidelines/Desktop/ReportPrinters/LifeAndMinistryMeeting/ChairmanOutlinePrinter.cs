@@ -101,7 +101,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                             if (congregationEvent is not null)
                             {
                                 // If the event is a Visiting Speaker Day, the Life and Ministry Meeting will be on the following day
-                                if (congregationEvent.Type == UI_Objects.Enums.EventTypes.VisitingSpeakerDay)
+                                if (congregationEvent.Type == UI_Objects.Enums.EventTypes.CircuitOverseer)
                                     clmCongregationMeetingDay = clmSchedule.Date.AddDays(1);
 
                                 // If the event is a MeetingDayChange, the Life and Ministry Meeting will be on a different day
@@ -136,7 +136,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                             templateDocument.Replace("<APPLY_YOURSELF_TO_THE_FIELD_MINISTRY>", programUI.ApplyYourselfToTheFieldMinistry, true, true);
                             templateDocument.Replace("<LIVING_AS_CHRISTIANS>", programUI.LivingAsChristians, true, true);
 
-                            if (congregationEvent is not null && congregationEvent.Type == UI_Objects.Enums.EventTypes.VisitingSpeakerDay)
+                            if (congregationEvent is not null && congregationEvent.Type == UI_Objects.Enums.EventTypes.CircuitOverseer)
                             {
                                 templateDocument.Replace("<CBS_THEME>", clmSchedule.CBSDescription + Environment.NewLine + "(" + programUI.CircuitOverseerNote + ")", true, true);
                                 templateDocument.Replace("<CONCLUDING_COMMENTS>", "", true, true);
@@ -306,11 +306,11 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                             // ------------------------ CBS ------------------------
                             CLMAssignment = JWSchedulerDataObject.GetCLMAssignmentPersonName(clmSchedule.Date, UI_Objects.Enums.PartTypes.CBS, 1, LanguageGroup?.ID ?? -2, nameFormat, false);
                             string CBSReader = JWSchedulerDataObject.GetCLMAssignmentPersonName(clmSchedule.Date, UI_Objects.Enums.PartTypes.CBSReader, 1, LanguageGroup?.ID ?? -2, nameFormat, false);
-                            if (congregationEvent is not null && congregationEvent.Type == UI_Objects.Enums.EventTypes.VisitingSpeakerDay)
+                            if (congregationEvent is not null && congregationEvent.Type == UI_Objects.Enums.EventTypes.CircuitOverseer)
                                 templateDocument.Replace("<CBS_MEM>", programUI.CircuitOverseerAbbreviation + ": " + clmSchedule.COName, true, true);
                             else
                                 templateDocument.Replace("<CBS_MEM>", CLMAssignment, true, true);
-                            if (congregationEvent is null || (congregationEvent is not null && congregationEvent.Type != UI_Objects.Enums.EventTypes.VisitingSpeakerDay))
+                            if (congregationEvent is null || (congregationEvent is not null && congregationEvent.Type != UI_Objects.Enums.EventTypes.CircuitOverseer))
                                 templateDocument.Replace("<CBS_READER_MEM>", CBSReader, true, true);
                             // ------------------------ BIBLE READING AND APPLY ------------------------
                             string BRName = "";

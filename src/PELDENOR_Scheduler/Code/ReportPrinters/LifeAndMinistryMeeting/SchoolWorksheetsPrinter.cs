@@ -61,7 +61,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                     if (congregationEvent.StartDate != null)
                                         meetingDateIfAny = congregationEvent.StartDate.Value;
                                 }
-                                else if (congregationEvent.Type == EventTypes.Regular)
+                                else if (congregationEvent.Type == EventTypes.CircuitOverseer)
                                 {
                                     meetingDateIfAny = cLMScheduleThisWeek.Date.AddDays(1);
                                 }
