@@ -1,5 +1,5 @@
 // Enums of the e-mail templates that MainViewModel's quick steps load (QuickStepLoadEmailTemplate(category, template)):
-// the template within its EmailMessageTypes category. Template numbers start at 1, as in the quick steps that pass them as numbers.
+// the template within its CategoryTypes category. Template numbers start at 1, as in the quick steps that pass them as numbers.
 namespace JW_Scheduler.UI_Objects.Enums
 {
     public enum SpecificEmailMessageForAfterUpdatingTheMaintenancePage

@@ -885,13 +885,6 @@ namespace JW_Scheduler.UI_Objects.Enums
         TerritoryServant
     }
 
-    public enum EmailMessageTypes
-    {
-        // E-mail template categories (CategoryTypes): maintenance tasks are in AssignmentsAndDuties.
-        AfterUpdatingTheMaintenancePage = 1,
-        PublicTalks = 3
-    }
-
     public enum TerritoryFilterTypes
     {
         // TerritoriesViewModel.SelectedTerritoryFilterIndex (SetTerritoriesListFiltered): 0 is no filter.
@@ -1026,9 +1019,13 @@ namespace JW_Scheduler.UI_Objects.Enums
     {
         // E-mail template categories: the folder index in FileReader.LoadDefaultEmailTemplates
         // (Schedules, AssignmentsAndDuties, LifeAndMinistryMeeting, PublicTalks, FieldServiceReports, Territory, Persons, Other).
+        // One enum for the category (formerly also EmailMessageTypes and EmailTemplateCategories; SchedulerSchedule is Meetings).
         Meetings = 0,
+        AfterUpdatingTheMaintenancePage = 1,
+        PublicTalks = 3,
         PublisherReporting = 4,
-        Persons = 6
+        Persons = 6,
+        AccountLinking = 7
     }
 
     public enum AppViews
@@ -1103,13 +1100,6 @@ namespace JW_Scheduler.UI_Objects.Enums
         CongregationGold,
         CongregationSilver,
         Individual
-    }
-
-    public enum EmailTemplateCategories
-    {
-        // E-mail template categories (CategoryTypes).
-        SchedulerSchedule = 0,
-        AccountLinking = 7
     }
 
     public enum HourglassDataToImportTypes

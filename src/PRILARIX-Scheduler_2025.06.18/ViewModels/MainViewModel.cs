@@ -97,7 +97,7 @@ namespace JW_Scheduler.ViewModels
                 return;
             }
 
-            QuickStepLoadEmailTemplate((int)EmailTemplateCategories.SchedulerSchedule, (int)(ScheduleEmailTemplateOptions.SendReminderForPublicSpeakerAndHospitality));
+            QuickStepLoadEmailTemplate((int)CategoryTypes.Meetings, (int)(ScheduleEmailTemplateOptions.SendReminderForPublicSpeakerAndHospitality));
 
             NavigateEmailExecute();
         }
@@ -127,7 +127,7 @@ namespace JW_Scheduler.ViewModels
 
                     IsProcessingQuickStep = true;
 
-                    QuickStepLoadEmailTemplate((int)EmailTemplateCategories.AccountLinking, (int)AccountLinkingOptions.OtherInvitationToLinkAccountEmail);
+                    QuickStepLoadEmailTemplate((int)CategoryTypes.AccountLinking, (int)AccountLinkingOptions.OtherInvitationToLinkAccountEmail);
 
                     EmailViewModel.ClearExistingEmails();
 
@@ -159,7 +159,7 @@ namespace JW_Scheduler.ViewModels
 
             IsProcessingQuickStep = true;
 
-            QuickStepLoadEmailTemplate((int)EmailTemplateCategories.AccountLinking, (int)AccountLinkingOptions.OtherInvitationToLinkAccountEmail);
+            QuickStepLoadEmailTemplate((int)CategoryTypes.AccountLinking, (int)AccountLinkingOptions.OtherInvitationToLinkAccountEmail);
             EmailViewModel.SelectedSpecialEmailFilter = (int)EmailSpecialFilterTypes.OtherSharedPersonNotConnected;
             EmailViewModel.AddQuickStepEmails();
 
@@ -182,7 +182,7 @@ namespace JW_Scheduler.ViewModels
 
             IsProcessingQuickStep = true;
 
-            QuickStepLoadEmailTemplate((int)EmailTemplateCategories.AccountLinking, (int)AccountLinkingOptions.AppInvitationToLinkAccountEmail);
+            QuickStepLoadEmailTemplate((int)CategoryTypes.AccountLinking, (int)AccountLinkingOptions.AppInvitationToLinkAccountEmail);
             EmailViewModel.SelectedSpecialEmailFilter = (int)EmailSpecialFilterTypes.AppPersonNotConnected;
             EmailViewModel.AddQuickStepEmails();
 
@@ -207,7 +207,7 @@ namespace JW_Scheduler.ViewModels
 
                 IsProcessingQuickStep = true;
 
-                QuickStepLoadEmailTemplate((int)EmailTemplateCategories.AccountLinking, (int)AccountLinkingOptions.AppInvitationToLinkAccountEmail);
+                QuickStepLoadEmailTemplate((int)CategoryTypes.AccountLinking, (int)AccountLinkingOptions.AppInvitationToLinkAccountEmail);
                 EmailViewModel.AddEmails(new List<Person> { person }, EmailSendTypes.To);
 
                 IsProcessingQuickStep = false;
@@ -230,7 +230,7 @@ namespace JW_Scheduler.ViewModels
 
             IsProcessingQuickStep = true;
 
-            QuickStepLoadEmailTemplate((int)EmailTemplateCategories.AccountLinking, (int)AccountLinkingOptions.AppInvitationToLinkAccountEmail);
+            QuickStepLoadEmailTemplate((int)CategoryTypes.AccountLinking, (int)AccountLinkingOptions.AppInvitationToLinkAccountEmail);
             EmailViewModel.SelectedSpecialEmailFilter = (int)EmailSpecialFilterTypes.AppCircuitOverseerNotConnected;
             EmailViewModel.AddQuickStepEmails();
 
@@ -253,7 +253,7 @@ namespace JW_Scheduler.ViewModels
 
             IsProcessingQuickStep = true;
 
-            QuickStepLoadEmailTemplate((int)EmailTemplateCategories.AccountLinking, (int)AccountLinkingOptions.AppInvitationWithOldProgramEmail);
+            QuickStepLoadEmailTemplate((int)CategoryTypes.AccountLinking, (int)AccountLinkingOptions.AppInvitationWithOldProgramEmail);
             EmailViewModel.SelectedSpecialEmailFilter = (int)EmailSpecialFilterTypes.AppPersonOldProgram;
             EmailViewModel.AddQuickStepEmails();
 

@@ -25,7 +25,7 @@ namespace JW_Scheduler.ViewModels
             ResetEmailToFilters();
 
             EmailViewModel.ClearExistingEmails();
-            QuickStepLoadEmailTemplate((int)EmailMessageTypes.AfterUpdatingTheMaintenancePage, (int)SpecificEmailMessageForAfterUpdatingTheMaintenancePage.MaintenanceTask);
+            QuickStepLoadEmailTemplate((int)CategoryTypes.AfterUpdatingTheMaintenancePage, (int)SpecificEmailMessageForAfterUpdatingTheMaintenancePage.MaintenanceTask);
 
             var maintenanceTask = JWSchedulerDataObject.MaintenanceTasksList.FirstOrDefault(x => x.ID == ID);
 
@@ -116,7 +116,7 @@ namespace JW_Scheduler.ViewModels
             if (updatedSchedulesView == true)
             {
                 IsProcessingQuickStep = true;
-                QuickStepLoadEmailTemplate((int)EmailMessageTypes.PublicTalks, (int)SpecificEmailMessageForPublicTalks.ReminderToAwayPublicSpeaker);
+                QuickStepLoadEmailTemplate((int)CategoryTypes.PublicTalks, (int)SpecificEmailMessageForPublicTalks.ReminderToAwayPublicSpeaker);
                 EmailViewModel.SelectedSpecialEmailFilter = (int)EmailSpecialFilterTypes.PublicSpeaker;
 
                 EmailViewModel.AddQuickStepEmails();
@@ -267,15 +267,15 @@ namespace JW_Scheduler.ViewModels
 
                 if (QuickStepSelectedPublicTalkEmailType == 0)
                 {
-                    QuickStepLoadEmailTemplate((int)EmailMessageTypes.PublicTalks, (int)SpecificEmailMessageForPublicTalks.ReminderToAwayPublicSpeaker);
+                    QuickStepLoadEmailTemplate((int)CategoryTypes.PublicTalks, (int)SpecificEmailMessageForPublicTalks.ReminderToAwayPublicSpeaker);
                 }
                 else if (QuickStepSelectedPublicTalkEmailType == 1)
                 {
-                    QuickStepLoadEmailTemplate((int)EmailMessageTypes.PublicTalks, (int)SpecificEmailMessageForPublicTalks.SpeakerHaveNotYetConfirmed);
+                    QuickStepLoadEmailTemplate((int)CategoryTypes.PublicTalks, (int)SpecificEmailMessageForPublicTalks.SpeakerHaveNotYetConfirmed);
                 }
                 else if (QuickStepSelectedPublicTalkEmailType == 2)
                 {
-                    QuickStepLoadEmailTemplate((int)EmailMessageTypes.PublicTalks, (int)SpecificEmailMessageForPublicTalks.InvitationToPublicSpeaker);
+                    QuickStepLoadEmailTemplate((int)CategoryTypes.PublicTalks, (int)SpecificEmailMessageForPublicTalks.InvitationToPublicSpeaker);
                 }
 
                 EmailViewModel.SelectedSpecialEmailFilter = (int)EmailSpecialFilterTypes.PublicSpeaker;
@@ -411,11 +411,11 @@ namespace JW_Scheduler.ViewModels
 
                     if (QuickStepSelectedPublicTalkEmailType == 0)
                     {
-                        QuickStepLoadEmailTemplate((int)EmailMessageTypes.PublicTalks, (int)SpecificEmailMessageForPublicTalks.ReminderToAwayPublicSpeakerThatIsVisiting);
+                        QuickStepLoadEmailTemplate((int)CategoryTypes.PublicTalks, (int)SpecificEmailMessageForPublicTalks.ReminderToAwayPublicSpeakerThatIsVisiting);
                     }
                     else if (QuickStepSelectedPublicTalkEmailType == 1)
                     {
-                        QuickStepLoadEmailTemplate((int)EmailMessageTypes.PublicTalks, (int)SpecificEmailMessageForPublicTalks.ConfirmationToAwayPublicSpeakerThatIsVisiting);
+                        QuickStepLoadEmailTemplate((int)CategoryTypes.PublicTalks, (int)SpecificEmailMessageForPublicTalks.ConfirmationToAwayPublicSpeakerThatIsVisiting);
                     }
 
                     var sendTo = EmailViewModel.EmailToPersonsFilteredList.FirstOrDefault(x => x.PersonID == assignment.PersonID);
@@ -472,7 +472,7 @@ namespace JW_Scheduler.ViewModels
                 SaveAndPrintViewModel.SelectedEndMonth = QuickStepSelectedEndMonth;
                 SaveAndPrintViewModel.SendIndividually = true;
 
-                QuickStepLoadEmailTemplate((int)EmailMessageTypes.PublicTalks, (int)SpecificEmailMessageForPublicTalks.UpdatedPublicTalkAssignmentToAppointedBrothers);
+                QuickStepLoadEmailTemplate((int)CategoryTypes.PublicTalks, (int)SpecificEmailMessageForPublicTalks.UpdatedPublicTalkAssignmentToAppointedBrothers);
 
                 await Task.Run(() => SaveAndPrintViewModel.EmailExecute(EmailSpecialFilterTypes.EveryoneInReport));
             }
@@ -519,7 +519,7 @@ namespace JW_Scheduler.ViewModels
                 SaveAndPrintViewModel.SelectedEndMonth = QuickStepSelectedEndMonth;
                 SaveAndPrintViewModel.SendIndividually = true;
 
-                QuickStepLoadEmailTemplate((int)EmailMessageTypes.PublicTalks, (int)SpecificEmailMessageForPublicTalks.VisitingPublicSpeakerWeWillBeHosting);
+                QuickStepLoadEmailTemplate((int)CategoryTypes.PublicTalks, (int)SpecificEmailMessageForPublicTalks.VisitingPublicSpeakerWeWillBeHosting);
 
                 await Task.Run(() => SaveAndPrintViewModel.EmailExecute(EmailSpecialFilterTypes.EveryoneInReport));
             }
@@ -555,7 +555,7 @@ namespace JW_Scheduler.ViewModels
                 EmailViewModel.AddEmails(personsToEmail, EmailSendTypes.To);
             }
 
-            QuickStepLoadEmailTemplate((int)EmailMessageTypes.PublicTalks, (int)SpecificEmailMessageForPublicTalks.SpeakerAvailabilityConfirmationRequest);
+            QuickStepLoadEmailTemplate((int)CategoryTypes.PublicTalks, (int)SpecificEmailMessageForPublicTalks.SpeakerAvailabilityConfirmationRequest);
 
             NavigateEmailExecute();
         }
