@@ -97,7 +97,7 @@ namespace JW_Scheduler.ViewModels
                 return;
             }
 
-            QuickStepLoadEmailTemplate((int)EmailTemplateCategories.SchedulerSchedule, (int)(ScheduleEmailTemplateOptions.SendReminderForPublicSpeakerAndHospitality));
+            QuickStepLoadEmailTemplate((int)CategoryTypes.Meetings, (int)(ScheduleEmailTemplateOptions.SendReminderForPublicSpeakerAndHospitality));
 
             NavigateEmailExecute();
         }
@@ -127,7 +127,7 @@ namespace JW_Scheduler.ViewModels
 
                     IsProcessingQuickStep = true;
 
-                    QuickStepLoadEmailTemplate((int)EmailTemplateCategories.AccountLinking, (int)AccountLinkingOptions.OtherInvitationToLinkAccountEmail);
+                    QuickStepLoadEmailTemplate((int)CategoryTypes.AccountLinking, (int)AccountLinkingOptions.OtherInvitationToLinkAccountEmail);
 
                     EmailViewModel.ClearExistingEmails();
 
@@ -159,8 +159,8 @@ namespace JW_Scheduler.ViewModels
 
             IsProcessingQuickStep = true;
 
-            QuickStepLoadEmailTemplate((int)EmailTemplateCategories.AccountLinking, (int)AccountLinkingOptions.OtherInvitationToLinkAccountEmail);
-            EmailViewModel.SelectedSpecialEmailFilter = (int)EmailFilterTypes.OtherSharedPersonNotConnected;
+            QuickStepLoadEmailTemplate((int)CategoryTypes.AccountLinking, (int)AccountLinkingOptions.OtherInvitationToLinkAccountEmail);
+            EmailViewModel.SelectedSpecialEmailFilter = (int)EmailSpecialFilterTypes.OtherSharedPersonNotConnected;
             EmailViewModel.AddQuickStepEmails();
 
             IsProcessingQuickStep = false;
@@ -182,8 +182,8 @@ namespace JW_Scheduler.ViewModels
 
             IsProcessingQuickStep = true;
 
-            QuickStepLoadEmailTemplate((int)EmailTemplateCategories.AccountLinking, (int)AccountLinkingOptions.AppInvitationToLinkAccountEmail);
-            EmailViewModel.SelectedSpecialEmailFilter = (int)EmailFilterTypes.AppPersonNotConnected;
+            QuickStepLoadEmailTemplate((int)CategoryTypes.AccountLinking, (int)AccountLinkingOptions.AppInvitationToLinkAccountEmail);
+            EmailViewModel.SelectedSpecialEmailFilter = (int)EmailSpecialFilterTypes.AppPersonNotConnected;
             EmailViewModel.AddQuickStepEmails();
 
             IsProcessingQuickStep = false;
@@ -207,7 +207,7 @@ namespace JW_Scheduler.ViewModels
 
                 IsProcessingQuickStep = true;
 
-                QuickStepLoadEmailTemplate((int)EmailTemplateCategories.AccountLinking, (int)AccountLinkingOptions.AppInvitationToLinkAccountEmail);
+                QuickStepLoadEmailTemplate((int)CategoryTypes.AccountLinking, (int)AccountLinkingOptions.AppInvitationToLinkAccountEmail);
                 EmailViewModel.AddEmails(new List<Person> { person }, EmailSendTypes.To);
 
                 IsProcessingQuickStep = false;
@@ -230,8 +230,8 @@ namespace JW_Scheduler.ViewModels
 
             IsProcessingQuickStep = true;
 
-            QuickStepLoadEmailTemplate((int)EmailTemplateCategories.AccountLinking, (int)AccountLinkingOptions.AppInvitationToLinkAccountEmail);
-            EmailViewModel.SelectedSpecialEmailFilter = (int)EmailFilterTypes.AppCircuitOverseerNotConnected;
+            QuickStepLoadEmailTemplate((int)CategoryTypes.AccountLinking, (int)AccountLinkingOptions.AppInvitationToLinkAccountEmail);
+            EmailViewModel.SelectedSpecialEmailFilter = (int)EmailSpecialFilterTypes.AppCircuitOverseerNotConnected;
             EmailViewModel.AddQuickStepEmails();
 
             IsProcessingQuickStep = false;
@@ -253,8 +253,8 @@ namespace JW_Scheduler.ViewModels
 
             IsProcessingQuickStep = true;
 
-            QuickStepLoadEmailTemplate((int)EmailTemplateCategories.AccountLinking, (int)AccountLinkingOptions.AppInvitationWithOldProgramEmail);
-            EmailViewModel.SelectedSpecialEmailFilter = (int)EmailFilterTypes.AppPersonOldProgram;
+            QuickStepLoadEmailTemplate((int)CategoryTypes.AccountLinking, (int)AccountLinkingOptions.AppInvitationWithOldProgramEmail);
+            EmailViewModel.SelectedSpecialEmailFilter = (int)EmailSpecialFilterTypes.AppPersonOldProgram;
             EmailViewModel.AddQuickStepEmails();
 
             IsProcessingQuickStep = false;
@@ -345,7 +345,7 @@ namespace JW_Scheduler.ViewModels
             JWSchedulerDataObject.SelectedEmailToAssignFilter = 0;
             JWSchedulerDataObject.SelectedEmailToPersonsFilter = 0;
             JWSchedulerDataObject.SelectedGroupIndex = 0;
-            EmailViewModel.SelectedSpecialEmailFilter = (int)EmailFilterTypes.None;
+            EmailViewModel.SelectedSpecialEmailFilter = (int)EmailSpecialFilterTypes.Everyone;
             EmailViewModel.SetEmailToPersonsFilteredList();
         }
 
