@@ -285,6 +285,7 @@ namespace JW_Scheduler.ViewModels
             MainHeading = JWSchedulerDataObject.ProgramUI.Territories;
             SelectedViewModel = TerritoriesViewModel;
             SelectedMainView = MainViews.TerritoriesView;
+            TerritoriesViewModel.SetTerritoriesListFiltered();
 
             if (JWSchedulerDataObject.Settings.AutomaticallyRefreshTerritoryDashboard)
             {
