@@ -111,6 +111,7 @@ namespace JW_Scheduler.ViewModels
         public GroupsAndFamiliesFamiliesViewModel GroupsAndFamiliesFamiliesViewModel { get; private set; }
         public CircuitsCongregationsAndSpeakersViewModel CircuitsCongregationsAndSpeakersViewModel { get; private set; }
         public PublicSpeakerSharingViewModel PublicSpeakerSharingViewModel { get; private set; }
+        public PublicSpeakerSharingCongregationsViewModel PublicSpeakerSharingCongregationsViewModel { get; private set; }
         public MeetingAttendanceViewModel MeetingAttendanceViewModel { get; private set; }
         public TerritoriesViewModels.TerritoriesViewModel TerritoriesViewModel { get; private set; }
         public TerritoriesListViewModel TerritoriesListViewModel { get; private set; }

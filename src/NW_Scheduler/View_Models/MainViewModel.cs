@@ -72,6 +72,8 @@ namespace JW_Scheduler.ViewModels
 
             PublicSpeakerSharingViewModel = new PublicSpeakerSharingViewModel(this.JWSchedulerDataObject);
 
+            PublicSpeakerSharingCongregationsViewModel = new PublicSpeakerSharingCongregationsViewModel(this.JWSchedulerDataObject);
+
             MeetingAttendanceViewModel = new MeetingAttendanceViewModel(this.JWSchedulerDataObject);
 
             TerritoriesViewModel = new TerritoriesViewModel(this.JWSchedulerDataObject);

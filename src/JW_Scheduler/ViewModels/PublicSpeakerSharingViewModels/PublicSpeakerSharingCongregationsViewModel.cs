@@ -75,6 +75,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
                     RaisePropertyChanged("SelectedCountryCode");
                     RaisePropertyChanged("CountryRegions");
                     JWSchedulerDataObject.Settings.LastCountryCode = SelectedCountryCode;
+                    SelectedLocationID = CountryRegions.Count == 0 ? Region.GetLocationID(value, "") : 0;
                 }
             }
         }
@@ -88,7 +89,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
                 {
                     _selectedLocationID = value;
                     RaisePropertyChanged("SelectedLocationID");
-                    JWSchedulerDataObject.Settings.LastRegionID = SelectedLocationID;
+                    JWSchedulerDataObject.Settings.LastRegionCode = CountryRegions.FirstOrDefault(x => x.LocationID == value)?.RegionCode ?? "";
 
                     GetCircuitsList();
                 }
@@ -123,9 +124,9 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
         {
             get
             {
-                var filteredData = Circuits.OrderByDescending(x => x.ID == JWSchedulerDataObject.Congregation.CircuitID)
+                var filteredData = Circuits.OrderByDescending(x => x.ID == JWSchedulerDataObject.CongregationSchedule.CircuitID)
                     .ThenByDescending(x => x.Status)
-                    .ThenBy(x => JWSchedulerDataObject.GetCircuitNumber(x.Name)).ToList();
+                    .ThenBy(x => HelperMethods.GetNumbersFromString(x.Name, true)).ToList();
 
                 return filteredData;
             }
@@ -392,13 +393,13 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
         private bool CanCreateMyCircuitExecute()
         {
             return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.NoAccess
-                && JWSchedulerDataObject.UserAccess.PublicSpeakerSharingAccess == ViewAccessTypes.Edit
+                && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit
                 && SelectedLocationID != 0;
         }
 
         private void CreateMyCircuitExecute()
         {
-            if (JWSchedulerDataObject.Congregation.CircuitID == "0000-0000" || string.IsNullOrWhiteSpace(JWSchedulerDataObject.Congregation.CircuitID))
+            if (JWSchedulerDataObject.CongregationSchedule.CircuitID == "0000-0000" || string.IsNullOrWhiteSpace(JWSchedulerDataObject.CongregationSchedule.CircuitID))
             {
                 var view = new CustomErrorView(JWSchedulerDataObject.ProgramUI.PublicSpeakerSharingCircuitMissing);
                 view.Owner = System.Windows.Application.Current.MainWindow;
@@ -406,8 +407,8 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
                 view.ShowDialog();
                 return;
             }
-            Circuit myCircuit = JWSchedulerDataObject.Circuits.FirstOrDefault(x => x.ID == JWSchedulerDataObject.Congregation.CircuitID);
-            if (myCircuit == null || !HelperMethods.IsCongregationIDValid(JWSchedulerDataObject.MyPublicSpeakerCongregation.ID))
+            Circuit myCircuit = JWSchedulerDataObject.Circuits.FirstOrDefault(x => x.ID == JWSchedulerDataObject.CongregationSchedule.CircuitID);
+            if (myCircuit == null || !HelperMethods.IsCongregationIDValid(HelperMethods.GetMyPublicSpeakerCongregation(JWSchedulerDataObject).ID))
             {
                 var view = new CustomErrorView(JWSchedulerDataObject.ProgramUI.PublicSpeakerSharingCircuitMissing);
                 view.Owner = System.Windows.Application.Current.MainWindow;
@@ -444,7 +445,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
             if (dialogResult == true)
             {
                 myCircuit.Status = CircuitSharedCongregationStatuses.Create;
-                CreateMyCircuitAsync(myCircuit, JWSchedulerDataObject.MyPublicSpeakerCongregation);
+                CreateMyCircuitAsync(myCircuit, HelperMethods.GetMyPublicSpeakerCongregation(JWSchedulerDataObject));
             }
         }
 
@@ -462,7 +463,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
             return SelectedCircuit != null
                 && SelectedCircuit.Status == CircuitSharedCongregationStatuses.NotRequested
                 && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.NoAccess
-                && JWSchedulerDataObject.UserAccess.PublicSpeakerSharingAccess == ViewAccessTypes.Edit;
+                && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
         }
 
         private async void RequestToJoinExecuteAsync()
@@ -497,7 +498,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
 
                     if (dialogResult == true)
                     {
-                        Circuit existingCircuit = JWSchedulerDataObject.Circuits.FirstOrDefault(x => x.ID == JWSchedulerDataObject.Congregation.CircuitID);
+                        Circuit existingCircuit = JWSchedulerDataObject.Circuits.FirstOrDefault(x => x.ID == JWSchedulerDataObject.CongregationSchedule.CircuitID);
                         if (existingCircuit == null || existingCircuit.ID != SelectedCircuit.ID)
                         {
                             if (existingCircuit != null)
@@ -518,14 +519,14 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
                                 }
 
                                 // Delete local circuit
-                                JWSchedulerDataObject.RemoveCircuit(existingCircuit.ID, false);
+                                JWSchedulerDataObject.DeleteCircuit(existingCircuit.ID);
                             }
 
                             // Add new circuit locally
                             JWSchedulerDataObject.AddUpdateCircuit(SelectedCircuit, false);
                         }
 
-                        JWSchedulerDataObject.Congregation.CircuitID = SelectedCircuit.ID;
+                        JWSchedulerDataObject.CongregationSchedule.CircuitID = SelectedCircuit.ID;
                     }
                     else
                     {
@@ -541,7 +542,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
                                 }
 
                                 // Delete local circuit
-                                JWSchedulerDataObject.RemoveCircuit(existingCircuit.ID, false);
+                                JWSchedulerDataObject.DeleteCircuit(existingCircuit.ID);
                             }
 
                             // Add new circuit locally
@@ -574,7 +575,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
             return SelectedCircuit != null
                 && SelectedCircuit.Status != CircuitSharedCongregationStatuses.NotRequested
                 && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.NoAccess
-                && JWSchedulerDataObject.UserAccess.PublicSpeakerSharingAccess == ViewAccessTypes.Edit;
+                && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
         }
 
         private void LeaveCircuitButtonExecute()
@@ -622,7 +623,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
             if (dialogResult == true)
             {
                 bool deleteData = false;
-                if (SelectedCircuit.Status == CircuitSharedCongregationStatuses.Approved && SelectedCircuit.ID == JWSchedulerDataObject.Congregation.CircuitID)
+                if (SelectedCircuit.Status == CircuitSharedCongregationStatuses.Approved && SelectedCircuit.ID == JWSchedulerDataObject.CongregationSchedule.CircuitID)
                 {
                     // Delete data remotely
                     dialogResult = new CustomQuestionMediumView(
@@ -687,7 +688,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
                 && SelectedCongregation.Status != CircuitSharedCongregationStatuses.Guest
                 && SelectedCongregation.ID != JWSchedulerDataObject.Congregation.ID
                 && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.NoAccess
-                && JWSchedulerDataObject.UserAccess.PublicSpeakerSharingAccess == ViewAccessTypes.Edit;
+                && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
         }
 
         private async void ApproveCongregationExecuteAsync()
@@ -728,7 +729,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
                 && SelectedCongregation != null
                 && SelectedCongregation.Status != CircuitSharedCongregationStatuses.Denied
                 && SelectedCongregation.ID != JWSchedulerDataObject.Congregation.ID
-                && JWSchedulerDataObject.UserAccess.PublicSpeakerSharingAccess == ViewAccessTypes.Edit;
+                && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
         }
 
         private async void DenyCongregationExecuteAsync()
@@ -790,7 +791,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
 
             if (dialogResult == true)
             {
-                JWSchedulerDataObject.LastUpdatedRecord.PublicSpeakerSharingTimestamp = 0;
+                JWSchedulerDataObject.DataTimestamps.PublicSpeakerSharingCongregationsAndSpeakersTimestamp = 0;
                 SharingStatus = PublicSpeakerSharingStatus.Connecting;
                 await Connect(SelectedCircuit);
             }
@@ -804,10 +805,10 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
         private void OpenSharingLogsExecuteAsync()
         {
 
-            if (File.Exists(ProgramConstants.SHARING_LOG_FOLDER + ProgramConstants.PT_SHARING_LOG_FILENAME))
+            if (File.Exists(ProgramConstants.PUBLIC_SPEAKER_SHARING_LOGS_FOLDER + "\\" + ProgramConstants.PUBLIC_SPEAKER_SHARING_CONGREGATIONS_AND_SPEAKERS_LOGS_FILENAME))
             {
                 Process proc = new Process();
-                proc.StartInfo.FileName = ProgramConstants.SHARING_LOG_FOLDER + ProgramConstants.PT_SHARING_LOG_FILENAME;
+                proc.StartInfo.FileName = ProgramConstants.PUBLIC_SPEAKER_SHARING_LOGS_FOLDER + "\\" + ProgramConstants.PUBLIC_SPEAKER_SHARING_CONGREGATIONS_AND_SPEAKERS_LOGS_FILENAME;
                 proc.StartInfo.Verb = "";
                 try
                 {
@@ -841,7 +842,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
         {
             return SelectedCircuit != null
                 && SelectedCircuit.Status == CircuitSharedCongregationStatuses.Approved
-                && JWSchedulerDataObject.UserAccess.PublicSpeakerSharingAccess == ViewAccessTypes.Edit;
+                && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
         }
 
         private async void DeleteCircuitExecuteAsync()

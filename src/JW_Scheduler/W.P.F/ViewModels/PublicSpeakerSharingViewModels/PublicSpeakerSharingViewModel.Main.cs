@@ -256,19 +256,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
         /// The location the circuits of the selected country (and, in the United States, region) are kept under on the server:
         /// the same number on every computer for the same country and region. 0: no location chosen yet.
         /// </summary>
-        private int SelectedLocationID
-        {
-            get
-            {
-                if (string.IsNullOrWhiteSpace(SelectedCountryCode) || (ShowRegions && string.IsNullOrWhiteSpace(SelectedRegionCode)))
-                {
-                    return 0;
-                }
-
-                string location = ShowRegions ? SelectedCountryCode + "-" + SelectedRegionCode : SelectedCountryCode;
-                return int.Parse(HelperMethods.GetStringSha256Hash(location.ToUpperInvariant()).Substring(0, 7), NumberStyles.HexNumber, CultureInfo.InvariantCulture) + 1;
-            }
-        }
+        private int SelectedLocationID => Region.GetLocationID(SelectedCountryCode, SelectedRegionCode);
 
         /// <summary>Gets the shared circuits of the selected country and region, each with my congregation's status in it.</summary>
         private async void GetCircuitsList()
