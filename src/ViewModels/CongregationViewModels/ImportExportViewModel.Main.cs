@@ -131,9 +131,9 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
         }
 
         /// <summary>
-        /// Imports a Majestic KHS export (JSON); the parameter is the list of the kinds of data to import.
+        /// Imports a Majestic KHS export (JSON); the parameter is the kinds of data to import (the items chosen in the view).
         /// </summary>
-        public ICommand ImportFromKHS => new RelayCommand<List<KHSDataToImportTypes>>(ImportFromKHSExecute);
+        public ICommand ImportFromKHS => new RelayCommand<System.Collections.IList>(x => ImportFromKHSExecute(x?.Cast<KHSDataToImportTypes>().ToList()));
 
         private async void ImportFromKHSExecute(List<KHSDataToImportTypes> kHSDataToImportTypes)
         {
