@@ -110,6 +110,7 @@ namespace JW_Scheduler.ViewModels
         public GroupsAndFamiliesOtherGroupsViewModel GroupsAndFamiliesOtherGroupsViewModel { get; private set; }
         public GroupsAndFamiliesFamiliesViewModel GroupsAndFamiliesFamiliesViewModel { get; private set; }
         public CircuitsCongregationsAndSpeakersViewModel CircuitsCongregationsAndSpeakersViewModel { get; private set; }
+        public CircuitsAndLocationsViewModel CircuitsAndLocationsViewModel { get; private set; }
         public PublicSpeakerSharingViewModel PublicSpeakerSharingViewModel { get; private set; }
         public PublicSpeakerSharingCongregationsViewModel PublicSpeakerSharingCongregationsViewModel { get; private set; }
         public MeetingAttendanceViewModel MeetingAttendanceViewModel { get; private set; }

@@ -70,6 +70,8 @@ namespace JW_Scheduler.ViewModels
 
             CircuitsCongregationsAndSpeakersViewModel = new CircuitsCongregationsAndSpeakersViewModel(this.JWSchedulerDataObject);
 
+            CircuitsAndLocationsViewModel = new CircuitsAndLocationsViewModel(this.JWSchedulerDataObject);
+
             PublicSpeakerSharingViewModel = new PublicSpeakerSharingViewModel(this.JWSchedulerDataObject);
 
             PublicSpeakerSharingCongregationsViewModel = new PublicSpeakerSharingCongregationsViewModel(this.JWSchedulerDataObject);

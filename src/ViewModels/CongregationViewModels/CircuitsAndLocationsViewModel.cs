@@ -97,18 +97,18 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
         {
             get
             {
-                return SelectedCircuit != null && SelectedCircuit.ID == JWSchedulerDataObject.Congregation.CircuitID;
+                return SelectedCircuit != null && SelectedCircuit.ID == JWSchedulerDataObject.CongregationSchedule.CircuitID;
             }
             set
             {
-                if (SelectedCircuit != null && SelectedCircuit.ID != JWSchedulerDataObject.Congregation.CircuitID)
+                if (SelectedCircuit != null && SelectedCircuit.ID != JWSchedulerDataObject.CongregationSchedule.CircuitID)
                 {
-                    JWSchedulerDataObject.Congregation.CircuitID = SelectedCircuit.ID;
+                    JWSchedulerDataObject.CongregationSchedule.CircuitID = SelectedCircuit.ID;
                     RaisePropertyChanged(nameof(IsMyCircuit));
                 }
                 else if(SelectedCircuit != null && !value)
                 {
-                    JWSchedulerDataObject.Congregation.CircuitID = "";
+                    JWSchedulerDataObject.CongregationSchedule.CircuitID = "";
                     RaisePropertyChanged(nameof(IsMyCircuit));
                 }
             }
@@ -166,7 +166,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         public bool IsSelectedCircuitShared => SelectedCircuit is { Status: not CircuitSharedCongregationStatuses.NotRequested };
 
-        public bool CanChangeCircuitID => SelectedCongregation != null && SelectedCongregation.ID != JWSchedulerDataObject.Congregation.ID && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.ViewOnly && JWSchedulerDataObject.UserAccess.CongregationLocationsCircuitsAccess == ViewAccessTypes.Edit;
+        public bool CanChangeCircuitID => SelectedCongregation != null && SelectedCongregation.ID != JWSchedulerDataObject.Congregation.ID && JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.ReadOnlyForInvalidator && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
 
         public string SelectedCircuitID
         {
@@ -178,14 +178,14 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
             {
                 if(SelectedCongregation != null && SelectedCongregation.CircuitID != value)
                 {
-                    if(SelectedCongregation.ID == JWSchedulerDataObject.Congregation.ID && JWSchedulerDataObject.Congregation.PublicSpeakerSharingEnabled)
+                    if(SelectedCongregation.ID == JWSchedulerDataObject.Congregation.ID && JWSchedulerDataObject.CongregationSchedule.PublicSpeakerSharingEnabled)
                     {
                         CustomErrorView customErrorViewDialog = new CustomErrorView(JWSchedulerDataObject.ProgramUI.PleaseChangeCircuitInPublicSpeakerSharing) { Owner = Application.Current.MainWindow, DataContext = this };
                         customErrorViewDialog.ShowDialog();
                     }
                     else if (SelectedCongregation.ID == JWSchedulerDataObject.Congregation.ID)
                     {
-                        JWSchedulerDataObject.Congregation.CircuitID = value;
+                        JWSchedulerDataObject.CongregationSchedule.CircuitID = value;
                     }
                     else
                     {
@@ -203,12 +203,12 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         #region Can Edit, Can Delete, Show Lock, Show Unlock
 
-        public bool CanEditCircuit => SelectedCircuit != null && SelectedCircuit.ID != "0000-0000" && (CircuitLocked == false || JWSchedulerDataObject.Congregation.PublicSpeakerSharingEnabled == false);
+        public bool CanEditCircuit => SelectedCircuit != null && SelectedCircuit.ID != "0000-0000" && (CircuitLocked == false || JWSchedulerDataObject.CongregationSchedule.PublicSpeakerSharingEnabled == false);
 
-        public bool CanDeleteCircuit => SelectedCircuit != null && SelectedCircuit.ID != "0000-0000" && (CircuitLocked == false || JWSchedulerDataObject.Congregation.PublicSpeakerSharingEnabled == false || SelectedCircuit.Status == CircuitSharedCongregationStatuses.NotRequested);
+        public bool CanDeleteCircuit => SelectedCircuit != null && SelectedCircuit.ID != "0000-0000" && (CircuitLocked == false || JWSchedulerDataObject.CongregationSchedule.PublicSpeakerSharingEnabled == false || SelectedCircuit.Status == CircuitSharedCongregationStatuses.NotRequested);
 
-        public bool ShowUnlock => SelectedCircuit != null && CircuitLocked && JWSchedulerDataObject.Congregation.PublicSpeakerSharingEnabled;
-        public bool ShowLock => SelectedCircuit != null && CircuitLocked == false && JWSchedulerDataObject.Congregation.PublicSpeakerSharingEnabled;
+        public bool ShowUnlock => SelectedCircuit != null && CircuitLocked && JWSchedulerDataObject.CongregationSchedule.PublicSpeakerSharingEnabled;
+        public bool ShowLock => SelectedCircuit != null && CircuitLocked == false && JWSchedulerDataObject.CongregationSchedule.PublicSpeakerSharingEnabled;
 
         #endregion
 
@@ -243,7 +243,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         private bool CanNewCircuitExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.ViewOnly && JWSchedulerDataObject.UserAccess.CongregationLocationsCircuitsAccess == ViewAccessTypes.Edit;
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.ReadOnlyForInvalidator && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit;
         }
 
         private void NewCircuitExecute()
@@ -260,7 +260,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         private bool CanNewLocationExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.ViewOnly && JWSchedulerDataObject.UserAccess.CongregationLocationsCircuitsAccess == ViewAccessTypes.Edit;
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.ReadOnlyForInvalidator && JWSchedulerDataObject.UserAccess.ScheduleFieldServiceAccess == ViewAccessTypes.Edit;
         }
 
         private void NewLocationExecute()
@@ -277,7 +277,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         private bool CanDeleteCircuitExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.ViewOnly && JWSchedulerDataObject.UserAccess.CongregationLocationsCircuitsAccess == ViewAccessTypes.Edit && SelectedCircuit != null && SelectedCircuit.ID != "0000-0000";
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.ReadOnlyForInvalidator && JWSchedulerDataObject.UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit && SelectedCircuit != null && SelectedCircuit.ID != "0000-0000";
         }
 
         private void DeleteCircuitExecute()
@@ -286,7 +286,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                 { Owner = Application.Current.MainWindow, DataContext = this }.ShowDialog();
             if (result == true)
             {
-                JWSchedulerDataObject.RemoveCircuit(SelectedCircuit.ID);
+                JWSchedulerDataObject.DeleteCircuit(SelectedCircuit.ID);
                 SelectedCircuit = null;
             }
         }
@@ -299,7 +299,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         private bool CanDeleteLocationExecute()
         {
-            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.ViewOnly && JWSchedulerDataObject.UserAccess.CongregationLocationsCircuitsAccess == ViewAccessTypes.Edit;
+            return JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.ReadOnlyForInvalidator && JWSchedulerDataObject.UserAccess.ScheduleFieldServiceAccess == ViewAccessTypes.Edit;
         }
 
         private void DeleteLocationExecute()
@@ -308,7 +308,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                 { Owner = Application.Current.MainWindow, DataContext = this }.ShowDialog();
             if (result == true)
             {
-                JWSchedulerDataObject.RemoveFieldServiceLocation(SelectedLocation.ID);
+                JWSchedulerDataObject.DeleteFieldServiceLocation(SelectedLocation.ID);
                 SelectedLocation = null;
             }
         }
