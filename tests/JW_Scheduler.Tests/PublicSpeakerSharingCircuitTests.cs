@@ -33,6 +33,19 @@ namespace JW_Scheduler.Tests
 
             MethodInfo main = Assembly.Load("SignInServer").GetType("Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
             Task.Run(() => main.Invoke(null, new object[] { new[] { port.ToString() } }));
+
+            // Wait until it listens.
+            for (int attempt = 0; attempt < 100; attempt++)
+            {
+                try
+                {
+                    using (new TcpClient("127.0.0.1", port)) { break; }
+                }
+                catch (SocketException)
+                {
+                    Task.Delay(100).Wait();
+                }
+            }
             return "http://127.0.0.1:" + port + "/";
         }
 
