@@ -70,7 +70,11 @@ namespace JW_Scheduler.ViewModels
 
             CircuitsCongregationsAndSpeakersViewModel = new CircuitsCongregationsAndSpeakersViewModel(this.JWSchedulerDataObject);
 
+            CircuitsAndLocationsViewModel = new CircuitsAndLocationsViewModel(this.JWSchedulerDataObject);
+
             PublicSpeakerSharingViewModel = new PublicSpeakerSharingViewModel(this.JWSchedulerDataObject);
+
+            PublicSpeakerSharingCongregationsViewModel = new PublicSpeakerSharingCongregationsViewModel(this.JWSchedulerDataObject);
 
             MeetingAttendanceViewModel = new MeetingAttendanceViewModel(this.JWSchedulerDataObject);
 
