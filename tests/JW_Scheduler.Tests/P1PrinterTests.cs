@@ -86,27 +86,6 @@ namespace JW_Scheduler.Tests
             return data;
         }
 
-        private string S88Template(bool withGraphTables)
-        {
-            var blocks = new List<OpenXmlElement>
-            {
-                Table(new[] { "<CONGREGATION_NAME>", "<REPORT_NAME>" }),
-                Paragraph("<MIDWEEK_MEETING>"),
-                Table(new[] { "", "", "", "" }, new[] { "", "", "", "" }),
-                Table(new[] { "", "", "", "" }, new[] { "", "", "", "" }),
-                Paragraph("<WEEKEND_MEETING>"),
-                Table(new[] { "", "", "", "" }, new[] { "", "", "", "" }),
-                Table(new[] { "", "", "", "" }, new[] { "", "", "", "" })
-            };
-            if (withGraphTables)
-            {
-                blocks.Add(Table(new[] { "" }));
-                blocks.Add(Table(new[] { "" }));
-            }
-            blocks.Add(Paragraph("<PRINTED_DATE>"));
-            return Template(Path.Combine(folder, "S88" + (withGraphTables ? "Graphs" : "") + ".docx"), blocks.ToArray());
-        }
-
         private object S88Year(int number)
         {
             Type yearType = typeof(JWSchedulerDataObject).Assembly.GetType("JW_Scheduler.Models.Year", true);
@@ -130,7 +109,7 @@ namespace JW_Scheduler.Tests
         public void S88_FillsTwoServiceYearsByMonth_InPersonOnly_ForTheCongregation()
         {
             var data = S88Data();
-            string template = S88Template(false);
+            string template = TestData.ShippedTemplate("S88MeetingAttendanceRecord");
             List<List<string>> tables = SaveS88(data, MeetingAttendanceTypesWithCombined.InPerson, data.LanguageGroupsAll[0], false, template, "S88InPerson");
 
             Assert.Equal(5, tables.Count);
@@ -160,7 +139,7 @@ namespace JW_Scheduler.Tests
         public void S88_CombinedType_AddsOnlineAttendance()
         {
             var data = S88Data();
-            List<List<string>> tables = SaveS88(data, MeetingAttendanceTypesWithCombined.Combined, null, false, S88Template(false), "S88Combined");
+            List<List<string>> tables = SaveS88(data, MeetingAttendanceTypesWithCombined.Combined, null, false, TestData.ShippedTemplate("S88MeetingAttendanceRecord"), "S88Combined");
 
             Assert.Equal("September|3|210|70", tables[2][1]);
             Assert.Equal("October|4|160|40", tables[2][2]);
@@ -173,13 +152,13 @@ namespace JW_Scheduler.Tests
             var data = S88Data();
             OtherGroup spanish = data.LanguageGroupsAll.Single(x => x.ID == 7);
 
-            List<List<string>> group = SaveS88(data, MeetingAttendanceTypesWithCombined.InPerson, spanish, false, S88Template(false), "S88Group");
+            List<List<string>> group = SaveS88(data, MeetingAttendanceTypesWithCombined.InPerson, spanish, false, TestData.ShippedTemplate("S88MeetingAttendanceRecord"), "S88Group");
             Assert.Equal("Congregation Lund - Spanish|Meeting attendance record", group[0][0]);
             Assert.Equal("September|2|40|20", group[2][1]);
             Assert.Equal("October|||", group[2][2]);
 
             // all groups added: the meetings are the most any group held, the totals and averages are added
-            List<List<string>> all = SaveS88(data, MeetingAttendanceTypesWithCombined.InPerson, spanish, true, S88Template(false), "S88All");
+            List<List<string>> all = SaveS88(data, MeetingAttendanceTypesWithCombined.InPerson, spanish, true, TestData.ShippedTemplate("S88MeetingAttendanceRecord"), "S88All");
             Assert.Equal("Congregation Lund|Meeting attendance record", all[0][0]);
             Assert.Equal("September|3|220|80", all[2][1]);
             Assert.Equal("October|4|160|40", all[2][2]);
@@ -189,7 +168,7 @@ namespace JW_Scheduler.Tests
         public void S88_WithoutGraphs_RemovesTheGraphTables_AndWritesPdf()
         {
             var data = S88Data();
-            string template = S88Template(true);
+            string template = TestData.ShippedTemplate("S88MeetingAttendanceRecord");
             List<List<string>> tables = SaveS88(data, MeetingAttendanceTypesWithCombined.InPerson, null, false, template, "S88NoGraphs");
             Assert.Equal(5, tables.Count);
 
@@ -226,10 +205,7 @@ namespace JW_Scheduler.Tests
             data.CongregationLanguageUI.Captain = "Captain";
             data.CongregationLanguageUI.None = "None";
 
-            string template = Template(Path.Combine(folder, "OtherGroups.docx"),
-                Table(new[] { "<CONGREGATION_NAME>", "<REPORT_NAME>" }),
-                Table(new[] { "Group", "Persons" }, new[] { "", "" }),
-                Paragraph("<PRINTED_DATE>"));
+            string template = TestData.ShippedTemplate("OtherGroups");
             string output = Path.Combine(folder, "OtherGroupsOut.docx");
             Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Duties.OtherGroupsPrinter", data, NameFormats.FirstLastName, template, output, ReportFileFormats.Word));
 
@@ -269,10 +245,7 @@ namespace JW_Scheduler.Tests
             };
             data.CongregationLanguageUI.LiteratureRequests = "Literature requests";
 
-            string template = Template(Path.Combine(folder, "LiteratureRequests.docx"),
-                Table(new[] { "<CONGREGATION_NAME>", "<REPORT_NAME>" }),
-                Table(new[] { "Date", "Name", "Literature", "Language", "Quantity", "Notes" }, new[] { "", "", "", "", "", "" }),
-                Paragraph("<PRINTED_DATE>"));
+            string template = TestData.ShippedTemplate("LiteratureRequests");
             string output = Path.Combine(folder, "LiteratureRequestsOut.docx");
             Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Duties.LiteratureRequestsPrinter", data, NameFormats.FirstLastName, template, output, ReportFileFormats.Word));
 
@@ -281,7 +254,7 @@ namespace JW_Scheduler.Tests
                 List<string> rows = document.MainDocumentPart.Document.Body.Elements<W.Table>().ElementAt(1).Elements<W.TableRow>().Select(RowText).ToList();
                 Assert.Equal(new[]
                 {
-                    "Date|Name|Literature|Language|Quantity|Notes",
+                    "|||||",
                     "2024-01-09|Jonas Ek|Large print Bible|E|1|Urgent",
                     "2024-03-05|Anna Berg|5414 Enjoy Life Forever! (lff)|E|2|",
                     "2023-12-01|Anna Berg|Songbook|S|3|"
@@ -318,10 +291,7 @@ namespace JW_Scheduler.Tests
             };
 
             string[] header = new[] { "<CATEGORY>", "<JAN>", "<FEB>", "<MAR>", "<APR>", "<MAY>", "<JUN>", "<JUL>", "<AUG>", "<SEP>", "<OCT>", "<NOV>", "<DEC>" };
-            string template = Template(Path.Combine(folder, "MaintenanceCalendar.docx"),
-                Table(new[] { "<CONGREGATION_NAME>", "<REPORT_NAME> <YEAR>" }),
-                Table(header, new string[13]),
-                Paragraph("<PRINTED_DATE>"));
+            string template = TestData.ShippedTemplate("MaintenanceCalendar");
             string output = Path.Combine(folder, "MaintenanceCalendarOut.docx");
             Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Duties.MaintenanceCalendarPrinter", data, 2024, template, output, ReportFileFormats.Word));
 
@@ -330,7 +300,7 @@ namespace JW_Scheduler.Tests
                 List<List<string>> tables = document.MainDocumentPart.Document.Body.Elements<W.Table>().Select(t => t.Elements<W.TableRow>().Select(RowText).ToList()).ToList();
                 // the template table is replaced by one table for each category that has tasks ("No category" first, Civil has none)
                 Assert.Equal(3, tables.Count);
-                Assert.Equal("Congregation Lund|Maintenance calendar 2024", tables[0][0]);
+                Assert.Equal("Congregation Lund|Maintenance calendar|2024", tables[0][0]);
                 Assert.Equal(new[] { "No category|Jan|Feb|Mar|Apr|May|Jun|Jul|Aug|Sep|Oct|Nov|Dec", "Fire alarm||||||||||||" }, tables[1]);
                 Assert.Equal(new[]
                 {
@@ -361,40 +331,6 @@ namespace JW_Scheduler.Tests
             dataObject.Settings.ShortDateFormat = "yyyy-MM-dd";
             dataObject.CongregationLanguageUI.Printed = "Printed";
             return dataObject;
-        }
-
-        private static string Template(string path, params OpenXmlElement[] blocks)
-        {
-            using (WordprocessingDocument document = WordprocessingDocument.Create(path, WordprocessingDocumentType.Document))
-            {
-                MainDocumentPart main = document.AddMainDocumentPart();
-                main.Document = new W.Document(new W.Body(blocks.Concat(new OpenXmlElement[]
-                {
-                    new W.SectionProperties(new W.PageSize { Width = 16838, Height = 11906 },
-                        new W.PageMargin { Top = 850, Bottom = 850, Left = 850, Right = 850, Header = 567, Footer = 567, Gutter = 0 })
-                })));
-            }
-            return path;
-        }
-
-        private static W.Paragraph Paragraph(string text)
-        {
-            return new W.Paragraph(new W.Run(new W.Text(text ?? "") { Space = SpaceProcessingModeValues.Preserve }));
-        }
-
-        private static W.Table Table(params string[][] rows)
-        {
-            int columns = rows[0].Length;
-            var table = new W.Table(
-                new W.TableProperties(new W.TableWidth { Width = "5000", Type = W.TableWidthUnitValues.Pct }),
-                new W.TableGrid(Enumerable.Range(0, columns).Select(i => new W.GridColumn { Width = (15138 / columns).ToString() })));
-            foreach (string[] row in rows)
-            {
-                table.AppendChild(new W.TableRow(row.Select(cell => new W.TableCell(
-                    new W.TableCellProperties(new W.TableCellWidth { Width = (15138 / columns).ToString(), Type = W.TableWidthUnitValues.Dxa }),
-                    Paragraph(cell)))));
-            }
-            return table;
         }
 
         private static string CellText(W.TableRow row, int cell)

@@ -85,10 +85,7 @@ namespace JW_Scheduler.Tests
             data.CongregationLanguageUI.Chairman = "Chairman";
             data.CongregationLanguageUI.LocalPublicTalk = "Public Talk";
 
-            string template = Template(Path.Combine(folder, "AllAssignments.docx"),
-                Table(new[] { "<CONGREGATION_NAME> - <REPORT_NAME>", "<PERSON_NAME>", "<DATE_RANGE>" }),
-                Table(new[] { "<DATE>", "<ASSIGNMENTS>" }, new[] { "", "" }),
-                Paragraph("<PRINTED_DATE>"));
+            string template = TestData.ShippedTemplate("AllAssignmentsAndDutiesByPerson");
 
             string word = Path.Combine(folder, "AllAssignmentsOut.docx");
             var (success, personIDs) = ((bool, List<string>))Save("JW_Scheduler.ReportPrinters.Duties.AllAssignmentsAndDutiesByPersonPrinter", data,
@@ -104,12 +101,12 @@ namespace JW_Scheduler.Tests
                 List<W.Table> tables = document.MainDocumentPart.Document.Body.Descendants<W.Table>().ToList();
                 Assert.Equal(4, tables.Count);
 
-                Assert.Equal("Congregation Lund - All assignments and duties|Anna Berg|March 2024 - April 2024", RowText(tables[0].Elements<W.TableRow>().First()));
+                Assert.Equal("Congregation Lund|All assignments and duties|Anna Berg|March 2024 - April 2024", RowText(tables[0].Elements<W.TableRow>().First()));
                 // midweek part on the Wednesday of its week, her own meeting duty on the Sunday; the group's cleaning on its own date
                 Assert.Equal(new[] { "Date|Assignments", "2024-03-06|3. Bible Reading", "2024-03-16|Weekly cleaning (Group North)", "2024-03-24|Microphones" },
                     tables[1].Elements<W.TableRow>().Select(RowText).ToList());
 
-                Assert.Equal("Congregation Lund - All assignments and duties|Jonas Ek|March 2024 - April 2024", RowText(tables[2].Elements<W.TableRow>().First()));
+                Assert.Equal("Congregation Lund|All assignments and duties|Jonas Ek|March 2024 - April 2024", RowText(tables[2].Elements<W.TableRow>().First()));
                 Assert.Equal(new[] { "Date|Assignments", "2024-03-10|Chairman", "2024-03-16|Weekly cleaning (Group North)", "2024-04-14|Public Talk: #12 God's Love" },
                     tables[3].Elements<W.TableRow>().Select(RowText).ToList());
 
@@ -159,10 +156,7 @@ namespace JW_Scheduler.Tests
             data.CongregationLanguageUI.Total = "Total";
             data.CongregationLanguageUI.Inactive = "Inactive";
 
-            string template = Template(Path.Combine(folder, "GroupSummary.docx"),
-                Table(new[] { "<CONGREGATION_NAME>", "<REPORT_NAME> <GROUP_NAME>", "<DATE>" }),
-                Table(new[] { "N", "S", "B", "A", "H", "C", "R" }, new[] { "", "", "", "", "", "", "" }),
-                Paragraph("<INACTIVE>: <INACTIVE_LIST>"));
+            string template = TestData.ShippedTemplate("GroupFieldServiceSummary");
 
             string word = Path.Combine(folder, "GroupSummaryOut.docx");
             Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Duties.GroupFieldServiceSummaryPrinter", data,
@@ -171,12 +165,12 @@ namespace JW_Scheduler.Tests
             using (WordprocessingDocument document = WordprocessingDocument.Open(word, false))
             {
                 List<W.Table> tables = document.MainDocumentPart.Document.Body.Elements<W.Table>().ToList();
-                Assert.Equal("Congregation Lund|Group summary Group North|March 2024", RowText(tables[0].Elements<W.TableRow>().First()));
+                Assert.Equal("Congregation Lund|Group summary|Group North|March 2024", RowText(tables[0].Elements<W.TableRow>().First()));
 
                 // ordered by last name; the February report and the other group are not counted; Per is no publisher
                 Assert.Equal(new[]
                 {
-                    "N|S|B|A|H|C|R",
+                    "Name||||||",
                     "Anna Berg|þ|2|þ|30||Auxiliary",
                     "Jonas Ek|þ|1|¨|||",
                     "Total|2|3|1|30||"
@@ -215,9 +209,7 @@ namespace JW_Scheduler.Tests
             ui.GroupOverseer = "Group overseer";
             ui.GroupAssistant = "Group assistant";
 
-            string template = Template(Path.Combine(folder, "Responsibilities.docx"),
-                Table(new[] { "<CONGREGATION_NAME>", "<REPORT_NAME>", "<FILTER>" }),
-                Table(new[] { "<NAME>", "" }, new[] { "", "" }));
+            string template = TestData.ShippedTemplate("CongregationResponsibilitiesByPerson");
 
             string word = Path.Combine(folder, "ResponsibilitiesOut.docx");
             Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Duties.CongregationResponsibilitiesByPersonPrinter", data,
@@ -284,9 +276,7 @@ namespace JW_Scheduler.Tests
             ui.Chairman = "Chairman";
             ui.Hospitality = "Hospitality";
 
-            string template = Template(Path.Combine(folder, "Detailed.docx"),
-                Table(new[] { "<CONGREGATION_NAME>", "<REPORT_NAME>", "<PERSON_NAME>" }),
-                Table(new[] { "", "" }, new[] { "", "" }));
+            string template = TestData.ShippedTemplate("PersonDetailedInformation");
 
             string word = Path.Combine(folder, "DetailedOut.docx");
             Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Duties.PersonDetailedInformationPrinter", data,
@@ -361,40 +351,6 @@ namespace JW_Scheduler.Tests
             ui.Email = "Email";
             ui.Phone = "Phone";
             return dataObject;
-        }
-
-        private static string Template(string path, params OpenXmlElement[] blocks)
-        {
-            using (WordprocessingDocument document = WordprocessingDocument.Create(path, WordprocessingDocumentType.Document))
-            {
-                MainDocumentPart main = document.AddMainDocumentPart();
-                main.Document = new W.Document(new W.Body(blocks.Concat(new OpenXmlElement[]
-                {
-                    new W.SectionProperties(new W.PageSize { Width = 11906, Height = 16838 },
-                        new W.PageMargin { Top = 1134, Bottom = 1134, Left = 1134, Right = 1134, Header = 567, Footer = 567, Gutter = 0 })
-                })));
-            }
-            return path;
-        }
-
-        private static W.Paragraph Paragraph(string text)
-        {
-            return new W.Paragraph(new W.Run(new W.Text(text) { Space = SpaceProcessingModeValues.Preserve }));
-        }
-
-        private static W.Table Table(params string[][] rows)
-        {
-            int columns = rows[0].Length;
-            var table = new W.Table(
-                new W.TableProperties(new W.TableWidth { Width = "5000", Type = W.TableWidthUnitValues.Pct }),
-                new W.TableGrid(Enumerable.Range(0, columns).Select(i => new W.GridColumn { Width = (9638 / columns).ToString() })));
-            foreach (string[] row in rows)
-            {
-                table.AppendChild(new W.TableRow(row.Select(cell => new W.TableCell(
-                    new W.TableCellProperties(new W.TableCellWidth { Width = (9638 / columns).ToString(), Type = W.TableWidthUnitValues.Dxa }),
-                    Paragraph(cell)))));
-            }
-            return table;
         }
 
         /// <summary>The cells joined by "|", the non-empty lines of a cell joined by a space.</summary>

@@ -105,14 +105,6 @@ namespace JW_Scheduler.Tests
             return data;
         }
 
-        private string PublicWitnessingTemplate()
-        {
-            return Template(Path.Combine(folder, "PublicWitnessingSchedule.docx"),
-                Table(new[] { "<CONGREGATION_NAME>", "<REPORT_NAME>", "<DATE_RANGE>" }),
-                Table(new[] { "<DATE>", "<TIME>", "Location", "<PERSONS>" }, new[] { "", "", "", "" }),
-                Paragraph("<PRINTED_DATE>"));
-        }
-
         [Fact]
         public void PublicWitnessingScheduleMonth_ReservedShiftsOnly_ListsTheReservedShiftsWithTheirPersonsInPositionOrder()
         {
@@ -120,7 +112,7 @@ namespace JW_Scheduler.Tests
             string output = Path.Combine(folder, "Month.docx");
 
             var (success, personsWithPart) = ((bool, List<string>))Call("JW_Scheduler.ReportPrinters.Duties.PublicWitnessingSchedulePrinter", "SaveScheduleMonth", data,
-                new Month { Date = new DateTime(2024, 3, 1) }, true, NameFormats.FirstLastName, PublicWitnessingTemplate(), output, ReportFileFormats.Word);
+                new Month { Date = new DateTime(2024, 3, 1) }, true, NameFormats.FirstLastName, TestData.ShippedTemplate("PublicWitnessingSchedule"), output, ReportFileFormats.Word);
 
             Assert.True(success);
             Assert.Equal(new[] { data.Congregation.ID + "-1", data.Congregation.ID + "-2", data.Congregation.ID + "-3" }, personsWithPart.OrderBy(x => x));
@@ -129,7 +121,7 @@ namespace JW_Scheduler.Tests
             Assert.Equal(new[] { "Congregation Lund|Public witnessing schedule|March 2024" }, tables[0]);
             Assert.Equal(new[]
             {
-                "Date|Time|Location|Persons",
+                "Date|Time||Persons",
                 "Friday 2024-03-01|09:00-11:00|Station Square (1)|Anna BergJonas Ek",
                 "Friday 2024-03-22|10:00-12:00|Market|Lena Holm"
             }, tables[1]);
@@ -144,7 +136,7 @@ namespace JW_Scheduler.Tests
             // the weeks of 4 March (8 March disabled) and 18 March (the market opens on 20 March); not the week of 11 March
             IList weeks = Weeks(new DateTime(2024, 3, 4), new DateTime(2024, 3, 18));
             var (success, personsWithPart) = ((bool, List<string>))Call("JW_Scheduler.ReportPrinters.Duties.PublicWitnessingSchedulePrinter", "SaveScheduleWeeks", data,
-                weeks, false, NameFormats.FirstLastName, PublicWitnessingTemplate(), output, ReportFileFormats.Word);
+                weeks, false, NameFormats.FirstLastName, TestData.ShippedTemplate("PublicWitnessingSchedule"), output, ReportFileFormats.Word);
 
             Assert.True(success);
             Assert.Equal(new[] { data.Congregation.ID + "-3" }, personsWithPart);
@@ -153,7 +145,7 @@ namespace JW_Scheduler.Tests
             Assert.Equal(new[] { "Congregation Lund|Public witnessing schedule|04 - 24 March 2024" }, tables[0]);
             Assert.Equal(new[]
             {
-                "Date|Time|Location|Persons",
+                "Date|Time||Persons",
                 "Friday 2024-03-22|10:00-12:00|Market|Lena Holm",
                 "|09:00-11:00|Station Square (1)|",
                 "|14:00-16:00||"
@@ -167,19 +159,19 @@ namespace JW_Scheduler.Tests
             string output = Path.Combine(folder, "Week.docx");
 
             var (success, _) = ((bool, List<string>))Call("JW_Scheduler.ReportPrinters.Duties.PublicWitnessingSchedulePrinter", "SaveScheduleWeek", data,
-                Weeks(new DateTime(2024, 2, 26), new DateTime(2024, 3, 4), new DateTime(2024, 3, 11), new DateTime(2024, 3, 18), new DateTime(2024, 3, 25)), true, NameFormats.LastCommaFirstName, PublicWitnessingTemplate(), output, ReportFileFormats.Word);
+                Weeks(new DateTime(2024, 2, 26), new DateTime(2024, 3, 4), new DateTime(2024, 3, 11), new DateTime(2024, 3, 18), new DateTime(2024, 3, 25)), true, NameFormats.LastCommaFirstName, TestData.ShippedTemplate("PublicWitnessingSchedule"), output, ReportFileFormats.Word);
 
             Assert.True(success);
             List<List<string>> tables = Tables(output);
             // five weeks: 26 February, 4, 11, 18 and 25 March
             Assert.Equal(10, tables.Count);
             Assert.Equal("Congregation Lund|Public witnessing schedule|26 February - 03 March 2024", tables[0][0]);
-            Assert.Equal(new[] { "Date|Time|Location|Persons", "Friday 2024-03-01|09:00-11:00|Station Square (1)|Berg, AnnaEk, Jonas" }, tables[1]);
+            Assert.Equal(new[] { "Date|Time||Persons", "Friday 2024-03-01|09:00-11:00|Station Square (1)|Berg, AnnaEk, Jonas" }, tables[1]);
             Assert.Equal("Congregation Lund|Public witnessing schedule|18 - 24 March 2024", tables[6][0]);
-            Assert.Equal(new[] { "Date|Time|Location|Persons", "Friday 2024-03-22|10:00-12:00|Market|Holm, Lena" }, tables[7]);
+            Assert.Equal(new[] { "Date|Time||Persons", "Friday 2024-03-22|10:00-12:00|Market|Holm, Lena" }, tables[7]);
             Assert.Equal("Congregation Lund|Public witnessing schedule|25 - 31 March 2024", tables[8][0]);
             // nothing reserved in the week of 25 March: the model row stays empty
-            Assert.Equal(new[] { "Date|Time|Location|Persons", "|||" }, tables[9]);
+            Assert.Equal(new[] { "Date|Time||Persons", "|||" }, tables[9]);
         }
 
         [Fact]
@@ -213,9 +205,7 @@ namespace JW_Scheduler.Tests
             };
             data.CongregationLanguageUI.PublicWitnessingLocationsUtilization = "Locations utilization";
 
-            string template = Template(Path.Combine(folder, "Utilization.docx"),
-                Table(new[] { "<CONGREGATION_NAME>", "<REPORT_NAME>" }),
-                Table(new[] { "Location", "<MONTH1>", "<MONTH2>", "<MONTH3>", "<MONTH4>" }, new[] { "", "", "", "", "" }));
+            string template = TestData.ShippedTemplate("PublicWitnessingLocationsUtilization");
             string output = Path.Combine(folder, "UtilizationOut.docx");
 
             Assert.True((bool)Call("JW_Scheduler.ReportPrinters.Duties.PublicWitnessingLocationsUtilizationPrinter", "Save", data, template, output, ReportFileFormats.Word));
@@ -225,7 +215,7 @@ namespace JW_Scheduler.Tests
             List<List<string>> tables = Tables(output);
             Assert.Equal(new[]
             {
-                "Location|" + string.Join("|", Enumerable.Range(0, 4).Select(i => thisMonth.AddMonths(-i).ToString("MMM yy", CultureInfo.GetCultureInfo("en-US")))),
+                "|" + string.Join("|", Enumerable.Range(0, 4).Select(i => thisMonth.AddMonths(-i).ToString("MMM yy", CultureInfo.GetCultureInfo("en-US")))),
                 "Station Square (A)|" + Math.Round(300.0 / placesThisMonth) + "% (3/" + placesThisMonth + ")|" + Math.Round(100.0 / placesLastMonth) + "% (1/" + placesLastMonth + ")||"
             }, tables[1]);
         }
@@ -274,20 +264,13 @@ namespace JW_Scheduler.Tests
             return data;
         }
 
-        private string TerritoryNotesTemplate()
-        {
-            return Template(Path.Combine(folder, "TerritoryNotes.docx"),
-                Table(new[] { "<CONGREGATION_NAME>", "<REPORT_NAME>" }),
-                Table(new[] { "<TERRITORY>", "<ADDRESS>", "<NOTES>" }, new[] { "", "", "" }));
-        }
-
         [Fact]
         public void AddressNotesFromPublishers_ListsTheNotedAddressesAndApartmentsOfEachTerritory()
         {
             var data = CreateTerritoryData();
             string output = Path.Combine(folder, "AddressNotes.docx");
 
-            Assert.True((bool)Call("JW_Scheduler.ReportPrinters.Duties.AddressNotesFromPublishersPrinter", "Save", data, TerritoryNotesTemplate(), output, ReportFileFormats.Word));
+            Assert.True((bool)Call("JW_Scheduler.ReportPrinters.Duties.AddressNotesFromPublishersPrinter", "Save", data, TestData.ShippedTemplate("AddressNotesFromPublishers"), output, ReportFileFormats.Word));
 
             List<List<string>> tables = Tables(output);
             Assert.Equal(new[] { "Congregation Lund|Address notes from publishers" }, tables[0]);
@@ -306,7 +289,7 @@ namespace JW_Scheduler.Tests
             string output = Path.Combine(folder, "TerritoryNotesOut.docx");
 
             Assert.True((bool)Call("JW_Scheduler.ReportPrinters.Duties.TerritoryNotesPrinter", "SaveSchedule", data,
-                data.Territories.ToList(), true, TerritoryNotesTemplate(), output, ReportFileFormats.Word));
+                data.Territories.ToList(), true, TestData.ShippedTemplate("TerritoryNotes"), output, ReportFileFormats.Word));
 
             List<List<string>> tables = Tables(output);
             Assert.Equal(new[]
@@ -325,7 +308,7 @@ namespace JW_Scheduler.Tests
             string output = Path.Combine(folder, "AddressNotesOut.docx");
 
             Assert.True((bool)Call("JW_Scheduler.ReportPrinters.Duties.TerritoryNotesPrinter", "SaveSchedule", data,
-                new List<Territory> { data.Territories[0], data.Territories[1] }, false, TerritoryNotesTemplate(), output, ReportFileFormats.Word));
+                new List<Territory> { data.Territories[0], data.Territories[1] }, false, TestData.ShippedTemplate("TerritoryNotes"), output, ReportFileFormats.Word));
 
             List<List<string>> tables = Tables(output);
             Assert.Equal(new[]
@@ -377,40 +360,6 @@ namespace JW_Scheduler.Tests
             ui.Printed = "Printed";
             ui.Unassigned = "Unassigned";
             return dataObject;
-        }
-
-        private static string Template(string path, params OpenXmlElement[] blocks)
-        {
-            using (WordprocessingDocument document = WordprocessingDocument.Create(path, WordprocessingDocumentType.Document))
-            {
-                MainDocumentPart main = document.AddMainDocumentPart();
-                main.Document = new W.Document(new W.Body(blocks.Concat(new OpenXmlElement[]
-                {
-                    new W.SectionProperties(new W.PageSize { Width = 11906, Height = 16838 },
-                        new W.PageMargin { Top = 1134, Bottom = 1134, Left = 1134, Right = 1134, Header = 567, Footer = 567, Gutter = 0 })
-                })));
-            }
-            return path;
-        }
-
-        private static W.Paragraph Paragraph(string text)
-        {
-            return new W.Paragraph(new W.Run(new W.Text(text) { Space = SpaceProcessingModeValues.Preserve }));
-        }
-
-        private static W.Table Table(params string[][] rows)
-        {
-            int columns = rows[0].Length;
-            var table = new W.Table(
-                new W.TableProperties(new W.TableWidth { Width = "5000", Type = W.TableWidthUnitValues.Pct }),
-                new W.TableGrid(Enumerable.Range(0, columns).Select(i => new W.GridColumn { Width = (9638 / columns).ToString() })));
-            foreach (string[] row in rows)
-            {
-                table.AppendChild(new W.TableRow(row.Select(cell => new W.TableCell(
-                    new W.TableCellProperties(new W.TableCellWidth { Width = (9638 / columns).ToString(), Type = W.TableWidthUnitValues.Dxa }),
-                    Paragraph(cell)))));
-            }
-            return table;
         }
 
         /// <summary>Every table of the document (in the body and its sections), each as its rows' "cell|cell" texts.</summary>

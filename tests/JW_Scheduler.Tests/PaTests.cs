@@ -73,25 +73,6 @@ namespace JW_Scheduler.Tests
             return dataObject;
         }
 
-        /// <summary>Writes a .docx whose body holds the given paragraphs (and whose header, if given, those of the header).</summary>
-        private static void WriteTemplate(string path, IEnumerable<OpenXmlElement> body, IEnumerable<OpenXmlElement> header = null)
-        {
-            using var package = WordprocessingDocument.Create(path, WordprocessingDocumentType.Document);
-            MainDocumentPart main = package.AddMainDocumentPart();
-            var sectionProperties = new W.SectionProperties(new W.PageSize { Width = 11906, Height = 16838 },
-                new W.PageMargin { Top = 1440, Bottom = 1440, Left = 1440, Right = 1440, Header = 720, Footer = 720, Gutter = 0 });
-            if (header != null)
-            {
-                HeaderPart headerPart = main.AddNewPart<HeaderPart>();
-                headerPart.Header = new W.Header(header);
-                sectionProperties.InsertAt(new W.HeaderReference { Type = W.HeaderFooterValues.Default, Id = main.GetIdOfPart(headerPart) }, 0);
-            }
-            main.Document = new W.Document(new W.Body(body.Append(sectionProperties)));
-            main.Document.Save();
-        }
-
-        private static W.Paragraph TextParagraph(string text) => new W.Paragraph(new W.Run(new W.Text(text) { Space = SpaceProcessingModeValues.Preserve }));
-
         /// <summary>The text of a paragraph as Word shows it: line breaks as "\n".</summary>
         private static string ParagraphText(W.Paragraph paragraph)
         {
@@ -157,8 +138,7 @@ namespace JW_Scheduler.Tests
                 new CongregationEvent { ID = 3, Type = EventTypes.Convention, Name = "Regional convention", StartDate = new DateTime(2024, 5, 10), EndDate = new DateTime(2024, 5, 12) },
                 new CongregationEvent { ID = 4, Type = EventTypes.Assembly, Name = "Deleted assembly", StartDate = new DateTime(2024, 3, 23), Deleted = true }
             };
-            string template = Path.Combine(folder, "CongregationEvents.docx");
-            WriteTemplate(template, new[] { TextParagraph("<CONGREGATION_NAME> - <REPORT_NAME>"), TextParagraph("<DATE>"), TextParagraph("<PRINTED_DATE>") });
+            string template = TestData.ShippedTemplate("CongregationEvents");
             var march = new Month { Date = new DateTime(2024, 3, 1) };
             var april = new Month { Date = new DateTime(2024, 4, 1) };
             var printer = Printer("JW_Scheduler.ReportPrinters.Congregation.CongregationEventsPrinter", data);
@@ -171,11 +151,10 @@ namespace JW_Scheduler.Tests
             List<string> paragraphs = BodyParagraphs(word);
             Assert.Equal("Riverside - Congregation Events", paragraphs[0]);
             Assert.Equal("March 2024 - April 2024", paragraphs[1]);
-            Assert.StartsWith("Printed ", paragraphs[2]);
             // One paragraph per event of March and April (the last month counts to its end), in date order.
-            Assert.Equal(5, paragraphs.Count);
-            Assert.Equal("Assembly | Circuit assembly\nMarch 09-10 2024\nBring lunch", paragraphs[3]);
-            Assert.Equal("No meeting | Hall cleaning\n20 April 2024 09:00-12:30\nNo meeting", paragraphs[4]);
+            Assert.Equal(4, paragraphs.Count);
+            Assert.Equal("Assembly | Circuit assembly\nMarch 09-10 2024\nBring lunch", paragraphs[2]);
+            Assert.Equal("No meeting | Hall cleaning\n20 April 2024 09:00-12:30\nNo meeting", paragraphs[3]);
             Assert.DoesNotContain("Regional convention", AllText(word));
             Assert.DoesNotContain("Deleted assembly", AllText(word));
             AssertIsPdf(pdf);
@@ -186,14 +165,13 @@ namespace JW_Scheduler.Tests
         {
             var data = CreateDataObject();
             data.CongregationEvents = new ObservableCollection<CongregationEvent>();
-            string template = Path.Combine(folder, "CongregationEvents.docx");
-            WriteTemplate(template, new[] { TextParagraph("<DATE>") });
+            string template = TestData.ShippedTemplate("CongregationEvents");
             var june = new Month { Date = new DateTime(2024, 6, 1) };
 
             string word = Path.Combine(folder, "events.docx");
             Assert.True(Succeeded(Call(Printer("JW_Scheduler.ReportPrinters.Congregation.CongregationEventsPrinter", data), "Save", june, june, template, word, ReportFileFormats.Word)));
 
-            Assert.Equal(new[] { "June 2024", "None" }, BodyParagraphs(word));
+            Assert.Equal(new[] { "Riverside - Congregation Events", "June 2024", "None" }, BodyParagraphs(word));
         }
 
         #endregion
@@ -214,8 +192,7 @@ namespace JW_Scheduler.Tests
                 new Person { PersonID = 2, FirstName = "Anna", LastName = "Berg", Privilege = Privilege.P, PioneerStatus = PioneerStatusTypes.RegularPioneer },
                 new Person { PersonID = 3, FirstName = "Carl", LastName = "Dahl", Privilege = Privilege.MS }
             };
-            string template = Path.Combine(folder, "PersonList.docx");
-            WriteTemplate(template, new[] { TextParagraph("<CONGREGATION_NAME>: <FILTER>"), TextParagraph("<MEMBERS_LIST>") });
+            string template = TestData.ShippedTemplate("PersonList");
             var printer = Printer("JW_Scheduler.ReportPrinters.Persons.PersonListPrinter", data);
             string word = Path.Combine(folder, "persons.docx");
             string pdf = Path.Combine(folder, "persons.pdf");
@@ -224,8 +201,9 @@ namespace JW_Scheduler.Tests
             Assert.True(Succeeded(Call(printer, "SaveSchedule", data.Persons.ToList(), "Everyone", true, NameFormats.FirstLastName, template, pdf, ReportFileFormats.PDF)));
 
             List<string> paragraphs = BodyParagraphs(word);
-            Assert.Equal("Riverside: Everyone", paragraphs[0]);
-            string[] lines = paragraphs[1].Split('\n', StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal("Riverside", paragraphs[0]);
+            Assert.Contains("Everyone", paragraphs);
+            string[] lines = paragraphs.Single(p => p.Contains("Anna Berg")).Split('\n', StringSplitOptions.RemoveEmptyEntries);
             Assert.Equal(3, lines.Length);
             Assert.StartsWith("Anna Berg (P) (RP)", lines[0]);
             Assert.StartsWith("Carl Dahl (MS)", lines[1]);

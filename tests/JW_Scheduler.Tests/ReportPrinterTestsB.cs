@@ -78,12 +78,7 @@ namespace JW_Scheduler.Tests
             };
             data.CongregationLanguageUI.MissingReports = "Missing Reports";
 
-            string template = Template(Path.Combine(folder, "MissingReports.docx"),
-                Paragraph("<CONGREGATION_NAME> - <REPORT_NAME>"),
-                Paragraph("<GROUP1>"), Paragraph("<PUBLISHERS1>"),
-                Paragraph("<GROUP2>"), Paragraph("<PUBLISHERS2>"),
-                Paragraph("<GROUP3>"), Paragraph("<PUBLISHERS3>"),
-                Paragraph("<PRINTED_DATE>"));
+            string template = TestData.ShippedTemplate("MissingReports");
 
             foreach (ReportFileFormats format in new[] { ReportFileFormats.Word, ReportFileFormats.PDF })
             {
@@ -95,7 +90,7 @@ namespace JW_Scheduler.Tests
                 Assert.Equal(new[] { data.Persons[3].ID }, overseerIDs);
 
                 string text = format == ReportFileFormats.Word ? WordText(output) : PdfText(output);
-                Assert.Contains(Squeeze("Congregation Lund - Missing Reports"), text);
+                Assert.Contains(Squeeze("Congregation Lund Missing Reports"), text);
                 Assert.Contains(Squeeze("Group North"), text);
                 Assert.Contains(Squeeze("Group South"), text);
                 Assert.Contains(Squeeze("Anna Berg (" + lastMonth.ToString("MMM yy") + ")"), text);
@@ -133,16 +128,7 @@ namespace JW_Scheduler.Tests
             data.CongregationLanguageUI.Continuous = "Continuous";
             data.CongregationLanguageUI.InfirmPioneer = "Infirm";
 
-            string template = Template(Path.Combine(folder, "Pioneers.docx"),
-                Table(new[] { "<CONGREGATION_NAME>", "<REPORT_NAME>", "<DATE>" }),
-                Paragraph("<AUXILIARY_PIONEERS> [<AUXILIARY_PIONEERS_COUNT>]"),
-                Table(new[] { "<NAME>", "<MONTHS>" }, new[] { "", "" }),
-                Paragraph("<REGULAR_PIONEERS> [<REGULAR_PIONEERS_COUNT>]"),
-                Table(new[] { "<NAME>", "<START_DATE>", "<LAST_PIONEER_SCHOOL>" }, new[] { "", "", "" }),
-                Paragraph("<SPECIAL_PIONEERS> [<SPECIAL_PIONEERS_COUNT>]"),
-                Table(new[] { "<NAME>", "<START_DATE>", "<LAST_PIONEER_SCHOOL>" }, new[] { "", "", "" }),
-                Paragraph("<FIELD_MISSIONARIES> [<FIELD_MISSIONARIES_COUNT>]"),
-                Table(new[] { "<NAME>", "<START_DATE>", "<LAST_PIONEER_SCHOOL>" }, new[] { "", "", "" }));
+            string template = TestData.ShippedTemplate("Pioneers");
 
             string word = Path.Combine(folder, "PioneersOut.docx");
             Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Secretary.PioneersPrinter", data,
@@ -162,8 +148,8 @@ namespace JW_Scheduler.Tests
                 string text = document.MainDocumentPart.Document.Body.InnerText;
                 Assert.Contains("Congregation Lund", text);
                 Assert.Contains("March 2024", text);
-                Assert.Contains("Auxiliary pioneers [2]", text);
-                Assert.Contains("Regular pioneers [2]", text);
+                Assert.Contains("Auxiliary pioneers (2)", text);
+                Assert.Contains("Regular pioneers (2)", text);
                 Assert.DoesNotContain("Olof", text);
             }
 
@@ -205,11 +191,7 @@ namespace JW_Scheduler.Tests
             data.CongregationLanguageUI.PersonsMissingInformation = "Persons missing information";
             data.CongregationLanguageUI.MissingPersonInformation = "Missing information";
 
-            string template = Template(Path.Combine(folder, "MissingInformation.docx"),
-                Paragraph("<CONGREGATION_NAME>"),
-                Table(new[] { "<REPORT_NAME>" }),
-                Table(new[] { "<NAME>", "<MISSING_PERSON_INFORMATION>" }, new[] { "", "" }),
-                Paragraph("<PRINTED_DATE>"));
+            string template = TestData.ShippedTemplate("PersonsMissingInformation");
 
             string word = Path.Combine(folder, "MissingInformationOut.docx");
             Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Persons.PersonsMissingInformationPrinter", data,
@@ -299,40 +281,6 @@ namespace JW_Scheduler.Tests
             ui.Email = "Email";
             ui.Phone = "Phone";
             return dataObject;
-        }
-
-        private static string Template(string path, params OpenXmlElement[] blocks)
-        {
-            using (WordprocessingDocument document = WordprocessingDocument.Create(path, WordprocessingDocumentType.Document))
-            {
-                MainDocumentPart main = document.AddMainDocumentPart();
-                main.Document = new W.Document(new W.Body(blocks.Concat(new OpenXmlElement[]
-                {
-                    new W.SectionProperties(new W.PageSize { Width = 11906, Height = 16838 },
-                        new W.PageMargin { Top = 1134, Bottom = 1134, Left = 1134, Right = 1134, Header = 567, Footer = 567, Gutter = 0 })
-                })));
-            }
-            return path;
-        }
-
-        private static W.Paragraph Paragraph(string text)
-        {
-            return new W.Paragraph(new W.Run(new W.Text(text) { Space = SpaceProcessingModeValues.Preserve }));
-        }
-
-        private static W.Table Table(params string[][] rows)
-        {
-            int columns = rows[0].Length;
-            var table = new W.Table(
-                new W.TableProperties(new W.TableWidth { Width = "5000", Type = W.TableWidthUnitValues.Pct }),
-                new W.TableGrid(Enumerable.Range(0, columns).Select(i => new W.GridColumn { Width = (9638 / columns).ToString() })));
-            foreach (string[] row in rows)
-            {
-                table.AppendChild(new W.TableRow(row.Select(cell => new W.TableCell(
-                    new W.TableCellProperties(new W.TableCellWidth { Width = (9638 / columns).ToString(), Type = W.TableWidthUnitValues.Dxa }),
-                    Paragraph(cell)))));
-            }
-            return table;
         }
 
         private static string RowText(W.TableRow row)

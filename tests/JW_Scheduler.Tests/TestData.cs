@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using JW_Scheduler.Models;
@@ -37,6 +39,13 @@ namespace JW_Scheduler.Tests
                 }
             }
             return dataObject;
+        }
+
+        /// <summary>The template that ships for a report type (src/Templates/&lt;area&gt;/&lt;report type&gt;/, copied beside the program).</summary>
+        internal static string ShippedTemplate(string reportType)
+        {
+            return Directory.GetDirectories(Path.Combine(AppContext.BaseDirectory, "Templates"), reportType, SearchOption.AllDirectories)
+                .SelectMany(Directory.GetFiles).Single();
         }
     }
 }
