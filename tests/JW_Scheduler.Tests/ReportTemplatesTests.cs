@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -8,7 +11,9 @@ using JW_Scheduler.DataConnection;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
+using DocumentFormat.OpenXml.Packaging;
 using Xunit;
+using W = DocumentFormat.OpenXml.Wordprocessing;
 
 namespace JW_Scheduler.Tests
 {
@@ -45,6 +50,53 @@ namespace JW_Scheduler.Tests
                 Assert.True(templates.Count > 0, report + " has no template");
                 Assert.All(templates, t => Assert.True(File.Exists(t.FilePath) && !t.Name.Contains('_'), t.FilePath));
             }
+        }
+
+        [Fact]
+        public void MidweekMeetingSchedule_FillsTheShippedTemplate_OneTableForEachWeek()
+        {
+            var data = TestData.CreateDataObject();
+            data.Congregation.Name = "Congregation Lund";
+            data.CongregationLanguageCultureInfo = CultureInfo.GetCultureInfo("en-US");
+            data.Settings.DateFormat = "yyyy-MM-dd";
+            data.Settings.ShortDateFormat = "yyyy-MM-dd";
+            data.CongregationLanguageUI.MidweekMeetingSchedule = "Midweek meeting schedule";
+            data.Persons = new ObservableCollection<Person> { new Person { PersonID = 1, FirstName = "Anna", LastName = "Berg" }, new Person { PersonID = 2, FirstName = "Jonas", LastName = "Ek" } };
+            var monday = new DateTime(2025, 3, 3);
+            data.CLMSchedules = new ObservableCollection<CLMSchedule> { new CLMSchedule { Date = monday, LanguageGroupID = -2, SchoolsThisWeek = 1 } };
+            data.CLMAssignments = new ObservableCollection<CLMAssignment>
+            {
+                new CLMAssignment { Date = monday, PersonID = 1, PartType = PartTypes.TreasuresTalk, School = 1, LanguageGroupID = -2 },
+                new CLMAssignment { Date = monday, PersonID = 2, PartType = PartTypes.BibleReading, School = 1, LanguageGroupID = -2 }
+            };
+            string template = TestData.ShippedTemplate("LifeAndMinistrySchedule");
+            string output = Path.Combine(Path.GetTempPath(), "nws-midweek-" + Guid.NewGuid().ToString("N") + ".docx");
+
+            Assembly assembly = typeof(JWSchedulerDataObject).Assembly;
+            Type weekType = assembly.GetType("JW_Scheduler.Models.Week", true);
+            var weeks = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(weekType));
+            object week = Activator.CreateInstance(weekType, true);
+            weekType.GetProperty("Date").SetValue(week, monday);
+            weeks.Add(week);
+            Type printerType = assembly.GetType("JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting.LifeAndMinistrySchedulePrinter", true);
+            object printer = Activator.CreateInstance(printerType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { data }, null);
+            var result = ((bool, List<string>))printerType.GetMethod("SaveSchedule").Invoke(printer, new object[]
+            {
+                data.LanguageGroupsAll.First(), weeks, NameFormats.FirstLastName, new Template { Type = "LifeAndMinistrySchedule", Name = "Midweek meeting schedule", FilePath = template }, output, ReportFileFormats.Word
+            });
+
+            Assert.True(result.Item1);
+            using (WordprocessingDocument document = WordprocessingDocument.Open(output, false))
+            {
+                List<W.Table> tables = document.MainDocumentPart.Document.Body.Elements<W.Table>().ToList();
+                Assert.Equal("Congregation LundMidweek meeting scheduleMarch 2025", tables[0].InnerText);
+                // the week's table holds its date and parts, the tables of the weeks not printed are left empty
+                Assert.StartsWith("2025-03-05", tables[1].InnerText);
+                Assert.Contains("Anna Berg", tables[1].InnerText);
+                Assert.Contains("Jonas Ek", tables[1].InnerText);
+                Assert.DoesNotContain("<", document.MainDocumentPart.Document.Body.InnerText);
+            }
+            File.Delete(output);
         }
     }
 }
