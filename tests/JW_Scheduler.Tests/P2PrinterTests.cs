@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
