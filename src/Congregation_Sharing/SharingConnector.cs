@@ -70,7 +70,7 @@ namespace JW_Scheduler.DataConnection
                         if (passedValidation)
                         {
                             await _sharedDataCollectionReference.Document(UI_Objects.ProgramConstants.CONGREGATION_SHARING_NEIGHBOR_CONGREGATIONS).SetAsync(
-                                    new { JSon = dataLoad });
+                                    new { data = dataLoad });
                         }
                         else
                           sharingLog = $"{JWSchedulerDataObject.ProgramUI.DataCouldNotBeEncrypted}: {dataLoad}";
@@ -145,7 +145,7 @@ namespace JW_Scheduler.DataConnection
                         if (passedValidation)
                         {
                             await _sharedDataCollectionReference.Document(UI_Objects.ProgramConstants.CONGREGATION_SHARING_PUBLIC_SPEAKERS).SetAsync(
-                                    new { JSon = dataLoad });
+                                    new { data = dataLoad });
                         }
                         else
                             sharingLog = $"{JWSchedulerDataObject.ProgramUI.DataCouldNotBeEncrypted}: {dataLoad}";

@@ -169,6 +169,8 @@ namespace JW_Scheduler.DataConnection
                 ("TerritoryAddresses2Timestamp", SharedDataTypes.TerritoryAddress2, SyncTerritoryAddresses2),
                 ("TerritoryAddresses3Timestamp", SharedDataTypes.TerritoryAddress3, SyncTerritoryAddresses3),
                 ("TerritoryAddressApartments1Timestamp", SharedDataTypes.TerritoryAddressApartment1, SyncTerritoryAddressApartments1),
+                ("TerritoryAddressApartments2Timestamp", SharedDataTypes.TerritoryAddressApartment2, SyncTerritoryAddressApartments2),
+                ("TerritoryAddressApartments3Timestamp", SharedDataTypes.TerritoryAddressApartment3, SyncTerritoryAddressApartments3),
                 ("TerritoryLabelsTimestamp", SharedDataTypes.TerritoryLabel, SyncTerritoryLabels),
                 ("TasksUserTimestamp", SharedDataTypes.TaskUser, SyncTasksUser),
                 ("EmailTemplatesTimestamp", SharedDataTypes.EmailTemplate, SyncEmailTemplates),

@@ -442,7 +442,7 @@ namespace JW_Scheduler.ViewModels
                 && HelperMethods.IsCongregationIDValid(JWSchedulerDataObject?.Congregation?.ID);
         }
 
-        private void SelectCongregationSharingSharingLogsViewExecute()
+        private async void SelectCongregationSharingSharingLogsViewExecute()
         {
             // Load local logs.
             CongregationSharingSharingLogsViewModel.LoadSharingLogsLocal();
@@ -450,6 +450,9 @@ namespace JW_Scheduler.ViewModels
             // Select view.
             SelectedCongregationSharingViewModel = CongregationSharingSharingLogsViewModel;
             SelectedCongregationSharingView = CongregationSharingViews.SharingLogsView;
+
+            // Load the whole congregation's logs from the sharing server.
+            await CongregationSharingSharingLogsViewModel.LoadSharingLogsAllCongregation();
         }
 
         public ICommand SelectCongregationSharingSharingProblemsView

@@ -61,7 +61,7 @@ namespace JW_Scheduler.DataConnection
                         (bool encryptedSuccess, string encryptedString) = CompressEncryptSharedData(JsonConvert.SerializeObject(JWSchedulerDataObject.OtherGroups.GroupBy(x => x.ID).Select(x => x.First<OtherGroup>()).ToList(), jsonSettings));
                         if (encryptedSuccess)
                         {
-                            await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_OTHER_GROUPS).SetAsync(new { EncryptedString = encryptedString });
+                            await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_OTHER_GROUPS).SetAsync(new { data = encryptedString });
                         }
                         else
                         {
@@ -125,7 +125,7 @@ namespace JW_Scheduler.DataConnection
                         (bool encryptedSuccess, string encryptedString) = CompressEncryptSharedData(JsonConvert.SerializeObject(JWSchedulerDataObject.Families.GroupBy(x => x.ID).Select(x => x.First<Family>()).ToList(), jsonSettings));
                         if (encryptedSuccess)
                         {
-                            await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_FAMILIES).SetAsync(new { EncryptedString = encryptedString });
+                            await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_FAMILIES).SetAsync(new { data = encryptedString });
                         }
                         else
                         {
@@ -189,7 +189,7 @@ namespace JW_Scheduler.DataConnection
                         (bool encryptedSuccess, string encryptedString) = CompressEncryptSharedData(JsonConvert.SerializeObject(JWSchedulerDataObject.Circuits.GroupBy(x => x.ID).Select(x => x.First<Circuit>()).ToList(), jsonSettings));
                         if (encryptedSuccess)
                         {
-                            await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_CIRCUITS).SetAsync(new { EncryptedString = encryptedString });
+                            await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_CIRCUITS).SetAsync(new { data = encryptedString });
                         }
                         else
                         {

@@ -77,7 +77,7 @@ namespace JW_Scheduler.DataConnection
                         {
                             await _sharedDataCollectionReference
                                 .Document(ProgramConstants.CONGREGATION_SHARING_PERSONS)
-                                .SetAsync(new { Data = encriptedData });
+                                .SetAsync(new { data = encriptedData });
                         }
                         else
                         {
@@ -163,7 +163,7 @@ namespace JW_Scheduler.DataConnection
                         {
                             await _sharedDataCollectionReference
                             .Document(ProgramConstants.CONGREGATION_SHARING_UNAVAILABLE_PERIODS)
-                            .SetAsync(new { Data = encriptedData });
+                            .SetAsync(new { data = encriptedData });
                         }
                         else
                         {

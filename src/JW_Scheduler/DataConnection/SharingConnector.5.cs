@@ -66,7 +66,7 @@ namespace JW_Scheduler.DataConnection
 
 						if (encryptionSuccess)
 						{
-							await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_TERRITORY_LABELS).SetAsync(new { SharedDataObjectBase64 = encryptionResult });
+							await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_TERRITORY_LABELS).SetAsync(new { data = encryptionResult });
 						}
 						else
 						{
@@ -144,7 +144,7 @@ namespace JW_Scheduler.DataConnection
 
 						if (encryptionSuccess)
 						{
-							await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_TASKS_USER).SetAsync(new { SharedDataObjectBase64 = encryptionResult });
+							await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_TASKS_USER).SetAsync(new { data = encryptionResult });
 						}
 						else
 						{

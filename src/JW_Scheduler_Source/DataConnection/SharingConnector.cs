@@ -77,7 +77,7 @@ namespace JW_Scheduler.DataConnection
 
                         if (sucessfullEncryption)
                         {
-                            await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_FIELD_SERVICE_LOCATIONS).SetAsync(new { fieldServiceLocations = encreptedFieldServiceLocationJSON });
+                            await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_FIELD_SERVICE_LOCATIONS).SetAsync(new { data = encreptedFieldServiceLocationJSON });
                         }
                         else
                         {
@@ -160,7 +160,7 @@ namespace JW_Scheduler.DataConnection
 
                         if (sucessfullEncryption)
                         {
-                            await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_FIELD_SERVICE_MEETINGS).SetAsync(new { fieldServiceMeetings = encreptedFieldServiceMeetingJSON });
+                            await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_FIELD_SERVICE_MEETINGS).SetAsync(new { data = encreptedFieldServiceMeetingJSON });
                         }
                         else
                         {

@@ -58,7 +58,7 @@ namespace JW_Scheduler.DataConnection
                         if (success)
                             await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_CONGREGATION_DOCUMENTS).SetAsync(new
                             {
-                                ItemValue = encryptedItems
+                                data = encryptedItems
                             });
                         else
                             sharingLog = JWSchedulerDataObject.ProgramUI.DataCouldNotBeEncrypted + ": " + encryptedItems;
@@ -117,7 +117,7 @@ namespace JW_Scheduler.DataConnection
                         if (success)
                             await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_CONGREGATION_EVENTS).SetAsync(new
                             {
-                                ItemValue = encryptedItems
+                                data = encryptedItems
                             });
                         else
                             sharingLog = JWSchedulerDataObject.ProgramUI.DataCouldNotBeEncrypted + ": " + encryptedItems;

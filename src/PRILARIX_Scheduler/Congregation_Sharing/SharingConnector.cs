@@ -60,7 +60,7 @@ namespace JW_Scheduler.DataConnection
                             await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_PUBLIC_SPEAKER_REQUESTS).SetAsync(
                                 new
                                 {
-                                    Data = sharedString
+                                    data = sharedString
                                 });
                         }
                         else
@@ -131,7 +131,7 @@ namespace JW_Scheduler.DataConnection
                             await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_MEETING_ATTENDANCE_RECORDS).SetAsync(
                                 new
                                 {
-                                    Data = sharedString
+                                    data = sharedString
                                 });
                         }
                         else

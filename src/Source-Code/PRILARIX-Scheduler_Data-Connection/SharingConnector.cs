@@ -73,7 +73,7 @@ namespace JW_Scheduler.DataConnection
 
                         if (isEncryptionSuccessful)
                         {
-                            await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_ASSIGNMENTS_PUBLIC_TALK).SetAsync(new { ed = encryptedDataList });
+                            await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_ASSIGNMENTS_PUBLIC_TALK).SetAsync(new { data = encryptedDataList });
                         }
                         else
                         {
@@ -149,7 +149,7 @@ namespace JW_Scheduler.DataConnection
 
                         if (isEncryptionSuccessful)
                         {
-                            await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_ASSIGNMENTS_WEEKEND).SetAsync(new { ed = encryptedDataList });
+                            await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_ASSIGNMENTS_WEEKEND).SetAsync(new { data = encryptedDataList });
                         }
                         else
                         {

@@ -81,7 +81,7 @@ namespace JW_Scheduler.DataConnection
 
                     if (success)
                     {
-                        await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_TERRITORIES2).SetAsync(new { Data = encryptedString });
+                        await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_TERRITORIES2).SetAsync(new { data = encryptedString });
                     }
                     else
                     {
@@ -165,7 +165,7 @@ namespace JW_Scheduler.DataConnection
 
                     if (success)
                     {
-                        await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_TERRITORIES3).SetAsync(new { Data = encryptedString });
+                        await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_TERRITORIES3).SetAsync(new { data = encryptedString });
                     }
                     else
                     {

@@ -94,7 +94,7 @@ namespace JW_Scheduler.DataConnection
 
                         if (savingSucceeded)
                         {
-                            await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_CONGREGATION_FIELD_SERVICE_REPORT).SetAsync(new { MyData = encryptedSharedData });
+                            await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_CONGREGATION_FIELD_SERVICE_REPORT).SetAsync(new { data = encryptedSharedData });
                         }
                         else
                         {
@@ -186,7 +186,7 @@ namespace JW_Scheduler.DataConnection
 
                         if (savingSucceeded)
                         {
-                            await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_FIELD_SERVICE_GROUPS).SetAsync(new { MyData = encryptedSharedData });
+                            await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_FIELD_SERVICE_GROUPS).SetAsync(new { data = encryptedSharedData });
                         }
                         else
                         {
