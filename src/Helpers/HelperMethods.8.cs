@@ -238,6 +238,7 @@ namespace JW_Scheduler.Helpers
 		internal static bool IsCongregationReceivedAppDataType(AppDataToReceiveTypes appDataType)
         {
 			if (appDataType == AppDataToReceiveTypes.Congregation ||
+				appDataType == AppDataToReceiveTypes.MidweekMeetingAttendance ||
 				appDataType == AppDataToReceiveTypes.WeekendMeetingAttendance ||
 				appDataType == AppDataToReceiveTypes.CompletedTerritory ||
 				appDataType == AppDataToReceiveTypes.NewAddress ||

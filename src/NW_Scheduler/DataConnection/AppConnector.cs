@@ -135,7 +135,7 @@ namespace JW_Scheduler.DataConnection
                     var congregationAppDataTypes = appDataToDeleteList.Where(x => HelperMethods.IsCongregationReceivedAppDataType(x.Type));
                     foreach (var appDataType in congregationAppDataTypes)
                     {
-                        if (appDataType.Type == AppDataToReceiveTypes.Congregation)
+                        if (appDataType.Type == AppDataToReceiveTypes.Congregation || appDataType.Type == AppDataToReceiveTypes.MidweekMeetingAttendance)
                         {
                             batch.Update(commonsRef, "rD.sCLM", FieldValue.Delete);
                             batch.Update(commonsRef, "rD.sCLMAss", FieldValue.Delete);
