@@ -89,7 +89,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                     List<(string DatesAndPartTimes, string LanguageGroup, string AssignedBrother, PartTypes PartType, string PartName, int School)> newData2 = JWSchedulerDataObject.CLMAssignmentsList.OrderBy(x => x.Date).ThenBy(x => x.PartType).Select(x => (x.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat), x.LanguageGroupID == -2 ? JWSchedulerDataObject.CongregationLanguageUI.Congregation : JWSchedulerDataObject.GetOtherGroupName(x.LanguageGroupID), JWSchedulerDataObject.GetPersonName(x.PersonID, NameFormats.DisplayName, ""), x.PartType, JWSchedulerDataObject.GetCLMPartTitle(x.Date, x.PartType, x.LanguageGroupID), x.School)).ToList();
                     using (StreamWriter streamWriter = new StreamWriter(new FileStream(fileName, FileMode.Create), System.Text.Encoding.UTF8))
                     {
-                        using (CsvWriter csv = new CsvWriter(streamWriter, CultureInfo.InvariantCulture, false))
+                        using (CsvWriter csv = new CsvWriter(streamWriter, new CsvHelper.Configuration.CsvConfiguration(CultureInfo.InvariantCulture) { MemberTypes = CsvHelper.Configuration.MemberTypes.Fields }))
                         {
                             csv.WriteRecords(newData2);
                         }
@@ -100,7 +100,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                     List<(string DatesAndPartTimes, string AssignedBrother, PartTypes PartType, string PartName, int School)> newData = JWSchedulerDataObject.CLMAssignmentsList.OrderBy(x => x.Date).ThenBy(x => x.PartType).Select(x => (x.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat), JWSchedulerDataObject.GetPersonName(x.PersonID, NameFormats.DisplayName, ""), x.PartType, JWSchedulerDataObject.GetCLMPartTitle(x.Date, x.PartType, x.LanguageGroupID), x.School)).ToList();
                     using (StreamWriter streamWriter = new StreamWriter(new FileStream(fileName, FileMode.Create), System.Text.Encoding.UTF8))
                     {
-                        using (CsvWriter csv = new CsvWriter(streamWriter, CultureInfo.InvariantCulture, false))
+                        using (CsvWriter csv = new CsvWriter(streamWriter, new CsvHelper.Configuration.CsvConfiguration(CultureInfo.InvariantCulture) { MemberTypes = CsvHelper.Configuration.MemberTypes.Fields }))
                         {
                             csv.WriteRecords(newData);
                         }
@@ -196,7 +196,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                     .ToList();
                 using (StreamWriter streamWriter = new StreamWriter(new FileStream(fileName, FileMode.Create), System.Text.Encoding.UTF8))
                 {
-                    using (CsvWriter csv = new CsvWriter(streamWriter, CultureInfo.InvariantCulture, false))
+                    using (CsvWriter csv = new CsvWriter(streamWriter, new CsvHelper.Configuration.CsvConfiguration(CultureInfo.InvariantCulture) { MemberTypes = CsvHelper.Configuration.MemberTypes.Fields }))
                     {
                         csv.WriteRecords(newData);
                         return "";
@@ -298,7 +298,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
             {
                 using (StreamWriter streamWriter = new StreamWriter(new FileStream(fileName, FileMode.Create), System.Text.Encoding.UTF8))
                 {
-                    using (CsvWriter csv = new CsvWriter(streamWriter, CultureInfo.InvariantCulture, false))
+                    using (CsvWriter csv = new CsvWriter(streamWriter, new CsvHelper.Configuration.CsvConfiguration(CultureInfo.InvariantCulture) { MemberTypes = CsvHelper.Configuration.MemberTypes.Fields }))
                     {
                         csv.WriteRecords(newData);
                         return "";
