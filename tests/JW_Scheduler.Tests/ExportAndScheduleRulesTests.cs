@@ -6,6 +6,7 @@ using System.Reflection;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects.Enums;
 using JW_Scheduler.ViewModels.CongregationViewModels;
+using JW_Scheduler.ViewModels.ScheduleViewModels;
 using Xunit;
 
 namespace JW_Scheduler.Tests
@@ -36,6 +37,25 @@ namespace JW_Scheduler.Tests
             Assert.Equal(3, lines.Length);
             Assert.StartsWith("20,,,3,,,Phone,", lines[1]);
             Assert.StartsWith("10,,,12,b,,Address,https://maps.example/12,", lines[2]);
+        }
+
+        [Fact]
+        public void DeletingALocalNeed_ClearsItFromEveryWeekThatUsesIt()
+        {
+            var dataObject = TestData.CreateDataObject();
+            dataObject.UserAccess.ScheduleLocalNeedsAccess = ViewAccessTypes.Edit;
+            dataObject.CLMSchedules = new ObservableCollection<CLMSchedule>
+            {
+                new CLMSchedule { Date = new DateTime(2025, 3, 3), Living1LocalNeedsID = 7 },
+                new CLMSchedule { Date = new DateTime(2025, 3, 10), Living1LocalNeedsID = 7, Living2LocalNeedsID = 7 },
+                new CLMSchedule { Date = new DateTime(2025, 3, 17), Living2LocalNeedsID = 7, Living3LocalNeedsID = 8 },
+            };
+            var viewModel = new LocalNeedsViewModel(dataObject) { SelectedLocalNeed = new LocalNeed { ID = 7 } };
+
+            viewModel.DeleteLocalNeed.Execute(null);
+
+            Assert.All(dataObject.CLMSchedules, x => Assert.DoesNotContain(7, new[] { x.Living1LocalNeedsID, x.Living2LocalNeedsID, x.Living3LocalNeedsID }));
+            Assert.Equal(8, dataObject.CLMSchedules[2].Living3LocalNeedsID);
         }
     }
 }

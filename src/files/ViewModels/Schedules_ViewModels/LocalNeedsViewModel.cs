@@ -227,22 +227,17 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
       private void DeleteLocalNeedExecute()
       {
          // Remove the Local Needs from the CLMSchedulesList
-         CLMSchedule clmSchedule;
-
-         clmSchedule = JWSchedulerDataObject.CLMSchedulesList.FirstOrDefault(x => SelectedLocalNeed.ID == x.Living1LocalNeedsID);
-         if (clmSchedule != null)
+         foreach (CLMSchedule clmSchedule in JWSchedulerDataObject.CLMSchedulesList.Where(x => SelectedLocalNeed.ID == x.Living1LocalNeedsID))
          {
             clmSchedule.Living1LocalNeedsID = 0;
          }
 
-         clmSchedule = JWSchedulerDataObject.CLMSchedulesList.FirstOrDefault(x => SelectedLocalNeed.ID == x.Living2LocalNeedsID);
-         if (clmSchedule != null)
+         foreach (CLMSchedule clmSchedule in JWSchedulerDataObject.CLMSchedulesList.Where(x => SelectedLocalNeed.ID == x.Living2LocalNeedsID))
          {
             clmSchedule.Living2LocalNeedsID = 0;
          }
 
-         clmSchedule = JWSchedulerDataObject.CLMSchedulesList.FirstOrDefault(x => SelectedLocalNeed.ID == x.Living3LocalNeedsID);
-         if (clmSchedule != null)
+         foreach (CLMSchedule clmSchedule in JWSchedulerDataObject.CLMSchedulesList.Where(x => SelectedLocalNeed.ID == x.Living3LocalNeedsID))
          {
             clmSchedule.Living3LocalNeedsID = 0;
          }
