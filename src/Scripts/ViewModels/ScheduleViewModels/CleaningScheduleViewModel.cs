@@ -619,7 +619,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
             ClearFutureDuties(startDate, autoAssignCleaningType1Group1, autoAssignCleaningType1Group2, autoAssignCleaningType2Group1, autoAssignCleaningType2Group2,
                                          autoAssignCleaningType3Group1, autoAssignCleaningType3Group2, autoAssignCleaningType4Group1, autoAssignCleaningType4Group2);
 
-            for (DateTime date = startDate; date <= startDate.AddDays(7 * weeksToAutoAssign); date = date.AddDays(7))
+            for (DateTime date = startDate; date < startDate.AddDays(7 * weeksToAutoAssign); date = date.AddDays(7))
             {
                 if (autoAssignCleaningType1Group1)
                 {
