@@ -44,7 +44,7 @@ namespace JW_Scheduler.DataConnection
                         if (territory == null)
                         {
                             log += " - Territory not found. Creating new Territory: " + territoryNumber.ToString() + Environment.NewLine;
-                            territory = new Territory { ID = JWSchedulerDataObject.TerritoriesNextID(), CategoryID = existingCategory.ID, Number = territoryNumber };
+                            territory = new Territory { ID = JWSchedulerDataObject.TerritoriesNextID(), CategoryID = existingCategory.ID, Number = territoryNumber, Suffix = suffix };
                             JWSchedulerDataObject.AddUpdateTerritory(territory, false);
                         }
                     }
@@ -55,19 +55,19 @@ namespace JW_Scheduler.DataConnection
                         JWSchedulerDataObject.AddUpdateTerritoryCategory(category, false);
 
                         log += " - Territory not found. Creating new Territory: " + territoryNumber.ToString() + Environment.NewLine;
-                        territory = new Territory { ID = JWSchedulerDataObject.TerritoriesNextID(), CategoryID = category.ID, Number = territoryNumber };
+                        territory = new Territory { ID = JWSchedulerDataObject.TerritoriesNextID(), CategoryID = category.ID, Number = territoryNumber, Suffix = suffix };
                         JWSchedulerDataObject.AddUpdateTerritory(territory, false);
                     }
                     else
                     {
-                        territory = JWSchedulerDataObject.TerritoriesList.FirstOrDefault(x => x.Number == territoryNumber && x.CategoryID == 0);
+                        territory = JWSchedulerDataObject.TerritoriesList.FirstOrDefault(x => x.Number == territoryNumber && x.Suffix == suffix && x.CategoryID == 0);
                         if (territory == null)
                         {
                             log += " - Territory not found. Creating new Territory: " + territoryNumber.ToString() + Environment.NewLine;
                             territory = new Territory
                             {
                                 ID = JWSchedulerDataObject.TerritoriesNextID(),
-                                Number = territoryNumber
+                                Number = territoryNumber, Suffix = suffix
                             };
                             JWSchedulerDataObject.AddUpdateTerritory(territory, false);
                         }
@@ -106,7 +106,7 @@ namespace JW_Scheduler.DataConnection
                         ID = JWSchedulerDataObject.TerritoryAssignmentsNextID(),
                         TerritoryID = territory.ID,
                         DateAssigned = dateAssigned,
-                        DateCompleted = dateCompleted,
+                        DateCompleted = dateCompleted == new DateTime() ? null : dateCompleted,
                         PublisherID = personID
                     };
 
