@@ -17,7 +17,7 @@ namespace JW_Scheduler.Tests
 {
     /// <summary>
     /// Congregation sharing between two computers (two data objects of one congregation) through the Firestore stand-in:
-    /// computer A syncs its lists (SharingConnector.SyncSharedData), computer B syncs and reads them back.
+    /// computer A syncs its lists (SharingConnector.SyncSharedData), computer B reads them back as its sync reads them.
     /// The connectors are set as Connect sets them after signing in (database, document references, congregation ID).
     /// </summary>
     public class CongregationSharingTests
