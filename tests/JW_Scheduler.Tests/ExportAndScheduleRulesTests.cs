@@ -23,7 +23,7 @@ namespace JW_Scheduler.Tests
             var dataObject = TestData.CreateDataObject();
             dataObject.Territories = new ObservableCollection<Territory>
             {
-                new Territory { ID = 10, Number = 12, Suffix = "b", Type = TerritoryTypes.Address, Link1 = "https://maps.example/12" },
+                new Territory { ID = 10, Number = 12, Suffix = "b", Type = TerritoryTypes.InPerson, Link1 = "https://maps.example/12" },
                 new Territory { ID = 20, Number = 3, Type = TerritoryTypes.Phone },
             };
             string fileName = Path.Combine(Path.GetTempPath(), "nws-territories-" + Guid.NewGuid().ToString("N") + ".csv");
@@ -36,7 +36,7 @@ namespace JW_Scheduler.Tests
             File.Delete(fileName);
             Assert.Equal(3, lines.Length);
             Assert.StartsWith("20,,,3,,,Phone,", lines[1]);
-            Assert.StartsWith("10,,,12,b,,Address,https://maps.example/12,", lines[2]);
+            Assert.StartsWith("10,,,12,b,,InPerson,https://maps.example/12,", lines[2]);
         }
 
         [Fact]
