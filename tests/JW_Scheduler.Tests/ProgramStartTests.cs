@@ -22,7 +22,7 @@ namespace JW_Scheduler.Tests
     {
         private const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-        private static JWSchedulerDataObject CreateDataObjectWithShippedConfig()
+        internal static JWSchedulerDataObject CreateDataObjectWithShippedConfig()
         {
             var dataObject = TestData.CreateDataObject();
             typeof(JWSchedulerDataObject).GetField("FileReader").SetValue(dataObject, new FileReader(dataObject));

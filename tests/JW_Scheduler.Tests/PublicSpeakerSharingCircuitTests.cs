@@ -19,7 +19,7 @@ namespace JW_Scheduler.Tests
     /// </summary>
     public class PublicSpeakerSharingCircuitTests
     {
-        private static readonly string Address = StartSignInServer();
+        internal static readonly string Address = StartSignInServer();
 
         private static string StartSignInServer()
         {
