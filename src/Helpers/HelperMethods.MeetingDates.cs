@@ -42,7 +42,7 @@ namespace JW_Scheduler.Helpers
             if (dayChange != null)
                 return dayChange.StartDate.Value.Date.Add((dayChange.StartTime ?? time).TimeOfDay);
 
-            if (weekEvents.Any(x => x.Type == EventTypes.ServiceOverseerVisit))
+            if (weekEvents.Any(x => x.Type == EventTypes.CircuitOverseer))
                 day = DayOfWeek.Tuesday;
 
             return MondayDateToMidweekMeetingDateTime(monday, day, time);

@@ -185,7 +185,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
             // a CO visit runs from Tuesday to Sunday
             if (SelectedCongregationEvent is not null
                 && SelectedCongregationEvent.Deleted == false
-                && SelectedCongregationEvent.Type == Enums.EventTypes.ServiceOverseerVisit)
+                && SelectedCongregationEvent.Type == Enums.EventTypes.CircuitOverseer)
             {
                 if (SelectedCongregationEvent.StartDate.HasValue)
                 {
@@ -226,7 +226,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
         {
             if (SelectedCongregationEvent is not null && !SelectedCongregationEvent.Deleted)
             {
-                if (SelectedCongregationEvent.Type == Enums.EventTypes.ServiceOverseerVisit && SelectedCongregationEvent.StartDate is not null)
+                if (SelectedCongregationEvent.Type == Enums.EventTypes.CircuitOverseer && SelectedCongregationEvent.StartDate is not null)
                 {
                     // a CO visit ends 5 days after the start date
                     if (SelectedCongregationEvent.EndDate is null || SelectedCongregationEvent.StartDate.Value.AddDays(5).Date != SelectedCongregationEvent.EndDate.Value.Date)
@@ -375,7 +375,8 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
         {
             return eventType switch
             {
-                (Enums.EventTypes.ServiceOverseerVisit) => JWSchedulerDataObject.CongregationLanguageUI.CircuitOverseerVisit,
+                (Enums.EventTypes.CircuitOverseer) => JWSchedulerDataObject.CongregationLanguageUI.CircuitOverseerVisit,
+                (Enums.EventTypes.ServiceOverseerVisit) => JWSchedulerDataObject.CongregationLanguageUI.ServiceOverseerVisit,
                 (Enums.EventTypes.Assembly) => JWSchedulerDataObject.CongregationLanguageUI.CircuitAssembly,
                 (Enums.EventTypes.Convention) => JWSchedulerDataObject.CongregationLanguageUI.Convention,
                 (Enums.EventTypes.Memorial) => JWSchedulerDataObject.CongregationLanguageUI.Memorial,
@@ -434,7 +435,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
             if (warningView.ShowDialog() == true)
             {
                 // delete any workbook_activities linked to a CO visit
-                if (SelectedCongregationEvent.Type == Enums.EventTypes.ServiceOverseerVisit && SelectedCongregationEvent.StartDate.HasValue)
+                if (SelectedCongregationEvent.Type == Enums.EventTypes.CircuitOverseer && SelectedCongregationEvent.StartDate.HasValue)
                 {
                     foreach (COVisitActivity visitActivity in JWSchedulerDataObject.COVisitActivitiesList.Where(x => x.EventID == SelectedCongregationEvent.ID).ToList())
                     {
