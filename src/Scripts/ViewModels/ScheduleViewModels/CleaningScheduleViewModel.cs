@@ -483,19 +483,19 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
 
                 if (cleaningType == DutyTypes.CleaningType1U1 || cleaningType == DutyTypes.CleaningType1U2)
                 {
-                    personsList = JWSchedulerDataObject.PersonsList.Where(x => x.UseForCleaningType1 && (!autoAssign || !HasCleaningThisWeek(date, x.PersonID))).OrderBy(x => x.FullNameReverse).ToList();
+                    personsList = JWSchedulerDataObject.PersonsListHere.Where(x => x.UseForCleaningType1 && (!autoAssign || !HasCleaningThisWeek(date, x.PersonID))).OrderBy(x => x.FullNameReverse).ToList();
                 }
                 else if (cleaningType == DutyTypes.CleaningType2U1 || cleaningType == DutyTypes.CleaningType2U2)
                 {
-                    personsList = JWSchedulerDataObject.PersonsList.Where(x => x.UseForCleaningType2 && (!autoAssign || !HasCleaningThisWeek(date, x.PersonID))).OrderBy(x => x.FullNameReverse).ToList();
+                    personsList = JWSchedulerDataObject.PersonsListHere.Where(x => x.UseForCleaningType2 && (!autoAssign || !HasCleaningThisWeek(date, x.PersonID))).OrderBy(x => x.FullNameReverse).ToList();
                 }
                 else if (cleaningType == DutyTypes.CleaningType3U1 || cleaningType == DutyTypes.CleaningType3U2)
                 {
-                    personsList = JWSchedulerDataObject.PersonsList.Where(x => x.UseForCleaningType3 && (!autoAssign || !HasCleaningThisWeek(date, x.PersonID))).OrderBy(x => x.FullNameReverse).ToList();
+                    personsList = JWSchedulerDataObject.PersonsListHere.Where(x => x.UseForCleaningType3 && (!autoAssign || !HasCleaningThisWeek(date, x.PersonID))).OrderBy(x => x.FullNameReverse).ToList();
                 }
                 else if (cleaningType == DutyTypes.CleaningType4U1 || cleaningType == DutyTypes.CleaningType4U2)
                 {
-                    personsList = JWSchedulerDataObject.PersonsList.Where(x => x.UseForCleaningType4 && (!autoAssign || !HasCleaningThisWeek(date, x.PersonID))).OrderBy(x => x.FullNameReverse).ToList();
+                    personsList = JWSchedulerDataObject.PersonsListHere.Where(x => x.UseForCleaningType4 && (!autoAssign || !HasCleaningThisWeek(date, x.PersonID))).OrderBy(x => x.FullNameReverse).ToList();
                 }
 
                 personsList = personsList.Where(x => !JWSchedulerDataObject.IsAway(x.ID, date)).ToList();
