@@ -40,10 +40,14 @@ namespace JW_Scheduler.Helpers
             var dayChange = weekEvents.FirstOrDefault(x => x.Type == EventTypes.MeetingDayChange && !x.StartDate.Value.IsWeekendDate()
                 && IsSameMeetingGroup(x.LanguageGroupID, eventGroupID));
             if (dayChange != null)
+            {
                 return dayChange.StartDate.Value.Date.Add((dayChange.StartTime ?? time).TimeOfDay);
+            }
 
             if (weekEvents.Any(x => x.Type == EventTypes.CircuitOverseer))
+            {
                 day = DayOfWeek.Tuesday;
+            }
 
             return MondayDateToMidweekMeetingDateTime(monday, day, time);
         }
@@ -83,7 +87,9 @@ namespace JW_Scheduler.Helpers
                 && x.StartDate.Value.Date >= monday && x.StartDate.Value.Date < monday.AddDays(7)
                 && IsSameMeetingGroup(x.LanguageGroupID, eventGroupID));
             if (dayChange != null)
+            {
                 return dayChange.StartDate.Value.Date.Add((dayChange.StartTime ?? time).TimeOfDay);
+            }
 
             return SaturdayDateToWeekendMeetingDateTime(saturday, day, time);
         }
@@ -91,10 +97,14 @@ namespace JW_Scheduler.Helpers
         private static OtherGroup GetMeetingLanguageGroup(JWSchedulerDataObject jwSchedulerDataObject, OtherGroup languageGroup, int languageGroupID)
         {
             if (languageGroup != null)
+            {
                 return languageGroup.IsLanguageGroup ? languageGroup : null;
+            }
 
             if (languageGroupID > 0)
+            {
                 return jwSchedulerDataObject.OtherGroups.FirstOrDefault(x => x.ID == languageGroupID && x.IsLanguageGroup && !x.Deleted);
+            }
 
             return null;
         }
@@ -103,7 +113,9 @@ namespace JW_Scheduler.Helpers
         private static bool IsSameMeetingGroup(int eventLanguageGroupID, int languageGroupID)
         {
             if (eventLanguageGroupID <= 0 && languageGroupID <= 0)
+            {
                 return true;
+            }
 
             return eventLanguageGroupID == languageGroupID;
         }
