@@ -83,8 +83,6 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                     RaisePropertyChanged(nameof(CanSelectGroup));
                     if (SelectedCongregationEvent is not null)
                     {
-                        SelectedCongregationEvent.Type = HelperMethods.IndexToEventType(CongregationEventTypeIndex);
-
                         if (HelperMethods.IndexToEventType(CongregationEventTypeIndex) == Enums.EventTypes.MeetingDayChange)
                         {
                             SelectedCongregationEvent.EndDate = null;
@@ -94,6 +92,8 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                         {
                             SelectedCongregationEvent.Name = GetDefaultEventName(HelperMethods.IndexToEventType(CongregationEventTypeIndex));
                         }
+
+                        SelectedCongregationEvent.Type = HelperMethods.IndexToEventType(CongregationEventTypeIndex);
 
                         if (SelectedCongregationEvent.Type != Enums.EventTypes.ServiceOverseerVisit && SelectedCongregationEvent.Type != Enums.EventTypes.Other)
                         {
