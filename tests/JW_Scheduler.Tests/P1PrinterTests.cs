@@ -96,7 +96,7 @@ namespace JW_Scheduler.Tests
         private List<List<string>> SaveS88(JWSchedulerDataObject data, MeetingAttendanceTypesWithCombined type, OtherGroup group, bool combined, string template, string name)
         {
             string output = Path.Combine(folder, name + ".docx");
-            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Duties.S88MeetingAttendancePrinter", data,
+            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Secretary.S88MeetingAttendancePrinter", data,
                 type, group, S88Year(2024), Array.Empty<byte>(), Array.Empty<byte>(), combined, template, output, ReportFileFormats.Word));
             using (WordprocessingDocument document = WordprocessingDocument.Open(output, false))
             {
@@ -172,7 +172,7 @@ namespace JW_Scheduler.Tests
             Assert.Equal(5, tables.Count);
 
             string pdf = Path.Combine(folder, "S88.pdf");
-            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Duties.S88MeetingAttendancePrinter", data,
+            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Secretary.S88MeetingAttendancePrinter", data,
                 MeetingAttendanceTypesWithCombined.InPerson, null, S88Year(2024), Array.Empty<byte>(), Array.Empty<byte>(), false, template, pdf, ReportFileFormats.PDF));
             string text = PdfText(pdf);
             Assert.Contains(Squeeze("Service year 2024"), text);
@@ -206,7 +206,7 @@ namespace JW_Scheduler.Tests
 
             string template = TestData.ShippedTemplate("OtherGroups");
             string output = Path.Combine(folder, "OtherGroupsOut.docx");
-            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Duties.OtherGroupsPrinter", data, NameFormats.FirstLastName, template, output, ReportFileFormats.Word));
+            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Congregation.OtherGroupsPrinter", data, NameFormats.FirstLastName, template, output, ReportFileFormats.Word));
 
             using (WordprocessingDocument document = WordprocessingDocument.Open(output, false))
             {
@@ -246,7 +246,7 @@ namespace JW_Scheduler.Tests
 
             string template = TestData.ShippedTemplate("LiteratureRequests");
             string output = Path.Combine(folder, "LiteratureRequestsOut.docx");
-            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Duties.LiteratureRequestsPrinter", data, NameFormats.FirstLastName, template, output, ReportFileFormats.Word));
+            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Congregation.LiteratureRequestsPrinter", data, NameFormats.FirstLastName, template, output, ReportFileFormats.Word));
 
             using (WordprocessingDocument document = WordprocessingDocument.Open(output, false))
             {
@@ -292,7 +292,7 @@ namespace JW_Scheduler.Tests
             string[] header = new[] { "<CATEGORY>", "<JAN>", "<FEB>", "<MAR>", "<APR>", "<MAY>", "<JUN>", "<JUL>", "<AUG>", "<SEP>", "<OCT>", "<NOV>", "<DEC>" };
             string template = TestData.ShippedTemplate("MaintenanceCalendar");
             string output = Path.Combine(folder, "MaintenanceCalendarOut.docx");
-            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Duties.MaintenanceCalendarPrinter", data, 2024, template, output, ReportFileFormats.Word));
+            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Maintenance.MaintenanceCalendarPrinter", data, 2024, template, output, ReportFileFormats.Word));
 
             using (WordprocessingDocument document = WordprocessingDocument.Open(output, false))
             {

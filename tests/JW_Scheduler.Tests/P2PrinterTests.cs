@@ -87,7 +87,7 @@ namespace JW_Scheduler.Tests
             string template = TestData.ShippedTemplate("AllAssignmentsAndDutiesByPerson");
 
             string word = Path.Combine(folder, "AllAssignmentsOut.docx");
-            var (success, personIDs) = ((bool, List<string>))Save("JW_Scheduler.ReportPrinters.Duties.AllAssignmentsAndDutiesByPersonPrinter", data,
+            var (success, personIDs) = ((bool, List<string>))Save("JW_Scheduler.ReportPrinters.Persons.AllAssignmentsAndDutiesByPersonPrinter", data,
                 data.Persons.ToList(), new Month { Date = new DateTime(2024, 3, 1) }, new Month { Date = new DateTime(2024, 4, 1) }, false,
                 NameFormats.FirstLastName, template, word, ReportFileFormats.Word);
 
@@ -113,7 +113,7 @@ namespace JW_Scheduler.Tests
             }
 
             string pdf = Path.Combine(folder, "AllAssignmentsOut.pdf");
-            var (pdfSuccess, _) = ((bool, List<string>))Save("JW_Scheduler.ReportPrinters.Duties.AllAssignmentsAndDutiesByPersonPrinter", data,
+            var (pdfSuccess, _) = ((bool, List<string>))Save("JW_Scheduler.ReportPrinters.Persons.AllAssignmentsAndDutiesByPersonPrinter", data,
                 data.Persons.ToList(), new Month { Date = new DateTime(2024, 3, 1) }, new Month { Date = new DateTime(2024, 3, 1) }, false,
                 NameFormats.FirstLastName, template, pdf, ReportFileFormats.PDF);
 
@@ -158,7 +158,7 @@ namespace JW_Scheduler.Tests
             string template = TestData.ShippedTemplate("GroupFieldServiceSummary");
 
             string word = Path.Combine(folder, "GroupSummaryOut.docx");
-            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Duties.GroupFieldServiceSummaryPrinter", data,
+            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Secretary.GroupFieldServiceSummaryPrinter", data,
                 month, data.FieldServiceGroups[0], template, word, ReportFileFormats.Word));
 
             using (WordprocessingDocument document = WordprocessingDocument.Open(word, false))
@@ -211,7 +211,7 @@ namespace JW_Scheduler.Tests
             string template = TestData.ShippedTemplate("CongregationResponsibilitiesByPerson");
 
             string word = Path.Combine(folder, "ResponsibilitiesOut.docx");
-            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Duties.CongregationResponsibilitiesByPersonPrinter", data,
+            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Congregation.CongregationResponsibilitiesByPersonPrinter", data,
                 data.Persons.ToList(), "Elders and servants", true, NameFormats.FirstLastName, template, word, ReportFileFormats.Word));
 
             using (WordprocessingDocument document = WordprocessingDocument.Open(word, false))
@@ -229,7 +229,7 @@ namespace JW_Scheduler.Tests
 
             // without the group responsibilities
             string pdf = Path.Combine(folder, "ResponsibilitiesOut.pdf");
-            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Duties.CongregationResponsibilitiesByPersonPrinter", data,
+            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Congregation.CongregationResponsibilitiesByPersonPrinter", data,
                 data.Persons.ToList(), "Elders and servants", false, NameFormats.FirstLastName, template, pdf, ReportFileFormats.PDF));
             string pdfText = PdfText(pdf);
             Assert.Contains(Squeeze("Website (Assistant)"), pdfText);
@@ -278,7 +278,7 @@ namespace JW_Scheduler.Tests
             string template = TestData.ShippedTemplate("PersonDetailedInformation");
 
             string word = Path.Combine(folder, "DetailedOut.docx");
-            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Duties.PersonDetailedInformationPrinter", data,
+            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Persons.PersonDetailedInformationPrinter", data,
                 data.Persons.ToList(), true, true, NameFormats.FirstLastName, template, word, ReportFileFormats.Word));
 
             using (WordprocessingDocument document = WordprocessingDocument.Open(word, false))
@@ -311,7 +311,7 @@ namespace JW_Scheduler.Tests
 
             // without the spiritual and assignment information (a user without that access)
             string pdf = Path.Combine(folder, "DetailedOut.pdf");
-            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Duties.PersonDetailedInformationPrinter", data,
+            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Persons.PersonDetailedInformationPrinter", data,
                 data.Persons.ToList(), false, false, NameFormats.FirstLastName, template, pdf, ReportFileFormats.PDF));
             string pdfText = PdfText(pdf);
             Assert.Contains(Squeeze("Storgatan 1"), pdfText);

@@ -110,7 +110,7 @@ namespace JW_Scheduler.Tests
             var data = CreatePublicWitnessingData();
             string output = Path.Combine(folder, "Month.docx");
 
-            var (success, personsWithPart) = ((bool, List<string>))Call("JW_Scheduler.ReportPrinters.Duties.PublicWitnessingSchedulePrinter", "SaveScheduleMonth", data,
+            var (success, personsWithPart) = ((bool, List<string>))Call("JW_Scheduler.ReportPrinters.FieldService.PublicWitnessingSchedulePrinter", "SaveScheduleMonth", data,
                 new Month { Date = new DateTime(2024, 3, 1) }, true, NameFormats.FirstLastName, TestData.ShippedTemplate("PublicWitnessingSchedule"), output, ReportFileFormats.Word);
 
             Assert.True(success);
@@ -134,7 +134,7 @@ namespace JW_Scheduler.Tests
 
             // the weeks of 4 March (8 March disabled) and 18 March (the market opens on 20 March); not the week of 11 March
             IList weeks = Weeks(new DateTime(2024, 3, 4), new DateTime(2024, 3, 18));
-            var (success, personsWithPart) = ((bool, List<string>))Call("JW_Scheduler.ReportPrinters.Duties.PublicWitnessingSchedulePrinter", "SaveScheduleWeeks", data,
+            var (success, personsWithPart) = ((bool, List<string>))Call("JW_Scheduler.ReportPrinters.FieldService.PublicWitnessingSchedulePrinter", "SaveScheduleWeeks", data,
                 weeks, false, NameFormats.FirstLastName, TestData.ShippedTemplate("PublicWitnessingSchedule"), output, ReportFileFormats.Word);
 
             Assert.True(success);
@@ -157,7 +157,7 @@ namespace JW_Scheduler.Tests
             var data = CreatePublicWitnessingData();
             string output = Path.Combine(folder, "Week.docx");
 
-            var (success, _) = ((bool, List<string>))Call("JW_Scheduler.ReportPrinters.Duties.PublicWitnessingSchedulePrinter", "SaveScheduleWeek", data,
+            var (success, _) = ((bool, List<string>))Call("JW_Scheduler.ReportPrinters.FieldService.PublicWitnessingSchedulePrinter", "SaveScheduleWeek", data,
                 Weeks(new DateTime(2024, 2, 26), new DateTime(2024, 3, 4), new DateTime(2024, 3, 11), new DateTime(2024, 3, 18), new DateTime(2024, 3, 25)), true, NameFormats.LastCommaFirstName, TestData.ShippedTemplate("PublicWitnessingSchedule"), output, ReportFileFormats.Word);
 
             Assert.True(success);
@@ -207,7 +207,7 @@ namespace JW_Scheduler.Tests
             string template = TestData.ShippedTemplate("PublicWitnessingLocationsUtilization");
             string output = Path.Combine(folder, "UtilizationOut.docx");
 
-            Assert.True((bool)Call("JW_Scheduler.ReportPrinters.Duties.PublicWitnessingLocationsUtilizationPrinter", "Save", data, template, output, ReportFileFormats.Word));
+            Assert.True((bool)Call("JW_Scheduler.ReportPrinters.FieldService.PublicWitnessingLocationsUtilizationPrinter", "Save", data, template, output, ReportFileFormats.Word));
 
             int placesThisMonth = 2 * (DateTime.DaysInMonth(thisMonth.Year, thisMonth.Month) - 1);
             int placesLastMonth = 2 * DateTime.DaysInMonth(lastMonth.Year, lastMonth.Month);
@@ -269,7 +269,7 @@ namespace JW_Scheduler.Tests
             var data = CreateTerritoryData();
             string output = Path.Combine(folder, "AddressNotes.docx");
 
-            Assert.True((bool)Call("JW_Scheduler.ReportPrinters.Duties.AddressNotesFromPublishersPrinter", "Save", data, TestData.ShippedTemplate("AddressNotesFromPublishers"), output, ReportFileFormats.Word));
+            Assert.True((bool)Call("JW_Scheduler.ReportPrinters.TerritoryPrinters.AddressNotesFromPublishersPrinter", "Save", data, TestData.ShippedTemplate("AddressNotesFromPublishers"), output, ReportFileFormats.Word));
 
             List<List<string>> tables = Tables(output);
             Assert.Equal(new[] { "Congregation Lund|Address notes from publishers" }, tables[0]);
@@ -287,7 +287,7 @@ namespace JW_Scheduler.Tests
             var data = CreateTerritoryData();
             string output = Path.Combine(folder, "TerritoryNotesOut.docx");
 
-            Assert.True((bool)Call("JW_Scheduler.ReportPrinters.Duties.TerritoryNotesPrinter", "SaveSchedule", data,
+            Assert.True((bool)Call("JW_Scheduler.ReportPrinters.TerritoryPrinters.TerritoryNotesPrinter", "SaveSchedule", data,
                 data.Territories.ToList(), true, TestData.ShippedTemplate("TerritoryNotes"), output, ReportFileFormats.Word));
 
             List<List<string>> tables = Tables(output);
@@ -306,7 +306,7 @@ namespace JW_Scheduler.Tests
             var data = CreateTerritoryData();
             string output = Path.Combine(folder, "AddressNotesOut.docx");
 
-            Assert.True((bool)Call("JW_Scheduler.ReportPrinters.Duties.TerritoryNotesPrinter", "SaveSchedule", data,
+            Assert.True((bool)Call("JW_Scheduler.ReportPrinters.TerritoryPrinters.TerritoryNotesPrinter", "SaveSchedule", data,
                 new List<Territory> { data.Territories[0], data.Territories[1] }, false, TestData.ShippedTemplate("TerritoryNotes"), output, ReportFileFormats.Word));
 
             List<List<string>> tables = Tables(output);

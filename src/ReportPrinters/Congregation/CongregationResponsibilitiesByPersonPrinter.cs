@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.Drawing.Imaging;
 using System.Linq;
 
-namespace JW_Scheduler.ReportPrinters.Duties
+namespace JW_Scheduler.ReportPrinters.Congregation
 {
     /// <summary>
     /// The congregation responsibilities (those of CongregationResponsibilitiesPrinter, assistants marked) of each person,

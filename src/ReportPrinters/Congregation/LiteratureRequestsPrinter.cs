@@ -7,7 +7,7 @@ using System;
 using System.Drawing.Imaging;
 using System.Linq;
 
-namespace JW_Scheduler.ReportPrinters.Duties
+namespace JW_Scheduler.ReportPrinters.Congregation
 {
     /// <summary>
     /// The open literature requests: those not yet delivered (status 3) or cancelled (status 4); the recurring requests

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.Drawing.Imaging;
 using System.Linq;
 
-namespace JW_Scheduler.ReportPrinters.Duties
+namespace JW_Scheduler.ReportPrinters.Congregation
 {
     /// <summary>
     /// The other groups of the congregation (OtherGroupsList) with the persons in each group, the captain first.

@@ -7,7 +7,7 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 
-namespace JW_Scheduler.ReportPrinters.Duties
+namespace JW_Scheduler.ReportPrinters.FieldService
 {
     /// <summary>
     /// Prints how much each public witnessing location was used in this month and the three months before (as the publishers

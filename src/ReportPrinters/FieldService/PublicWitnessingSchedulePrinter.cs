@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 
-namespace JW_Scheduler.ReportPrinters.Duties
+namespace JW_Scheduler.ReportPrinters.FieldService
 {
     /// <summary>
     /// Prints the public witnessing schedule: for each day, each location available that day and each of its shifts on that

@@ -8,7 +8,7 @@ using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects.Enums;
 
-namespace JW_Scheduler.ReportPrinters.Duties
+namespace JW_Scheduler.ReportPrinters.Maintenance
 {
     /// <summary>
     /// The maintenance calendar of a year: for each maintenance task category a copy of the template table (Tables[1], with

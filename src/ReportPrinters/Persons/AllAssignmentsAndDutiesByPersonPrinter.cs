@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using System.Drawing.Imaging;
 using System.Linq;
 
-namespace JW_Scheduler.ReportPrinters.Duties
+namespace JW_Scheduler.ReportPrinters.Persons
 {
     /// <summary>
     /// Every assignment and duty of each person between the first day of the start month and the last day of the end month:

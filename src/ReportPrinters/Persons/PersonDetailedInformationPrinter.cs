@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using System.Drawing.Imaging;
 using System.Linq;
 
-namespace JW_Scheduler.ReportPrinters.Duties
+namespace JW_Scheduler.ReportPrinters.Persons
 {
     /// <summary>
     /// All that is known of each person, one template section per person: its table (Tables[1], row 1 as the model row)

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.Drawing.Imaging;
 using System.Linq;
 
-namespace JW_Scheduler.ReportPrinters.Duties
+namespace JW_Scheduler.ReportPrinters.Secretary
 {
     /// <summary>
     /// The ministry reports of one field service group's publishers for a month: a row each (name, shared in the ministry,

@@ -9,7 +9,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 
-namespace JW_Scheduler.ReportPrinters.Duties
+namespace JW_Scheduler.ReportPrinters.Secretary
 {
     /// <summary>
     /// Congregation Meeting Attendance Record (S-88): the selected service year and the one before it (the two service

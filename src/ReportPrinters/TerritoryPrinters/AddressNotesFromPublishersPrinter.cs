@@ -7,7 +7,7 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 
-namespace JW_Scheduler.ReportPrinters.Duties
+namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
 {
     /// <summary>
     /// Prints the notes the publishers sent about the territory addresses (and apartments), territory by territory.

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 
-namespace JW_Scheduler.ReportPrinters.Duties
+namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
 {
     /// <summary>
     /// Prints the notes of the selected territories: either the notes about each territory (its custom notes 1 and 2 under
