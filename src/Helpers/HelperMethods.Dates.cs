@@ -63,22 +63,30 @@ namespace JW_Scheduler.Helpers
         public static DayOfWeek StringToDayOfWeek(string day)
         {
             if (string.IsNullOrWhiteSpace(day))
+            {
                 return DayOfWeek.Sunday;
+            }
 
             string text = day.Trim();
 
             if (int.TryParse(text, out int number))
+            {
                 return (DayOfWeek)(((number % 7) + 7) % 7);
+            }
 
             if (Enum.TryParse(text, true, out DayOfWeek parsed) && Enum.IsDefined(typeof(DayOfWeek), parsed))
+            {
                 return parsed;
+            }
 
             if (text.Length >= 2)
             {
                 foreach (DayOfWeek d in Enum.GetValues(typeof(DayOfWeek)))
                 {
                     if (d.ToString().StartsWith(text, StringComparison.OrdinalIgnoreCase))
+                    {
                         return d;
+                    }
                 }
             }
 
@@ -126,7 +134,9 @@ namespace JW_Scheduler.Helpers
         public static (DayOfWeek day, DateTime time) GetMeetingDayAndTime(DateTime date, DayOfWeek day, DateTime time, int nextYear, DayOfWeek dayNextYear, DateTime timeNextYear)
         {
             if (nextYear > 0 && date.Year >= nextYear)
+            {
                 return (dayNextYear, timeNextYear);
+            }
 
             return (day, time);
         }
@@ -149,7 +159,9 @@ namespace JW_Scheduler.Helpers
         public static bool HasDataExpired(DateTime? expiryDate)
         {
             if (!expiryDate.HasValue || expiryDate.Value == DateTime.MinValue)
+            {
                 return false;
+            }
 
             return expiryDate.Value < DateTime.UtcNow;
         }
