@@ -294,7 +294,14 @@ namespace JW_Scheduler.DataConnection
             }
             else
             {
-                previewText += GetNotReceivedPreviewText(JWSchedulerDataObject, appDataToReceive);
+                if (string.IsNullOrWhiteSpace(appDataToReceive.Data))
+                {
+                    previewText += Environment.NewLine + JWSchedulerDataObject.ProgramUI.WarningAppUnableToDecryptMessage + " (" + JWSchedulerDataObject.GetPersonName(appDataToReceive.PersonID, NameFormats.DisplayName) + ")";
+                }
+                else
+                {
+                    previewText += Environment.NewLine + JWSchedulerDataObject.ProgramUI.Error + ": " + appDataToReceive.Data;
+                }
             }
             return previewText;
         }
@@ -327,7 +334,14 @@ namespace JW_Scheduler.DataConnection
             }
             else
             {
-                previewText += GetNotReceivedPreviewText(JWSchedulerDataObject, appDataToReceive);
+                if (string.IsNullOrWhiteSpace(appDataToReceive.Data))
+                {
+                    previewText += Environment.NewLine + JWSchedulerDataObject.ProgramUI.WarningAppUnableToDecryptMessage + " (" + JWSchedulerDataObject.GetPersonName(appDataToReceive.PersonID, NameFormats.DisplayName) + ")";
+                }
+                else
+                {
+                    previewText += Environment.NewLine + JWSchedulerDataObject.ProgramUI.Error + ": " + appDataToReceive.Data;
+                }
             }
             return previewText;
         }
@@ -362,7 +376,14 @@ namespace JW_Scheduler.DataConnection
             }
             else
             {
-                previewText += GetNotReceivedPreviewText(JWSchedulerDataObject, appDataToReceive);
+                if (string.IsNullOrWhiteSpace(appDataToReceive.Data))
+                {
+                    previewText += Environment.NewLine + JWSchedulerDataObject.ProgramUI.WarningAppUnableToDecryptMessage + " (" + JWSchedulerDataObject.GetPersonName(appDataToReceive.PersonID, NameFormats.DisplayName) + ")";
+                }
+                else
+                {
+                    previewText += Environment.NewLine + JWSchedulerDataObject.ProgramUI.Error + ": " + appDataToReceive.Data;
+                }
             }
             return previewText;
         }
@@ -400,7 +421,14 @@ namespace JW_Scheduler.DataConnection
             }
             else
             {
-                previewText += GetNotReceivedPreviewText(JWSchedulerDataObject, appDataToReceive);
+                if (string.IsNullOrWhiteSpace(appDataToReceive.Data))
+                {
+                    previewText += Environment.NewLine + JWSchedulerDataObject.ProgramUI.WarningAppUnableToDecryptMessage + " (" + JWSchedulerDataObject.GetPersonName(appDataToReceive.PersonID, NameFormats.DisplayName) + ")";
+                }
+                else
+                {
+                    previewText += Environment.NewLine + JWSchedulerDataObject.ProgramUI.Error + ": " + appDataToReceive.Data;
+                }
             }
             return previewText;
         }
@@ -442,7 +470,14 @@ namespace JW_Scheduler.DataConnection
             }
             else
             {
-                previewText += GetNotReceivedPreviewText(JWSchedulerDataObject, appDataToReceive);
+                if (string.IsNullOrWhiteSpace(appDataToReceive.Data))
+                {
+                    previewText += Environment.NewLine + JWSchedulerDataObject.ProgramUI.WarningAppUnableToDecryptMessage + " (" + JWSchedulerDataObject.GetPersonName(appDataToReceive.PersonID, NameFormats.DisplayName) + ")";
+                }
+                else
+                {
+                    previewText += Environment.NewLine + JWSchedulerDataObject.ProgramUI.Error + ": " + appDataToReceive.Data;
+                }
             }
             return previewText;
         }
@@ -465,7 +500,14 @@ namespace JW_Scheduler.DataConnection
             }
             else
             {
-                previewText += GetNotReceivedPreviewText(JWSchedulerDataObject, appDataToReceive);
+                if (string.IsNullOrWhiteSpace(appDataToReceive.Data))
+                {
+                    previewText += Environment.NewLine + JWSchedulerDataObject.ProgramUI.WarningAppUnableToDecryptMessage + " (" + JWSchedulerDataObject.GetPersonName(appDataToReceive.PersonID, NameFormats.DisplayName) + ")";
+                }
+                else
+                {
+                    previewText += Environment.NewLine + JWSchedulerDataObject.ProgramUI.Error + ": " + appDataToReceive.Data;
+                }
             }
             return previewText;
         }
@@ -487,7 +529,14 @@ namespace JW_Scheduler.DataConnection
             }
             else
             {
-                previewText += GetNotReceivedPreviewText(JWSchedulerDataObject, appDataToReceive);
+                if (string.IsNullOrWhiteSpace(appDataToReceive.Data))
+                {
+                    previewText += Environment.NewLine + JWSchedulerDataObject.ProgramUI.WarningAppUnableToDecryptMessage + " (" + JWSchedulerDataObject.GetPersonName(appDataToReceive.PersonID, NameFormats.DisplayName) + ")";
+                }
+                else
+                {
+                    previewText += Environment.NewLine + JWSchedulerDataObject.ProgramUI.Error + ": " + appDataToReceive.Data;
+                }
             }
             return previewText;
         }
@@ -514,7 +563,14 @@ namespace JW_Scheduler.DataConnection
             }
             else
             {
-                previewText += GetNotReceivedPreviewText(JWSchedulerDataObject, appDataToReceive);
+                if (string.IsNullOrWhiteSpace(appDataToReceive.Data))
+                {
+                    previewText += Environment.NewLine + JWSchedulerDataObject.ProgramUI.WarningAppUnableToDecryptMessage + " (" + JWSchedulerDataObject.GetPersonName(appDataToReceive.PersonID, NameFormats.DisplayName) + ")";
+                }
+                else
+                {
+                    previewText += Environment.NewLine + JWSchedulerDataObject.ProgramUI.Error + ": " + appDataToReceive.Data;
+                }
             }
             return previewText;
         }
@@ -532,21 +588,16 @@ namespace JW_Scheduler.DataConnection
             }
             else
             {
-                previewText += GetNotReceivedPreviewText(JWSchedulerDataObject, appDataToReceive);
+                if (string.IsNullOrWhiteSpace(appDataToReceive.Data))
+                {
+                    previewText += Environment.NewLine + JWSchedulerDataObject.ProgramUI.WarningAppUnableToDecryptMessage + " (" + JWSchedulerDataObject.GetPersonName(appDataToReceive.PersonID, NameFormats.DisplayName) + ")";
+                }
+                else
+                {
+                    previewText += Environment.NewLine + JWSchedulerDataObject.ProgramUI.Error + ": " + appDataToReceive.Data;
+                }
             }
             return previewText;
-        }
-
-        /// <summary>
-        /// The preview of an item that was not received: its data could not be decrypted (the data is empty) or could not be read.
-        /// </summary>
-        private static string GetNotReceivedPreviewText(JWSchedulerDataObject JWSchedulerDataObject, AppDataToReceive appDataToReceive)
-        {
-            if (string.IsNullOrWhiteSpace(appDataToReceive.Data))
-            {
-                return Environment.NewLine + JWSchedulerDataObject.ProgramUI.WarningAppUnableToDecryptMessage + " (" + JWSchedulerDataObject.GetPersonName(appDataToReceive.PersonID, NameFormats.DisplayName) + ")";
-            }
-            return Environment.NewLine + JWSchedulerDataObject.ProgramUI.Error + ": " + appDataToReceive.Data;
         }
     }
 }
