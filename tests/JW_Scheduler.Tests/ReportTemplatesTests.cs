@@ -52,6 +52,39 @@ namespace JW_Scheduler.Tests
             }
         }
 
+        // The type box offers the selected category's report types, those whose templates sit in its folder (the CO's also
+        // S21PublisherCardsForCO, which takes the S21PublisherCards templates): each printed type is chosen with one category.
+        [Fact]
+        public void ReportTypesAvailable_OffersEachPrintedReportTypeInTheCategoryOfItsTemplatesFolder()
+        {
+            if (!Directory.Exists(ProgramConstants.TEMPLATES_FOLDER))
+            {
+                Directory.CreateSymbolicLink(ProgramConstants.TEMPLATES_FOLDER, Path.Combine(AppContext.BaseDirectory, "Templates"));
+            }
+            var data = TestData.CreateDataObject();
+            data.Templates = new FileReader(data).LoadTemplates();
+            Type type = typeof(JWSchedulerDataObject).Assembly.GetType("JW_Scheduler.ViewModels.PrintingViewModels.SaveAndPrintViewModel", true);
+            object viewModel = RuntimeHelpers.GetUninitializedObject(type);
+            type.GetField("<JWSchedulerDataObject>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(viewModel, data);
+
+            var categoryOf = new Dictionary<ReportTypes, int>();
+            for (int category = 0; category < 10; category++)
+            {
+                type.GetField("_selectedReportCategoryIndex", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(viewModel, category);
+                foreach (ReportTypes report in (List<ReportTypes>)type.GetProperty("ReportTypesAvailable").GetValue(viewModel))
+                {
+                    categoryOf.Add(report, category);
+                }
+            }
+
+            Assert.Equal(89, categoryOf.Count);
+            Assert.Equal(1, categoryOf[ReportTypes.S10CongregationAnalysisReport]);
+            Assert.Equal(3, categoryOf[ReportTypes.LifeAndMinistrySchedule]);
+            Assert.Equal(8, categoryOf[ReportTypes.MaintenanceScheduleYearly]);
+            Assert.Equal(9, categoryOf[ReportTypes.CODetailsHostShepherdingMeals]);
+            Assert.Equal(9, categoryOf[ReportTypes.S21PublisherCardsForCO]);
+        }
+
         [Fact]
         public void MidweekMeetingSchedule_FillsTheShippedTemplate_OneTableForEachWeek()
         {

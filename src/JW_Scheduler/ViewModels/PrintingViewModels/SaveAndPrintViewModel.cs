@@ -664,6 +664,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                     SelectedReportType = ReportTypes.NotSelected;
                     RaisePropertyChanged(nameof(SelectedReportCategoryIndex));
                     RaisePropertyChanged(nameof(SelectedReportCategory));
+                    RaisePropertyChanged(nameof(ReportTypesAvailable));
                     UpdateView();
                     if(value == 9)
                     {

@@ -139,6 +139,26 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                     .Select(y => y.First()).ToList();
             }
         }
+        // The ten src/Templates folders, in the order of the SelectedReportCategoryIndex (0-9) that MainViewModel's NavigatePrint... set
+        private static readonly string[] ReportCategoryFolders = { "Congregation", "Secretary", "Persons", "Meetings", "PublicTalks", "FieldService", "Duties", "Territories", "Maintenance", "CircuitOverseer" };
+        // The selected category's report types: those whose templates sit in its folder (S21PublisherCardsForCO, which takes the S21PublisherCards templates, with the CO's)
+        public List<ReportTypes> ReportTypesAvailable
+        {
+            get
+            {
+                List<ReportTypes> reportTypes = JWSchedulerDataObject.Templates
+                    .Where(x => System.IO.Directory.GetParent(x.FilePath).Parent.Name == ReportCategoryFolders.ElementAtOrDefault(SelectedReportCategoryIndex))
+                    .Select(x => System.Enum.TryParse(x.Type, out ReportTypes reportType) ? reportType : ReportTypes.NotSelected)
+                    .Where(x => x != ReportTypes.NotSelected).Distinct().ToList();
+
+                if (SelectedReportCategory == ReportCategories.CO)
+                {
+                    reportTypes.Add(ReportTypes.S21PublisherCardsForCO);
+                }
+
+                return reportTypes;
+            }
+        }
         public Template SelectedTemplate
         {
             get
