@@ -9,25 +9,29 @@ namespace JW_Scheduler.Models
     {
         /// <summary>
         /// Persons to choose from when sending emails, by SelectedEmailToPersonsFilter (EmailToPersonsFilterTypes).
-        /// EmailToPersonsAssignFilter narrows this list further by assignment.
+        /// EmailToPersonsAssignFilter narrows this list further by assignment. Only this congregation's persons, of the selected
+        /// field service group as PersonsFilter reads it: the e-mails to other congregations' speakers and coordinators take them
+        /// from PublicSpeakersList and PublicSpeakerCongregationsList themselves.
         /// </summary>
         public List<Person> EmailToPersonsFilter
         {
             get
             {
+                FieldServiceGroup fieldServiceGroup = SelectedFieldServiceGroup;
+                List<Person> personsHere = PersonsListHere.Where(x => x.FieldServiceGroupID == fieldServiceGroup.ID || fieldServiceGroup.ID == -1).ToList();
+
                 switch ((EmailToPersonsFilterTypes)SelectedEmailToPersonsFilter)
                 {
                     case EmailToPersonsFilterTypes.AppointedBrothers_SP:
-                        return PersonsListHere.Where(x => x.Privilege == Privilege.E || x.Privilege == Privilege.MS || x.PioneerStatus == PioneerStatusTypes.SpecialPioneer).ToList();
+                        return personsHere.Where(x => x.Privilege == Privilege.E || x.Privilege == Privilege.MS || x.PioneerStatus == PioneerStatusTypes.SpecialPioneer).ToList();
                     case EmailToPersonsFilterTypes.Congregation:
-                        return PersonsListHere;
                     case EmailToPersonsFilterTypes.Everyone:
-                        return PersonsListHere.Concat(PublicSpeakersList).ToList();
+                        return personsHere;
                     case EmailToPersonsFilterTypes.WhereMissingInformationOrEmergencyContacts:
                         // The group overseers and assistants are told about the persons in their group with missing information
-                        return PersonsListHere.Where(x => x.GroupResponsibility == GroupResponsibilities.Overseer || x.GroupResponsibility == GroupResponsibilities.Assistant).ToList();
+                        return personsHere.Where(x => x.GroupResponsibility == GroupResponsibilities.Overseer || x.GroupResponsibility == GroupResponsibilities.Assistant).ToList();
                     case EmailToPersonsFilterTypes.Elders:
-                        return PersonsListHere.Where(x => x.Privilege == Privilege.E).ToList();
+                        return personsHere.Where(x => x.Privilege == Privilege.E).ToList();
                     default:
                         return new List<Person>();
                 }
