@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using JW_Scheduler.DataConnection;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
@@ -166,6 +168,95 @@ namespace JW_Scheduler.Tests
             Call(viewModel, "LoadEmailTemplateExecute", true);
             Assert.Equal("Your assignments", Get<string>(viewModel, "SubjectText"));
             Assert.EndsWith(Environment.NewLine + Environment.NewLine + "Default message", Get<string>(viewModel, "MessageText"));
+        }
+
+        /// <summary>
+        /// MainViewModel (internal; its constructor loads the program data and hooks the main window) made without its
+        /// constructor, with the data object and the e-mail view model that its quick steps fill.
+        /// </summary>
+        private static (object mainViewModel, object emailViewModel) CreateMainViewModel(JWSchedulerDataObject dataObject)
+        {
+            Type type = typeof(JWSchedulerDataObject).Assembly.GetType("JW_Scheduler.ViewModels.MainViewModel", true);
+            object mainViewModel = RuntimeHelpers.GetUninitializedObject(type);
+            object emailViewModel = CreateEmailViewModel(dataObject);
+            type.GetField("<NavigationHistory>k__BackingField", Members).SetValue(mainViewModel, new List<AllViews>());
+            type.GetProperty("JWSchedulerDataObject", Members).SetValue(mainViewModel, dataObject);
+            type.GetProperty("EmailViewModel", Members).SetValue(mainViewModel, emailViewModel);
+            return (mainViewModel, emailViewModel);
+        }
+
+        // The reports-not-received reminders go to this congregation's publishers only (not to a public speaker of another
+        // congregation), and those to "my field service group" only to the persons of my group.
+        [Fact]
+        public void ReportNotReceivedQuickSteps_ReachThisCongregationOnly_AndMyGroupOnlyMyGroup()
+        {
+            var dataObject = CreateDataObject();
+            dataObject.FieldServiceGroups = new ObservableCollection<FieldServiceGroup> { new FieldServiceGroup { ID = 1, Name = "South" }, new FieldServiceGroup { ID = 2, Name = "North" } };
+            dataObject.Persons = new ObservableCollection<Person>
+            {
+                new Person { CongregationID = "C1", PersonID = 1, FirstName = "Anna", Email = "anna@example.com", Privilege = Privilege.PUB, Active = true, FieldServiceGroupID = 1 },
+                new Person { CongregationID = "C1", PersonID = 2, FirstName = "Ben", Email = "ben@example.com", Privilege = Privilege.PUB, Active = true, FieldServiceGroupID = 2 },
+                new Person { CongregationID = "C1", PersonID = 3, FirstName = "Carl", Email = "carl@example.com", Privilege = Privilege.E, Active = true, FieldServiceGroupID = 1, GroupResponsibility = GroupResponsibilities.Overseer }
+            };
+            dataObject.PublicSpeakers = new ObservableCollection<Person>
+            {
+                new Person { CongregationID = "C2", PersonID = 9, FirstName = "Hugo", Email = "hugo@hillside.example.com", Privilege = Privilege.E, Active = true, FieldServiceGroupID = 1 }
+            };
+            dataObject.Settings.SharedPersonID = 3;
+            var (mainViewModel, emailViewModel) = CreateMainViewModel(dataObject);
+            IEnumerable<string> Recipients() => Get<ObservableCollection<Email>>(emailViewModel, "Emails").Select(x => x.FirstName).OrderBy(x => x);
+
+            mainViewModel.GetType().GetMethod("QuickStepSendPublishersReportNotReceivedRemindersExecute", Members).Invoke(mainViewModel, null);
+            Assert.Equal(new[] { "Anna", "Ben", "Carl" }, Recipients());
+
+            mainViewModel.GetType().GetMethod("QuickStepSendFieldServiceGroupReportNotReceivedRemindersExecute", Members).Invoke(mainViewModel, null);
+            Assert.Equal(new[] { "Anna", "Carl" }, Recipients());
+        }
+
+        // Every template that a quick step loads by category and number ships (src/ProgramData/E/DefaultEmailTemplates, read by
+        // FileReader.LoadDefaultEmailTemplates) and fills the e-mail's subject and message.
+        [Fact]
+        public void EveryTemplateAQuickStepLoads_ShipsAndFillsSubjectAndMessage()
+        {
+            // PROGRAM_DATA_FOLDER ends in "\": where that is no separator, each category folder that LoadDefaultEmailTemplates
+            // asks for is a name beside the program, made a link to the shipped folder.
+            string shipped = Path.Combine(AppContext.BaseDirectory, "ProgramData", "E", "DefaultEmailTemplates");
+            foreach (string category in Directory.GetDirectories(shipped).Select(Path.GetFileName))
+            {
+                string asked = ProgramConstants.PROGRAM_DATA_FOLDER + @"E\DefaultEmailTemplates\" + category;
+                if (!Directory.Exists(asked))
+                {
+                    Directory.CreateSymbolicLink(asked, Path.Combine(shipped, category));
+                }
+            }
+            var dataObject = CreateDataObject();
+            dataObject.EmailTemplates = new ObservableCollection<EmailTemplate>(new FileReader(dataObject).LoadDefaultEmailTemplates("E"));
+            var (mainViewModel, emailViewModel) = CreateMainViewModel(dataObject);
+            MethodInfo quickStepLoadEmailTemplate = mainViewModel.GetType().GetMethod("QuickStepLoadEmailTemplate", Members);
+
+            var loaded = new List<(CategoryTypes category, int[] numbers)>
+            {
+                (CategoryTypes.Meetings, new[] { (int)MeetingTypes.Subtype1, (int)MeetingTypes.Subtype2, (int)ScheduleEmailTemplateOptions.SendReminderForPublicSpeakerAndHospitality }),
+                (CategoryTypes.AfterUpdatingTheMaintenancePage, new[] { 1, 2, 3, 4, 5, 6, (int)SpecificEmailMessageForAfterUpdatingTheMaintenancePage.MaintenanceTask, 8 }),
+                ((CategoryTypes)2, new[] { 1, 2, 3 }),
+                (CategoryTypes.PublicTalks, Enum.GetValues<SpecificEmailMessageForPublicTalks>().Select(x => (int)x).ToArray()),
+                (CategoryTypes.PublisherReporting, new[] { (int)PublisherReportingTypes.Subtype1, (int)PublisherReportingTypes.Subtype2, (int)PublisherReportingTypes.Subtype3, 5, 6 }),
+                ((CategoryTypes)5, new[] { 1, 2, 3 }),
+                (CategoryTypes.Persons, Enum.GetValues<PersonTypes>().Select(x => (int)x).ToArray()),
+                (CategoryTypes.AccountLinking, Enum.GetValues<AccountLinkingOptions>().Select(x => (int)x).ToArray())
+            };
+            foreach (var (category, numbers) in loaded)
+            {
+                foreach (int number in numbers)
+                {
+                    Set(emailViewModel, "SubjectText", "");
+                    Set(emailViewModel, "MessageText", "");
+                    quickStepLoadEmailTemplate.Invoke(mainViewModel, new object[] { (int)category, number });
+
+                    Assert.False(string.IsNullOrWhiteSpace(Get<string>(emailViewModel, "SubjectText")), category + " " + number);
+                    Assert.Contains("[", Get<string>(emailViewModel, "MessageText"));
+                }
+            }
         }
     }
 }
