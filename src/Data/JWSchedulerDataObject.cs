@@ -64,7 +64,7 @@ namespace JW_Scheduler.Models
                         DeleteCLMAssignment(clmAssignment.ID);
                     }
 
-                    foreach (JW_Scheduler.Models.Assignment assignment in AssignmentsList.Where(x => x.PersonID == person.PersonID && (x.Type != Enums.AssignmentTypes.MIDWEEK_MEETING || x.Date >= DateTime.Now)).ToList())
+                    foreach (JW_Scheduler.Models.Assignment assignment in AssignmentsList.Where(x => x.PersonID == person.PersonID && (x.Type != Enums.AssignmentTypes.LocalPublicTalk || x.Date >= DateTime.Now)).ToList())
                     {
                         DeleteAssignment(assignment.ID);
                     }
@@ -72,7 +72,7 @@ namespace JW_Scheduler.Models
                     {
                         DeleteDuty(duty.ID);
                     }
-                    foreach (JW_Scheduler.Models.Assignment assignment in AssignmentsList.Where(x => x.PersonID == person.PersonID && x.Type == Enums.AssignmentTypes.MIDWEEK_MEETING && x.Date < DateTime.Now).ToList())
+                    foreach (JW_Scheduler.Models.Assignment assignment in AssignmentsList.Where(x => x.PersonID == person.PersonID && x.Type == Enums.AssignmentTypes.LocalPublicTalk && x.Date < DateTime.Now).ToList())
                     {
                         assignment.PersonID = 0;
                         assignment.PublicSpeakerCongregationID = "";

@@ -778,7 +778,7 @@ namespace JW_Scheduler.DataConnection
                     assignment.SetExpiryDate();
                 }
 
-                if (assignment.Type == AssignmentTypes.PublicTalk && string.IsNullOrWhiteSpace(assignment.PublicSpeakerCongregationID) && string.IsNullOrWhiteSpace(assignment.VisitingCongregationName) && assignment.PersonID == 0 && string.IsNullOrWhiteSpace(assignment.VisitingSpeakerName))
+                if (assignment.Type == AssignmentTypes.LocalPublicTalk && string.IsNullOrWhiteSpace(assignment.PublicSpeakerCongregationID) && string.IsNullOrWhiteSpace(assignment.VisitingCongregationName) && assignment.PersonID == 0 && string.IsNullOrWhiteSpace(assignment.VisitingSpeakerName))
                 {
                     MaintenanceString += " - Local Public Talk Assignment found with no Congregation and no Public Speaker. Date: " + assignment.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + ". Removing Assignment." + Environment.NewLine;
                     JWSchedulerDataObject.DeleteAssignment(assignment.ID);
@@ -797,7 +797,7 @@ namespace JW_Scheduler.DataConnection
                     continue;
                 }
 
-                if (HelperMethods.IsAssignmentWeekend(assignment.Type) || assignment.Type == AssignmentTypes.PublicTalk)
+                if (HelperMethods.IsAssignmentWeekend(assignment.Type) || assignment.Type == AssignmentTypes.LocalPublicTalk)
                 {
                     if (assignment.Type != AssignmentTypes.AwayPublicTalk)
                     {

@@ -967,7 +967,7 @@ namespace JW_Scheduler.Models
             }
 
             // Public Talk
-            Assignment publicTalkAssignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => (x.Type == AssignmentTypes.PublicTalk
+            Assignment publicTalkAssignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => (x.Type == AssignmentTypes.LocalPublicTalk
                                                                                                                && x.Date.Date == date.Date
                                                                                                                && x.LanguageGroupID == languageGroup.ID));
             

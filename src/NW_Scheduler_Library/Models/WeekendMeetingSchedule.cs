@@ -431,7 +431,7 @@ namespace JW_Scheduler.Models
                 }
             }
 
-            var publicTalkAssignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => x.Type == Enums.AssignmentTypes.PublicTalk && x.Date.Date == date.Date && x.LanguageGroupID == languageGroup.ID);
+            var publicTalkAssignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => x.Type == Enums.AssignmentTypes.LocalPublicTalk && x.Date.Date == date.Date && x.LanguageGroupID == languageGroup.ID);
             var chairmanAssignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => x.Type == Enums.AssignmentTypes.Chairman && x.Date.Date == date.Date && x.LanguageGroupID == languageGroup.ID);
             var readerAssignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => x.Type == Enums.AssignmentTypes.WatchtowerReader && x.Date.Date == date.Date && x.LanguageGroupID == languageGroup.ID);
             var custom1Assignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => x.Type == Enums.AssignmentTypes.Custom1 && x.Date.Date == date.Date && x.LanguageGroupID == languageGroup.ID);

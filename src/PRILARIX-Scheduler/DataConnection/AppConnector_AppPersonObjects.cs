@@ -71,7 +71,7 @@ namespace JW_Scheduler.DataConnection
                                     var personAssignmentsList = JWSchedulerDataObject.AssignmentsList.Where(x => personIDsWithDelegates.Contains(x.PersonID) &&
                                                                                                                     x.Date >= DateTime.Now.AddDays(-6) &&
                                                                                                                     (
-                                                                                                                        (x.Type == AssignmentTypes.PublicTalk && x.PublicSpeakerCongregationID == JWSchedulerDataObject.Congregation.ID) ||
+                                                                                                                        (x.Type == AssignmentTypes.LocalPublicTalk && x.PublicSpeakerCongregationID == JWSchedulerDataObject.Congregation.ID) ||
                                                                                                                         (x.Type == AssignmentTypes.AwayPublicTalk && x.OutgoingTalkCongregationID != JWSchedulerDataObject.Congregation.ID) ||
                                                                                                                         (HelperMethods.IsAssignmentFieldService(x.Type) && JWSchedulerDataObject.CongregationApp.SendFieldServiceAssignments) ||
                                                                                                                         HelperMethods.IsAssignmentWeekend(x.Type)

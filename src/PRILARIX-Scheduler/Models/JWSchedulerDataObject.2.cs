@@ -540,7 +540,7 @@ namespace JW_Scheduler.Models
                     DeleteCLMAssignment(clmAssign.ID);
                 }
 
-                foreach (var assignment in AssignmentsList.Where(x => x.PersonID == person.PersonID && (x.Type != AssignmentTypes.Meeting || x.Date >= DateTime.Now)).ToList())
+                foreach (var assignment in AssignmentsList.Where(x => x.PersonID == person.PersonID && (x.Type != AssignmentTypes.LocalPublicTalk || x.Date >= DateTime.Now)).ToList())
                 {
                     DeleteAssignment(assignment.ID);
                 }
@@ -564,7 +564,7 @@ namespace JW_Scheduler.Models
                 }
 
                 // set name ONLY meeting assignments
-                foreach (var assignment in AssignmentsList.Where(x => x.PersonID == person.PersonID && x.Type == AssignmentTypes.Meeting && x.Date < DateTime.Now))
+                foreach (var assignment in AssignmentsList.Where(x => x.PersonID == person.PersonID && x.Type == AssignmentTypes.LocalPublicTalk && x.Date < DateTime.Now))
                 {
                     assignment.PersonID = 0;
                     assignment.PublicSpeakerCongregationID = "";
@@ -575,7 +575,7 @@ namespace JW_Scheduler.Models
 
             if (e.PropertyName == "UseForPublicTalksLocal" && person.UseForPublicTalksLocal == false)
             {
-                foreach (var assignment in AssignmentsList.Where(x => x.PersonID == person.PersonID && x.Type == AssignmentTypes.Meeting && x.Date > DateTime.Now).ToList())
+                foreach (var assignment in AssignmentsList.Where(x => x.PersonID == person.PersonID && x.Type == AssignmentTypes.LocalPublicTalk && x.Date > DateTime.Now).ToList())
                 {
                     DeleteAssignment(assignment.ID);
                 }

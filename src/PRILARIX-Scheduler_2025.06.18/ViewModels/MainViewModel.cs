@@ -36,7 +36,7 @@ namespace JW_Scheduler.ViewModels
             Person personToEmail = null;
 
             // publicTalkSpeaker
-            var personAssignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => x.Type == AssignmentTypes.PublicTalk && x.Date.Date == nextSaturday.Date);
+            var personAssignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => x.Type == AssignmentTypes.LocalPublicTalk && x.Date.Date == nextSaturday.Date);
             if (personAssignment != null)
             {
                 if (personAssignment.PublicSpeakerCongregationID == JWSchedulerDataObject.Congregation.ID)

@@ -541,7 +541,7 @@ namespace JW_Scheduler.ViewModels
             var personsToEmail = new List<Person>();
             foreach (var publicTalkCoordinator in EmailViewModel.EmailToPersonsFilteredList)
             {
-                if (JWSchedulerDataObject.AssignmentsList.Any(x => x.Date.Date >= DateTime.Now.Date && x.Type == AssignmentTypes.Speaker && x.PublicSpeakerCongregationID == publicTalkCoordinator.CongregationID && !x.SpeakerConfirmed))
+                if (JWSchedulerDataObject.AssignmentsList.Any(x => x.Date.Date >= DateTime.Now.Date && x.Type == AssignmentTypes.LocalPublicTalk && x.PublicSpeakerCongregationID == publicTalkCoordinator.CongregationID && !x.SpeakerConfirmed))
                 {
                     if (publicTalkCoordinator != null && !personsToEmail.Contains(publicTalkCoordinator))
                     {

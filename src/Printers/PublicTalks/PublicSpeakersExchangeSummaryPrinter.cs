@@ -74,7 +74,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
 
                 // Incoming
                 List<Assignment> incomingAssignments = JWSchedulerDataObject.AssignmentsList.Where(x => 
-                x.Type == AssignmentTypes.IncomingTalk && x.PublicSpeakerCongregationID == exchangeCongregation.ID && x.Date.Date >= DateTime.Now.Date).OrderBy(x => x.Date).ToList();
+                x.Type == AssignmentTypes.LocalPublicTalk && x.PublicSpeakerCongregationID == exchangeCongregation.ID && x.Date.Date >= DateTime.Now.Date).OrderBy(x => x.Date).ToList();
 
                 string incomingSpeakers = "";
                 foreach (Assignment assignment in incomingAssignments)

@@ -52,7 +52,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                 int rowCounter = 2;
 
                 IEnumerable<Assignment> assigmentsList = JWSchedulerDataObject.AssignmentsList.Where(
-                    x => x.Type == AssignmentTypes.IncomingTalk && x.Date.Date >= startMonth.Date.AddDays(-1).Date && x.Date.Date < endMonth.Date.AddMonths(1).Date).ToList();
+                    x => x.Type == AssignmentTypes.LocalPublicTalk && x.Date.Date >= startMonth.Date.AddDays(-1).Date && x.Date.Date < endMonth.Date.AddMonths(1).Date).ToList();
 
                 if (visitingOnly)
                 {

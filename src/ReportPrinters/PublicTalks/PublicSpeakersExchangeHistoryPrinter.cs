@@ -40,14 +40,14 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks {
                     List<Assignment> outgoingTalks = new List<Assignment>();
                     if (futureDatesOnly) {
                         incomingTalks = JWSchedulerDataObject.AssignmentsList
-                            .Where(x => x.Type == AssignmentTypes.Meeting && x.PublicSpeakerCongregationID == publicSpeakerCongregation.ID && x.Date.Date >= DateTime.Now.Date)
+                            .Where(x => x.Type == AssignmentTypes.LocalPublicTalk && x.PublicSpeakerCongregationID == publicSpeakerCongregation.ID && x.Date.Date >= DateTime.Now.Date)
                             .OrderByDescending(x => x.Date).ToList();
                         outgoingTalks = JWSchedulerDataObject.AssignmentsList
                             .Where(x => x.Type == AssignmentTypes.AwayPublicTalk && x.OutgoingTalkCongregationID == publicSpeakerCongregation.ID && x.Date.Date >= DateTime.Now.Date)
                             .OrderByDescending(x => x.Date).ToList();
                     } else {
                         incomingTalks = JWSchedulerDataObject.AssignmentsList
-                            .Where(x => x.Type == AssignmentTypes.Meeting && x.PublicSpeakerCongregationID == publicSpeakerCongregation.ID)
+                            .Where(x => x.Type == AssignmentTypes.LocalPublicTalk && x.PublicSpeakerCongregationID == publicSpeakerCongregation.ID)
                             .OrderByDescending(x => x.Date).ToList();
                         outgoingTalks = JWSchedulerDataObject.AssignmentsList
                             .Where(x => x.Type == AssignmentTypes.AwayPublicTalk && x.OutgoingTalkCongregationID == publicSpeakerCongregation.ID)

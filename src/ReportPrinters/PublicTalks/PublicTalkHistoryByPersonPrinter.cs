@@ -48,7 +48,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks {
                     Table dataTable = doc.Sections[currentTableCount].Tables[1] as Table;
                     int currentAppendingRow = 1;
                     foreach (Assignment assignment in JWSchedulerDataObject.AssignmentsList
-                        .Where(x => x.PersonID == person.PersonID && (x.Type == AssignmentTypes.Meeting || x.Type == AssignmentTypes.AwayPublicTalk) && x.PublicSpeakerCongregationID == JWSchedulerDataObject.Congregation.ID)
+                        .Where(x => x.PersonID == person.PersonID && (x.Type == AssignmentTypes.LocalPublicTalk || x.Type == AssignmentTypes.AwayPublicTalk) && x.PublicSpeakerCongregationID == JWSchedulerDataObject.Congregation.ID)
                         .OrderByDescending(x => x.Date)) 
                     {
                         String visitingCongistring = "";
@@ -61,7 +61,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks {
                             outlineName = assignment.OutlineName;
                         }
 
-                        if (assignment.Type == AssignmentTypes.Meeting) {
+                        if (assignment.Type == AssignmentTypes.LocalPublicTalk) {
                             OtherGroup group = JWSchedulerDataObject.OtherGroupsList.FirstOrDefault(x => x.ID == assignment.LanguageGroupID);
                             dateStr = HelperMethods.SaturdayDateToCongregationWeekendMeetingDateTime(assignment.Date, JWSchedulerDataObject, group).ToString(JWSchedulerDataObject.Settings.DateFormat);
                             visitingCongistring = JWSchedulerDataObject.Congregation.Name;

@@ -109,7 +109,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                     placeholderRowIndex++;
                 }
 
-                var assignmentList = JWSchedulerDataObject.AssignmentsList.Where(x => x.Type == Enums.AssignmentTypes.PublicTalk && x.LanguageGroupID == LanguageGroup.ID && x.Date.Year >= years.First()).ToList();
+                var assignmentList = JWSchedulerDataObject.AssignmentsList.Where(x => x.Type == Enums.AssignmentTypes.LocalPublicTalk && x.LanguageGroupID == LanguageGroup.ID && x.Date.Year >= years.First()).ToList();
 
                 JWSchedulerDataObject.WaitingProgressPercent = 0;
                 var percentParAssignment = 100d / assignmentList.Count();

@@ -418,7 +418,7 @@ namespace JW_Scheduler.ViewModels.AppViewModels
 
             foreach (Assignment a in JWSchedulerDataObject.AssignmentsList.Where(x => x.Date >= DateTime.Now.AddDays(-7) && x.PersonID > 0))
             {
-                if (a.Type == AssignmentTypes.PublicTalk && a.PublicSpeakerCongregationID != JWSchedulerDataObject.Congregation.ID) { continue; }
+                if (a.Type == AssignmentTypes.LocalPublicTalk && a.PublicSpeakerCongregationID != JWSchedulerDataObject.Congregation.ID) { continue; }
 
                 if (JWSchedulerDataObject.CongregationApp.SendFieldServiceAssignments || !HelperMethods.IsAssignmentFieldService(a.Type))
                 {

@@ -90,7 +90,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                 if (includeOtherSpeakers)
                 {
                     // Check that there are assignments for speakers that are not in JWSchedulerDataObject.PublicSpeakerCongregationsList
-                    foreach (Assignment assignment in JWSchedulerDataObject.AssignmentsList.Where(x => x.Type == AssignmentTypes.PublicTalk &&
+                    foreach (Assignment assignment in JWSchedulerDataObject.AssignmentsList.Where(x => x.Type == AssignmentTypes.LocalPublicTalk &&
                                                                                                        string.IsNullOrWhiteSpace(x.PublicSpeakerCongregationID) &&
                                                                                                        !string.IsNullOrWhiteSpace(x.VisitingCongregationName) &&
                                                                                                        x.Date.Date >= startMonth.Date && x.Date.Date < endMonth.Date.AddMonths(1)).OrderBy(x => x.Date))
@@ -114,13 +114,13 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
 
                     if (publicSpeakerCongregation.ID == "OTHER")
                     {
-                        visitingSpeakerAssignments = JWSchedulerDataObject.AssignmentsList.Where(x => x.Type == AssignmentTypes.PublicTalk &&
+                        visitingSpeakerAssignments = JWSchedulerDataObject.AssignmentsList.Where(x => x.Type == AssignmentTypes.LocalPublicTalk &&
                                                                                                                       x.VisitingCongregationName == publicSpeakerCongregation.Name &&
                                                                                                                       x.Date.Date >= startMonth.Date.AddDays(-1) && x.Date.Date < endMonth.Date.AddMonths(1)).OrderBy(x => x.Date).ToList();
                     }
                     else
                     {
-                        visitingSpeakerAssignments = JWSchedulerDataObject.AssignmentsList.Where(x => x.Type == AssignmentTypes.PublicTalk &&
+                        visitingSpeakerAssignments = JWSchedulerDataObject.AssignmentsList.Where(x => x.Type == AssignmentTypes.LocalPublicTalk &&
                                                                                                                       x.PublicSpeakerCongregationID == publicSpeakerCongregation.ID &&
                                                                                                                       x.Date.Date >= startMonth.Date.AddDays(-1) && x.Date.Date < endMonth.Date.AddMonths(1)).OrderBy(x => x.Date).ToList();
                     }

@@ -39,7 +39,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                         dynamic expandoObject = new ExpandoObject();
                         expandoObject.Date = HelperMethods.SaturdayDateToCongregationWeekendMeetingDateTime(date, JWSchedulerDataObject, languageGroup, null, 0).ToString(JWSchedulerDataObject.Settings.ShortDateFormat);
 
-                        var assignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => x.Date.Date == date.Date && x.Type == AssignmentTypes.PublicTalk && x.LanguageGroupID == languageGroup.ID);
+                        var assignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => x.Date.Date == date.Date && x.Type == AssignmentTypes.LocalPublicTalk && x.LanguageGroupID == languageGroup.ID);
                         if (assignment != null)
                         {
                             if (foreignSpeakerGroup)

@@ -42,7 +42,7 @@ namespace JW_Scheduler.ViewModels.MeViewModels
                 }
 
                 DateTime currentPublicTalkDateTime = date.SaturdayDateToCongregationWeekendMeetingDateTime(JWSchedulerDataObject);
-                Assignment currentPublicTalkAssignment = JWSchedulerDataObject.AssignmentsList.Where(x => x.Date.Date == date.Date && x.Type == AssignmentTypes.PublicTalk && (x.PersonID > 0 || !string.IsNullOrWhiteSpace(x.VisitingSpeakerName))).FirstOrDefault();
+                Assignment currentPublicTalkAssignment = JWSchedulerDataObject.AssignmentsList.Where(x => x.Date.Date == date.Date && x.Type == AssignmentTypes.LocalPublicTalk && (x.PersonID > 0 || !string.IsNullOrWhiteSpace(x.VisitingSpeakerName))).FirstOrDefault();
 
                 if (currentPublicTalkAssignment == null || (currentPublicTalkAssignment.OutlineNumber == 0 && string.IsNullOrWhiteSpace(currentPublicTalkAssignment.OutlineName)))
                 {

@@ -372,7 +372,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
             string deficienciesLog = "";
             foreach (Assignment assignment in JWSchedulerDataObject.AssignmentsList.ToList())
             {
-                if (assignment.Type == AssignmentTypes.PublicTalk && string.IsNullOrWhiteSpace(assignment.PublicSpeakerCongregationID) && string.IsNullOrWhiteSpace(assignment.VisitingCongregationName) && assignment.PersonID == 0 && string.IsNullOrWhiteSpace(assignment.VisitingSpeakerName))
+                if (assignment.Type == AssignmentTypes.LocalPublicTalk && string.IsNullOrWhiteSpace(assignment.PublicSpeakerCongregationID) && string.IsNullOrWhiteSpace(assignment.VisitingCongregationName) && assignment.PersonID == 0 && string.IsNullOrWhiteSpace(assignment.VisitingSpeakerName))
                 {
                     deficienciesLog += " - Local Public Talk Assignment found with no Congregation and no Public Speaker. Date: " + assignment.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + Environment.NewLine;
                     if (removeProblemData)
@@ -402,7 +402,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                 }
                 else
                 {
-                    if ((HelperMethods.IsAssignmentWeekend(assignment.Type) || assignment.Type == AssignmentTypes.PublicTalk) && assignment.Type != AssignmentTypes.AwayPublicTalk)
+                    if ((HelperMethods.IsAssignmentWeekend(assignment.Type) || assignment.Type == AssignmentTypes.LocalPublicTalk) && assignment.Type != AssignmentTypes.AwayPublicTalk)
                     {
                         foreach (Assignment assignment2 in JWSchedulerDataObject.AssignmentsList.Where(x => x.Date.Date == assignment.Date.Date && x.Type == assignment.Type && x.LanguageGroupID == assignment.LanguageGroupID && x.ID != assignment.ID))
                         {

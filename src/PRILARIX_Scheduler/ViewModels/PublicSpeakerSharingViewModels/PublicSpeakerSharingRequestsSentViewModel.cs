@@ -166,7 +166,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
 
             if (SharingStatus == PublicSpeakerSharingStatus.Connected)
             {
-                var oldAssignment = JWSchedulerDataObject.Assignments.FirstOrDefault(x => x.Date.Date == SelectedPublicSpeakerRequest.DateRequested.Date && x.PersonID == SelectedPublicSpeakerRequest.PersonID && x.PublicSpeakerCongregationID == SelectedPublicSpeakerRequest.RequestedCongregationID && x.Type == AssignmentTypes.AwayOutgoingTalk && x.LanguageGroupID == -2);
+                var oldAssignment = JWSchedulerDataObject.Assignments.FirstOrDefault(x => x.Date.Date == SelectedPublicSpeakerRequest.DateRequested.Date && x.PersonID == SelectedPublicSpeakerRequest.PersonID && x.PublicSpeakerCongregationID == SelectedPublicSpeakerRequest.RequestedCongregationID && x.Type == AssignmentTypes.AwayPublicTalk && x.LanguageGroupID == -2);
 
                 if (oldAssignment != null)
                 {

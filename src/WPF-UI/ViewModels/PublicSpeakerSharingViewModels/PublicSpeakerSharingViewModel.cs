@@ -114,7 +114,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
         {
             PublicTalkIncomingSchedule.Clear();
 
-            IEnumerable<Assignment> publicTalkAssignments = JWSchedulerDataObject.AssignmentsList.Where(x => x.Type == AssignmentTypes.PublicTalk);
+            IEnumerable<Assignment> publicTalkAssignments = JWSchedulerDataObject.AssignmentsList.Where(x => x.Type == AssignmentTypes.LocalPublicTalk);
 
             //Add 6 months inc past weeks to make sure not clash with requests
             for (DateTime date = HelperMethods.GetNextWeekday(DateTime.UtcNow.Date.AddMonths(-6), DayOfWeek.Saturday);
@@ -327,7 +327,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
                 foreach (Outline outline in OutlinesSpeakerCanGive)
                 {
                     Assignment assignment = JWSchedulerDataObject.AssignmentsList
-                        .Where(x => x.Type == AssignmentTypes.PublicTalk && x.OutlineNumber == outline.Number)
+                        .Where(x => x.Type == AssignmentTypes.LocalPublicTalk && x.OutlineNumber == outline.Number)
                         .OrderByDescending(x => x.Date).FirstOrDefault();
 
                     if (assignment != null)

@@ -96,7 +96,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                         date,
                         LanguageGroup.ID);
 
-                    var publicTalkAssignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => x.Type == JW_Scheduler.UI_Objects.Enums.AssignmentTypes.PublicTalk && x.Date.Date == date.Date && x.LanguageGroupID == LanguageGroup.ID);
+                    var publicTalkAssignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => x.Type == JW_Scheduler.UI_Objects.Enums.AssignmentTypes.LocalPublicTalk && x.Date.Date == date.Date && x.LanguageGroupID == LanguageGroup.ID);
                     var chairmanAssignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => x.Type == JW_Scheduler.UI_Objects.Enums.AssignmentTypes.Chairman && x.Date.Date == date.Date && x.LanguageGroupID == LanguageGroup.ID);
                     var watchtowerReaderAssignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => x.Type == JW_Scheduler.UI_Objects.Enums.AssignmentTypes.WatchtowerReader && x.Date.Date == date.Date && x.LanguageGroupID == LanguageGroup.ID);
                     var custom1Assignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => x.Type == JW_Scheduler.UI_Objects.Enums.AssignmentTypes.Custom1 && x.Date.Date == date.Date && x.LanguageGroupID == LanguageGroup.ID);
@@ -553,7 +553,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                         date,
                         LanguageGroup.ID);
 
-                    var publicTalkAssignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => x.Type == JW_Scheduler.UI_Objects.Enums.AssignmentTypes.PublicTalk && x.Date.Date == date.Date && x.LanguageGroupID == LanguageGroup.ID);
+                    var publicTalkAssignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => x.Type == JW_Scheduler.UI_Objects.Enums.AssignmentTypes.LocalPublicTalk && x.Date.Date == date.Date && x.LanguageGroupID == LanguageGroup.ID);
                     var chairmanAssignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => x.Type == JW_Scheduler.UI_Objects.Enums.AssignmentTypes.Chairman && x.Date.Date == date.Date && x.LanguageGroupID == LanguageGroup.ID);
                     var watchtowerReaderAssignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => x.Type == JW_Scheduler.UI_Objects.Enums.AssignmentTypes.WatchtowerReader && x.Date.Date == date.Date && x.LanguageGroupID == LanguageGroup.ID);
                     var custom1Assignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => x.Type == JW_Scheduler.UI_Objects.Enums.AssignmentTypes.Custom1 && x.Date.Date == date.Date && x.LanguageGroupID == LanguageGroup.ID);

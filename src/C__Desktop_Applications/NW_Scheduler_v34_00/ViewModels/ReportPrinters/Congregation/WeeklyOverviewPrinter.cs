@@ -853,7 +853,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                     templateDocument.Replace("<CHAIRMAN>", congregationLanguageUI.Chairman, true, true);
                     templateDocument.Replace("<WT_READER>", JWSchedulerDataObject.CongregationSchedule.CustomWatchtowerReader, true, true);
 
-                    Assignment publicTalkAssignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => x.Type == AssignmentTypes.PublicTalk
+                    Assignment publicTalkAssignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => x.Type == AssignmentTypes.LocalPublicTalk
                                         && x.Date.Date == weekendSaturdayDate.Date && x.LanguageGroupID == LanguageGroup.ID);
 
                     Assignment chairmanAssignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => x.Type == AssignmentTypes.Chairman
