@@ -174,6 +174,7 @@ namespace Spire.Doc
         /// <summary>Writes the document: Docx, Docx_2013, Doc and Rtf as .docx; PDF and XPS as PDF.</summary>
         public void SaveToFile(string fileName, FileFormat fileFormat)
         {
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(fileName)));
             if (fileFormat == FileFormat.PDF || fileFormat == FileFormat.XPS)
             {
                 PdfWriter.Write(this, fileName);
