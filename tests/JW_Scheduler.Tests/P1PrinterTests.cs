@@ -214,6 +214,7 @@ namespace JW_Scheduler.Tests
                 Assert.Equal("Congregation Lund|Other groups", RowText(tables[0].Elements<W.TableRow>().First()));
                 List<W.TableRow> rows = tables[1].Elements<W.TableRow>().ToList();
                 Assert.Equal(4, rows.Count);
+                Assert.Equal("Group|Persons", RowText(rows[0]));
                 Assert.Equal("Car group (1)|Jonas Ek", RowText(rows[1]));
                 Assert.Equal("Empty group (0)|None", RowText(rows[2]));
                 Assert.Equal("Hall cleaning (3)", CellText(rows[3], 0));
@@ -253,7 +254,7 @@ namespace JW_Scheduler.Tests
                 List<string> rows = document.MainDocumentPart.Document.Body.Elements<W.Table>().ElementAt(1).Elements<W.TableRow>().Select(RowText).ToList();
                 Assert.Equal(new[]
                 {
-                    "|||||",
+                    "Date|Publisher|Literature|Language|Quantity|Notes",
                     "2024-01-09|Jonas Ek|Large print Bible|E|1|Urgent",
                     "2024-03-05|Anna Berg|5414 Enjoy Life Forever! (lff)|E|2|",
                     "2023-12-01|Anna Berg|Songbook|S|3|"

@@ -221,7 +221,7 @@ namespace JW_Scheduler.Tests
                 // Anna has none and is left out
                 Assert.Equal(new[]
                 {
-                    "Name|",
+                    "Name|Responsibilities",
                     "Jonas Ek|Secretary KH Operating Committee Group overseer (Group North)",
                     "Lena Holm|Secretary (Assistant) Website (Assistant) Group assistant (Group North)"
                 }, tables[1].Elements<W.TableRow>().Select(RowText).ToList());

@@ -120,7 +120,7 @@ namespace JW_Scheduler.Tests
             Assert.Equal(new[] { "Congregation Lund|Public witnessing schedule|March 2024" }, tables[0]);
             Assert.Equal(new[]
             {
-                "Date|Time||Persons",
+                "Date|Time|Location|Persons",
                 "Friday 2024-03-01|09:00-11:00|Station Square (1)|Anna BergJonas Ek",
                 "Friday 2024-03-22|10:00-12:00|Market|Lena Holm"
             }, tables[1]);
@@ -144,7 +144,7 @@ namespace JW_Scheduler.Tests
             Assert.Equal(new[] { "Congregation Lund|Public witnessing schedule|04 - 24 March 2024" }, tables[0]);
             Assert.Equal(new[]
             {
-                "Date|Time||Persons",
+                "Date|Time|Location|Persons",
                 "Friday 2024-03-22|10:00-12:00|Market|Lena Holm",
                 "|09:00-11:00|Station Square (1)|",
                 "|14:00-16:00||"
@@ -165,12 +165,12 @@ namespace JW_Scheduler.Tests
             // five weeks: 26 February, 4, 11, 18 and 25 March
             Assert.Equal(10, tables.Count);
             Assert.Equal("Congregation Lund|Public witnessing schedule|26 February - 03 March 2024", tables[0][0]);
-            Assert.Equal(new[] { "Date|Time||Persons", "Friday 2024-03-01|09:00-11:00|Station Square (1)|Berg, AnnaEk, Jonas" }, tables[1]);
+            Assert.Equal(new[] { "Date|Time|Location|Persons", "Friday 2024-03-01|09:00-11:00|Station Square (1)|Berg, AnnaEk, Jonas" }, tables[1]);
             Assert.Equal("Congregation Lund|Public witnessing schedule|18 - 24 March 2024", tables[6][0]);
-            Assert.Equal(new[] { "Date|Time||Persons", "Friday 2024-03-22|10:00-12:00|Market|Holm, Lena" }, tables[7]);
+            Assert.Equal(new[] { "Date|Time|Location|Persons", "Friday 2024-03-22|10:00-12:00|Market|Holm, Lena" }, tables[7]);
             Assert.Equal("Congregation Lund|Public witnessing schedule|25 - 31 March 2024", tables[8][0]);
             // nothing reserved in the week of 25 March: the model row stays empty
-            Assert.Equal(new[] { "Date|Time||Persons", "|||" }, tables[9]);
+            Assert.Equal(new[] { "Date|Time|Location|Persons", "|||" }, tables[9]);
         }
 
         [Fact]
@@ -217,6 +217,33 @@ namespace JW_Scheduler.Tests
                 "|" + string.Join("|", Enumerable.Range(0, 4).Select(i => thisMonth.AddMonths(-i).ToString("MMM yy", CultureInfo.GetCultureInfo("en-US")))),
                 "Station Square (A)|" + Math.Round(300.0 / placesThisMonth) + "% (3/" + placesThisMonth + ")|" + Math.Round(100.0 / placesLastMonth) + "% (1/" + placesLastMonth + ")||"
             }, tables[1]);
+        }
+
+        #endregion
+
+        #region Public talks
+
+        [Fact]
+        public void PublicTalkHistory_ShowsALocalTalkUnderItsOutlineAndYear_NotATalkGivenAway()
+        {
+            var data = CreateDataObject();
+            data.CongregationLanguageUI.PublicTalkHistory = "Public talk history";
+            data.CongregationLanguageOutlines = new List<Outline> { new Outline { Number = 1, Title = "How Well Do You Know God?" } };
+            int year = DateTime.Now.Year;
+            // a talk at the congregation's own hall is stored as LocalPublicTalk (PublicTalksLocalViewModel), one given elsewhere as AwayPublicTalk
+            data.Assignments = new ObservableCollection<Assignment>
+            {
+                new Assignment { ID = 1, PersonID = 1, Date = new DateTime(year, 3, 8), Type = AssignmentTypes.LocalPublicTalk, OutlineNumber = 1, LanguageGroupID = -2 },
+                new Assignment { ID = 2, PersonID = 1, Date = new DateTime(year - 1, 5, 4), Type = AssignmentTypes.AwayPublicTalk, OutlineNumber = 1, LanguageGroupID = -2 }
+            };
+            string output = Path.Combine(folder, "PublicTalkHistory.docx");
+
+            Assert.True((bool)Call("JW_Scheduler.ReportPrinters.PublicTalks.PublicTalkHistoryPrinter", "SaveSchedule", data,
+                data.LanguageGroupsAll.First(), TestData.ShippedTemplate("PublicTalkHistory"), output, ReportFileFormats.Word));
+
+            List<string> rows = Tables(output)[0];
+            Assert.EndsWith("|" + (year - 1) + "|" + year + "|" + (year + 1), rows[0]);
+            Assert.EndsWith("||03/08|", rows[1]);
         }
 
         #endregion

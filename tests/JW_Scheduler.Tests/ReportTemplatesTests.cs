@@ -53,7 +53,7 @@ namespace JW_Scheduler.Tests
         }
 
         [Fact]
-        public void MidweekMeetingSchedule_FillsTheShippedTemplate_OneTableForEachWeek()
+        public void MidweekMeetingSchedule_FillsTheShippedTemplate_OnlyTheWeeksPrinted()
         {
             var data = TestData.CreateDataObject();
             data.Congregation.Name = "Congregation Lund";
@@ -82,7 +82,7 @@ namespace JW_Scheduler.Tests
             object printer = Activator.CreateInstance(printerType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { data }, null);
             var result = ((bool, List<string>))printerType.GetMethod("SaveSchedule").Invoke(printer, new object[]
             {
-                data.LanguageGroupsAll.First(), weeks, NameFormats.FirstLastName, new Template { Type = "LifeAndMinistrySchedule", Name = "Midweek meeting schedule", FilePath = template }, output, ReportFileFormats.Word
+                data.LanguageGroupsAll.First(), weeks, NameFormats.FirstLastName, new Template { Type = "LifeAndMinistrySchedule", Name = "Midweek meeting schedule (1 Week)", FilePath = template }, output, ReportFileFormats.Word
             });
 
             Assert.True(result.Item1);
@@ -90,7 +90,8 @@ namespace JW_Scheduler.Tests
             {
                 List<W.Table> tables = document.MainDocumentPart.Document.Body.Elements<W.Table>().ToList();
                 Assert.Equal("Congregation LundMidweek meeting scheduleMarch 2025", tables[0].InnerText);
-                // the week's table holds its date and parts, the tables of the weeks not printed are left empty
+                // the week's table holds its date and parts; no table follows for weeks not printed
+                Assert.Equal(2, tables.Count);
                 Assert.StartsWith("2025-03-05", tables[1].InnerText);
                 Assert.Contains("Anna Berg", tables[1].InnerText);
                 Assert.Contains("Jonas Ek", tables[1].InnerText);
