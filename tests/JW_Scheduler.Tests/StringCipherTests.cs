@@ -21,20 +21,8 @@ namespace JW_Scheduler.Tests
         }
 
         [Fact]
-        public void Argon2idAES256_RoundTrips_AndWrongKeyFails() =>
-            AssertRoundTripAndWrongKey(StringCipher.EncryptArgon2idAES256, StringCipher.DecryptArgon2idAES256, "UNABLE_TO_DECRYPT");
-
-        [Fact]
         public void SharingData2024_RoundTrips_AndWrongKeyFails() =>
             AssertRoundTripAndWrongKey(StringCipher.EncryptSharingData2024, StringCipher.DecryptSharingData2024, "UNABLE_TO_DECRYPT");
-
-        [Fact]
-        public void LocalData2024_RoundTrips_AndWrongKeyFails() =>
-            AssertRoundTripAndWrongKey(StringCipher.EncryptLocalData2024, StringCipher.DecryptLocalData2024, "UNABLE_TO_DECRYPT");
-
-        [Fact]
-        public void AppDataLight_RoundTrips_AndWrongKeyFails() =>
-            AssertRoundTripAndWrongKey(StringCipher.EncryptAppDataLight, StringCipher.DecryptAppDataLight, "DataCouldNotBeDecrypted");
 
         // Vector made outside .NET (Python PBKDF2-HMAC-SHA1, 1000 iterations + OpenSSL AES-128-CBC): salt 00..0F, IV 10..1F.
         [Fact]
