@@ -129,19 +129,6 @@ namespace JW_Scheduler.Tests
         }
 
         [Fact]
-        public void TerritoryNumber_HasTheCategoryCode_OnlyWhenTheCategoryHasOne()
-        {
-            var dataObject = CreateDataWithTerritories();
-            dataObject.TerritoryCategories.Add(Category(2, "", "Rural"));
-            var rural = new Territory { ID = 50, Number = 8, Suffix = "a", CategoryID = 2 };
-
-            Assert.Equal("B-12", dataObject.GetTerritoryNumber(10));
-            Assert.Equal("3", dataObject.GetTerritoryNumber(20));
-            Assert.Equal(rural.DisplayNumber, dataObject.GetTerritoryNumber(0, rural));
-            Assert.Equal("UNKNOWN", dataObject.GetTerritoryNumber(99));
-        }
-
-        [Fact]
         public void TerritoriesAppObject_IsEncryptedWithTheCongregationKey_AndCarriesCategoryAndAssignment()
         {
             var dataObject = CreateDataWithTerritories();

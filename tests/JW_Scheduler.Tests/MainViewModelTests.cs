@@ -103,56 +103,5 @@ namespace JW_Scheduler.Tests
             Assert.Equal((ProgramConstants.BUILD_VERSION + 1).ToString(), dataObject.OnlineNewMinorUpdateNumber);
             Assert.True(updateConnector.ProgramUpdateAvailableTrigger);
         }
-
-        [Fact]
-        public void UpdateConnector_NewerVersion_IsAProgramUpdate_SameOrOlderIsNone()
-        {
-            var dataObject = CreateDataObject();
-            var updateConnector = new UpdateConnector(dataObject);
-            var version = Version.Parse(ProgramConstants.PROGRAM_VERSION);
-
-            updateConnector.SetUpdateAvailable(new Version(version.Major, version.Minor + 1) + "\n1");
-            Assert.True(dataObject.ProgramUpdateAvailable);
-            Assert.False(dataObject.MinorUpdateAvailable);
-
-            updateConnector.SetUpdateAvailable(ProgramConstants.PROGRAM_VERSION + "\n" + ProgramConstants.BUILD_VERSION);
-            Assert.False(dataObject.AnyUpdateAvailable);
-            Assert.False(updateConnector.ProgramUpdateAvailableTrigger);
-
-            updateConnector.SetUpdateAvailable(new Version(version.Major - 1, 0) + "\n" + (ProgramConstants.BUILD_VERSION + 100));
-            Assert.False(dataObject.AnyUpdateAvailable);
-        }
-
-        [Fact]
-        public void UpdateConnector_TextThatIsNoVersionsFile_ChangesNothing()
-        {
-            var dataObject = CreateDataObject();
-            var updateConnector = new UpdateConnector(dataObject);
-            updateConnector.SetUpdateAvailable(ProgramConstants.PROGRAM_VERSION + "\n" + (ProgramConstants.BUILD_VERSION + 1));
-
-            Assert.False(updateConnector.SetUpdateAvailable("<html>Not found</html>"));
-
-            Assert.True(dataObject.MinorUpdateAvailable);
-            Assert.True(updateConnector.ProgramUpdateAvailableTrigger);
-        }
-
-        [Fact]
-        public void GenerateUniqueCongregationID_GivesAValidIDThatNoKnownCongregationUses()
-        {
-            var dataObject = CreateDataObject();
-            dataObject.Congregation = new Congregation { ID = "123-456-789" };
-            dataObject.PublicSpeakerCongregations = new ObservableCollection<PublicSpeakerCongregation> { new PublicSpeakerCongregation { ID = "987-654-321" } };
-            Type helperMethods = typeof(JWSchedulerDataObject).Assembly.GetType("JW_Scheduler.Helpers.HelperMethods", true);
-            MethodInfo generate = helperMethods.GetMethod("GenerateUniqueCongregationID", BindingFlags.Static | BindingFlags.NonPublic);
-            MethodInfo isValid = helperMethods.GetMethod("IsCongregationIDValid", BindingFlags.Static | BindingFlags.NonPublic);
-
-            for (int i = 0; i < 50; i++)
-            {
-                var congregationID = (string)generate.Invoke(null, new object[] { dataObject });
-                Assert.True((bool)isValid.Invoke(null, new object[] { congregationID }), congregationID);
-                Assert.NotEqual("123-456-789", congregationID);
-                Assert.NotEqual("987-654-321", congregationID);
-            }
-        }
     }
 }

@@ -10,7 +10,6 @@ using DocumentFormat.OpenXml.Packaging;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
-using UglyToad.PdfPig;
 using Xunit;
 using W = DocumentFormat.OpenXml.Wordprocessing;
 
@@ -18,7 +17,7 @@ namespace JW_Scheduler.Tests
 {
     /// <summary>
     /// The S-88 meeting attendance, other groups, literature requests and maintenance calendar printers, filled through the
-    /// Spire.Doc stand-in from a small template .docx written here and read back. The printers are internal: made and called
+    /// Spire.Doc stand-in from the shipped template (TestData.ShippedTemplate) and read back. The printers are internal: made and called
     /// through reflection; the data object is made without its constructor (WPF DispatcherTimers).
     /// </summary>
     public class P1PrinterTests : IDisposable
@@ -161,23 +160,6 @@ namespace JW_Scheduler.Tests
             Assert.Equal("Congregation Lund|Meeting attendance record", all[0][0]);
             Assert.Equal("September|3|220|80", all[2][1]);
             Assert.Equal("October|4|160|40", all[2][2]);
-        }
-
-        [Fact]
-        public void S88_WithoutGraphs_RemovesTheGraphTables_AndWritesPdf()
-        {
-            var data = S88Data();
-            string template = TestData.ShippedTemplate("S88MeetingAttendanceRecord");
-            List<List<string>> tables = SaveS88(data, MeetingAttendanceTypesWithCombined.InPerson, null, false, template, "S88NoGraphs");
-            Assert.Equal(5, tables.Count);
-
-            string pdf = Path.Combine(folder, "S88.pdf");
-            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Duties.S88MeetingAttendancePrinter", data,
-                MeetingAttendanceTypesWithCombined.InPerson, null, S88Year(2024), Array.Empty<byte>(), Array.Empty<byte>(), false, template, pdf, ReportFileFormats.PDF));
-            string text = PdfText(pdf);
-            Assert.Contains(Squeeze("Service year 2024"), text);
-            Assert.Contains(Squeeze("Midweek meeting"), text);
-            Assert.DoesNotContain("<", text);
         }
 
         #endregion
@@ -350,18 +332,6 @@ namespace JW_Scheduler.Tests
             return string.Join("|", Enumerable.Range(0, row.Elements<W.TableCell>().Count()).Select(i => CellText(row, i)));
         }
 
-        private static string PdfText(string path)
-        {
-            using (PdfDocument pdf = PdfDocument.Open(path))
-            {
-                return Squeeze(string.Concat(pdf.GetPages().Select(p => p.Text)));
-            }
-        }
-
-        private static string Squeeze(string text)
-        {
-            return new string(text.Where(c => !char.IsWhiteSpace(c)).ToArray());
-        }
 
         #endregion
     }

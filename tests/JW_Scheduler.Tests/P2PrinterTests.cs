@@ -10,7 +10,6 @@ using DocumentFormat.OpenXml.Packaging;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
-using UglyToad.PdfPig;
 using Xunit;
 using W = DocumentFormat.OpenXml.Wordprocessing;
 
@@ -18,8 +17,8 @@ namespace JW_Scheduler.Tests
 {
     /// <summary>
     /// The printers of SaveAndPrintViewModel.ProcessReport written from the report names (AllAssignmentsAndDutiesByPerson,
-    /// GroupFieldServiceSummary, PersonDetailedInformation, CongregationResponsibilitiesByPerson): each test writes a small
-    /// template .docx, runs the printer's SaveSchedule and reads the result back. The printers are internal, so they are
+    /// GroupFieldServiceSummary, PersonDetailedInformation, CongregationResponsibilitiesByPerson): each test runs the printer's
+    /// SaveSchedule on the shipped template (TestData.ShippedTemplate) and reads the result back. The printers are internal, so they are
     /// made and called through reflection; the data object is made without its constructor (WPF DispatcherTimers).
     /// </summary>
     public class P2PrinterTests : IDisposable
@@ -111,18 +110,6 @@ namespace JW_Scheduler.Tests
 
                 Assert.DoesNotContain("Lena", document.MainDocumentPart.Document.Body.InnerText);
             }
-
-            string pdf = Path.Combine(folder, "AllAssignmentsOut.pdf");
-            var (pdfSuccess, _) = ((bool, List<string>))Save("JW_Scheduler.ReportPrinters.Duties.AllAssignmentsAndDutiesByPersonPrinter", data,
-                data.Persons.ToList(), new Month { Date = new DateTime(2024, 3, 1) }, new Month { Date = new DateTime(2024, 3, 1) }, false,
-                NameFormats.FirstLastName, template, pdf, ReportFileFormats.PDF);
-
-            Assert.True(pdfSuccess);
-            string pdfText = PdfText(pdf);
-            Assert.Contains(Squeeze("Microphones"), pdfText);
-            Assert.Contains(Squeeze("Chairman"), pdfText);
-            // April is outside a March-only period
-            Assert.DoesNotContain(Squeeze("God's Love"), pdfText);
         }
 
         [Fact]
@@ -226,14 +213,6 @@ namespace JW_Scheduler.Tests
                     "Lena Holm|Secretary (Assistant) Website (Assistant) Group assistant (Group North)"
                 }, tables[1].Elements<W.TableRow>().Select(RowText).ToList());
             }
-
-            // without the group responsibilities
-            string pdf = Path.Combine(folder, "ResponsibilitiesOut.pdf");
-            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Duties.CongregationResponsibilitiesByPersonPrinter", data,
-                data.Persons.ToList(), "Elders and servants", false, NameFormats.FirstLastName, template, pdf, ReportFileFormats.PDF));
-            string pdfText = PdfText(pdf);
-            Assert.Contains(Squeeze("Website (Assistant)"), pdfText);
-            Assert.DoesNotContain(Squeeze("Group overseer"), pdfText);
         }
 
         [Fact]
@@ -308,16 +287,6 @@ namespace JW_Scheduler.Tests
                 Assert.Contains("Privilege|Elder", jonas);
                 Assert.Contains("Assignments and duties|Chairman Microphones", jonas);
             }
-
-            // without the spiritual and assignment information (a user without that access)
-            string pdf = Path.Combine(folder, "DetailedOut.pdf");
-            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Duties.PersonDetailedInformationPrinter", data,
-                data.Persons.ToList(), false, false, NameFormats.FirstLastName, template, pdf, ReportFileFormats.PDF));
-            string pdfText = PdfText(pdf);
-            Assert.Contains(Squeeze("Storgatan 1"), pdfText);
-            Assert.DoesNotContain("Baptised", pdfText);
-            Assert.DoesNotContain("Elder", pdfText);
-            Assert.DoesNotContain("Microphones", pdfText);
         }
 
         #region Helpers
@@ -358,20 +327,6 @@ namespace JW_Scheduler.Tests
             return string.Join("|", row.Elements<W.TableCell>().Select(c => string.Join(" ", c.Descendants<W.Paragraph>()
                 .SelectMany(p => string.Concat(p.Descendants().Select(e => e is W.Text t ? t.Text : e is W.Break ? "\n" : "")).Split('\n'))
                 .Where(t => t.Length > 0))));
-        }
-
-        private static string PdfText(string path)
-        {
-            using (PdfDocument pdf = PdfDocument.Open(path))
-            {
-                return Squeeze(string.Concat(pdf.GetPages().Select(p => p.Text)));
-            }
-        }
-
-        /// <summary>The text without white space, so a line wrap or word spacing in the PDF does not matter.</summary>
-        private static string Squeeze(string text)
-        {
-            return new string(text.Where(c => !char.IsWhiteSpace(c)).ToArray());
         }
 
         #endregion

@@ -17,8 +17,8 @@ using W = DocumentFormat.OpenXml.Wordprocessing;
 namespace JW_Scheduler.Tests
 {
     /// <summary>
-    /// The public witnessing and territory notes printers, filled through the Spire.Doc stand-in:
-    /// each test writes a small template .docx, runs the printer to Word and reads the tables back. The printers are internal,
+    /// The public witnessing and territory notes printers, filled through the Spire.Doc stand-in: each test runs the printer
+    /// to Word on the shipped template (TestData.ShippedTemplate) and reads the tables back. The printers are internal,
     /// so they are made and called through reflection; the data object is made without its constructor (WPF DispatcherTimers).
     /// </summary>
     public class P3PrinterTests : IDisposable

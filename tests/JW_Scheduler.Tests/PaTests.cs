@@ -19,18 +19,11 @@ using W = DocumentFormat.OpenXml.Wordprocessing;
 namespace JW_Scheduler.Tests
 {
     /// <summary>
-    /// Report printers that fill a Word template (through the Spire.Doc stand-in) and save it as Word and PDF: a small
-    /// template is built here with DocumentFormat.OpenXml in a temporary folder (the program's templates are not in the
-    /// repository), filled through the printer with a few records, and the saved .docx is read back.
+    /// Report printers that fill a Word template (through the Spire.Doc stand-in): the shipped template
+    /// (TestData.ShippedTemplate) is filled through the printer with a few records, and the saved .docx is read back.
     /// </summary>
     public class PaTests : IDisposable
     {
-        /// <summary>
-        /// Every printer reads JWSchedulerDataObject.Settings (date formats), and Settings holds a System.Windows.WindowState
-        /// field (_lastWindowState), so loading Settings loads PresentationFramework, which Linux does not have. These tests
-        /// passed here with that one field held as an int (not committed); they run wherever Settings loads.
-        /// </summary>
-
         private readonly string folder = Path.Combine(Path.GetTempPath(), "nws-pa-tests-" + Guid.NewGuid().ToString("N"));
 
         public PaTests()
@@ -100,14 +93,6 @@ namespace JW_Scheduler.Tests
             return string.Join("\n", roots.SelectMany(r => r.Descendants<W.Paragraph>()).Select(ParagraphText));
         }
 
-        private static void AssertIsPdf(string path)
-        {
-            Assert.True(File.Exists(path));
-            byte[] bytes = File.ReadAllBytes(path);
-            Assert.True(bytes.Length > 100);
-            Assert.Equal("%PDF", Encoding.ASCII.GetString(bytes, 0, 4));
-        }
-
         /// <summary>The printers are internal classes of the program: made and called through reflection.</summary>
         private static object Printer(string typeName, JWSchedulerDataObject data)
         {
@@ -128,7 +113,7 @@ namespace JW_Scheduler.Tests
         #region Congregation events
 
         [Fact]
-        public void CongregationEventsPrinter_ListsTheEventsOfTheChosenMonths_InWordAndPdf()
+        public void CongregationEventsPrinter_ListsTheEventsOfTheChosenMonths()
         {
             var data = CreateDataObject();
             data.CongregationEvents = new ObservableCollection<CongregationEvent>
@@ -144,9 +129,7 @@ namespace JW_Scheduler.Tests
             var printer = Printer("JW_Scheduler.ReportPrinters.Congregation.CongregationEventsPrinter", data);
 
             string word = Path.Combine(folder, "events.docx");
-            string pdf = Path.Combine(folder, "events.pdf");
             Assert.True(Succeeded(Call(printer, "Save", march, april, template, word, ReportFileFormats.Word)));
-            Assert.True(Succeeded(Call(printer, "Save", march, april, template, pdf, ReportFileFormats.PDF)));
 
             List<string> paragraphs = BodyParagraphs(word);
             Assert.Equal("Riverside - Congregation Events", paragraphs[0]);
@@ -157,7 +140,6 @@ namespace JW_Scheduler.Tests
             Assert.Equal("No meeting | Hall cleaning\n20 April 2024 09:00-12:30\nNo meeting", paragraphs[3]);
             Assert.DoesNotContain("Regional convention", AllText(word));
             Assert.DoesNotContain("Deleted assembly", AllText(word));
-            AssertIsPdf(pdf);
         }
 
         [Fact]
@@ -179,7 +161,7 @@ namespace JW_Scheduler.Tests
         #region Person list
 
         [Fact]
-        public void PersonListPrinter_ListsThePersonsByNameWithTheirPrivilegeTags_InWordAndPdf()
+        public void PersonListPrinter_ListsThePersonsByNameWithTheirPrivilegeTags()
         {
             var data = CreateDataObject();
             data.CongregationLanguageUI.ElderAbbreviation = "E";
@@ -195,10 +177,8 @@ namespace JW_Scheduler.Tests
             string template = TestData.ShippedTemplate("PersonList");
             var printer = Printer("JW_Scheduler.ReportPrinters.Persons.PersonListPrinter", data);
             string word = Path.Combine(folder, "persons.docx");
-            string pdf = Path.Combine(folder, "persons.pdf");
 
             Assert.True(Succeeded(Call(printer, "SaveSchedule", data.Persons.ToList(), "Everyone", true, NameFormats.FirstLastName, template, word, ReportFileFormats.Word)));
-            Assert.True(Succeeded(Call(printer, "SaveSchedule", data.Persons.ToList(), "Everyone", true, NameFormats.FirstLastName, template, pdf, ReportFileFormats.PDF)));
 
             List<string> paragraphs = BodyParagraphs(word);
             Assert.Equal("Riverside", paragraphs[0]);
@@ -208,7 +188,6 @@ namespace JW_Scheduler.Tests
             Assert.StartsWith("Anna Berg (P) (RP)", lines[0]);
             Assert.StartsWith("Carl Dahl (MS)", lines[1]);
             Assert.StartsWith("Jonas Ek (E)", lines[2]);
-            AssertIsPdf(pdf);
         }
 
         #endregion

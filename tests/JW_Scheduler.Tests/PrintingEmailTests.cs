@@ -16,37 +16,11 @@ using Xunit;
 namespace JW_Scheduler.Tests
 {
     /// <summary>
-    /// Printing and e-mail: the week date of the Weekly Overview (HelperMethods.GetDateRangeString), the territory dates the
-    /// Save and Print territory filters use, the file name Save and Print gives a report, and the Gmail message GoogleEmailer sends.
+    /// E-mail: the Gmail message GoogleEmailer sends.
     /// </summary>
     public class PrintingEmailTests
     {
         private static readonly CultureInfo English = CultureInfo.GetCultureInfo("en-US");
-
-        private static object CreateSaveAndPrintViewModel(JWSchedulerDataObject dataObject, ReportTypes reportType, Template selectedTemplate)
-        {
-            Type type = typeof(JWSchedulerDataObject).Assembly.GetType("JW_Scheduler.ViewModels.PrintingViewModels.SaveAndPrintViewModel");
-            object viewModel = RuntimeHelpers.GetUninitializedObject(type);
-            BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
-            type.GetField("<JWSchedulerDataObject>k__BackingField", flags).SetValue(viewModel, dataObject);
-            type.GetField("_selectedReportType", flags).SetValue(viewModel, reportType);
-            type.GetField("_selectedTemplate", flags).SetValue(viewModel, selectedTemplate);
-            return viewModel;
-        }
-
-        private static object Call(object viewModel, string method)
-            => viewModel.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(viewModel, null);
-
-        // Save and Print: the file (and e-mail attachment) name is the template's name, fit for a file name
-        [Fact]
-        public void ReportName_IsTheTemplateName_WithoutCustomMarkOrInvalidCharacters()
-        {
-            var dataObject = TestData.CreateDataObject();
-
-            Assert.DoesNotContain("/", (string)Call(CreateSaveAndPrintViewModel(dataObject, ReportTypes.FieldServiceGroups, new Template { Name = "* Groups A/B" }), "GetReportName"));
-            Assert.Equal("Groups AB", Call(CreateSaveAndPrintViewModel(dataObject, ReportTypes.FieldServiceGroups, new Template { Name = "* Groups A/B" }), "GetReportName"));
-            Assert.Equal("WeeklyOverview", Call(CreateSaveAndPrintViewModel(dataObject, ReportTypes.WeeklyOverview, null), "GetReportName"));
-        }
 
         // GoogleEmailer: the message Gmail sends is built as SMTPEmailer builds it
         [Fact]

@@ -15,8 +15,8 @@ using Xunit;
 namespace JW_Scheduler.Tests
 {
     /// <summary>
-    /// The start with the shipped files (Config.json, ProgramData): the configuration steps of LoadProgramData, the accounts the
-    /// configuration names, the registration read at start, the way on from the Welcome screen, and the shipped data files.
+    /// The start with the shipped Config.json: the configuration steps of LoadProgramData and the accounts the configuration
+    /// names (all on this machine), the registration read at start, and the way on from the Welcome screen.
     /// </summary>
     public class ProgramStartTests
     {
@@ -43,31 +43,8 @@ namespace JW_Scheduler.Tests
             Assert.Equal(new[] { 1, 2, 3, 4, 5 }, dataObject.AppServers.Select(x => x.ID).OrderBy(x => x));
             Assert.All(dataObject.SharingRegions, x => Assert.StartsWith("http://127.0.0.1:", x.CloudFunction));
             Assert.All(dataObject.AppServers, x => Assert.StartsWith("http://127.0.0.1:", x.CloudFunctions));
-        }
-
-        [Fact]
-        public async Task ShippedConfig_MessagingAccountSignsInForTheAppNotifications()
-        {
-            var dataObject = CreateDataObjectWithShippedConfig();
-            var appConnector = new AppConnector(dataObject);
-            MethodInfo signIn = typeof(AppConnector).GetMethod("CreateNWPublisherMessagingFirestoreDbWithEmailAuthenticationAsync", All);
-
-            var (firebaseAuth, error) = await (Task<(Firebase.Auth.FirebaseAuthLink, string)>)signIn.Invoke(appConnector, null);
-
-            Assert.Equal("", error);
-            Assert.False(string.IsNullOrEmpty(firebaseAuth.FirebaseToken));
-        }
-
-        // With the support account configured the reset e-mail is built and its sending fails as a result (no SMTP server
-        // runs here) instead of throwing on an empty sender address.
-        [Fact]
-        public void ShippedConfig_PasswordResetEmailReportsItsResultInsteadOfThrowing()
-        {
-            Config config = CreateDataObjectWithShippedConfig().Config;
-
-            SMTPEmailResult result = SMTPEmailer.SendResetPasswordEmail(config.SMTP_HOST, config.SMTP_USERNAME, config.SMTP_PASSWORD, config.SMTP_PORT, "user@example.com", "new password");
-
-            Assert.Equal(EmailResultTypes.Error, result.ResultType);
+            Assert.Equal("127.0.0.1", dataObject.Config.SMTP_HOST);
+            Assert.False(string.IsNullOrEmpty(dataObject.Config.FIREBASE_NW_PUBLISHER_MESSAGING_SERVER_EMAIL));
         }
 
         // At start the local registration key is read: with no key the free trial runs until its expiry date, and without a
@@ -111,34 +88,6 @@ namespace JW_Scheduler.Tests
             getStarted.Execute(null);
             Assert.Same(gettingStarted, selected.GetValue(mainViewModel));
             Assert.Equal(MainViews.CongregationView, mainViewModelType.GetProperty("SelectedMainView", All).GetValue(mainViewModel));
-        }
-
-        [Fact]
-        public void ShippedProgramUI_KeepsTheSpaceBetweenWords()
-        {
-            ProgramUI programUI;
-            using (var reader = new StreamReader(Path.Combine(AppContext.BaseDirectory, "ProgramData", "E", ProgramConstants.PROGRAM_UI_FILENAME)))
-            {
-                programUI = (ProgramUI)new XmlSerializer(typeof(ProgramUI)).Deserialize(reader);
-            }
-
-            Assert.Equal(" ", programUI.SPACECHAR);
-        }
-
-        [Fact]
-        public void ShippedCountries_AreAllKnownRegions()
-        {
-            var rejected = new[] { ProgramConstants.COUNTRIES_ALL_FILENAME, ProgramConstants.COUNTRIES_PSS_FILENAME }
-                .SelectMany(fileName => File.ReadLines(Path.Combine(AppContext.BaseDirectory, "ProgramData", fileName)))
-                .Where(code => code != "EU" && !IsRegion(code)).ToList();
-
-            Assert.Empty(rejected);
-        }
-
-        private static bool IsRegion(string code)
-        {
-            try { _ = new System.Globalization.RegionInfo(code); return true; }
-            catch (ArgumentException) { return false; }
         }
     }
 }

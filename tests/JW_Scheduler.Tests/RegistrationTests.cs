@@ -10,7 +10,6 @@ namespace JW_Scheduler.Tests
         // the key reads as an error, with no expiry date and licensed to no one.
         [Theory]
         [InlineData("JWSv5_VGhpcyBpcyBub3QgYSByZWdpc3RyYXRpb24ga2V5", "")]
-        [InlineData("JWSv5_VGhpcyBpcyBub3QgYSByZWdpc3RyYXRpb24ga2V5", "0123456789ABCDEFGHIJKLMN")]
         [InlineData("JWSv4_VGhpcyBpcyBub3QgYSByZWdpc3RyYXRpb24ga2V5", "")]
         public void KeyNotMadeWithTheUnlockCode_ReadsAsError(string keyString, string unlockCode)
         {

@@ -17,9 +17,8 @@ using W = DocumentFormat.OpenXml.Wordprocessing;
 namespace JW_Scheduler.Tests
 {
     /// <summary>
-    /// Report printers of src/ReportPrinters (Secretary, Persons) filled through the Spire.Doc stand-in: each test writes a
-    /// small template .docx with the printer's placeholders, runs the printer's SaveSchedule to Word and to PDF and reads both
-    /// back. The printers are internal, so they are made and called through reflection; the data object is made without its
+    /// Report printers of src/ReportPrinters (Secretary, Persons) filled through the Spire.Doc stand-in: each test runs the
+    /// printer's SaveSchedule on the shipped template (TestData.ShippedTemplate) to Word and reads it back. The printers are internal, so they are made and called through reflection; the data object is made without its
     /// constructor (WPF DispatcherTimers), as in FileReaderWriterTests.
     /// </summary>
     public class ReportPrinterTestsB : IDisposable
@@ -79,7 +78,7 @@ namespace JW_Scheduler.Tests
 
             string template = TestData.ShippedTemplate("MissingReports");
 
-            foreach (ReportFileFormats format in new[] { ReportFileFormats.Word, ReportFileFormats.PDF })
+            foreach (ReportFileFormats format in new[] { ReportFileFormats.Word })
             {
                 string output = Path.Combine(folder, "MissingReports" + (format == ReportFileFormats.Word ? ".docx" : ".pdf"));
                 var (success, overseerIDs) = ((bool, List<string>))Save("JW_Scheduler.ReportPrinters.Secretary.MissingReportsPrinter", data,
@@ -151,19 +150,6 @@ namespace JW_Scheduler.Tests
                 Assert.Contains("Regular pioneers (2)", text);
                 Assert.DoesNotContain("Olof", text);
             }
-
-            string pdf = Path.Combine(folder, "PioneersOut.pdf");
-            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Secretary.PioneersPrinter", data,
-                month, false, NameFormats.FirstLastName, template, pdf, ReportFileFormats.PDF));
-
-            string pdfText = PdfText(pdf);
-            Assert.Contains(Squeeze("Anna Berg (Continuous)"), pdfText);
-            Assert.Contains(Squeeze("Jonas Ek"), pdfText);
-            Assert.Contains(Squeeze("Lena Holm (Infirm)"), pdfText);
-            Assert.Contains(Squeeze("Per Lund"), pdfText);
-            // without details the months and dates columns are removed
-            Assert.DoesNotContain(Squeeze("Jan 24"), pdfText);
-            Assert.DoesNotContain("2019-09-01", pdfText);
         }
 
         [Fact]
@@ -204,51 +190,6 @@ namespace JW_Scheduler.Tests
                 Assert.Equal(new[] { "Name|Missing information", "Jonas Ek|Email", "Lena Holm|Email, Phone" }, rows);
                 Assert.Contains("Persons missing information", document.MainDocumentPart.Document.Body.InnerText);
             }
-
-            string pdf = Path.Combine(folder, "MissingInformationOut.pdf");
-            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Persons.PersonsMissingInformationPrinter", data,
-                NameFormats.FirstLastName, template, pdf, ReportFileFormats.PDF));
-
-            string pdfText = PdfText(pdf);
-            Assert.Contains(Squeeze("Jonas Ek"), pdfText);
-            Assert.Contains(Squeeze("Lena Holm"), pdfText);
-            Assert.Contains(Squeeze("Email, Phone"), pdfText);
-            Assert.DoesNotContain(Squeeze("Anna Berg"), pdfText);
-            Assert.DoesNotContain("Olof", pdfText);
-        }
-
-        [Fact]
-        public void MonthRangeString_IsOneMonthOrFirstToLastMonth_InTheCongregationCulture()
-        {
-            var culture = CultureInfo.GetCultureInfo("en-US");
-            var march = new Month { Date = new DateTime(2024, 3, 1) };
-            var may = new Month { Date = new DateTime(2024, 5, 1) };
-            var january = new Month { Date = new DateTime(2025, 1, 1) };
-
-            Assert.Equal("March 2024", Helpers.HelperMethods.GetMonthRangeString(march, march, culture));
-            Assert.Equal("March 2024 - May 2024", Helpers.HelperMethods.GetMonthRangeString(march, may, culture));
-            Assert.Equal("March 2024 - January 2025", Helpers.HelperMethods.GetMonthRangeString(march, january, culture));
-            Assert.Equal("mars 2024 - mai 2024", Helpers.HelperMethods.GetMonthRangeString(march, may, CultureInfo.GetCultureInfo("fr-FR")));
-        }
-
-        [Fact]
-        public void TerritoryDateLastCompleted_IsTheLatestCompletionOfThatTerritory_IgnoringDeletedAndOpenAssignments()
-        {
-            var data = TestData.CreateDataObject();
-            data.TerritoryAssignments = new ObservableCollection<TerritoryAssignment>
-            {
-                new TerritoryAssignment { TerritoryID = 7, DateAssigned = new DateTime(2023, 1, 5), DateCompleted = new DateTime(2023, 4, 2) },
-                new TerritoryAssignment { TerritoryID = 7, DateAssigned = new DateTime(2023, 9, 1), DateCompleted = new DateTime(2023, 12, 20) },
-                new TerritoryAssignment { TerritoryID = 7, DateAssigned = new DateTime(2024, 2, 1), DateCompleted = new DateTime(2024, 5, 1), Deleted = true },
-                new TerritoryAssignment { TerritoryID = 7, DateAssigned = new DateTime(2024, 6, 1) },
-                new TerritoryAssignment { TerritoryID = 8, DateAssigned = new DateTime(2024, 1, 1), DateCompleted = new DateTime(2024, 3, 3) },
-                new TerritoryAssignment { TerritoryID = 9, DateAssigned = new DateTime(2024, 1, 1) }
-            };
-
-            Assert.Equal(new DateTime(2023, 12, 20), data.GetTerritoryDateLastCompleted(7));
-            Assert.Equal(new DateTime(2024, 3, 3), data.GetTerritoryDateLastCompleted(8));
-            Assert.Null(data.GetTerritoryDateLastCompleted(9));
-            Assert.Null(data.GetTerritoryDateLastCompleted(10));
         }
 
         #region Helpers

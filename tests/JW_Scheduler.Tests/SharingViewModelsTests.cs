@@ -7,14 +7,13 @@ using JW_Scheduler.DataConnection;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
-using JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels;
 using Xunit;
 
 namespace JW_Scheduler.Tests
 {
     /// <summary>
     /// SharingConnector.ProcessPushData (the old sharing server's push, which CongregationSharingViewModel runs when sharing is
-    /// enabled) and the reply rules of PublicSpeakerSharingViewModel. The connector is not signed in (no Firestore database), so
+    /// enabled). The connector is not signed in (no Firestore database), so
     /// PushSharedData sends nothing: what is tested is which shared data lists are pushed, seen in their renewed local timestamps.
     /// </summary>
     public class SharingViewModelsTests
@@ -66,26 +65,6 @@ namespace JW_Scheduler.Tests
             Assert.NotEqual(5, dataObject.DataTimestamps.CongregationAppTimestamp);
             Assert.NotEqual(5, dataObject.DataTimestamps.PersonsTimestamp);
             Assert.Equal(5, dataObject.DataTimestamps.CongregationTerritoryTimestamp);
-        }
-
-        [Fact]
-        public void IncomingRequest_ReplyCanBeSentOnlyWhileOpenOrReplied()
-        {
-            var dataObject = CreateDataObject();
-            var viewModel = new PublicSpeakerSharingViewModel(dataObject);
-
-            viewModel.SelectedPublicSpeakerRequest = new PublicSpeakerRequest { ID = 1, RequestStatus = PublicSpeakerRequestStatuses.NewRequest };
-            Assert.True(viewModel.CanSendIncomingRequestReply);
-
-            viewModel.SelectedPublicSpeakerRequest = new PublicSpeakerRequest { ID = 2, RequestStatus = PublicSpeakerRequestStatuses.RepliedApprovals };
-            Assert.True(viewModel.CanSendIncomingRequestReply);
-
-            viewModel.SelectedPublicSpeakerRequest = new PublicSpeakerRequest { ID = 3, RequestStatus = PublicSpeakerRequestStatuses.Cancelled };
-            Assert.False(viewModel.CanSendIncomingRequestReply);
-
-            viewModel.OutgoingRequestsSelected = true;
-            viewModel.SelectedPublicSpeakerRequest = new PublicSpeakerRequest { ID = 4, RequestStatus = PublicSpeakerRequestStatuses.NewRequest };
-            Assert.False(viewModel.CanSendIncomingRequestReply);
         }
     }
 }

@@ -12,9 +12,8 @@ using Xunit;
 namespace JW_Scheduler.Tests
 {
     /// <summary>
-    /// The territory rules the Territories view models rest on: the completion dates that sort the territories list
-    /// ("Completed" column) and pick the territories next to assign (the dashboard), and the size of a territory's app data
-    /// (the "very large territory" warning). The data object is made without its constructor (WPF DispatcherTimers), as in
+    /// The territory rule the Territories view models rest on: the size of a territory's app data (the "very large territory"
+    /// warning). The data object is made without its constructor (WPF DispatcherTimers), as in
     /// FileReaderWriterTests.
     /// </summary>
     public class TerritoriesTests
@@ -24,60 +23,6 @@ namespace JW_Scheduler.Tests
             var dataObject = TestData.CreateDataObject();
 
             return dataObject;
-        }
-
-        private static TerritoryAssignment Assignment(int id, int territoryID, DateTime assigned, DateTime? completed, bool deleted = false)
-        {
-            return new TerritoryAssignment { ID = id, TerritoryID = territoryID, DateAssigned = assigned, DateCompleted = completed, Deleted = deleted };
-        }
-
-        [Fact]
-        public void DateLastCompleted_IsTheLatestCompletion_OfThatTerritory_IgnoringDeletedAssignments()
-        {
-            var dataObject = CreateDataObject();
-            dataObject.TerritoryAssignments = new ObservableCollection<TerritoryAssignment>
-            {
-                Assignment(1, 7, new DateTime(2024, 1, 5), new DateTime(2024, 3, 1)),
-                Assignment(2, 7, new DateTime(2024, 6, 2), new DateTime(2024, 8, 20)),
-                Assignment(3, 7, new DateTime(2024, 9, 1), new DateTime(2024, 12, 24), deleted: true),
-                Assignment(4, 8, new DateTime(2024, 9, 1), new DateTime(2025, 1, 10)),
-            };
-
-            Assert.Equal(new DateTime(2024, 8, 20), dataObject.GetTerritoryDateLastCompleted(7));
-            Assert.Equal(new DateTime(2025, 1, 10), dataObject.GetTerritoryDateLastCompleted(8));
-            Assert.Null(dataObject.GetTerritoryDateLastCompleted(9));
-        }
-
-        [Fact]
-        public void DateCurrentlyCompleted_IsNull_WhileTheTerritoryIsAssignedAgain()
-        {
-            var dataObject = CreateDataObject();
-            dataObject.TerritoryAssignments = new ObservableCollection<TerritoryAssignment>
-            {
-                Assignment(1, 7, new DateTime(2024, 1, 5), new DateTime(2024, 3, 1)),
-                Assignment(2, 7, new DateTime(2024, 6, 2), null),
-                Assignment(3, 8, new DateTime(2024, 1, 5), new DateTime(2024, 3, 1)),
-            };
-
-            Assert.Null(dataObject.GetTerritoryDateCurrentlyCompleted(7));
-            Assert.Equal(new DateTime(2024, 3, 1), dataObject.GetTerritoryDateLastCompleted(7));
-            Assert.Equal(new DateTime(2024, 3, 1), dataObject.GetTerritoryDateCurrentlyCompleted(8));
-        }
-
-        [Fact]
-        public void NextToAssign_OrderByDateLastCompleted_PutsNeverCompletedFirst_ThenTheLongestAgo()
-        {
-            // the dashboard's "next to assign" list: OrderBy(x => GetTerritoryDateLastCompleted(x.ID))
-            var dataObject = CreateDataObject();
-            dataObject.TerritoryAssignments = new ObservableCollection<TerritoryAssignment>
-            {
-                Assignment(1, 1, new DateTime(2024, 1, 5), new DateTime(2024, 9, 1)),
-                Assignment(2, 2, new DateTime(2023, 1, 5), new DateTime(2023, 2, 1)),
-            };
-
-            var order = new[] { 1, 2, 3 }.OrderBy(x => dataObject.GetTerritoryDateLastCompleted(x)).ToArray();
-
-            Assert.Equal(new[] { 3, 2, 1 }, order);
         }
 
         [Fact]

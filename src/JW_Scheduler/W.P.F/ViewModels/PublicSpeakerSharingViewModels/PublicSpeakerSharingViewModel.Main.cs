@@ -425,11 +425,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
             RaisePropertyChanged("CanEditRequest");
             RaisePropertyChanged("CanChangeApprovedOutline");
             RaisePropertyChanged("IsCancelledOrNoApprovalsRequestSelected");
-            RaisePropertyChanged("CanSendIncomingRequestReply");
         }
-
-        /// <summary>A reply (or an updated reply) to a request made to my congregation can be sent.</summary>
-        public bool CanSendIncomingRequestReply => ShowIncomingSendReply || ShowIncomingUpdateReply;
 
         /// <summary>Shows the speaker and the first outline of the selected requested speaker and outlines.</summary>
         private void SetSelectedRequestedPublicSpeakerData()
