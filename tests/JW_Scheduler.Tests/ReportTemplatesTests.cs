@@ -68,21 +68,33 @@ namespace JW_Scheduler.Tests
             type.GetField("<JWSchedulerDataObject>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(viewModel, data);
 
             var categoryOf = new Dictionary<ReportTypes, int>();
+            var coReports = new List<ReportTypes>();
             for (int category = 0; category < 10; category++)
             {
                 type.GetField("_selectedReportCategoryIndex", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(viewModel, category);
                 foreach (ReportTypes report in (List<ReportTypes>)type.GetProperty("ReportTypesAvailable").GetValue(viewModel))
                 {
-                    categoryOf.Add(report, category);
+                    if (category == 9)
+                    {
+                        coReports.Add(report);
+                    }
+                    else
+                    {
+                        categoryOf.Add(report, category);
+                    }
                 }
             }
 
-            Assert.Equal(89, categoryOf.Count);
+            // the CO's category also offers the reports that MainViewModel chooses with it from other screens
+            Assert.Equal(89, categoryOf.Keys.Union(coReports).Count());
+            Assert.Equal(0, categoryOf[ReportTypes.S88MeetingAttendanceRecord]);
+            Assert.Contains(ReportTypes.TerritoryAssignmentRecords, coReports);
+            Assert.Equal(7, categoryOf[ReportTypes.TerritoryAssignmentRecords]);
             Assert.Equal(1, categoryOf[ReportTypes.S10CongregationAnalysisReport]);
             Assert.Equal(3, categoryOf[ReportTypes.LifeAndMinistrySchedule]);
             Assert.Equal(8, categoryOf[ReportTypes.MaintenanceScheduleYearly]);
-            Assert.Equal(9, categoryOf[ReportTypes.CODetailsHostShepherdingMeals]);
-            Assert.Equal(9, categoryOf[ReportTypes.S21PublisherCardsForCO]);
+            Assert.Contains(ReportTypes.CODetailsHostShepherdingMeals, coReports);
+            Assert.Contains(ReportTypes.S21PublisherCardsForCO, coReports);
         }
 
         [Fact]

@@ -141,7 +141,8 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
         }
         // The ten src/Templates folders, in the order of the SelectedReportCategoryIndex (0-9) that MainViewModel's NavigatePrint... set
         private static readonly string[] ReportCategoryFolders = { "Congregation", "Secretary", "Persons", "Meetings", "PublicTalks", "FieldService", "Duties", "Territories", "Maintenance", "CircuitOverseer" };
-        // The selected category's report types: those whose templates sit in its folder (S21PublisherCardsForCO, which takes the S21PublisherCards templates, with the CO's)
+        // The selected category's report types: those whose templates sit in its folder, and with the CO's the ones that MainViewModel's
+        // NavigatePrint... commands choose with that category (S21PublisherCardsForCO takes the S21PublisherCards templates)
         public List<ReportTypes> ReportTypesAvailable
         {
             get
@@ -153,7 +154,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
 
                 if (SelectedReportCategory == ReportCategories.CO)
                 {
-                    reportTypes.Add(ReportTypes.S21PublisherCardsForCO);
+                    reportTypes.AddRange(new[] { ReportTypes.S21PublisherCardsForCO, ReportTypes.TerritoryAssignmentRecords, ReportTypes.PersonContactInformation });
                 }
 
                 return reportTypes;
