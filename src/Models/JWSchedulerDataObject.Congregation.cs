@@ -22,6 +22,10 @@ namespace JW_Scheduler.Models
 
                 Congregation.PropertyChanged += _congregationChangedEventHandler;
 
+                // The congregation's language texts (part titles, event names) load once its language is known
+                var (uiLoaded, uiError) = LoadCongregationUI();
+                if (!uiLoaded) LogWriter.WriteErrorLog(uiError);
+
                 return (true, "");
             }
             catch (Exception ex)

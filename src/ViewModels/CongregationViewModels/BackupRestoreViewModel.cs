@@ -4,14 +4,20 @@ using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using MicroMvvm;
+using JW_Scheduler.Views.OtherViews;
 using Microsoft.Win32;
 using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows;
 using System.Windows.Input;
 
 namespace JW_Scheduler.ViewModels.CongregationViewModels
 {
     /// <summary>
-    /// Backing up all data to a file the user chooses (the same encrypted zip as the automatic backups).
+    /// Backing up all data to a file the user chooses (the same encrypted zip as the automatic backups), and restoring all data
+    /// from such a file or from an automatic backup.
     /// </summary>
     internal class BackupRestoreViewModel : ObservableObject
     {
@@ -23,6 +29,25 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
         public JWSchedulerDataObject JWSchedulerDataObject { get; }
 
         public ICommand BackupAllData => new RelayCommand(BackupAllDataExecute);
+        public ICommand RestoreFromAutomaticBackup => new RelayCommand(RestoreFromAutomaticBackupExecute);
+        public ICommand RestoreFromFile => new RelayCommand(RestoreFromFileExecute);
+
+        private int _selectedAutomaticBackupIndex;
+        /// <summary>
+        /// The automatic backup picked in BackupRestoreSelectAutomaticBackupView
+        /// </summary>
+        public int SelectedAutomaticBackupIndex
+        {
+            get { return _selectedAutomaticBackupIndex; }
+            set
+            {
+                if (_selectedAutomaticBackupIndex != value)
+                {
+                    _selectedAutomaticBackupIndex = value;
+                    RaisePropertyChanged("SelectedAutomaticBackupIndex");
+                }
+            }
+        }
 
         /// <summary>
         /// Asks where to save, writes all data encrypted to the temp folder and zips it (password from the config) into the chosen file.
@@ -58,6 +83,71 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
             {
                 JWSchedulerDataObject.FileWriter.ClearTempFolder(false);
             }
+        }
+
+        public void RestoreFromAutomaticBackupExecute()
+        {
+            JWSchedulerDataObject.LoadAutomaticBackups();
+            BackupRestoreSelectAutomaticBackupView window = new BackupRestoreSelectAutomaticBackupView
+            {
+                Owner = Application.Current.MainWindow,
+                DataContext = this
+            };
+
+            AutomaticBackup automaticBackup = window.ShowDialog() == true ? JWSchedulerDataObject.AutomaticBackups.ElementAtOrDefault(SelectedAutomaticBackupIndex) : null;
+            if (automaticBackup != null) RestoreData(automaticBackup.FilePath);
+        }
+
+        public void RestoreFromFileExecute()
+        {
+            OpenFileDialog dialog = new OpenFileDialog()
+            {
+                DefaultExt = ".NWSchedulerBackup",
+                Filter = "NW Scheduler Backup (*.NWSchedulerBackup)|*.NWSchedulerBackup"
+            };
+
+            if (dialog.ShowDialog() == true) RestoreData(dialog.FileName);
+        }
+
+        /// <summary>
+        /// Once the user confirms, replaces all data with the backup's: its files are put in the data folder, LoadMyData reads them
+        /// in the backup's encryption, and all data is saved again in the everyday format.
+        /// </summary>
+        private async void RestoreData(string backupFilePath)
+        {
+            CustomWarningSmallView customWarningSmallView = new CustomWarningSmallView(JWSchedulerDataObject.ProgramUI.RestoreDataOverwriteExisting, JWSchedulerDataObject.ProgramUI.AreYouSure)
+            {
+                Owner = Application.Current.MainWindow,
+                DataContext = this
+            };
+            if (customWarningSmallView.ShowDialog() != true) return;
+
+            // A file that can't be extracted leaves the data as it is (ExtractBackupFile says why)
+            JWSchedulerDataObject.FileReader.ExtractBackupFile(backupFilePath);
+            if (Directory.GetFiles(ProgramConstants.TEMP_FOLDER).Length == 0) return;
+
+            await JWSchedulerDataObject.ClearCurrentDataAsync(false);
+            PutExtractedBackupInDataFolder();
+            var (success, _, error) = JWSchedulerDataObject.LoadMyData(new Stopwatch(), true);
+            JWSchedulerDataObject.SaveAllDataNow();
+
+            Window message = success ? new CustomMessageInformationSmallView(JWSchedulerDataObject.ProgramUI.RestoredCongregationFromBackup) : new CustomErrorSmallView(error);
+            message.Owner = Application.Current.MainWindow;
+            message.ShowDialog();
+        }
+
+        /// <summary>
+        /// Puts the backup's files, extracted into the temp folder by FileReader.ExtractBackupFile, in the data folder, where
+        /// LoadMyData(restoreFromBackup: true) reads them.
+        /// </summary>
+        public void PutExtractedBackupInDataFolder()
+        {
+            Directory.CreateDirectory(ProgramConstants.MY_DATA_FOLDER);
+            foreach (string file in Directory.GetFiles(ProgramConstants.TEMP_FOLDER))
+            {
+                File.Copy(file, ProgramConstants.MY_DATA_FOLDER + Path.GetFileName(file), true);
+            }
+            JWSchedulerDataObject.FileWriter.ClearTempFolder(false);
         }
     }
 }

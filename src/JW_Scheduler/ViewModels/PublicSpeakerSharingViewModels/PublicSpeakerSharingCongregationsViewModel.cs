@@ -810,6 +810,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
                 Process proc = new Process();
                 proc.StartInfo.FileName = ProgramConstants.PUBLIC_SPEAKER_SHARING_LOGS_FOLDER + "\\" + ProgramConstants.PUBLIC_SPEAKER_SHARING_CONGREGATIONS_AND_SPEAKERS_LOGS_FILENAME;
                 proc.StartInfo.Verb = "";
+                proc.StartInfo.UseShellExecute = true;
                 try
                 {
                     proc.Start();

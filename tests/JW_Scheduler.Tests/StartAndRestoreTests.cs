@@ -1,0 +1,103 @@
+using System;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Ionic.Zip;
+using JW_Scheduler.DataConnection;
+using JW_Scheduler.Helpers;
+using JW_Scheduler.Models;
+using JW_Scheduler.UI_Objects;
+using Xunit;
+
+namespace JW_Scheduler.Tests
+{
+    /// <summary>
+    /// The congregation's language texts loaded at start, and an automatic backup restored into the data folder. The program's
+    /// folders are Windows paths (ProgramData\E\..., ...\Temp\...), which on Linux name files beside the folder: the tests put the
+    /// files where those names point. These tests share the temp folder, so they run alone, after the others.
+    /// </summary>
+    [CollectionDefinition(nameof(StartAndRestoreTests), DisableParallelization = true)]
+    [Collection(nameof(StartAndRestoreTests))]
+    public class StartAndRestoreTests
+    {
+        private static JWSchedulerDataObject CreateDataObject()
+        {
+            var dataObject = TestData.CreateDataObject();
+            typeof(JWSchedulerDataObject).GetField("FileReader").SetValue(dataObject, new FileReader(dataObject));
+            typeof(JWSchedulerDataObject).GetField("FileWriter").SetValue(dataObject, new FileWriter(dataObject));
+            dataObject.Config.DATA_KEY = "test data key";
+            dataObject.Config.ZIP_KEY = "test zip key";
+            return dataObject;
+        }
+
+        [Fact]
+        public void LoadCongregation_LoadsTheCongregationsLanguageTexts()
+        {
+            string[] files = { ProgramConstants.LANGUAGES_FILENAME, Path.Combine("E", ProgramConstants.PROGRAM_UI_FILENAME), Path.Combine("E", ProgramConstants.OUTLINES_FILENAME), Path.Combine("E", ProgramConstants.SONGS_FILENAME) };
+            try
+            {
+                foreach (string file in files)
+                {
+                    File.Copy(Path.Combine(AppContext.BaseDirectory, "ProgramData", file), ProgramConstants.PROGRAM_DATA_FOLDER + file.Replace('/', '\\'), true);
+                }
+                var dataObject = CreateDataObject();
+                dataObject.LoadLanguages();
+
+                Assert.True(dataObject.LoadCongregation(false).success);
+
+                Assert.Equal("E", dataObject.Congregation.LanguageCode);
+                Assert.Equal("Chairman", dataObject.CongregationLanguageUI.Chairman);
+                Assert.NotEmpty(dataObject.CongregationLanguageSongs);
+            }
+            finally
+            {
+                foreach (string file in files)
+                {
+                    File.Delete(ProgramConstants.PROGRAM_DATA_FOLDER + file.Replace('/', '\\'));
+                }
+            }
+        }
+
+        [Fact]
+        public void AutomaticBackup_IsRestoredIntoTheDataFolder()
+        {
+            string[] files = new[] { ProgramConstants.CONGREGATION_FILENAME, ProgramConstants.PERSONS_FILENAME }
+                .Select(x => x + "_" + ProgramConstants.MY_DATA_VERSION_75 + ProgramConstants.MY_DATA_FILE_EXTENSION).ToArray();
+            Directory.CreateDirectory(ProgramConstants.TEMP_FOLDER);
+            foreach (string file in files.Where(x => !OperatingSystem.IsWindows()))
+            {
+                File.CreateSymbolicLink(ProgramConstants.TEMP_FOLDER + file, Path.Combine(ProgramConstants.TEMP_FOLDER, file));
+            }
+            var source = CreateDataObject();
+            source.Congregation = new Congregation { Name = "Lakeside" };
+            source.Persons = new ObservableCollection<Person> { new Person { PersonID = 1, FirstName = "Anna", LastName = "Berg" } };
+
+            try
+            {
+                source.FileWriter.WriteAutomaticBackup(false);
+                string backup = Directory.GetFiles(Path.GetDirectoryName(ProgramConstants.AUTOMATIC_BACKUP_FOLDER), "*.NWSchedulerBackup").Single();
+                var target = CreateDataObject();
+
+                // FileReader.ExtractBackupFile's error dialogs (WPF) keep it from running here: the backup is extracted as it does.
+                using (var zip = ZipFile.Read(backup))
+                {
+                    zip.Password = (string)typeof(HelperMethods).GetMethod("GetStringSha256Hash", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { target.Config.ZIP_KEY });
+                    zip.ExtractAll(ProgramConstants.TEMP_FOLDER, ExtractExistingFileAction.OverwriteSilently);
+                }
+                Type viewModelType = typeof(JWSchedulerDataObject).Assembly.GetType("JW_Scheduler.ViewModels.CongregationViewModels.BackupRestoreViewModel", true);
+                viewModelType.GetMethod("PutExtractedBackupInDataFolder").Invoke(Activator.CreateInstance(viewModelType, target), null);
+
+                Assert.Equal("Lakeside", target.FileReader.LoadCongregation(ProgramConstants.MY_DATA_FOLDER, true).Name);
+                Assert.Equal(("Anna", "Berg"), target.FileReader.LoadPersons(ProgramConstants.MY_DATA_FOLDER, true).Select(x => (x.FirstName, x.LastName)).Single());
+            }
+            finally
+            {
+                foreach (string file in files.Where(x => !OperatingSystem.IsWindows()))
+                {
+                    File.Delete(ProgramConstants.TEMP_FOLDER + file);
+                }
+            }
+        }
+    }
+}
