@@ -67,6 +67,7 @@ namespace JW_Scheduler.Tests
             Directory.CreateDirectory(ProgramConstants.TEMP_FOLDER);
             foreach (string file in files.Where(x => !OperatingSystem.IsWindows()))
             {
+                File.Delete(ProgramConstants.TEMP_FOLDER + file);
                 File.CreateSymbolicLink(ProgramConstants.TEMP_FOLDER + file, Path.Combine(ProgramConstants.TEMP_FOLDER, file));
             }
             var source = CreateDataObject();
