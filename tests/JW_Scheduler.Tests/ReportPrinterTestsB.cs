@@ -10,7 +10,6 @@ using DocumentFormat.OpenXml.Packaging;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
-using UglyToad.PdfPig;
 using Xunit;
 using W = DocumentFormat.OpenXml.Wordprocessing;
 
@@ -78,24 +77,21 @@ namespace JW_Scheduler.Tests
 
             string template = TestData.ShippedTemplate("MissingReports");
 
-            foreach (ReportFileFormats format in new[] { ReportFileFormats.Word })
-            {
-                string output = Path.Combine(folder, "MissingReports" + (format == ReportFileFormats.Word ? ".docx" : ".pdf"));
-                var (success, overseerIDs) = ((bool, List<string>))Save("JW_Scheduler.ReportPrinters.Secretary.MissingReportsPrinter", data,
-                    false, false, false, NameFormats.FirstLastName, template, output, format);
+            string output = Path.Combine(folder, "MissingReports.docx");
+            var (success, overseerIDs) = ((bool, List<string>))Save("JW_Scheduler.ReportPrinters.Secretary.MissingReportsPrinter", data,
+                false, false, false, NameFormats.FirstLastName, template, output, ReportFileFormats.Word);
 
-                Assert.True(success);
-                Assert.Equal(new[] { data.Persons[3].ID }, overseerIDs);
+            Assert.True(success);
+            Assert.Equal(new[] { data.Persons[3].ID }, overseerIDs);
 
-                string text = format == ReportFileFormats.Word ? WordText(output) : PdfText(output);
-                Assert.Contains(Squeeze("Congregation Lund Missing Reports"), text);
-                Assert.Contains(Squeeze("Group North"), text);
-                Assert.Contains(Squeeze("Group South"), text);
-                Assert.Contains(Squeeze("Anna Berg (" + lastMonth.ToString("MMM yy") + ")"), text);
-                Assert.DoesNotContain(Squeeze("Jonas Ek"), text);
-                Assert.DoesNotContain(Squeeze("Lena Holm"), text);
-                Assert.DoesNotContain("<", text);
-            }
+            string text = WordText(output);
+            Assert.Contains(Squeeze("Congregation Lund Missing Reports"), text);
+            Assert.Contains(Squeeze("Group North"), text);
+            Assert.Contains(Squeeze("Group South"), text);
+            Assert.Contains(Squeeze("Anna Berg (" + lastMonth.ToString("MMM yy") + ")"), text);
+            Assert.DoesNotContain(Squeeze("Jonas Ek"), text);
+            Assert.DoesNotContain(Squeeze("Lena Holm"), text);
+            Assert.DoesNotContain("<", text);
         }
 
         [Fact]
@@ -236,15 +232,7 @@ namespace JW_Scheduler.Tests
             }
         }
 
-        private static string PdfText(string path)
-        {
-            using (PdfDocument pdf = PdfDocument.Open(path))
-            {
-                return Squeeze(string.Concat(pdf.GetPages().Select(p => p.Text)));
-            }
-        }
-
-        /// <summary>The text without white space, so a line wrap or word spacing in the PDF does not matter.</summary>
+        /// <summary>The text without white space, so a line wrap or word spacing does not matter.</summary>
         private static string Squeeze(string text)
         {
             return new string(text.Where(c => !char.IsWhiteSpace(c)).ToArray());
