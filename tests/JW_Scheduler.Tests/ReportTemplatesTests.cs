@@ -26,18 +26,7 @@ namespace JW_Scheduler.Tests
         [Fact]
         public void EveryReportTypeThatProcessReportPrints_HasAShippedTemplateThatLoadTemplatesLists()
         {
-            // TEMPLATES_FOLDER ends in "\": where that is no separator it names a folder "Templates\" beside the program,
-            // which is made a link to the shipped folder.
-            if (!Directory.Exists(ProgramConstants.TEMPLATES_FOLDER))
-            {
-                Directory.CreateSymbolicLink(ProgramConstants.TEMPLATES_FOLDER, Path.Combine(AppContext.BaseDirectory, "Templates"));
-            }
-            var data = TestData.CreateDataObject();
-            data.Templates = new FileReader(data).LoadTemplates();
-
-            Type type = typeof(JWSchedulerDataObject).Assembly.GetType("JW_Scheduler.ViewModels.PrintingViewModels.SaveAndPrintViewModel", true);
-            object viewModel = RuntimeHelpers.GetUninitializedObject(type);
-            type.GetField("<JWSchedulerDataObject>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(viewModel, data);
+            object viewModel = SaveAndPrintViewModelWithShippedTemplates(out Type type);
             FieldInfo reportType = type.GetField("_selectedReportType", BindingFlags.Instance | BindingFlags.NonPublic);
             PropertyInfo templatesAvailable = type.GetProperty("TemplatesAvailable");
 
@@ -52,10 +41,10 @@ namespace JW_Scheduler.Tests
             }
         }
 
-        // The type box offers the selected category's report types, those whose templates sit in its folder (the CO's also
-        // S21PublisherCardsForCO, which takes the S21PublisherCards templates): each printed type is chosen with one category.
-        [Fact]
-        public void ReportTypesAvailable_OffersEachPrintedReportTypeInTheCategoryOfItsTemplatesFolder()
+        // A SaveAndPrintViewModel (made without its WPF constructor) on the shipped templates as LoadTemplates lists them.
+        // TEMPLATES_FOLDER ends in "\": where that is no separator it names a folder "Templates\" beside the program,
+        // which is made a link to the shipped folder.
+        private static object SaveAndPrintViewModelWithShippedTemplates(out Type type)
         {
             if (!Directory.Exists(ProgramConstants.TEMPLATES_FOLDER))
             {
@@ -63,9 +52,18 @@ namespace JW_Scheduler.Tests
             }
             var data = TestData.CreateDataObject();
             data.Templates = new FileReader(data).LoadTemplates();
-            Type type = typeof(JWSchedulerDataObject).Assembly.GetType("JW_Scheduler.ViewModels.PrintingViewModels.SaveAndPrintViewModel", true);
+            type = typeof(JWSchedulerDataObject).Assembly.GetType("JW_Scheduler.ViewModels.PrintingViewModels.SaveAndPrintViewModel", true);
             object viewModel = RuntimeHelpers.GetUninitializedObject(type);
             type.GetField("<JWSchedulerDataObject>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(viewModel, data);
+            return viewModel;
+        }
+
+        // The type box offers the selected category's report types, those whose templates sit in its folder: each printed type
+        // is chosen with one category, and the CO's also offers those that MainViewModel's CO commands choose with it.
+        [Fact]
+        public void ReportTypesAvailable_OffersEachPrintedReportTypeInTheCategoryOfItsTemplatesFolder()
+        {
+            object viewModel = SaveAndPrintViewModelWithShippedTemplates(out Type type);
 
             var categoryOf = new Dictionary<ReportTypes, int>();
             var coReports = new List<ReportTypes>();
