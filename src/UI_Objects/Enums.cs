@@ -1172,6 +1172,7 @@ namespace JW_Scheduler.UI_Objects.Enums
 
     public enum ComparisonPeriodTypes
     {
+        ThreeMonths,
         SixMonths,
         TwelveMonths
     }
