@@ -27,9 +27,10 @@ namespace JW_Scheduler.Tests
             return dataObject;
         }
 
-        // EnableAppExecuteAsync: connect with "CREATE", create the congregation when the server has none, connect with its PIN.
+        // EnableAppExecuteAsync: connect with "CREATE", create the congregation when the server has none, connect with its PIN;
+        // again, with a new PIN, after DisableApp (its DeleteApp; the rest of it runs WPF's dispatcher).
         [Fact]
-        public async Task EnableApp_CreatesTheCongregationWithoutAppDocument_AndAWrongPINIsRefused()
+        public async Task EnableApp_CreatesTheCongregationWithoutAppDocument_AgainAfterDisableApp_AndAWrongPINIsRefused()
         {
             var dataObject = CreateDataObject();
             dataObject.Congregation.ID = "864-202-468";
@@ -39,19 +40,27 @@ namespace JW_Scheduler.Tests
             // CongregationApp's constructor creates a WPF BrushConverter, which does not load here.
             dataObject.CongregationApp = (CongregationApp)RuntimeHelpers.GetUninitializedObject(typeof(CongregationApp));
             dataObject.CongregationApp.AppEnabled = true;
-            dataObject.Settings.CongregationPIN = "48291375";
             dataObject.CongregationApp.AppCOPIN = 5173;
 
-            await processConnect("CREATE");
-            Assert.Equal(AppStatus.NoData, dataObject.AppConnector.AppStatus);
+            async Task EnableApp(string congregationPIN)
+            {
+                dataObject.Settings.CongregationPIN = congregationPIN;
+                await processConnect("CREATE");
+                Assert.Equal(AppStatus.NoData, dataObject.AppConnector.AppStatus);
 
-            await dataObject.AppConnector.CreateUpdateCongregation();
-            Assert.Equal(AppStatus.Connected, dataObject.AppConnector.AppStatus);
+                await dataObject.AppConnector.CreateUpdateCongregation();
+                Assert.Equal(AppStatus.Connected, dataObject.AppConnector.AppStatus);
 
-            await processConnect(dataObject.Settings.CongregationPIN);
-            Assert.Equal(AppStatus.Connected, dataObject.AppConnector.AppStatus);
+                await processConnect(congregationPIN);
+                Assert.Equal(AppStatus.Connected, dataObject.AppConnector.AppStatus);
+            }
 
-            await processConnect("99999999");
+            await EnableApp("48291375");
+            await dataObject.AppConnector.DeleteApp(dataObject.Settings.AppServerID, false);
+            Assert.Equal(AppStatus.NotConnected, dataObject.AppConnector.AppStatus);
+            await EnableApp("73519264");
+
+            await processConnect("48291375");
             Assert.Equal(AppStatus.CodeIncorrect, dataObject.AppConnector.AppStatus);
         }
 
