@@ -107,6 +107,7 @@ namespace JW_Scheduler.Tests
             data.Persons = new ObservableCollection<Person> { new Person { PersonID = 1, FirstName = "Anna", LastName = "Berg" }, new Person { PersonID = 2, FirstName = "Jonas", LastName = "Ek" } };
             var monday = new DateTime(2025, 3, 3);
             data.CLMSchedules = new ObservableCollection<CLMSchedule> { new CLMSchedule { Date = monday, LanguageGroupID = -2, SchoolsThisWeek = 1 } };
+            data.CongregationEvents = new ObservableCollection<CongregationEvent> { new CongregationEvent { Type = EventTypes.Memorial, Name = "Memorial", StartDate = monday.AddDays(9) } };
             data.CLMAssignments = new ObservableCollection<CLMAssignment>
             {
                 new CLMAssignment { Date = monday, PersonID = 1, PartType = PartTypes.TreasuresTalk, School = 1, LanguageGroupID = -2 },
@@ -121,6 +122,9 @@ namespace JW_Scheduler.Tests
             object week = Activator.CreateInstance(weekType, true);
             weekType.GetProperty("Date").SetValue(week, monday);
             weeks.Add(week);
+            object eventWeek = Activator.CreateInstance(weekType, true);
+            weekType.GetProperty("Date").SetValue(eventWeek, monday.AddDays(7));
+            weeks.Add(eventWeek);
             Type printerType = assembly.GetType("JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting.LifeAndMinistrySchedulePrinter", true);
             object printer = Activator.CreateInstance(printerType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { data }, null);
             var result = ((bool, List<string>))printerType.GetMethod("SaveSchedule").Invoke(printer, new object[]
@@ -133,9 +137,10 @@ namespace JW_Scheduler.Tests
             {
                 List<W.Table> tables = document.MainDocumentPart.Document.Body.Elements<W.Table>().ToList();
                 Assert.Equal("Congregation LundMidweek meeting scheduleMarch 2025", tables[0].InnerText);
-                // the week's table holds its date and parts; no table follows for weeks not printed
-                Assert.Equal(2, tables.Count);
-                Assert.StartsWith("2025-03-05", tables[1].InnerText);
+                // each week's page: its date above its table of parts; the event week's page holds its date and event, no table
+                Assert.Equal(3, tables.Count);
+                Assert.StartsWith("2025-03-05", tables[1].PreviousSibling().InnerText);
+                Assert.Equal("2025-03-12 | Memorial", tables[2].NextSibling().InnerText);
                 Assert.Contains("Anna Berg", tables[1].InnerText);
                 Assert.Contains("Jonas Ek", tables[1].InnerText);
                 Assert.DoesNotContain("<", document.MainDocumentPart.Document.Body.InnerText);
