@@ -257,6 +257,9 @@ namespace JW_Scheduler.Tests
                     Assert.Contains("[", Get<string>(emailViewModel, "MessageText"));
                 }
             }
+            // the category is the folder's place in the list: Persons 4 is the Persons folder's
+            quickStepLoadEmailTemplate.Invoke(mainViewModel, new object[] { (int)CategoryTypes.Persons, (int)PersonTypes.Subtype4 });
+            Assert.Equal("Missing information", Get<string>(emailViewModel, "SubjectText"));
         }
     }
 }

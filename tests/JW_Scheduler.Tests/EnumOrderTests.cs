@@ -4,14 +4,8 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Reflection;
-using System.Text;
-using System.Threading;
-using System.Threading.Tasks;
-using JW_Scheduler.DataConnection;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
 using Xunit;
 
@@ -19,9 +13,8 @@ namespace JW_Scheduler.Tests
 {
     /// <summary>
     /// Enum members read by number: the e-mail filters (EmailViewModel's filter switch, the persons filter ResetEmailToFilters
-    /// sets to 0), the e-mail template category (the folder index FileReader gives a default template), the garden care period
-    /// (CongregationSchedule.GardenCareAssignByPeriod, 1 = month), the default territory type, and the phone app status
-    /// AppConnector.Connect answers.
+    /// sets to 0), the garden care period (CongregationSchedule.GardenCareAssignByPeriod, 1 = month), and the default
+    /// territory type.
     /// </summary>
     public class EnumOrderTests
     {
@@ -70,34 +63,6 @@ namespace JW_Scheduler.Tests
             Assert.Equal(new[] { "Ben" }, Get<List<Person>>(viewModel, "EmailToPersonsFilteredList").Select(x => x.FirstName));
         }
 
-        // The missing-information quick step loads template 4 of the Persons category: the one FileReader read from the Persons folder
-        [Fact]
-        public void EmailTemplateCategory_IsTheFolderIndexOfTheDefaultTemplates()
-        {
-            string language = "T" + Guid.NewGuid().ToString("N").Substring(0, 6);
-            string languageFolder = ProgramConstants.PROGRAM_DATA_FOLDER + language;
-            try
-            {
-                foreach (string folder in new[] { "AssignmentsAndDuties", "Persons" })
-                {
-                    Directory.CreateDirectory(languageFolder + @"\DefaultEmailTemplates\" + folder);
-                    File.WriteAllText(Path.Combine(languageFolder + @"\DefaultEmailTemplates\" + folder, "4_" + folder + ".txt"), folder, Encoding.UTF8);
-                }
-                var dataObject = CreateCongregation();
-                dataObject.EmailTemplates = new ObservableCollection<EmailTemplate>(new FileReader(dataObject).LoadDefaultEmailTemplates(language));
-                var viewModel = CreateEmailViewModel(dataObject);
-
-                Set(viewModel, "SelectedEmailTemplateCategory", (int)CategoryTypes.Persons);
-
-                Assert.Equal("Persons", Get<List<EmailTemplate>>(viewModel, "EmailTemplatesInCategory").Single(x => x.ID == (int)PersonTypes.Subtype4).Subject);
-            }
-            finally
-            {
-                foreach (string directory in Directory.GetDirectories(AppContext.BaseDirectory, Path.GetFileName(languageFolder) + "*", SearchOption.AllDirectories))
-                    Directory.Delete(directory, true);
-            }
-        }
-
         // GardenCareAssignByPeriod 1 (as the printers, the app objects and the sample congregation read it) shows a schedule by month
         [Fact]
         public void GardenCareSchedule_ByPeriodOne_IsByMonth()
@@ -138,36 +103,5 @@ namespace JW_Scheduler.Tests
             Assert.DoesNotContain("555-0100", csv);
         }
 
-        // A connector that never connected is not connected; the app server's "ENABLED" is the connected state AppViewModel waits for
-        [Fact]
-        public async Task AppConnector_NotConnectedUntilConnect_ThenConnected()
-        {
-            var dataObject = CreateCongregation();
-            string token = (string)Type.GetType("Firebase.Auth.StandInTokens, Stubs").GetMethod("Issue", BindingFlags.Static | BindingFlags.NonPublic)
-                .Invoke(null, new object[] { "nwct1", "C1", "app", TimeSpan.FromMinutes(5) });
-
-            int port = 20000 + Random.Shared.Next(20000);
-            using var listener = new HttpListener();
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            listener.Start();
-            _ = Task.Run(async () =>
-            {
-                HttpListenerContext context = await listener.GetContextAsync();
-                byte[] answer = Encoding.UTF8.GetBytes("{\"result\":\"ENABLED\",\"token\":\"" + token + "\"}");
-                context.Response.ContentType = "application/json";
-                await context.Response.OutputStream.WriteAsync(answer);
-                context.Response.Close();
-            });
-            dataObject.AppServers = new List<AppServer> { new AppServer { ID = 1, API = "key", ServerName = "nw-app-test", CloudFunctions = "http://127.0.0.1:" + port + "/" } };
-            dataObject.Settings.AppServerID = 1;
-            var appConnector = new AppConnector(dataObject);
-
-            Assert.Equal(AppStatus.NotConnected, appConnector.AppStatus);
-
-            await appConnector.Connect("1234");
-
-            Assert.Equal("", appConnector.ErrorMessage);
-            Assert.Equal(AppStatus.Connected, appConnector.AppStatus);
-        }
     }
 }

@@ -155,11 +155,6 @@ namespace JW_Scheduler.Tests
             var open = territories.Single(x => (int)x["t"]["ID"] == 20);
             Assert.Null(open["aP"]);
             Assert.Null(open["dA"]);
-
-            // With the addresses asked for, each territory carries its addresses object.
-            var (withAddresses, _) = AppObjectCreator.CreateTerritoriesObject(dataObject, dataObject.TerritoriesList, true);
-            var withAddressesJson = JArray.Parse(StringCompressor.DecompressGZip(StringCipher.DecryptAppDataLight((string)withAddresses["d"], dataObject.AppCongregationDataKey)));
-            Assert.NotNull(withAddressesJson.Single(x => (int)x["t"]["ID"] == 20)["a"]);
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -20,8 +19,6 @@ namespace JW_Scheduler.Tests
     /// </summary>
     public class PrintingEmailTests
     {
-        private static readonly CultureInfo English = CultureInfo.GetCultureInfo("en-US");
-
         // GoogleEmailer: the message Gmail sends is built as SMTPEmailer builds it
         [Fact]
         public void GmailMessage_HasRecipientsFooterAndOnlyExistingAttachments()

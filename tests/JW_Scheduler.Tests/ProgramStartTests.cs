@@ -1,14 +1,10 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using System.Threading.Tasks;
 using System.Windows.Input;
-using System.Xml.Serialization;
 using JW_Scheduler.DataConnection;
 using JW_Scheduler.Models;
-using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
 using Xunit;
 

@@ -18,17 +18,10 @@ namespace JW_Scheduler.Tests
     /// </summary>
     public class TerritoriesTests
     {
-        private static JWSchedulerDataObject CreateDataObject()
-        {
-            var dataObject = TestData.CreateDataObject();
-
-            return dataObject;
-        }
-
         [Fact]
         public void TerritoryObject_CarriesTheAddresses_OnlyWhenAsked_AndTheSizeGrowsWithThem()
         {
-            var dataObject = CreateDataObject();
+            var dataObject = TestData.CreateDataObject();
             var territory = new Territory { ID = 5, Number = 12, Type = TerritoryTypes.InPerson };
             dataObject.Territories = new ObservableCollection<Territory> { territory };
             dataObject.TerritoryAddressApartments = new ObservableCollection<TerritoryAddressApartment>();
@@ -49,6 +42,9 @@ namespace JW_Scheduler.Tests
             Assert.Equal(new[] { "1" }, ((IDictionary<string, object>)withAddresses["a"]).Keys.ToArray());
             Assert.False(withoutAddresses.ContainsKey("a"));
             Assert.True(AppObjectCreator.GetTerritoryObjectSize(dataObject, territory) > emptySize);
+            // the app's territories document hands the choice on
+            dataObject.Settings.CongregationPIN = "4321";
+            Assert.Contains("Long Street", StringCompressor.DecompressGZip(StringCipher.DecryptAppDataLight((string)AppObjectCreator.CreateTerritoriesObject(dataObject, dataObject.TerritoriesList, true).TerritoriesObject["d"], dataObject.AppCongregationDataKey)));
         }
     }
 }
