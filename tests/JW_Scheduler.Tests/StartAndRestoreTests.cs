@@ -60,9 +60,9 @@ namespace JW_Scheduler.Tests
         }
 
         [Fact]
-        public void AutomaticBackup_IsRestoredIntoTheDataFolder()
+        public void AutomaticBackup_IsRestoredIntoTheDataFolder_AZipWithoutItsDataFileIsNot()
         {
-            string[] files = new[] { ProgramConstants.CONGREGATION_FILENAME, ProgramConstants.PERSONS_FILENAME }
+            string[] files = new[] { ProgramConstants.CONGREGATION_FILENAME, ProgramConstants.PERSONS_FILENAME, ProgramConstants.SHARED_PERSONS_FILENAME }
                 .Select(x => x + "_" + ProgramConstants.MY_DATA_VERSION_75 + ProgramConstants.MY_DATA_FILE_EXTENSION).ToArray();
             Directory.CreateDirectory(ProgramConstants.TEMP_FOLDER);
             foreach (string file in files.Where(x => !OperatingSystem.IsWindows()))
@@ -73,24 +73,24 @@ namespace JW_Scheduler.Tests
             var source = CreateDataObject();
             source.Congregation = new Congregation { Name = "Lakeside" };
             source.Persons = new ObservableCollection<Person> { new Person { PersonID = 1, FirstName = "Anna", LastName = "Berg" } };
-
-            try
+            var target = CreateDataObject();
+            Type viewModelType = typeof(JWSchedulerDataObject).Assembly.GetType("JW_Scheduler.ViewModels.CongregationViewModels.BackupRestoreViewModel", true);
+            bool PutInDataFolder(string file)
             {
-                source.FileWriter.WriteAutomaticBackup(false);
-                string backup = Directory.GetFiles(Path.GetDirectoryName(ProgramConstants.AUTOMATIC_BACKUP_FOLDER), "*.NWSchedulerBackup").Single();
-                var target = CreateDataObject();
-
-                // FileReader.ExtractBackupFile's error dialogs (WPF) keep it from running here: the backup is extracted as it does.
-                using (var zip = ZipFile.Read(backup))
+                // FileReader.ExtractBackupFile's error dialogs (WPF) keep it from running here: the file is extracted as it does.
+                target.FileWriter.ClearTempFolder(false);
+                using (var zip = ZipFile.Read(file))
                 {
                     zip.Password = (string)typeof(HelperMethods).GetMethod("GetStringSha256Hash", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { target.Config.ZIP_KEY });
                     zip.ExtractAll(ProgramConstants.TEMP_FOLDER, ExtractExistingFileAction.OverwriteSilently);
                 }
-                Type viewModelType = typeof(JWSchedulerDataObject).Assembly.GetType("JW_Scheduler.ViewModels.CongregationViewModels.BackupRestoreViewModel", true);
-                viewModelType.GetMethod("PutExtractedBackupInDataFolder").Invoke(Activator.CreateInstance(viewModelType, target), null);
+                return (bool)viewModelType.GetMethod("PutExtractedBackupInDataFolder", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Activator.CreateInstance(viewModelType, target), null);
+            }
 
-                Assert.Equal("Lakeside", target.FileReader.LoadCongregation(ProgramConstants.MY_DATA_FOLDER, true).Name);
-                Assert.Equal(("Anna", "Berg"), target.FileReader.LoadPersons(ProgramConstants.MY_DATA_FOLDER, true).Select(x => (x.FirstName, x.LastName)).Single());
+            try
+            {
+                source.FileWriter.WriteAutomaticBackup(false);
+                Assert.True(PutInDataFolder(Directory.GetFiles(Path.GetDirectoryName(ProgramConstants.AUTOMATIC_BACKUP_FOLDER), "*.NWSchedulerBackup").Single()));
             }
             finally
             {
@@ -99,6 +99,13 @@ namespace JW_Scheduler.Tests
                     File.Delete(ProgramConstants.TEMP_FOLDER + file);
                 }
             }
+
+            // Without the backup's data file RestoreData stops before it clears the data: the persons stay.
+            string notABackup = Path.Combine(TestDataFolders.Root, "readme.zip");
+            using (var zip = new ZipFile()) { zip.AddEntry("readme.txt", ""); zip.Save(notABackup); }
+            Assert.False(PutInDataFolder(notABackup));
+            Assert.Equal("Lakeside", target.FileReader.LoadCongregation(ProgramConstants.MY_DATA_FOLDER, true).Name);
+            Assert.Equal(("Anna", "Berg"), target.FileReader.LoadPersons(ProgramConstants.MY_DATA_FOLDER, true).Select(x => (x.FirstName, x.LastName)).Single());
         }
     }
 }

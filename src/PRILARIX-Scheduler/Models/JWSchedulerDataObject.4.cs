@@ -360,7 +360,8 @@ namespace JW_Scheduler.Models
                 AppNotificationsLog = "";
                 EmailLog = "";
 
-                FileWriter.ClearMapsFolderAsync();
+                // A restore (saveNow false: it saves once the backup is loaded) keeps the map files, which no backup holds
+                if (saveNow) FileWriter.ClearMapsFolderAsync();
 
                 DataTimestamps.ResetAll();
             });

@@ -122,12 +122,16 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
             };
             if (customWarningSmallView.ShowDialog() != true) return;
 
-            // A file that can't be extracted leaves the data as it is (ExtractBackupFile says why)
+            // A file that can't be extracted leaves the data as it is (ExtractBackupFile says why), and so does one without the backup's data file
             JWSchedulerDataObject.FileReader.ExtractBackupFile(backupFilePath);
             if (Directory.GetFiles(ProgramConstants.TEMP_FOLDER).Length == 0) return;
+            if (!PutExtractedBackupInDataFolder())
+            {
+                new CustomErrorSmallView(JWSchedulerDataObject.ProgramUI.FileNotValidCongregation) { Owner = Application.Current.MainWindow }.ShowDialog();
+                return;
+            }
 
             await JWSchedulerDataObject.ClearCurrentDataAsync(false);
-            PutExtractedBackupInDataFolder();
             var (success, _, error) = JWSchedulerDataObject.LoadMyData(new Stopwatch(), true);
             JWSchedulerDataObject.SaveAllDataNow();
 
@@ -138,16 +142,18 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         /// <summary>
         /// Puts the backup's files, extracted into the temp folder by FileReader.ExtractBackupFile, in the data folder, where
-        /// LoadMyData(restoreFromBackup: true) reads them.
+        /// LoadMyData(restoreFromBackup: true) reads them; false (nothing put) when they don't hold the backup's data file.
         /// </summary>
-        public void PutExtractedBackupInDataFolder()
+        private bool PutExtractedBackupInDataFolder()
         {
+            if (!File.Exists(ProgramConstants.TEMP_FOLDER + ProgramConstants.SHARED_PERSONS_FILENAME + "_" + ProgramConstants.MY_DATA_VERSION_75 + ProgramConstants.MY_DATA_FILE_EXTENSION)) return false;
+
             Directory.CreateDirectory(ProgramConstants.MY_DATA_FOLDER);
             foreach (string file in Directory.GetFiles(ProgramConstants.TEMP_FOLDER))
             {
                 File.Copy(file, ProgramConstants.MY_DATA_FOLDER + Path.GetFileName(file), true);
             }
-            JWSchedulerDataObject.FileWriter.ClearTempFolder(false);
+            return true;
         }
     }
 }
