@@ -45,6 +45,8 @@ namespace JW_Scheduler.ViewModels
             {
                 (success, log, error) = JWSchedulerDataObject.LoadMyData(MainWindow.StartupStopwatch, false);
                 _startupLog += log;
+                // The saved user access, read once the congregation is loaded (its sharing decides what is unlocked)
+                if (success) (success, error) = JWSchedulerDataObject.LoadUserAccess(false);
             }
 
             if (success)

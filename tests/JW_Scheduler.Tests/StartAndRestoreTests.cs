@@ -8,6 +8,8 @@ using JW_Scheduler.DataConnection;
 using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
+using JW_Scheduler.UI_Objects.Enums;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace JW_Scheduler.Tests
@@ -60,9 +62,9 @@ namespace JW_Scheduler.Tests
         }
 
         [Fact]
-        public void AutomaticBackup_IsRestoredIntoTheDataFolder_AZipWithoutItsDataFileIsNot()
+        public void AutomaticBackup_IsRestoredWithEditAccess_ASharedPersonsBackupOrAZipWithoutTheCongregationIsNot()
         {
-            string[] files = new[] { ProgramConstants.CONGREGATION_FILENAME, ProgramConstants.PERSONS_FILENAME, ProgramConstants.SHARED_PERSONS_FILENAME }
+            string[] files = new[] { ProgramConstants.CONGREGATION_FILENAME, ProgramConstants.PERSONS_FILENAME, ProgramConstants.SHARED_PERSONS_FILENAME, ProgramConstants.USER_ACCESS_FILENAME }
                 .Select(x => x + "_" + ProgramConstants.MY_DATA_VERSION_75 + ProgramConstants.MY_DATA_FILE_EXTENSION).ToArray();
             Directory.CreateDirectory(ProgramConstants.TEMP_FOLDER);
             foreach (string file in files.Where(x => !OperatingSystem.IsWindows()))
@@ -75,13 +77,14 @@ namespace JW_Scheduler.Tests
             source.Persons = new ObservableCollection<Person> { new Person { PersonID = 1, FirstName = "Anna", LastName = "Berg" } };
             var target = CreateDataObject();
             Type viewModelType = typeof(JWSchedulerDataObject).Assembly.GetType("JW_Scheduler.ViewModels.CongregationViewModels.BackupRestoreViewModel", true);
+            string zipPassword = (string)typeof(HelperMethods).GetMethod("GetStringSha256Hash", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { target.Config.ZIP_KEY });
             bool PutInDataFolder(string file)
             {
                 // FileReader.ExtractBackupFile's error dialogs (WPF) keep it from running here: the file is extracted as it does.
                 target.FileWriter.ClearTempFolder(false);
                 using (var zip = ZipFile.Read(file))
                 {
-                    zip.Password = (string)typeof(HelperMethods).GetMethod("GetStringSha256Hash", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { target.Config.ZIP_KEY });
+                    zip.Password = zipPassword;
                     zip.ExtractAll(ProgramConstants.TEMP_FOLDER, ExtractExistingFileAction.OverwriteSilently);
                 }
                 return (bool)viewModelType.GetMethod("PutExtractedBackupInDataFolder", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Activator.CreateInstance(viewModelType, target), null);
@@ -91,6 +94,12 @@ namespace JW_Scheduler.Tests
             {
                 source.FileWriter.WriteAutomaticBackup(false);
                 Assert.True(PutInDataFolder(Directory.GetFiles(Path.GetDirectoryName(ProgramConstants.AUTOMATIC_BACKUP_FOLDER), "*.NWSchedulerBackup").Single()));
+
+                // The user access is loaded after the congregation, as the start and RestoreData do (the start's everyday format is
+                // Windows DPAPI, LoadMyData's later steps load WPF types): without sharing all can be edited, though the saved access is None.
+                Assert.True(target.LoadCongregation(true).success);
+                Assert.True(target.LoadUserAccess(true).success);
+                Assert.Equal(ViewAccessTypes.Edit, target.UserAccess.PersonInformationAccess);
             }
             finally
             {
@@ -100,7 +109,18 @@ namespace JW_Scheduler.Tests
                 }
             }
 
-            // Without the backup's data file RestoreData stops before it clears the data: the persons stay.
+            // Without the congregation's data file RestoreData stops before it clears the data: the persons stay. The sharing screen's
+            // Shared Persons Backup holds only the shared persons, written as CongregationSharingSharedPersonsViewModel.BackupSharedPersons does.
+            string sharedPersonsPath = ProgramConstants.TEMP_FOLDER + files[2];
+            File.WriteAllText(sharedPersonsPath, StringCipher.EncryptLocalData2024(JsonConvert.SerializeObject(source.SharedPersons), source.Config.DATA_KEY));
+            string sharedPersonsBackup = Path.Combine(TestDataFolders.Root, "Shared Persons Backup.NWSchedulerBackup");
+            using (var zip = new ZipFile { Password = zipPassword, Encryption = EncryptionAlgorithm.WinZipAes256 })
+            {
+                zip.AddFile(sharedPersonsPath, "/");
+                zip.Save(sharedPersonsBackup);
+            }
+            Assert.False(PutInDataFolder(sharedPersonsBackup));
+
             string notABackup = Path.Combine(TestDataFolders.Root, "readme.zip");
             using (var zip = new ZipFile()) { zip.AddEntry("readme.txt", ""); zip.Save(notABackup); }
             Assert.False(PutInDataFolder(notABackup));

@@ -133,6 +133,8 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
             await JWSchedulerDataObject.ClearCurrentDataAsync(false);
             var (success, _, error) = JWSchedulerDataObject.LoadMyData(new Stopwatch(), true);
+            // The backup's user access, read in the backup's encryption before SaveAllDataNow writes it in the everyday format
+            if (success) (success, error) = JWSchedulerDataObject.LoadUserAccess(true);
             JWSchedulerDataObject.SaveAllDataNow();
 
             Window message = success ? new CustomMessageInformationSmallView(JWSchedulerDataObject.ProgramUI.RestoredCongregationFromBackup) : new CustomErrorSmallView(error);
@@ -142,11 +144,12 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
         /// <summary>
         /// Puts the backup's files, extracted into the temp folder by FileReader.ExtractBackupFile, in the data folder, where
-        /// LoadMyData(restoreFromBackup: true) reads them; false (nothing put) when they don't hold the backup's data file.
+        /// LoadMyData(restoreFromBackup: true) reads them; false (nothing put) when they don't hold the congregation's data file,
+        /// which LoadMyData reads first (a Shared Persons Backup holds only the shared persons).
         /// </summary>
         private bool PutExtractedBackupInDataFolder()
         {
-            if (!File.Exists(ProgramConstants.TEMP_FOLDER + ProgramConstants.SHARED_PERSONS_FILENAME + "_" + ProgramConstants.MY_DATA_VERSION_75 + ProgramConstants.MY_DATA_FILE_EXTENSION)) return false;
+            if (!File.Exists(ProgramConstants.TEMP_FOLDER + ProgramConstants.CONGREGATION_FILENAME + "_" + ProgramConstants.MY_DATA_VERSION_75 + ProgramConstants.MY_DATA_FILE_EXTENSION)) return false;
 
             Directory.CreateDirectory(ProgramConstants.MY_DATA_FOLDER);
             foreach (string file in Directory.GetFiles(ProgramConstants.TEMP_FOLDER))
