@@ -840,7 +840,8 @@ namespace JW_Scheduler.UI_Objects.Enums
         All,
         AssistantOnly,
         NonStudent,
-        StudentAndAssistant
+        StudentAndAssistant,
+        StudentOnly
     }
 
 

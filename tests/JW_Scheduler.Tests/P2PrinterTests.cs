@@ -289,6 +289,48 @@ namespace JW_Scheduler.Tests
             }
         }
 
+        [Fact]
+        public void AssignmentSlips_StudentsOnly_PrintsTheStudentsSlipsWithTheirAssistants_NoAssistantsOrOtherPartsSlips()
+        {
+            var data = CreateDataObject();
+            data.Persons = new ObservableCollection<Person>
+            {
+                new Person { PersonID = 1, FirstName = "Anna", LastName = "Berg", CongregationID = "C1" },
+                new Person { PersonID = 2, FirstName = "Jonas", LastName = "Ek", CongregationID = "C1" },
+                new Person { PersonID = 3, FirstName = "Lena", LastName = "Holm", CongregationID = "C1" }
+            };
+            var monday = new DateTime(2025, 3, 3);
+            data.CLMSchedules = new ObservableCollection<CLMSchedule> { new CLMSchedule { Date = monday, LanguageGroupID = -2, SchoolsThisWeek = 1, Apply1Type = (int)ApplyPartTypes.StartingAConversation } };
+            data.CLMAssignments = new ObservableCollection<CLMAssignment>
+            {
+                new CLMAssignment { Date = monday, PersonID = 1, PartType = PartTypes.TreasuresTalk, School = 1, LanguageGroupID = -2 },
+                new CLMAssignment { Date = monday, PersonID = 2, PartType = PartTypes.Apply1, School = 1, LanguageGroupID = -2 },
+                new CLMAssignment { Date = monday, PersonID = 3, PartType = PartTypes.Apply1Assistant, School = 1, LanguageGroupID = -2 }
+            };
+            Type weekType = typeof(JWSchedulerDataObject).Assembly.GetType("JW_Scheduler.Models.Week", true);
+            var weeks = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(weekType));
+            object week = Activator.CreateInstance(weekType, true);
+            weekType.GetProperty("Date").SetValue(week, monday);
+            weekType.GetProperty("IsSelected").SetValue(week, true);
+            weeks.Add(week);
+            string output = Path.Combine(folder, "slips.docx");
+
+            // as ProcessReport calls it, with the slip box's last item
+            var (success, persons) = ((bool, List<string>))Save("JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting.AssignmentSlipsPrinter", data,
+                data.LanguageGroupsAll.First(), weeks, SlipOptions.StudentOnly, false, false, NameFormats.FirstLastName, TestData.ShippedTemplate("AssignmentSlips"), output, ReportFileFormats.Word);
+
+            Assert.True(success);
+            Assert.Equal(new[] { "C1-2" }, persons);
+            using (WordprocessingDocument document = WordprocessingDocument.Open(output, false))
+            {
+                string text = document.MainDocumentPart.Document.Body.InnerText;
+                Assert.Contains("Jonas Ek", text);
+                Assert.Contains("Lena Holm", text);
+                Assert.DoesNotContain("Anna Berg", text);
+                Assert.DoesNotContain("*", text);
+            }
+        }
+
         #region Helpers
 
         /// <summary>Makes the internal printer with the data object and calls its SaveSchedule.</summary>

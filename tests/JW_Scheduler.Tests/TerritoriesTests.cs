@@ -46,5 +46,28 @@ namespace JW_Scheduler.Tests
             dataObject.Settings.CongregationPIN = "4321";
             Assert.Contains("Long Street", StringCompressor.DecompressGZip(StringCipher.DecryptAppDataLight((string)AppObjectCreator.CreateTerritoriesObject(dataObject, dataObject.TerritoriesList, true).TerritoriesObject["d"], dataObject.AppCongregationDataKey)));
         }
+
+        [Fact]
+        public void TerritoryAddressesFiltered_StatusFilter_KeepsTheSelectedTerritorysAddressesOfStatusIndexMinusOne()
+        {
+            var dataObject = TestData.CreateDataObject();
+            var territory = new Territory { ID = 5, Number = 12 };
+            var notHome = new TerritoryAddress { ID = 2, TerritoryID = 5, Number = "2", Status = (int)TerritoryAddressStatusTypes.NotHome };
+            dataObject.TerritoryAddresses = new ObservableCollection<TerritoryAddress>
+            {
+                new TerritoryAddress { ID = 1, TerritoryID = 5, Number = "1", Status = (int)TerritoryAddressStatusTypes.Available },
+                notHome,
+                new TerritoryAddress { ID = 3, TerritoryID = 6, Number = "3", Status = (int)TerritoryAddressStatusTypes.NotHome }
+            };
+            Type type = typeof(JWSchedulerDataObject).Assembly.GetType("JW_Scheduler.ViewModels.TerritoriesViewModels.TerritoriesViewModel", true);
+            object viewModel = RuntimeHelpers.GetUninitializedObject(type);
+            type.GetField("<JWSchedulerDataObject>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(viewModel, dataObject);
+            type.GetField("_selectedTerritory", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(viewModel, territory);
+
+            // the status box lists TerritoryAddressStatusTypesWithAll: "All", then the statuses
+            type.GetProperty("SelectedTerritoryStatusTypeFilterIndex").SetValue(viewModel, (int)TerritoryAddressStatusTypes.NotHome + 1);
+
+            Assert.Equal(new[] { notHome }, (List<TerritoryAddress>)type.GetProperty("TerritoryAddressesFiltered").GetValue(viewModel));
+        }
     }
 }

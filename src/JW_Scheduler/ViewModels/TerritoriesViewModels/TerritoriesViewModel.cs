@@ -768,7 +768,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
                 {
                     SelectedTerritoryAddress.TerritoryID = value.ID;
 
-                    foreach (TerritoryAddressApartment apartment in JWSchedulerDataObject.TerritoryAddressApartments.Where(x => x.TerritoryAddressID == SelectedTerritoryAddress.ID))
+                    foreach (TerritoryAddressApartment apartment in JWSchedulerDataObject.TerritoryAddressApartments.Concat(TerritoryAddressApartmentsToAdd).Where(x => x.TerritoryAddressID == SelectedTerritoryAddress.ID))
                     {
                         apartment.TerritoryID = value.ID;
                     }
