@@ -1,3 +1,4 @@
+using System.Linq;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects.Enums;
 using Xunit;
@@ -19,6 +20,20 @@ namespace JW_Scheduler.Tests
             Assert.False(person.IsAppPerson);
             person.CLMStudent = true;
             Assert.True(person.IsAppPerson);
+        }
+
+        [Fact]
+        public void CLMStudentsAssignFilterPicksThePersonMarkedAsStudent()
+        {
+            var dataObject = TestData.CreateDataObject();
+            dataObject.PersonSearchText = "";
+            dataObject.Persons.Add(new Person { PersonID = 1, FirstName = "Anna", LastName = "Berg" });
+            dataObject.Persons.Add(new Person { PersonID = 2, FirstName = "Ben", LastName = "Dahl" });
+
+            dataObject.Persons[0].CLMStudent = true;
+            dataObject.SelectedAssignFilter = 7;
+
+            Assert.Equal(new[] { "Anna" }, dataObject.PersonsAssignFilteredBySearch.Select(x => x.FirstName));
         }
     }
 }
