@@ -471,6 +471,11 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
             {
                 if (SelectedOutlineNumber > 0)
                 {
+                    // AddOutline adds only to a speaker the request lists: a speaker chosen in the dialog is added first.
+                    if (!request.RequestedSpeakersAndOutlines.Any(x => x.SpeakerID == SelectedPublicSpeaker.ID))
+                    {
+                        request.AddSpeaker(SelectedPublicSpeaker.ID);
+                    }
                     request.AddOutline(SelectedPublicSpeaker.ID, SelectedOutlineNumber);
                 }
                 else
