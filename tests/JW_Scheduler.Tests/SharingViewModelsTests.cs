@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
@@ -7,6 +8,7 @@ using JW_Scheduler.DataConnection;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects;
 using JW_Scheduler.UI_Objects.Enums;
+using JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels;
 using Xunit;
 
 namespace JW_Scheduler.Tests
@@ -15,6 +17,8 @@ namespace JW_Scheduler.Tests
     /// SharingConnector.ProcessPushData (the old sharing server's push, which CongregationSharingViewModel runs when sharing is
     /// enabled). The connector is not signed in (no Firestore database), so
     /// PushSharedData sends nothing: what is tested is which shared data lists are pushed, seen in their renewed local timestamps.
+    /// And the new request that PublicSpeakerSharingViewModel hands its connector (a request the connector sends is kept
+    /// through the WPF dispatcher, which does not run here: this one names no congregations, and the connector refuses it).
     /// </summary>
     public class SharingViewModelsTests
     {
@@ -65,6 +69,25 @@ namespace JW_Scheduler.Tests
             Assert.NotEqual(5, dataObject.DataTimestamps.CongregationAppTimestamp);
             Assert.NotEqual(5, dataObject.DataTimestamps.PersonsTimestamp);
             Assert.Equal(5, dataObject.DataTimestamps.CongregationTerritoryTimestamp);
+        }
+
+        [Fact]
+        public void SendOutgoingRequest_SpeakerAndOutlineChosenInTheDialog_AreInTheRequestSent()
+        {
+            var dataObject = CreateDataObject();
+            dataObject.CongregationLanguageUI.PublicSpeakerRequestStatuses = Enum.GetNames(typeof(PublicSpeakerRequestStatuses)).ToList();
+            dataObject.PublicSpeakerSharingConnector = new PublicSpeakerSharingConnector(dataObject);
+            var request = new PublicSpeakerRequest { ID = 1, RequestStatus = PublicSpeakerRequestStatuses.NewRequest };
+            var viewModel = new PublicSpeakerSharingViewModel(dataObject) { NewEditOutgoingPublicSpeakerRequest = request };
+
+            // The new request dialog: a speaker the request does not list, one of his outlines, OK.
+            viewModel.SelectedPublicSpeaker = new Person { CongregationID = "444-555-666", PersonID = 7 };
+            viewModel.SelectedOutline = new Outline { Number = 12 };
+            viewModel.SendOutgoingRequestCommand.Execute(null);
+
+            PublicSpeakerRequestSpeakerAndOutlinePair requested = Assert.Single(request.RequestedSpeakersAndOutlines);
+            Assert.Equal("444-555-666-7", requested.SpeakerID);
+            Assert.Equal(new[] { 12 }, requested.Outlines);
         }
     }
 }
