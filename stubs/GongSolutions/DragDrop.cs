@@ -129,8 +129,12 @@ namespace GongSolutions.Wpf.DragDrop
 
         private static void DragSourceMouseUp(object sender, MouseButtonEventArgs e)
         {
+            // No drag after all: the click selects that item alone.
             if (clickSuppressItem != null)
-                ((Selector)sender).SelectedItem = clickSuppressItem;
+            {
+                ((MultiSelector)sender).SelectedItems.Clear();
+                ((MultiSelector)sender).SelectedItem = clickSuppressItem;
+            }
             clickSuppressItem = null;
             dragItem = null;
         }
