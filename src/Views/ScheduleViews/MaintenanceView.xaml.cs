@@ -1,13 +1,11 @@
-using System.Windows;
 using System.Windows.Controls;
 using JW_Scheduler.Models;
-using JW_Scheduler.ViewModels;
 
 namespace JW_Scheduler.Views.ScheduleViews
 {
     /// <summary>
-    /// Interaction logic for MaintenanceView.xaml: the maintenance task details quick step is handed the task chosen in the list
-    /// and the date picked beside its button (its (ID, date) parameter can't be written in XAML).
+    /// Interaction logic for MaintenanceView.xaml: the maintenance task details quick step's button is handed the task chosen in the
+    /// list and the date picked beside it (its (ID, date) parameter can't be written in XAML).
     /// </summary>
     public partial class MaintenanceView : UserControl
     {
@@ -16,13 +14,10 @@ namespace JW_Scheduler.Views.ScheduleViews
             InitializeComponent();
         }
 
-        private void SendMaintenanceTaskDetails_Click(object sender, RoutedEventArgs e)
+        private void MaintenanceTaskOrDate_Changed(object sender, SelectionChangedEventArgs e)
         {
-            if (MaintenanceTasksDataGrid.SelectedItem is MaintenanceTask maintenanceTask && MaintenanceTaskDatePicker.SelectedDate.HasValue
-                && Window.GetWindow(this)?.DataContext is MainViewModel mainViewModel)
-            {
-                mainViewModel.QuickStepSendMaintenanceTaskDetails.Execute((maintenanceTask.ID, MaintenanceTaskDatePicker.SelectedDate.Value));
-            }
+            SendMaintenanceTaskDetailsButton.CommandParameter = MaintenanceTasksDataGrid.SelectedItem is MaintenanceTask maintenanceTask && MaintenanceTaskDatePicker.SelectedDate.HasValue
+                ? (maintenanceTask.ID, MaintenanceTaskDatePicker.SelectedDate.Value) : null;
         }
     }
 }
