@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -18,6 +19,37 @@ namespace JW_Scheduler.Tests
     /// </summary>
     public class TerritoriesTests
     {
+        [Fact]
+        public void ExportTerritoryAddressesToCSV_WritesOnlyTheTickedStatuses_OfHousesAndApartments()
+        {
+            var dataObject = TestData.CreateDataObject();
+            var territory = new Territory { ID = 5, Number = 12 };
+            dataObject.TerritoryAddresses = new ObservableCollection<TerritoryAddress>
+            {
+                new TerritoryAddress { ID = 1, TerritoryID = 5, Number = "1", Status = (int)TerritoryAddressStatusTypes.Available },
+                new TerritoryAddress { ID = 2, TerritoryID = 5, Number = "2", Status = (int)TerritoryAddressStatusTypes.NotHome },
+                new TerritoryAddress { ID = 3, TerritoryID = 5, Number = "3", Status = (int)TerritoryAddressStatusTypes.DoNotCall },
+                new TerritoryAddress { ID = 4, TerritoryID = 5, Number = "4", AddressType = (int)TerritoryAddressTypes.Apartment }
+            };
+            dataObject.TerritoryAddressApartments = new ObservableCollection<TerritoryAddressApartment>
+            {
+                new TerritoryAddressApartment { ID = 41, TerritoryAddressID = 4, Number = "A", Status = (int)TerritoryAddressStatusTypes.NotHome },
+                new TerritoryAddressApartment { ID = 42, TerritoryAddressID = 4, Number = "B", Status = (int)TerritoryAddressStatusTypes.DoNotCall }
+            };
+            Type type = typeof(JWSchedulerDataObject).Assembly.GetType("JW_Scheduler.ViewModels.TerritoriesViewModels.TerritoriesViewModel", true);
+            object viewModel = RuntimeHelpers.GetUninitializedObject(type);
+            type.GetField("<JWSchedulerDataObject>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(viewModel, dataObject);
+            string fileName = Path.Combine(Path.GetTempPath(), "nws-territory-addresses-" + Guid.NewGuid().ToString("N") + ".csv");
+
+            // Available and Not at home ticked, as the export command hands them on
+            var ticked = new List<TerritoryAddressStatusTypes> { TerritoryAddressStatusTypes.Available, TerritoryAddressStatusTypes.NotHome };
+            Assert.Equal("", type.GetMethod("ProcessExportTerritoryAddressesToCSV", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(viewModel, new object[] { fileName, territory, ticked }));
+
+            string[] lines = File.ReadAllLines(fileName);
+            File.Delete(fileName);
+            Assert.Equal(new[] { "1,Available", "2,NotHome", "41,NotHome" }, lines.Skip(1).Select(x => x.Split(',')[3] + "," + x.Split(',')[13]));
+        }
+
         [Fact]
         public void TerritoryObject_CarriesTheAddresses_OnlyWhenAsked_AndTheSizeGrowsWithThem()
         {

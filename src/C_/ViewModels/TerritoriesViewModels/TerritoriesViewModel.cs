@@ -154,7 +154,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
             {
                 if (territoryAddress.AddressType != (int)TerritoryAddressTypes.Apartment)
                 {
-                    if (ShowAddressLanguage == false || territoryAddress.LanguageID == selectedAddressLanguage.ID)
+                    if ((ShowAddressLanguage == false || territoryAddress.LanguageID == selectedAddressLanguage.ID) && addressStatusTypesToConvert.Contains((TerritoryAddressStatusTypes)territoryAddress.Status))
                     {
                         dataToWrite.Add(new
                         {
@@ -185,7 +185,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
                 {
                     foreach (TerritoryAddressApartment territoryAddressApartment in JWSchedulerDataObject.TerritoryAddressApartments.Where(x => x.TerritoryAddressID == territoryAddress.ID).OrderBy(x => x.Number))
                     {
-                        if (ShowAddressLanguage == false || territoryAddress.LanguageID == selectedAddressLanguage.ID)
+                        if ((ShowAddressLanguage == false || territoryAddress.LanguageID == selectedAddressLanguage.ID) && addressStatusTypesToConvert.Contains((TerritoryAddressStatusTypes)territoryAddressApartment.Status))
                         {
                             dataToWrite.Add(new
                             {
