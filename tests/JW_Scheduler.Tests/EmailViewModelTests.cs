@@ -213,6 +213,25 @@ namespace JW_Scheduler.Tests
             Assert.Equal(new[] { "Anna", "Carl" }, Recipients());
         }
 
+        // The invitation quick step loads its template, then clears the recipients: the template's subject and message stay.
+        [Fact]
+        public void InvitationQuickStep_KeepsTheTemplatesSubjectAndMessage_ToThePerson()
+        {
+            var dataObject = CreateDataObject();
+            dataObject.Persons = new ObservableCollection<Person> { new Person { CongregationID = "C1", PersonID = 1, FirstName = "Anna", Email = "anna@example.com", Active = true } };
+            dataObject.EmailTemplates = new ObservableCollection<EmailTemplate>
+            {
+                new EmailTemplate { ID = 100, CategoryID = (int)CategoryTypes.AccountLinking, LinkID = (int)AccountLinkingOptions.OtherInvitationToLinkAccountEmail, Custom = true, Subject = "Invitation", Message = "Please link" }
+            };
+            var (mainViewModel, emailViewModel) = CreateMainViewModel(dataObject);
+
+            mainViewModel.GetType().GetMethod("QuickStepSendInvitationEmailToSelectedSharedPersonExecute", Members).Invoke(mainViewModel, new object[] { (int?)1 });
+
+            Assert.Equal("Invitation", Get<string>(emailViewModel, "SubjectText"));
+            Assert.Equal("Please link", Get<string>(emailViewModel, "MessageText"));
+            Assert.Equal("anna@example.com", Get<ObservableCollection<Email>>(emailViewModel, "Emails").Single().EmailAddress);
+        }
+
         // Every template that a quick step loads by category and number ships (src/ProgramData/E/DefaultEmailTemplates, read by
         // FileReader.LoadDefaultEmailTemplates) and fills the e-mail's subject and message.
         [Fact]

@@ -130,15 +130,13 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
         }
 
         /// <summary>
-        /// Starts a new e-mail: no recipients, attachments, subject or message.
+        /// Starts a new e-mail's recipients and attachments: no recipients or attachments; the subject and message stay.
         /// </summary>
         public void ClearExistingEmails()
         {
             Emails.Clear();
             PersonsToEmail.Clear();
             EmailAttachments.Clear();
-            SubjectText = "";
-            MessageText = "";
             SendingStatus = EmailResultTypes.Unsent;
             SetEmailToPersonsFilteredList();
         }
