@@ -246,7 +246,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
             SelectedTerritoryAddressApartment = new TerritoryAddressApartment()
             {
                 ID = JWSchedulerDataObject.TerritoryAddressesNextID(),
-                TerritoryID = SelectedTerritory.ID,
+                TerritoryID = SelectedTerritoryAddress.TerritoryID,
                 TerritoryAddressID = SelectedTerritoryAddress.ID,
                 Number = "0"
             };
@@ -308,7 +308,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
                         SelectedTerritoryAddressApartment = new TerritoryAddressApartment()
                         {
                             ID = JWSchedulerDataObject.TerritoryAddressesNextID(),
-                            TerritoryID = SelectedTerritory.ID,
+                            TerritoryID = SelectedTerritoryAddress.TerritoryID,
                             TerritoryAddressID = SelectedTerritoryAddress.ID,
                             Number = index.ToString()
                         };
@@ -394,7 +394,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
             SelectedTerritoryAddressApartment = new TerritoryAddressApartment()
             {
                 ID = JWSchedulerDataObject.TerritoryAddressesNextID(),
-                TerritoryID = SelectedTerritory.ID,
+                TerritoryID = SelectedTerritoryAddress.TerritoryID,
                 TerritoryAddressID = SelectedTerritoryAddress.ID,
                 Number = "0"
             };
@@ -457,7 +457,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
                         SelectedTerritoryAddressApartment = new TerritoryAddressApartment()
                         {
                             ID = JWSchedulerDataObject.TerritoryAddressesNextID(),
-                            TerritoryID = SelectedTerritory.ID,
+                            TerritoryID = SelectedTerritoryAddress.TerritoryID,
                             TerritoryAddressID = SelectedTerritoryAddress.ID,
                             Number = index.ToString()
                         };
