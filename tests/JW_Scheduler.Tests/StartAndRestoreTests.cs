@@ -62,7 +62,7 @@ namespace JW_Scheduler.Tests
         }
 
         [Fact]
-        public void AutomaticBackup_IsRestoredWithEditAccess_ASharedPersonsBackupOrAZipWithoutTheCongregationIsNot()
+        public void AutomaticBackup_IsRestoredWithItsUserAccess_ASharedPersonsBackupOrAZipWithoutTheCongregationIsNot()
         {
             string[] files = new[] { ProgramConstants.CONGREGATION_FILENAME, ProgramConstants.PERSONS_FILENAME, ProgramConstants.SHARED_PERSONS_FILENAME, ProgramConstants.USER_ACCESS_FILENAME }
                 .Select(x => x + "_" + ProgramConstants.MY_DATA_VERSION_75 + ProgramConstants.MY_DATA_FILE_EXTENSION).ToArray();
@@ -73,7 +73,8 @@ namespace JW_Scheduler.Tests
                 File.CreateSymbolicLink(ProgramConstants.TEMP_FOLDER + file, Path.Combine(ProgramConstants.TEMP_FOLDER, file));
             }
             var source = CreateDataObject();
-            source.Congregation = new Congregation { Name = "Lakeside" };
+            source.Congregation = new Congregation { Name = "Lakeside", CongregationSharingEnabled = true, ExportedForCO = false };
+            source.UserAccess.PersonInformationAccess = ViewAccessTypes.View;
             source.Persons = new ObservableCollection<Person> { new Person { PersonID = 1, FirstName = "Anna", LastName = "Berg" } };
             var target = CreateDataObject();
             Type viewModelType = typeof(JWSchedulerDataObject).Assembly.GetType("JW_Scheduler.ViewModels.CongregationViewModels.BackupRestoreViewModel", true);
@@ -96,10 +97,11 @@ namespace JW_Scheduler.Tests
                 Assert.True(PutInDataFolder(Directory.GetFiles(Path.GetDirectoryName(ProgramConstants.AUTOMATIC_BACKUP_FOLDER), "*.NWSchedulerBackup").Single()));
 
                 // The user access is loaded after the congregation, as the start and RestoreData do (the start's everyday format is
-                // Windows DPAPI, LoadMyData's later steps load WPF types): without sharing all can be edited, though the saved access is None.
+                // Windows DPAPI, LoadMyData's later steps load WPF types): with sharing on it is the saved access, not the unlock-all
+                // that LoadUserAccess gives when it reads no access file (or sharing is off).
                 Assert.True(target.LoadCongregation(true).success);
                 Assert.True(target.LoadUserAccess(true).success);
-                Assert.Equal(ViewAccessTypes.Edit, target.UserAccess.PersonInformationAccess);
+                Assert.Equal(ViewAccessTypes.View, target.UserAccess.PersonInformationAccess);
             }
             finally
             {
