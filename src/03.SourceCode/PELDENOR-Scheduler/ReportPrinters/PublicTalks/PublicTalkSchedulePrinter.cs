@@ -34,9 +34,9 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                 var languageOutlines = JWSchedulerDataObject.CongregationLanguageOutlines;
                 if (LanguageGroup.ID > 0)
                 {
-                    languageUI = selectedLanguageGroup.LanguageUI;
-                    languageCultureInfo = selectedLanguageGroup.LanguageCultureInfo;
-                    languageOutlines = selectedLanguageGroup.LanguageOutlines;
+                    languageUI = LanguageGroup.LanguageUI;
+                    languageCultureInfo = LanguageGroup.LanguageCultureInfo;
+                    languageOutlines = LanguageGroup.LanguageOutlines;
                 }
 
                 var monthRangeTitleString = HelperMethods.GetMonthRangeString(startMonth, endMonth, languageCultureInfo);
