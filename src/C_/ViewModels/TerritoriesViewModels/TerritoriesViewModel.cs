@@ -147,6 +147,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
         private string ProcessExportTerritoryAddressesToCSV(string fileName, Territory selectedTerritory, List<TerritoryAddressStatusTypes> addressStatusTypesToConvert)
         {
             Language selectedAddressLanguage = AddressLanguages.ElementAtOrDefault(SelectedLanguageIndex);
+            if (ShowAddressLanguage == true && selectedAddressLanguage is null) return JWSchedulerDataObject.ProgramUI.None;
 
             List<dynamic> dataToWrite = new List<dynamic>();
 
@@ -190,7 +191,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
                             dataToWrite.Add(new
                             {
                                 TerritoryID = territoryAddressApartment.TerritoryID,
-                                TerritoryCode = JWSchedulerDataObject.GetTerritoryCategoryCode(selectedTerritory.CategoryID),
+                                TerritoryCode = JWSchedulerDataObject.GetTerritoryCodeAndName(0, selectedTerritory),
                                 CategoryName = JWSchedulerDataObject.GetTerritoryCategoryName(selectedTerritory.CategoryID),
                                 ID = territoryAddressApartment.ID,
                                 Parent = territoryAddressApartment.Number,
