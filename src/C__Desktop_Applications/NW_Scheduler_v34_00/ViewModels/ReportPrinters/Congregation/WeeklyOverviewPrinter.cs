@@ -41,9 +41,9 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
             if (LanguageGroup.ID > 0)
             {
-                congregationLanguageUI = selectedLanguageGroup.LanguageUI;
-                congregationLanguageCultureInfo = selectedLanguageGroup.LanguageCultureInfo;
-                congregationLanguageOutlines = selectedLanguageGroup.LanguageOutlines;
+                congregationLanguageUI = LanguageGroup.LanguageUI;
+                congregationLanguageCultureInfo = LanguageGroup.LanguageCultureInfo;
+                congregationLanguageOutlines = LanguageGroup.LanguageOutlines;
                 congregationLanguageCode = LanguageGroup.LanguageCode;
                 congregationLanguageSongs = LanguageGroup.LanguageSongs;
             }
@@ -1552,11 +1552,11 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                     }
                     else
                     {
-                        upperDuty = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Date.Date == new DateTime(weeks.First().Date.Year, weeks.First().Date.Month, 1) && x.Type == DutyTypes.GardenCareType1U1);
-                        lowerDuty = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Date.Date == new DateTime(weeks.First().Date.Year, weeks.First().Date.Month, 1) && x.Type == DutyTypes.GardenCareType2U1);
+                        upperDuty = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Date.Date == new DateTime(week.Date.Year, week.Date.Month, 1) && x.Type == DutyTypes.GardenCareType1U1);
+                        lowerDuty = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Date.Date == new DateTime(week.Date.Year, week.Date.Month, 1) && x.Type == DutyTypes.GardenCareType2U1);
 
-                        upperDutyAss = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Date.Date == new DateTime(weeks.First().Date.Year, weeks.First().Date.Month, 1) && x.Type == DutyTypes.GardenCareType1U2);
-                        lowerDutyAss = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Date.Date == new DateTime(weeks.First().Date.Year, weeks.First().Date.Month, 1) && x.Type == DutyTypes.GardenCareType2U2);
+                        upperDutyAss = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Date.Date == new DateTime(week.Date.Year, week.Date.Month, 1) && x.Type == DutyTypes.GardenCareType1U2);
+                        lowerDutyAss = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Date.Date == new DateTime(week.Date.Year, week.Date.Month, 1) && x.Type == DutyTypes.GardenCareType2U2);
                     }
 
                     if (upperDuty != null)
