@@ -239,6 +239,10 @@ namespace JW_Scheduler.DataConnection
                                     UpdateCongregationExpiryDateAsync();
                                 }
                             }
+                            else
+                            {
+                                newStatus = SharingStatus;
+                            }
                         }
 
                         //Set Connect Status
