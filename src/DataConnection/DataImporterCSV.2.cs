@@ -206,14 +206,14 @@ namespace JW_Scheduler.DataConnection
                             territory.Number = territoryNumber;
                             territory.CategoryID = territoryCategoryID;
                             territory.Suffix = newTerritory.Suffix;
-                            territory.Type = newTerritory.Type;
-                            territory.Type = newTerritory.Type;
+                            if (HelperMethods.HasProperty(record, "type")) territory.Type = newTerritory.Type;
+                            if (HelperMethods.HasProperty(record, "type")) territory.Type = newTerritory.Type;
                             territory.AreaID = newTerritory.AreaID;
-                            territory.Link1 = newTerritory.Link1;
-                            territory.Link2 = newTerritory.Link2;
-                            territory.CustomNotes1 = newTerritory.CustomNotes1;
-                            territory.CustomNotes2 = newTerritory.CustomNotes2;
-                            territory.Type = newTerritory.Type;
+                            if (HelperMethods.HasProperty(record, "link") || HelperMethods.HasProperty(record, "link1")) territory.Link1 = newTerritory.Link1;
+                            if (HelperMethods.HasProperty(record, "link2")) territory.Link2 = newTerritory.Link2;
+                            if (HelperMethods.HasProperty(record, "notes") || HelperMethods.HasProperty(record, "notes1") || HelperMethods.HasProperty(record, "customnotes1")) territory.CustomNotes1 = newTerritory.CustomNotes1;
+                            if (HelperMethods.HasProperty(record, "notes2") || HelperMethods.HasProperty(record, "customnotes2") || HelperMethods.HasProperty(record, "dnc") || HelperMethods.HasProperty(record, "dncs") || HelperMethods.HasProperty(record, "donotcalls")) territory.CustomNotes2 = newTerritory.CustomNotes2;
+                            if (HelperMethods.HasProperty(record, "type")) territory.Type = newTerritory.Type;
 
                             if (!string.IsNullOrWhiteSpace(newTerritory.GeoJson))
                             {
