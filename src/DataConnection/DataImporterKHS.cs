@@ -729,7 +729,7 @@ namespace JW_Scheduler.DataConnection
                                     foreach (PublicSpeakerKHS publicSpeakerKHS in publicSpeakerCongregationKHS.speakers)
                                     {
                                         int publicSpeakerID = JWSchedulerDataObject.PublicSpeakersNextID();
-                                        Person publicSpeakerExisting = JWSchedulerDataObject.PublicSpeakersList.FirstOrDefault(x => (x.CongregationID == publicSpeakerCongregation.ID || publicSpeakerKHS.congregation_id == publicSpeakerCongregation.ImportID) && (x.ImportSpeakerID == publicSpeakerKHS.speaker_id || (x.FirstName.Trim().ToUpper() == publicSpeakerKHS.firstname.Trim().ToUpper() && x.LastName.Trim().ToUpper() == publicSpeakerKHS.lastname.Trim().ToUpper())));
+                                        Person publicSpeakerExisting = JWSchedulerDataObject.PublicSpeakersList.FirstOrDefault(x => (x.CongregationID == publicSpeakerCongregation.ID) && (x.ImportSpeakerID == publicSpeakerKHS.speaker_id || (x.FirstName.Trim().ToUpper() == publicSpeakerKHS.firstname.Trim().ToUpper() && x.LastName.Trim().ToUpper() == publicSpeakerKHS.lastname.Trim().ToUpper())));
                                         if (publicSpeakerExisting != null)
                                         {
                                             publicSpeakerExisting.ImportSpeakerID = publicSpeakerKHS.speaker_id;
@@ -2284,7 +2284,7 @@ namespace JW_Scheduler.DataConnection
                                                 ID = JWSchedulerDataObject.DutyNextID(),
                                                 Date = weekDate,
                                                 NeighborCongregationID = psc.ID,
-                                                Type = DutyTypes.CleaningType2U1,
+                                                Type = DutyTypes.CleaningType1U1,
                                                 AssignTo = ScheduleAssignToTypes.NeighborCongregation
                                             };
                                             JWSchedulerDataObject.AddUpdateDuty(cleaningDuty);
@@ -2340,7 +2340,7 @@ namespace JW_Scheduler.DataConnection
                                                 ID = JWSchedulerDataObject.DutyNextID(),
                                                 Date = weekDate,
                                                 NeighborCongregationID = psc.ID,
-                                                Type = DutyTypes.CleaningType2U1,
+                                                Type = DutyTypes.CleaningType1U2,
                                                 AssignTo = ScheduleAssignToTypes.NeighborCongregation
                                             };
                                             JWSchedulerDataObject.AddUpdateDuty(cleaningDuty);
@@ -2452,7 +2452,7 @@ namespace JW_Scheduler.DataConnection
                                                 ID = JWSchedulerDataObject.DutyNextID(),
                                                 Date = weekDate,
                                                 NeighborCongregationID = psc.ID,
-                                                Type = DutyTypes.CleaningType2U1,
+                                                Type = DutyTypes.CleaningType2U2,
                                                 AssignTo = ScheduleAssignToTypes.NeighborCongregation
                                             };
                                             JWSchedulerDataObject.AddUpdateDuty(cleaningDuty);
