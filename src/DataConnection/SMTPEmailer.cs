@@ -53,6 +53,7 @@ namespace JW_Scheduler.DataConnection
                     }
                 }
 
+                using (message)
                 using (SmtpClient client = new SmtpClient(SMTPServer, SMTPPort))
                 {
                     client.Credentials = new NetworkCredential(SMTPUsername, SMTPPassword);
@@ -165,6 +166,7 @@ namespace JW_Scheduler.DataConnection
                 }
             }
 
+            using (message)
             using (SmtpClient client = new SmtpClient(server, port))
             {
                 {
