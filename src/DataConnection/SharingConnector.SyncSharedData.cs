@@ -110,11 +110,13 @@ namespace JW_Scheduler.DataConnection
             {
                 SharingStatus = CongregationSharingHelpers.IsInternetError(ex.ToString()) ? SharingStatusTypes.InternetError : SharingStatusTypes.ConnectionError;
                 ErrorMessage = "SyncSharedData Rpc Error: " + ex;
+                return;
             }
             catch (Exception ex)
             {
                 SharingStatus = CongregationSharingHelpers.IsInternetError(ex.ToString()) ? SharingStatusTypes.InternetError : SharingStatusTypes.ConnectionError;
                 ErrorMessage = "SyncSharedData General Error: " + ex;
+                return;
             }
 
             SharingStatus = string.IsNullOrWhiteSpace(ErrorMessage) ? SharingStatusTypes.Connected : SharingStatusTypes.ServerError;
