@@ -145,9 +145,10 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
             // Update the status if sent
             if (SendIndividually == false && firstEmail != null)
             {
-                foreach (Email email in Emails.Where(x => !x.SendCc && !x.SendBcc).ToList())
+                EmailResultTypes combinedResult = firstEmail.Result == EmailResultTypes.Sent || firstEmail.Result == EmailResultTypes.Error ? firstEmail.Result : EmailResultTypes.Unsent;
+                foreach (Email email in Emails.Where(x => !x.SendCc && !x.SendBcc && x.Result == EmailResultTypes.Sending).ToList())
                 {
-                    email.Result = EmailResultTypes.Sent;   // Assume all sent
+                    email.Result = combinedResult;   // Same result as the combined send
                 }
             }
 
