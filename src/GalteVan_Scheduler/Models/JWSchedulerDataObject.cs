@@ -322,7 +322,7 @@ namespace JW_Scheduler.Models
 
             if (CongregationSchedule.PublicSpeakerSharingEnabled && UserAccess.SchedulePublicTalksAccess == ViewAccessTypes.Edit)
             {
-                if (unavailablePeriod.ToDate < DateTime.Now)
+                if (unavailablePeriod.ToDate.Date >= DateTime.Now.Date)
                 {
                     var person = PersonsListHere.FirstOrDefault(x => x.ID == unavailablePeriod.PersonID);
                     if (person != null && person.UseForPublicTalksAway)
