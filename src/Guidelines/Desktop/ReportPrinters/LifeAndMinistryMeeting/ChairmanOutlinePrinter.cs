@@ -65,9 +65,9 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
 
             if (LanguageGroup.ID > 0)
             {
-                programUI = selectedLanguageGroup.LanguageUI;
-                _ = selectedLanguageGroup.LanguageCultureInfo;
-                allSongs = selectedLanguageGroup.LanguageSongs;
+                programUI = LanguageGroup.LanguageUI;
+                _ = LanguageGroup.LanguageCultureInfo;
+                allSongs = LanguageGroup.LanguageSongs;
             }
 
             string otherLanguageConnectingSeparator = " (";
