@@ -112,7 +112,7 @@ namespace JW_Scheduler.Helpers
             string log = "";
             if (!string.IsNullOrWhiteSpace(coordinates))
             {
-                string firstPart = "{\"type\":\"Feature\",{\"geometry\":{\"type\":\"Polygon\",\"coordinates\":[[";
+                string firstPart = "{\"type\":\"Feature\",\"geometry\":{\"type\":\"Polygon\",\"coordinates\":[[";
                 string lastPart = "]]}}";
                 try
                 {
