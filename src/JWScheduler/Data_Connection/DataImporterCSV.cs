@@ -363,6 +363,7 @@ namespace JW_Scheduler.DataConnection
 
                         if (csvRecordTerritory == null)
                         {
+                            TerritoryCategory territoryCategory = null;
                             if (territoryID > 0)
                             {
                                 csvRecordTerritory = JWSchedulerDataObject.TerritoriesList.FirstOrDefault(x => x.ID == territoryID);
@@ -378,7 +379,7 @@ namespace JW_Scheduler.DataConnection
 
                             if (csvRecordTerritory == null)
                             {
-                                TerritoryCategory territoryCategory = JWSchedulerDataObject.TerritoryCategoriesList.FirstOrDefault(x => (!string.IsNullOrWhiteSpace(territoryCategoryName) && x.Name == territoryCategoryName) || (!string.IsNullOrWhiteSpace(territoryCategoryCode) && x.Code == territoryCategoryCode));
+                                territoryCategory = JWSchedulerDataObject.TerritoryCategoriesList.FirstOrDefault(x => (!string.IsNullOrWhiteSpace(territoryCategoryName) && x.Name == territoryCategoryName) || (!string.IsNullOrWhiteSpace(territoryCategoryCode) && x.Code == territoryCategoryCode));
                                 if (territoryCategory != null)
                                 {
                                     Territory territory = JWSchedulerDataObject.TerritoriesList.FirstOrDefault(x => x.Number == territoryNumber && x.CategoryID == territoryCategory.ID);
@@ -411,6 +412,10 @@ namespace JW_Scheduler.DataConnection
                                 {
                                     importLogs += " + Creating New Territory with Number: " + territoryNumber + Environment.NewLine;
                                     csvRecordTerritory = new Territory() { ID = JWSchedulerDataObject.TerritoriesNextID(), Number = territoryNumber };
+                                    if (territoryCategory != null)
+                                    {
+                                        csvRecordTerritory.CategoryID = territoryCategory.ID;
+                                    }
                                     JWSchedulerDataObject.AddUpdateTerritory(csvRecordTerritory);
                                 }
                                 else
