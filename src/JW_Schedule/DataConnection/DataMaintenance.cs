@@ -797,11 +797,11 @@ namespace JW_Scheduler.DataConnection
                     continue;
                 }
 
-                if (HelperMethods.IsAssignmentWeekend(assignment.Type) || assignment.Type == AssignmentTypes.LocalPublicTalk)
+                if ((HelperMethods.IsAssignmentWeekend(assignment.Type) || assignment.Type == AssignmentTypes.LocalPublicTalk) && JWSchedulerDataObject.AssignmentsList.Any(x => x.ID == assignment.ID))
                 {
                     if (assignment.Type != AssignmentTypes.AwayPublicTalk)
                     {
-                        foreach (Assignment otherAssignment in JWSchedulerDataObject.AssignmentsList.Where(x => x.Date.Date == assignment.Date.Date && x.Type == assignment.Type && x.LanguageGroupID == assignment.LanguageGroupID && x.ID != assignment.ID))
+                        foreach (Assignment otherAssignment in JWSchedulerDataObject.AssignmentsList.Where(x => x.Date.Date == assignment.Date.Date && x.Type == assignment.Type && x.LanguageGroupID == assignment.LanguageGroupID && x.ID != assignment.ID).ToList())
                         {
                             MaintenanceString += " - Duplicate Assignment found. " + otherAssignment.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + ", Type: " + otherAssignment.Type + ". Removing Assignment." + Environment.NewLine;
                             JWSchedulerDataObject.DeleteAssignment(otherAssignment.ID);
@@ -809,9 +809,9 @@ namespace JW_Scheduler.DataConnection
                     }
                 }
 
-                if (assignment.Type == AssignmentTypes.AwayPublicTalk)
+                if (assignment.Type == AssignmentTypes.AwayPublicTalk && JWSchedulerDataObject.AssignmentsList.Any(x => x.ID == assignment.ID))
                 {
-                    foreach (Assignment otherAssignment in JWSchedulerDataObject.AssignmentsList.Where(x => x.Date.Date == assignment.Date.Date && x.Type == AssignmentTypes.AwayPublicTalk && x.PersonID != -5 && x.PersonID == assignment.PersonID && x.ID != assignment.ID))
+                    foreach (Assignment otherAssignment in JWSchedulerDataObject.AssignmentsList.Where(x => x.Date.Date == assignment.Date.Date && x.Type == AssignmentTypes.AwayPublicTalk && x.PersonID != -5 && x.PersonID == assignment.PersonID && x.ID != assignment.ID).ToList())
                     {
                         MaintenanceString += " - Duplicate Away Public Talk Assignment found. " + otherAssignment.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + ", Person ID: " + assignment.PersonID + ". Removing Assignment." + Environment.NewLine;
                         JWSchedulerDataObject.DeleteAssignment(otherAssignment.ID);
