@@ -51,8 +51,8 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
 
             if (LanguageGroup.ID > 0)
             {
-                languageUI = selectedLanguageGroup.LanguageUI;
-                cultureInfo = selectedLanguageGroup.LanguageCultureInfo;
+                languageUI = LanguageGroup.LanguageUI;
+                cultureInfo = LanguageGroup.LanguageCultureInfo;
             }
 
             try
