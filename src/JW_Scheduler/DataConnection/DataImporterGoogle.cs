@@ -296,8 +296,8 @@ namespace JW_Scheduler.DataConnection
                             string[] latlon = coord.Value.Split(',');
                             if (latlon.Length > 1)
                             {
-                                double.TryParse(latlon[1], out latitude);
-                                double.TryParse(latlon[0], out longitude);
+                                double.TryParse(latlon[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out latitude);
+                                double.TryParse(latlon[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out longitude);
                             }
                         }
                     }
