@@ -142,7 +142,7 @@ namespace JW_Scheduler.DataConnection
                         logEntry += Environment.NewLine + "=== Removing any Public Speakers who have moved ===" + Environment.NewLine + Environment.NewLine;
                         foreach (Person publicSpeaker in JWSchedulerDataObject.PublicSpeakersList.Where(x => x.CongregationID == existingPublicSpeakerCongregation.ID))
                         {
-                            if (!congregationKHS.speakers.Any(x => x.firstname.Trim().ToUpper() == publicSpeaker.FirstName.Trim().ToUpper() && x.lastname.Trim().ToUpper() == publicSpeaker.LastName.Trim().ToUpper()))
+                            if (!congregation.neigboring_congregations.Any(c => c.speakers.Any(x => x.firstname.Trim().ToUpper() == publicSpeaker.FirstName.Trim().ToUpper() && x.lastname.Trim().ToUpper() == publicSpeaker.LastName.Trim().ToUpper())))
                             {
                                 logEntry += " - Deleting Public Speaker. Not found in Import file. Name: " + publicSpeaker.FirstName + " " + publicSpeaker.LastName + Environment.NewLine;
                                 JWSchedulerDataObject.DeletePublicSpeaker(publicSpeaker.ID);
