@@ -128,9 +128,9 @@ namespace JW_Scheduler.DataConnection
                         string[] names = fieldName.Split(' ');
                         if (names.Length > 1)
                         {
-                            person.FirstName = names[1];
+                            person.FirstName = names[0];
                         }
-                        person.LastName = names[0];
+                        person.LastName = names[names.Length - 1];
                     }
 
                     if (indexAddress != 0)
