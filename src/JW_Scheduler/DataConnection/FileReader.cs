@@ -347,7 +347,7 @@ namespace JW_Scheduler.DataConnection
                             var serializer = new XmlSerializer(typeof(List<MidweekMeetingData>));
                             using (var reader = new StreamReader(filepath))
                             {
-                                result = serializer.Deserialize(reader) as List<MidweekMeetingData>;
+                                result.AddRange(serializer.Deserialize(reader) as List<MidweekMeetingData> ?? new List<MidweekMeetingData>());
                             }
                         }
                     }
