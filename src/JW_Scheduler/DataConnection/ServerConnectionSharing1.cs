@@ -24,7 +24,8 @@ namespace JW_Scheduler.DataConnection
                 if (File.Exists(congregationAnnouncement.AttachmentLocalPath))
                 {
                     var server = JWSchedulerDataObject.SharingRegions.FirstOrDefault(x => x.ID == JWSchedulerDataObject.Settings.SharingServerRegion)?.ServerName + "-an";
-                    var stream = File.Open(congregationAnnouncement.AttachmentLocalPath, FileMode.Open);
+                    using (var stream = File.Open(congregationAnnouncement.AttachmentLocalPath, FileMode.Open))
+                    {
 
                     congregationAnnouncement.AttachmentDownloadURL = await new FirebaseStorage(
                     server,
@@ -36,6 +37,7 @@ namespace JW_Scheduler.DataConnection
                     .Child(HelperMethods.GetCongregationIDHash(JWSchedulerDataObject.Congregation.ID))
                     .Child(congregationAnnouncement.ServerFileName)
                     .PutAsync(stream);
+                    }
 
                     return (true, "");
                 }
@@ -85,7 +87,8 @@ namespace JW_Scheduler.DataConnection
                 if (File.Exists(congregationDocument.AttachmentLocalPath))
                 {
                     var server = JWSchedulerDataObject.SharingRegions.FirstOrDefault(x => x.ID == JWSchedulerDataObject.Settings.SharingServerRegion)?.ServerName + "-do";
-                    var stream = File.Open(congregationDocument.AttachmentLocalPath, FileMode.Open);
+                    using (var stream = File.Open(congregationDocument.AttachmentLocalPath, FileMode.Open))
+                    {
 
                     congregationDocument.AttachmentDownloadURL = await new FirebaseStorage(
                     server,
@@ -97,6 +100,7 @@ namespace JW_Scheduler.DataConnection
                     .Child(HelperMethods.GetCongregationIDHash(JWSchedulerDataObject.Congregation.ID))
                     .Child(congregationDocument.ServerFileName)
                     .PutAsync(stream);
+                    }
 
                     return (true, "");
                 }
@@ -148,7 +152,8 @@ namespace JW_Scheduler.DataConnection
                 if (mapFilePath != null && File.Exists(mapFilePath))
                 {
                     var server = JWSchedulerDataObject.SharingRegions.FirstOrDefault(x => x.ID == JWSchedulerDataObject.Settings.SharingServerRegion)?.ServerName + "-ma";
-                    var stream = File.Open(mapFilePath, FileMode.Open);
+                    using (var stream = File.Open(mapFilePath, FileMode.Open))
+                    {
 
                     territory.MapDownloadURL = await new FirebaseStorage(
                     server,
@@ -160,6 +165,7 @@ namespace JW_Scheduler.DataConnection
                     .Child(HelperMethods.GetCongregationIDHash(JWSchedulerDataObject.Congregation.ID))
                     .Child(territory.MapFileName)
                     .PutAsync(stream);
+                    }
 
                     return (true, "");
                 }
