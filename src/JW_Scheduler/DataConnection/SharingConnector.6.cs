@@ -85,7 +85,7 @@ namespace JW_Scheduler.DataConnection
             if (document.ContainsField("timestamp"))
             {
                 DateTime.TryParseExact(document.GetValue<Int64>("timestamp").ToString(),
-                                "yyyyMMddhhmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime modifiedTime);
+                                "yyyyMMddHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime modifiedTime);
                 sharedData.DataChangeDate = modifiedTime;
             }
 
