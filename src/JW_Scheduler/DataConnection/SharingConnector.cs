@@ -77,6 +77,7 @@ namespace JW_Scheduler.DataConnection {
         JWSchedulerDataObject.SharingSyncProgressTextMain = JWSchedulerDataObject.ProgramUI.Processing;
         if (HelperMethods.IsCongregationIDValid(congregationID) && firebaseAuth != null) {
           await RemoveSharedData(JWSchedulerDataObject.Congregation.ID, true, true, true);
+          SharingStatusTypes removeSharedDataStatus = SharingStatus;
           DocumentReference congregationIDDocRef = db.Collection("c").Document(HelperMethods.GetCongregationIDHash(JWSchedulerDataObject.Congregation.ID));
           Dictionary<string, dynamic> data = new Dictionary<string, dynamic> {
             { "code", "" },
@@ -84,6 +85,10 @@ namespace JW_Scheduler.DataConnection {
             { "deleted", true }
           };
           await congregationIDDocRef.SetAsync(data, SetOptions.MergeAll);
+          if (removeSharedDataStatus != SharingStatusTypes.Connected) {
+            SharingStatus = removeSharedDataStatus;
+            return;
+          }
         }
         SharingStatus = SharingStatusTypes.Connected;
       }
@@ -246,7 +251,7 @@ namespace JW_Scheduler.DataConnection {
       };
 
       if (document.ContainsField("timestamp")) {
-        DateTime.TryParseExact(document.GetValue<long>("timestamp").ToString(), "yyyyMMddhhmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime dataChangeDateTime);
+        DateTime.TryParseExact(document.GetValue<long>("timestamp").ToString(), "yyyyMMddHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime dataChangeDateTime);
         sharedData.DataChangeDate = dataChangeDateTime;
       }
 
