@@ -100,7 +100,7 @@ public static class EncryptionHelper
 				}
 				else
 				{
-					return (false, ProgramConstants.UNABLE_TO_DECRYPT + "|" + JWSchedulerDataObject.Settings.SharingServerRegion.ToString() + "|" + congregationID + "|" + JWSchedulerDataObject.Config.SC_CODE + "|" + JWSchedulerDataObject.Settings.TransferKey);
+					return (false, ProgramConstants.UNABLE_TO_DECRYPT + "|" + JWSchedulerDataObject.Settings.SharingServerRegion.ToString() + "|" + congregationID);
 				}
 			}
 			else
