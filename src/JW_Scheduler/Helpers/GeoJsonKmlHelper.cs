@@ -188,8 +188,8 @@ namespace JW_Scheduler.Helpers
 				Encoding = new UTF8Encoding(false) // no BOM
 			};
 
-			StringBuilder sb = new StringBuilder();
-			using (XmlWriter xw = XmlWriter.Create(sb, settings))
+			MemoryStream ms = new MemoryStream();
+			using (XmlWriter xw = XmlWriter.Create(ms, settings))
 			{
 				xw.WriteStartDocument();
 				xw.WriteStartElement("kml", "http://www.opengis.net/kml/2.2");
@@ -233,7 +233,7 @@ namespace JW_Scheduler.Helpers
 				xw.WriteEndDocument();
 			}
 
-			return sb.ToString();
+			return new UTF8Encoding(false).GetString(ms.ToArray());
 		}
 
 		private static void WritePolygon(XmlWriter xw, string kmlCoords)
