@@ -126,7 +126,7 @@ namespace JW_Scheduler.Models
         {
             get
             {
-                return !Overdue && DateTime.Now.AddDays(14).Date > DueDate.Date;
+                return !Completed && !Overdue && DateTime.Now.AddDays(14).Date > DueDate.Date;
             }
         }
 
