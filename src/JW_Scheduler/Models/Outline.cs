@@ -30,7 +30,8 @@ namespace JW_Scheduler.Models
             {
                 DateTime MyDate;
                 string format = "M/yy";
-                DateTime.TryParseExact(Updated, format, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out MyDate);
+                if (!DateTime.TryParseExact(Updated, format, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out MyDate))
+                    return null;
 
                 return MyDate;
 
