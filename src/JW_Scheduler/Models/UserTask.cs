@@ -169,7 +169,7 @@ namespace JW_Scheduler.Models
         {
             get
             {
-                if (Overdue)
+                if (Completed || Overdue)
                 {
                     return false;
                 }
