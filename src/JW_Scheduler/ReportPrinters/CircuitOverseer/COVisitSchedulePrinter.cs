@@ -226,7 +226,7 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
 				DateTime currentDay = visitActivities.First().Date;
 				foreach (var activity in visitActivities) {
 					JWSchedulerDataObject.WaitingProgressPercent += progressAddition;
-					if ((activity == visitActivities.First()) || (currentDay != activity.Date)) {
+					if ((activity == visitActivities.First()) || (currentDay.Date != activity.Date.Date)) {
 						if (isFirstParagraph) {
 							isFirstParagraph = false;
 							paragraph.Format.HorizontalAlignment = Spire.Doc.Documents.HorizontalAlignment.Left;
