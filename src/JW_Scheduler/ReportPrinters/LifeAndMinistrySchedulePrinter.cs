@@ -45,9 +45,9 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                 string langCode = JWSchedulerDataObject.Congregation.LanguageCode;
                 if (LanguageGroup.ID > 0)
                 {
-                    langUI = selectedLanguageGroup.LanguageUI;
-                    langCI = selectedLanguageGroup.LanguageCultureInfo;
-                    langSongs = selectedLanguageGroup.LanguageSongs;
+                    langUI = LanguageGroup.LanguageUI;
+                    langCI = LanguageGroup.LanguageCultureInfo;
+                    langSongs = LanguageGroup.LanguageSongs;
                     langCode = LanguageGroup.LanguageCode;
                 }
 
