@@ -272,7 +272,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
 
                     // Inactive list
                     var inactivePersons = JWSchedulerDataObject.PersonsListHere
-                        .Where(x => !x.Removed && x.FieldServiceGroupID == group.ID && !x.Active && x.Privilege != Privilege.No);
+                        .Where(x => !x.Removed && (!separateByGroup || x.FieldServiceGroupID == group.ID) && !x.Active && x.Privilege != Privilege.No);
 
                     if (inactivePersons.Count() > 0)
                     {
