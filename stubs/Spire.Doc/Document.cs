@@ -230,6 +230,9 @@ namespace Spire.Doc
             return image;
         }
 
+        /// <summary>Stand-in for rendering: one blank page image for each section.</summary>
+        public Image[] SaveToImages(ImageType type) => sections.Select((section, index) => SaveToImages(index, type)).ToArray();
+
         public void Close()
         {
             package?.Dispose();

@@ -148,7 +148,6 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
                                     address_list += new_display + Environment.NewLine;
                                 }
                             }
-                            else
                             {
                                 if (showAddressStatus == true)
                                 {
@@ -393,7 +392,7 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        document.SaveToImages(0, ImageType.Bitmap).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                        HelperMethods.CombinePageImages(document.SaveToImages(ImageType.Bitmap)).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                     }
 
                     document.Close();
