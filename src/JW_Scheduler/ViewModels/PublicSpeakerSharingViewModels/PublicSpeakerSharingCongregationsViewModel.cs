@@ -509,6 +509,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
                                     view.Owner = System.Windows.Application.Current.MainWindow;
                                     view.DataContext = this;
                                     view.ShowDialog();
+                                    SelectedCircuit.Status = CircuitSharedCongregationStatuses.NotRequested;
                                     return;
                                 }
 
@@ -640,6 +641,8 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
                 (PublicSpeakerSharingStatus SharingStatus, string ErrorMessage) resultLeave = await JWSchedulerDataObject.PublicSpeakerSharingConnector.LeaveCircuit(SelectedCircuit, JWSchedulerDataObject.Congregation.ID, deleteData);
                 SharingStatus = resultLeave.SharingStatus;
                 ErrorMessage = resultLeave.ErrorMessage;
+                if (resultLeave.SharingStatus == PublicSpeakerSharingStatus.Error)
+                    return;
 
                 // Update UI
                 SelectedCircuit.Status = CircuitSharedCongregationStatuses.NotRequested;
@@ -871,6 +874,8 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
                     (PublicSpeakerSharingStatus SharingStatus, string ErrorMessage) resultDeleteCircuit = await Task.Run(() => JWSchedulerDataObject.PublicSpeakerSharingConnector.DeleteCircuit(SelectedCircuit));
                     SharingStatus = resultDeleteCircuit.SharingStatus;
                     ErrorMessage = resultDeleteCircuit.ErrorMessage;
+                    if (resultDeleteCircuit.SharingStatus == PublicSpeakerSharingStatus.Error)
+                        return;
 
                     foreach (var request in JWSchedulerDataObject.PublicSpeakerRequests.Where(x => x.CircuitID == SelectedCircuit.ID && x.Status != PublicSpeakerRequestStatus.Cancelled).ToList())
                     {
