@@ -1020,12 +1020,18 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
             if (JWSchedulerDataObject.Settings.ScheduleFieldServiceByMonth)
             {
                 SelectedMonth = SelectedMonth.AddMonths(1);
-                SelectedDate = SelectedDate.AddMonths(1);
+                if (SelectedDate != DateTime.MinValue)
+                {
+                    SelectedDate = SelectedDate.AddMonths(1);
+                }
             }
             else
             {
                 SelectedWeek = SelectedWeek.AddDays(7);
-                SelectedDate = SelectedDate.AddDays(7);
+                if (SelectedDate != DateTime.MinValue)
+                {
+                    SelectedDate = SelectedDate.AddDays(7);
+                }
             }
         }
 
