@@ -492,7 +492,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
                     SelectedTerritory.CategoryID = value.ID;
                     RaisePropertyChanged("SelectedTerritoryTerritoryCategory");
                     RaisePropertyChanged("SelectedTerritoryDisplayName");
-                    if (SelectedTerritoryCategory.ID != -1)
+                    if (SelectedTerritoryCategory != null && SelectedTerritoryCategory.ID != -1)
                     {
                         SelectedTerritoryCategoryIndex = JWSchedulerDataObject.TerritoryCategoriesListWithAll.FindIndex(x => x.ID == value.ID);
                     }
@@ -678,6 +678,8 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
                     {
                         SelectedTerritory.Type = (TerritoryTypes)value;
                         RaisePropertyChanged("SelectedTerritoryTypeIndex");
+                        RaisePropertyChanged("IsLetterWritingMap");
+                        RaisePropertyChanged("IsPhoneWitnessingMap");
                         UpdateMapFunctions();
                     }
                 }
