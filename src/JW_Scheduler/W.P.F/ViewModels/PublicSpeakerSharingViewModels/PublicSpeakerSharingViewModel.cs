@@ -304,6 +304,8 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
                                 RaisePropertyChanged("SelectedMyCircuitType");
                                 return;
                             }
+                            RaisePropertyChanged("SelectedMyCircuitType");
+                            return;
                         }
                     }
                     else
@@ -325,6 +327,8 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
                                 RaisePropertyChanged("SelectedMyCircuitType");
                                 return;
                             }
+                            RaisePropertyChanged("SelectedMyCircuitType");
+                            return;
                         }
                     }
 
