@@ -431,7 +431,7 @@ namespace JW_Scheduler.Models
             if (localNeed != null)
                 return localNeed.Title;
             else
-                return CongregationLanguageUI.LocalNeeds;
+                return (CongregationLanguageUI ?? ProgramUI).LocalNeeds;
         }
 
         public CLMAssignment GetLocalNeedsCLMAssignmentFromCLMSchedule(CLMSchedule cLMSchedule, PartTypes partType)
