@@ -106,7 +106,7 @@ namespace JW_Scheduler.DataConnection
             string validationResponse = "";
             try
             {
-                var localDataDictionary = JWSchedulerDataObject.FieldServiceMeetings.ToDictionary(x => x.ID.ToString(), x => (object)x);
+                var localDataDictionary = JWSchedulerDataObject.FieldServiceMeetings.GroupBy(p => p.ID).Select(g => g.First()).ToDictionary(x => x.ID.ToString(), x => (object)x);
                 var snapshot = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_FIELD_SERVICE_MEETINGS).GetSnapshotAsync();
                 (string message, string validationResponse, List<object> serverDataList, List<object> newClientData) result = SyncSpecificSharedDataList(snapshot, localDataDictionary);
                 sharingLog = result.message;
