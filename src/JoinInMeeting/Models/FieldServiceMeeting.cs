@@ -225,7 +225,7 @@ namespace JW_Scheduler.Models
 		public FieldServiceMeeting(FieldServiceMeeting fieldServiceMeeting, bool copyFieldServiceMeeting)
 		{
 			Date = fieldServiceMeeting.Date;
-			FieldServiceGroups = fieldServiceMeeting.FieldServiceGroups;
+			FieldServiceGroups = fieldServiceMeeting.FieldServiceGroups != null ? new ObservableCollection<FieldServiceGroup>(fieldServiceMeeting.FieldServiceGroups) : null;
 			LocationID = fieldServiceMeeting.LocationID;
 
 			if (copyFieldServiceMeeting)
