@@ -41,6 +41,8 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                     RaisePropertyChanged("SelectedOtherGroup");
                     RaisePropertyChanged("IsOtherGroupSelected");
                     RaisePropertyChanged("CanEditSelectedOtherGroup");
+                    RaisePropertyChanged("HasMidweekMeeting");
+                    RaisePropertyChanged("HasWeekendMeeting");
                     SelectedPersonInGroup = null;
                     RefreshPersonsInOtherGroup();
                 }
