@@ -50,7 +50,8 @@ namespace JW_Scheduler.DataConnection
                     int school = 1; // default to School 1
                     // If school Present attempt to extract School #, 
                     if (HelperMethods.HasProperty(record, "school"))
-                        int.TryParse(record.school, out school);
+                        if (int.TryParse((string)record.school, out int parsedSchool))
+                            school = parsedSchool;
 
                     CLMAssignmentCSV newAssign = new CLMAssignmentCSV()
                     {
