@@ -143,7 +143,7 @@ namespace JW_Scheduler.ViewModels.OtherViewModels
             {
                 CanUpdateNow = true;
             } 
-            else if (File.Exists(ProgramConstants.UPDATES_FOLDER + ProgramConstants.NEW_UPDATE_FILENAME) && new FileInfo(ProgramConstants.UPDATES_FOLDER + ProgramConstants.NEW_UPDATE_FILENAME).Length > 1000000)
+            else if (e.Error == null && File.Exists(ProgramConstants.UPDATES_FOLDER + ProgramConstants.NEW_UPDATE_FILENAME) && new FileInfo(ProgramConstants.UPDATES_FOLDER + ProgramConstants.NEW_UPDATE_FILENAME).Length > 1000000)
             {
                 Task.Delay(200);
                 try
