@@ -151,7 +151,7 @@ namespace JW_Scheduler.ViewModels.MeViewModels
             downloadTimer.Enabled = false;
             if (!e.Cancelled)
             {
-                if (File.Exists(ProgramConstants.UPDATES_FOLDER + ProgramConstants.NEW_UPDATE_FILENAME) && new FileInfo(ProgramConstants.UPDATES_FOLDER + ProgramConstants.NEW_UPDATE_FILENAME).Length > 1000000)
+                if (e.Error == null && File.Exists(ProgramConstants.UPDATES_FOLDER + ProgramConstants.NEW_UPDATE_FILENAME) && new FileInfo(ProgramConstants.UPDATES_FOLDER + ProgramConstants.NEW_UPDATE_FILENAME).Length > 1000000)
                 {
                     Task.Delay(200);
                     try
