@@ -1264,15 +1264,15 @@ namespace JW_Scheduler.Models
                 }
                 else if (cleaningType1U2Duty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                 {
-                    CleaningType1U2Name += JWSchedulerDataObject.GetFieldServiceGroupName(cleaningType1U2Duty.UserID);
+                    CleaningType1U2Name = JWSchedulerDataObject.GetFieldServiceGroupName(cleaningType1U2Duty.UserID);
                 }
                 else if (cleaningType1U2Duty.AssignTo == ScheduleAssignToTypes.OtherGroup)
                 {
-                    CleaningType1U2Name += JWSchedulerDataObject.GetOtherGroupName(cleaningType1U2Duty.UserID);
+                    CleaningType1U2Name = JWSchedulerDataObject.GetOtherGroupName(cleaningType1U2Duty.UserID);
                 }
                 else // neighbour cong
                 {
-                    CleaningType1U2Name += JWSchedulerDataObject.GetPublicSpeakerCongregationName(cleaningType1U2Duty.NeighborCongregationID);
+                    CleaningType1U2Name = JWSchedulerDataObject.GetPublicSpeakerCongregationName(cleaningType1U2Duty.NeighborCongregationID);
                 }
                 CleaningType1U2ID = cleaningType1U2Duty.UserID;
             }
@@ -1317,15 +1317,15 @@ namespace JW_Scheduler.Models
                 }
                 else if (cleaningType2U2Duty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                 {
-                    CleaningType2U2Name += JWSchedulerDataObject.GetFieldServiceGroupName(cleaningType2U2Duty.UserID);
+                    CleaningType2U2Name = JWSchedulerDataObject.GetFieldServiceGroupName(cleaningType2U2Duty.UserID);
                 }
                 else if (cleaningType2U2Duty.AssignTo == ScheduleAssignToTypes.OtherGroup)
                 {
-                    CleaningType2U2Name += JWSchedulerDataObject.GetOtherGroupName(cleaningType2U2Duty.UserID);
+                    CleaningType2U2Name = JWSchedulerDataObject.GetOtherGroupName(cleaningType2U2Duty.UserID);
                 }
                 else // neighbour cong
                 {
-                    CleaningType2U2Name += JWSchedulerDataObject.GetPublicSpeakerCongregationName(cleaningType2U2Duty.NeighborCongregationID);
+                    CleaningType2U2Name = JWSchedulerDataObject.GetPublicSpeakerCongregationName(cleaningType2U2Duty.NeighborCongregationID);
                 }
                 CleaningType2U2ID = cleaningType2U2Duty.UserID;
             }
@@ -1370,15 +1370,15 @@ namespace JW_Scheduler.Models
                 }
                 else if (cleaningType3U2Duty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                 {
-                    CleaningType3U2Name += JWSchedulerDataObject.GetFieldServiceGroupName(cleaningType3U2Duty.UserID);
+                    CleaningType3U2Name = JWSchedulerDataObject.GetFieldServiceGroupName(cleaningType3U2Duty.UserID);
                 }
                 else if (cleaningType3U2Duty.AssignTo == ScheduleAssignToTypes.OtherGroup)
                 {
-                    CleaningType3U2Name += JWSchedulerDataObject.GetOtherGroupName(cleaningType3U2Duty.UserID);
+                    CleaningType3U2Name = JWSchedulerDataObject.GetOtherGroupName(cleaningType3U2Duty.UserID);
                 }
                 else // neighbour cong
                 {
-                    CleaningType3U2Name += JWSchedulerDataObject.GetPublicSpeakerCongregationName(cleaningType3U2Duty.NeighborCongregationID);
+                    CleaningType3U2Name = JWSchedulerDataObject.GetPublicSpeakerCongregationName(cleaningType3U2Duty.NeighborCongregationID);
                 }
                 CleaningType3U2ID = cleaningType3U2Duty.UserID;
             }
@@ -1424,15 +1424,15 @@ namespace JW_Scheduler.Models
                 }
                 else if (cleaningType4U2Duty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                 {
-                    CleaningType4U2Name += JWSchedulerDataObject.GetFieldServiceGroupName(cleaningType4U2Duty.UserID);
+                    CleaningType4U2Name = JWSchedulerDataObject.GetFieldServiceGroupName(cleaningType4U2Duty.UserID);
                 }
                 else if (cleaningType4U2Duty.AssignTo == ScheduleAssignToTypes.OtherGroup)
                 {
-                    CleaningType4U2Name += JWSchedulerDataObject.GetOtherGroupName(cleaningType4U2Duty.UserID);
+                    CleaningType4U2Name = JWSchedulerDataObject.GetOtherGroupName(cleaningType4U2Duty.UserID);
                 }
                 else // neighbour cong
                 {
-                    CleaningType4U2Name += JWSchedulerDataObject.GetPublicSpeakerCongregationName(cleaningType4U2Duty.NeighborCongregationID);
+                    CleaningType4U2Name = JWSchedulerDataObject.GetPublicSpeakerCongregationName(cleaningType4U2Duty.NeighborCongregationID);
                 }
                 CleaningType4U2ID = cleaningType4U2Duty.UserID;
             }
