@@ -468,6 +468,7 @@ namespace JW_Scheduler.Models
 				{
 					_scheduleMaintenanceAccess = value;
 					RaisePropertyChanged(nameof(ScheduleMaintenanceAccess));
+					RaisePropertyChanged(nameof(CanReceiveAppData));
 					RaisePropertyChanged(nameof(CanAppReceiveAppDataMaintenanceTasks));
 				}
 			}
@@ -509,6 +510,7 @@ namespace JW_Scheduler.Models
 				{
 					_territoriesAccess = value;
 					RaisePropertyChanged(nameof(TerritoriesAccess));
+					RaisePropertyChanged(nameof(CanReceiveAppData));
 					RaisePropertyChanged(nameof(CanAppReceiveAppDataTerritories));
 					RaisePropertyChanged(nameof(HasTerritorySettingsAccess));
 				}
