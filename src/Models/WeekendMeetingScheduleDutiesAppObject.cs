@@ -865,15 +865,15 @@ namespace JW_Scheduler.Models
                 }
                 else if (cleaningGroup1U2.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                 {
-                    CleaningType1U2Name += JWSchedulerDataObject.GetFieldServiceGroupName(cleaningGroup1U2.UserID);
+                    CleaningType1U2Name = JWSchedulerDataObject.GetFieldServiceGroupName(cleaningGroup1U2.UserID);
                 }
                 else if (cleaningGroup1U2.AssignTo == ScheduleAssignToTypes.OtherGroup)
                 {
-                    CleaningType1U2Name += JWSchedulerDataObject.GetOtherGroupName(cleaningGroup1U2.UserID);
+                    CleaningType1U2Name = JWSchedulerDataObject.GetOtherGroupName(cleaningGroup1U2.UserID);
                 }
                 else
                 {
-                    CleaningType1U2Name += JWSchedulerDataObject.GetPublicSpeakerCongregationName(cleaningGroup1U2.NeighborCongregationID, null);
+                    CleaningType1U2Name = JWSchedulerDataObject.GetPublicSpeakerCongregationName(cleaningGroup1U2.NeighborCongregationID, null);
                 }
                 CleaningType1U2ID = cleaningGroup1U2.UserID;
             }
@@ -919,15 +919,15 @@ namespace JW_Scheduler.Models
                 }
                 else if (cleaningGroup2U2.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                 {
-                    CleaningType2U2Name += JWSchedulerDataObject.GetFieldServiceGroupName(cleaningGroup2U2.UserID);
+                    CleaningType2U2Name = JWSchedulerDataObject.GetFieldServiceGroupName(cleaningGroup2U2.UserID);
                 }
                 else if (cleaningGroup2U2.AssignTo == ScheduleAssignToTypes.OtherGroup)
                 {
-                    CleaningType2U2Name += JWSchedulerDataObject.GetOtherGroupName(cleaningGroup2U2.UserID);
+                    CleaningType2U2Name = JWSchedulerDataObject.GetOtherGroupName(cleaningGroup2U2.UserID);
                 }
                 else
                 {
-                    CleaningType2U2Name += JWSchedulerDataObject.GetPublicSpeakerCongregationName(cleaningGroup2U2.NeighborCongregationID, null);
+                    CleaningType2U2Name = JWSchedulerDataObject.GetPublicSpeakerCongregationName(cleaningGroup2U2.NeighborCongregationID, null);
                 }
                 CleaningType2U2ID = cleaningGroup2U2.UserID;
             }
@@ -973,15 +973,15 @@ namespace JW_Scheduler.Models
                 }
                 else if (cleaningGroup3U2.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                 {
-                    CleaningType3U2Name += JWSchedulerDataObject.GetFieldServiceGroupName(cleaningGroup3U2.UserID);
+                    CleaningType3U2Name = JWSchedulerDataObject.GetFieldServiceGroupName(cleaningGroup3U2.UserID);
                 }
                 else if (cleaningGroup3U2.AssignTo == ScheduleAssignToTypes.OtherGroup)
                 {
-                    CleaningType3U2Name += JWSchedulerDataObject.GetOtherGroupName(cleaningGroup3U2.UserID);
+                    CleaningType3U2Name = JWSchedulerDataObject.GetOtherGroupName(cleaningGroup3U2.UserID);
                 }
                 else
                 {
-                    CleaningType3U2Name += JWSchedulerDataObject.GetPublicSpeakerCongregationName(cleaningGroup3U2.NeighborCongregationID, null);
+                    CleaningType3U2Name = JWSchedulerDataObject.GetPublicSpeakerCongregationName(cleaningGroup3U2.NeighborCongregationID, null);
                 }
                 CleaningType3U2ID = cleaningGroup3U2.UserID;
             }
@@ -1027,15 +1027,15 @@ namespace JW_Scheduler.Models
                 }
                 else if (cleaningGroup4U2.AssignTo == ScheduleAssignToTypes.FieldServiceGroup)
                 {
-                    CleaningType4U2Name += JWSchedulerDataObject.GetFieldServiceGroupName(cleaningGroup4U2.UserID);
+                    CleaningType4U2Name = JWSchedulerDataObject.GetFieldServiceGroupName(cleaningGroup4U2.UserID);
                 }
                 else if (cleaningGroup4U2.AssignTo == ScheduleAssignToTypes.OtherGroup)
                 {
-                    CleaningType4U2Name += JWSchedulerDataObject.GetOtherGroupName(cleaningGroup4U2.UserID);
+                    CleaningType4U2Name = JWSchedulerDataObject.GetOtherGroupName(cleaningGroup4U2.UserID);
                 }
                 else
                 {
-                    CleaningType4U2Name += JWSchedulerDataObject.GetPublicSpeakerCongregationName(cleaningGroup4U2.NeighborCongregationID, null);
+                    CleaningType4U2Name = JWSchedulerDataObject.GetPublicSpeakerCongregationName(cleaningGroup4U2.NeighborCongregationID, null);
                 }
                 CleaningType4U2ID = cleaningGroup4U2.UserID;
             }
