@@ -912,7 +912,7 @@ public class FileWriter
                     familyHead = person.FamilyHead,
                     familyID = person.FamilyID,
                     elderlyInfirm = person.ElderlyInfirm,
-                    isBaptized = new[] { Privilege.No, Privilege.UBP }.Contains(person.Privilege),
+                    isBaptized = new[] { Privilege.PUB, Privilege.MS, Privilege.E }.Contains(person.Privilege),
                     dateBaptism = person.DateOfBaptism == null ? "" : person.DateOfBaptism.Value.ToString("yyyy-MM-dd"),
                     privilegeUBP = person.Privilege == Privilege.UBP,
                     privilegePublisher = new[] { Privilege.No, Privilege.MS, Privilege.E }.Contains(person.Privilege),
