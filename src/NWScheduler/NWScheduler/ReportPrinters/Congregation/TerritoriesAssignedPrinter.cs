@@ -196,7 +196,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        System.Drawing.Image img = mainDocument.SaveToImages(0, ImageType.Bitmap);
+                        System.Drawing.Image img = HelperMethods.CombinePageImages(mainDocument.SaveToImages(ImageType.Bitmap));
                         img.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                     }
                     mainDocument.Close();
