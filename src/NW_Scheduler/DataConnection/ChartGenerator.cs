@@ -372,7 +372,7 @@ namespace JW_Scheduler.DataConnection
             seriesCollection.Add(new LineSeries
             {
                 Values = lineValues2,
-                ScalesYAt = 0,
+                ScalesYAt = 1,
                 LineSmoothness = 0,
                 PointGeometry = null,
                 Fill = Brushes.Transparent,
@@ -406,7 +406,7 @@ namespace JW_Scheduler.DataConnection
                         MaxValue = middleLineValue * 1.30,
                         Foreground = (Brush)new BrushConverter().ConvertFrom("#000099"),
                         FontSize = 14,
-                        MinValue = 35, // Minimum 35 hours for an auxillary pioneer.
+                        MinValue = 0, // Hours axis starts at zero.
                         Separator = new LiveCharts.Wpf.Separator {StrokeThickness = 0}
                     },
                     new Axis
