@@ -21,24 +21,24 @@ namespace JW_Scheduler.DataConnection {
 
                 foreach (var dynamicObj in maintenanceAssignments) {
                     DateTime date = default;
-                    if (dynamicObj.HasProperty("date")) {
+                    if (HelperMethods.HasProperty(dynamicObj, "date")) {
                         string dateText = dynamicObj.date;
                         _ = DateTime.TryParseExact(dynamicObj.date, "yyyyMM", CultureInfo.InvariantCulture, DateTimeStyles.None, out date);
                     }
 
                     string congregation = "";
-                    if (dynamicObj.HasProperty("congregation")) {
+                    if (HelperMethods.HasProperty(dynamicObj, "congregation")) {
                         congregation = dynamicObj.congregation;
                     }
 
                     string name = "";
-                    if (dynamicObj.HasProperty("name")) {
+                    if (HelperMethods.HasProperty(dynamicObj, "name")) {
                         name = dynamicObj.name;
                     }
 
                     ScheduleAssignToTypes assignto = ScheduleAssignToTypes.Person;
-                    if (dynamicObj.HasProperty("assignto")) {
-                        var assignToString = dynamicObj.assignto;
+                    if (HelperMethods.HasProperty(dynamicObj, "assignto")) {
+                        string assignToString = dynamicObj.assignto;
                         if (assignToString.ToUpper().FirstOrDefault() == 'F') {
                             assignto = ScheduleAssignToTypes.FieldServiceGroup;
                         }
@@ -51,7 +51,7 @@ namespace JW_Scheduler.DataConnection {
                     }
 
                     DutyTypes type = DutyTypes.MaintenanceTaskU1;
-                    if (dynamicObj.HasProperty("type")) {
+                    if (HelperMethods.HasProperty(dynamicObj, "type")) {
                         var typeString = dynamicObj.type;
                         if (typeString.ToLower() == "maintenancetasku2") {
                             type = DutyTypes.MaintenanceTaskU2;
@@ -65,18 +65,18 @@ namespace JW_Scheduler.DataConnection {
                     }
 
                     string maintenancetaskname = "";
-                    if (dynamicObj.HasProperty("maintenancetaskname")) {
+                    if (HelperMethods.HasProperty(dynamicObj, "maintenancetaskname")) {
                         maintenancetaskname = dynamicObj.maintenancetaskname;
                     }
 
                     string maintenancetaskcategory = "";
-                    if (dynamicObj.HasProperty("maintenancetaskcategory")) {
+                    if (HelperMethods.HasProperty(dynamicObj, "maintenancetaskcategory")) {
                         maintenancetaskcategory = dynamicObj.maintenancetaskcategory;
                     }
 
                     bool completed = false;
-                    if (dynamicObj.HasProperty("completed")) {
-                        var completedObj = dynamicObj.completed;
+                    if (HelperMethods.HasProperty(dynamicObj, "completed")) {
+                        string completedObj = dynamicObj.completed;
                         if (completedObj.ToUpper().FirstOrDefault() == 'T') {
                             completed = true;
                         }
