@@ -69,7 +69,7 @@ namespace JW_Scheduler.DataConnection
                 }
 
                 // Send the data to the server
-                if (localUpdatedData.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.Territory1))
+                if (localUpdatedData.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.Territory2))
                 {
                     //createTimeStamp
                     JWSchedulerDataObject.DataTimestamps.Territories2Timestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
@@ -153,7 +153,7 @@ namespace JW_Scheduler.DataConnection
                 }
 
                 // Send the data to the server
-                if (localUpdatedData.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.Territory1))
+                if (localUpdatedData.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.Territory3))
                 {
                     //createTimeStamp
                     JWSchedulerDataObject.DataTimestamps.Territories3Timestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
