@@ -45,16 +45,16 @@ namespace JW_Scheduler.Helpers
                 if (weatherData["features"][0]["properties"]["context"] != null)
                 {
                     string StreetNumber;
-                    if (string.IsNullOrWhiteSpace(StreetNumber = (string)weatherData["features"][0]["properties"]["context"]["address"].address_number) == false) { territoryAddress.Number = StreetNumber; }
+                    if (string.IsNullOrWhiteSpace(StreetNumber = (string)weatherData["features"][0]["properties"]["context"]["address"]?.address_number) == false) { territoryAddress.Number = StreetNumber; }
                     string StreetName;
-                    if (string.IsNullOrWhiteSpace(StreetName = (string)weatherData["features"][0]["properties"]["context"]["address"].street_name) == false) { territoryAddress.Street = StreetName; }
+                    if (string.IsNullOrWhiteSpace(StreetName = (string)weatherData["features"][0]["properties"]["context"]["address"]?.street_name) == false) { territoryAddress.Street = StreetName; }
                     string Locality;
-                    if (string.IsNullOrWhiteSpace(Locality = (string)weatherData["features"][0]["properties"]["context"]["locality"].name) == false) { territoryAddress.Suburb = Locality; }
-                    else if (string.IsNullOrWhiteSpace(Locality = (string)weatherData["features"][0]["properties"]["context"]["place"].name) == false) { territoryAddress.Suburb = Locality; }
+                    if (string.IsNullOrWhiteSpace(Locality = (string)weatherData["features"][0]["properties"]["context"]["locality"]?.name) == false) { territoryAddress.Suburb = Locality; }
+                    else if (string.IsNullOrWhiteSpace(Locality = (string)weatherData["features"][0]["properties"]["context"]["place"]?.name) == false) { territoryAddress.Suburb = Locality; }
                     string State;
-                    if (string.IsNullOrWhiteSpace(State = (string)weatherData["features"][0]["properties"]["context"]["region"].region_code) == false) { territoryAddress.State = State; }
+                    if (string.IsNullOrWhiteSpace(State = (string)weatherData["features"][0]["properties"]["context"]["region"]?.region_code) == false) { territoryAddress.State = State; }
                     string PostCode;
-                    if (string.IsNullOrWhiteSpace(PostCode = (string)weatherData["features"][0]["properties"]["context"]["postcode"].name) == false) { territoryAddress.PostalCode = PostCode; }
+                    if (string.IsNullOrWhiteSpace(PostCode = (string)weatherData["features"][0]["properties"]["context"]["postcode"]?.name) == false) { territoryAddress.PostalCode = PostCode; }
                 }
 
                 return ("", "", territoryAddress);
