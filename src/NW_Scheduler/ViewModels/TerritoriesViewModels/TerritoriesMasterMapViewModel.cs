@@ -471,7 +471,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
 				else
 				{
 					var temp = rxSpaces.Replace(stringBetween, "")
-												.TrimStart(new char[] { '\n' })
+												.TrimStart(new char[] { '\r', '\n' })
 												.TrimStart(new char[] { '\r' })
 												.Replace("\t", "")
 												.Replace(",0 ", "@")
