@@ -181,6 +181,13 @@ namespace Google.Cloud.Firestore
             return LocalDocumentStore.ConvertTo<T>(value);
         }
 
+        public bool TryGetValue<T>(string path, out T value)
+        {
+            bool found = Exists && LocalDocumentStore.TryGetField(Stored.Fields, path, out object field);
+            value = found ? GetValue<T>(path) : default;
+            return found;
+        }
+
         // A fresh copy each call, or null for a missing document (as Firestore does).
         public Dictionary<string, object> ToDictionary() =>
             Exists ? (Dictionary<string, object>)LocalDocumentStore.ToValue(Stored.Fields) : null;

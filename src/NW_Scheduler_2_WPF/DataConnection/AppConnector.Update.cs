@@ -215,7 +215,7 @@ namespace JW_Scheduler.DataConnection
                     JWSchedulerDataObject.AddUpdateTerritoryAddress(item, false, true);
                 }
 
-                if (querySnapshot.Count > 0) { JWSchedulerDataObject.DataTimestamps.TerritoryAddressOrApartmentTimestamp = DateTimeOffset.Now.ToUnixTimeMilliseconds(); }
+                if (querySnapshot.Count > 0) { JWSchedulerDataObject.DataTimestamps.TerritoryAddressOrApartmentTimestamp = querySnapshot.Documents.Max(x => x.TryGetValue<long>("t", out var t) ? t : JWSchedulerDataObject.DataTimestamps.TerritoryAddressOrApartmentTimestamp); }
 
                 if (!string.IsNullOrWhiteSpace(log))
                 {
