@@ -400,7 +400,7 @@ namespace JW_Scheduler.Models
                 congregationLanguageSongs = languageGroup.LanguageSongs;
             }
 
-            var weekendMeetingSchedule = JWSchedulerDataObject.WeekendMeetingSchedules.FirstOrDefault(x => x.Date.Date == date.Date && languageGroup.ID > 0 && x.LanguageGroupID == languageGroup.ID.ToString());
+            var weekendMeetingSchedule = JWSchedulerDataObject.WeekendMeetingSchedules.FirstOrDefault(x => x.Date.Date == date.Date && x.LanguageGroupID == languageGroup.ID.ToString());
 
             if (weekendMeetingSchedule != null)
             {
