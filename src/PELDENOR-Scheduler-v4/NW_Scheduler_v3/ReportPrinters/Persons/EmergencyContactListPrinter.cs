@@ -380,7 +380,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                 {
                     if (congregationPerson.AddressID > 0 && congregationPerson.FamilyID > 0 && !congregationPerson.FamilyHead)
                     {
-                        Person person = JWSchedulerDataObject.PersonsList.FirstOrDefault(x => x.FamilyID == congregationPerson.FamilyID);
+                        Person person = JWSchedulerDataObject.PersonsList.FirstOrDefault(x => x.FamilyID == congregationPerson.FamilyID && x.FamilyHead);
                         if (person != null)
                         {
                             ret += person.Address + Environment.NewLine;
