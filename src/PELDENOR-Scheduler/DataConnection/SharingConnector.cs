@@ -26,7 +26,7 @@ namespace JW_Scheduler.DataConnection
             string localNeedSharingLog = "";
             try
             {
-                var localDataDictionary = JWSchedulerDataObject.LocalNeeds.ToDictionary(x => x.ID.ToString(), x => (object)x);
+                var localDataDictionary = JWSchedulerDataObject.LocalNeeds.GroupBy(p => p.ID).Select(g => g.First()).ToDictionary(x => x.ID.ToString(), x => (object)x);
 
                 var snapshotLocalNeeds = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_LOCAl_NEEDS).GetSnapshotAsync();
 
