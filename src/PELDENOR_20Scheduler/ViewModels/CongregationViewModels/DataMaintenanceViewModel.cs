@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
 using JW_Scheduler.DataConnection;
@@ -370,6 +371,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
         private string AssignmentsWeekendMaintenance(bool removeProblemData)
         {
             string deficienciesLog = "";
+            List<Assignment> deletedAssignments = new List<Assignment>();
             foreach (Assignment assignment in JWSchedulerDataObject.AssignmentsList.ToList())
             {
                 if (assignment.Type == AssignmentTypes.LocalPublicTalk && string.IsNullOrWhiteSpace(assignment.PublicSpeakerCongregationID) && string.IsNullOrWhiteSpace(assignment.VisitingCongregationName) && assignment.PersonID == 0 && string.IsNullOrWhiteSpace(assignment.VisitingSpeakerName))
@@ -402,14 +404,15 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                 }
                 else
                 {
-                    if ((HelperMethods.IsAssignmentWeekend(assignment.Type) || assignment.Type == AssignmentTypes.LocalPublicTalk) && assignment.Type != AssignmentTypes.AwayPublicTalk)
+                    if ((HelperMethods.IsAssignmentWeekend(assignment.Type) || assignment.Type == AssignmentTypes.LocalPublicTalk) && assignment.Type != AssignmentTypes.AwayPublicTalk && !deletedAssignments.Contains(assignment))
                     {
-                        foreach (Assignment assignment2 in JWSchedulerDataObject.AssignmentsList.Where(x => x.Date.Date == assignment.Date.Date && x.Type == assignment.Type && x.LanguageGroupID == assignment.LanguageGroupID && x.ID != assignment.ID))
+                        foreach (Assignment assignment2 in JWSchedulerDataObject.AssignmentsList.Where(x => x.Date.Date == assignment.Date.Date && x.Type == assignment.Type && x.LanguageGroupID == assignment.LanguageGroupID && x.ID != assignment.ID).ToList())
                         {
                             deficienciesLog += " - Duplicate Assignment found. " + assignment2.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + ", Type: " + assignment2.Type + Environment.NewLine;
                             if (removeProblemData)
                             {
                                 JWSchedulerDataObject.DeleteAssignment(assignment2.ID);
+                                deletedAssignments.Add(assignment2);
                             }
                         }
                     }
