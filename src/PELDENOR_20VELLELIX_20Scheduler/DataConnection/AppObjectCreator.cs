@@ -153,27 +153,21 @@ namespace JW_Scheduler.DataConnection
         public static ExpandoObject CreateContactInformationObject(JWSchedulerDataObject JWSchedulerDataObject, Person person)
         {
             dynamic personContactObject = new ExpandoObject();
+            personContactObject.eM = "";
             foreach (Email email in person.Emails)
             {
                 if (email.Available == PublishingStatus.Yes)
                 {
                     personContactObject.eM = new { ty = email.Type.ToString(), em = email.EmailAddress, pr = (email == person.PreferredEmail) };
                 }
-                else
-                {
-                    personContactObject.eM = "";
-                }
 
             }
+            personContactObject.pN = "";
             foreach (PhoneNumber phoneNumber in person.PhoneNumbers)
             {
                 if (phoneNumber.Available == PublishingStatus.Yes)
                 {
                     personContactObject.pN = new { ty = phoneNumber.Type.ToString(), pn = phoneNumber.Number, pr = (phoneNumber == person.PreferredPhone) };
-                }
-                else
-                {
-                    personContactObject.pN = "";
                 }
             }
             return personContactObject;
@@ -278,7 +272,7 @@ namespace JW_Scheduler.DataConnection
             result.hs = person.MinistryStarted != null ? ((DateTime)person.MinistryStarted).ToString("yyyy-MM-dd") : null;
             result.cAvg = person.ConductedAverage;
             result.tot = totals;
-            result.avgAtd = attendanceMonths.Sum(month => month.AttendanceAverage);
+            result.avgAtd = attendanceMonths.Count != 0 ? attendanceMonths.Average(month => month.AttendanceAverage) : 0;
             result.lpp = (attendanceMonths.Count != 0 && (publisherReports.Count(r => r.ReportsDone[5] == true) +
                       publisherReports.Count(r => r.ReportsDone[6] == true && 
                                                 JWSchedulerDataObject.Congregation.StartTimeForAttendance.HasValue &&
