@@ -36,8 +36,8 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
             System.Globalization.CultureInfo currentCulture = JWSchedulerDataObject.CongregationLanguageCultureInfo;
             if (LanguageGroup.ID > 0)
             {
-                currentUI = selectedLanguageGroup.LanguageUI;
-                currentCulture = selectedLanguageGroup.LanguageCultureInfo;
+                currentUI = LanguageGroup.LanguageUI;
+                currentCulture = LanguageGroup.LanguageCultureInfo;
             }
 
             try
