@@ -66,6 +66,10 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
                         {
                             templateDocument.Replace("<CUSTOM1_TEXT>", territory.CustomNotes1, true, true);
                         }
+                        else
+                        {
+                            templateDocument.Replace("<CUSTOM1_TEXT>", "", true, true);
+                        }
                     }
                     if (includeTerritoryCardsNotes2)
                     {
@@ -74,11 +78,19 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
                         {
                             templateDocument.Replace("<CUSTOM2_TEXT>", territory.CustomNotes2, true, true);
                         }
+                        else
+                        {
+                            templateDocument.Replace("<CUSTOM2_TEXT>", "", true, true);
+                        }
                     }
                     templateDocument.Replace("<MAP_NUMBER>", mapNumber, true, true);
                     if (territory.AreaID != 0)
                     {
                         templateDocument.Replace("<AREA>", JWSchedulerDataObject.GetTerritoryAreaName(territory.AreaID), true, true);
+                    }
+                    else
+                    {
+                        templateDocument.Replace("<AREA>", "", true, true);
                     }
 
                     Table contentTable = templateDocument.Sections[sectionNumber].Tables[0] as Table;
