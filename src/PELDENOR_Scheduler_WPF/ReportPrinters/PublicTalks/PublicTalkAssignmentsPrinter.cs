@@ -142,8 +142,8 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
 
                     var assignmentAwayList = JWSchedulerDataObject.AssignmentsList
                         .Where(x => x.PersonID == person.PersonID &&
-                            x.Date.Date > startMonth.Date.AddDays(-1).Date &&
-                            x.Date.Date <= endMonth.Date.AddMonths(1).Date &&
+                            x.Date.Date >= startMonth.Date.AddDays(-1).Date &&
+                            x.Date.Date < endMonth.Date.AddMonths(1).Date &&
                             x.Type == AssignmentTypes.AwayPublicTalk)
                         .OrderBy(x => x.Date);
 
