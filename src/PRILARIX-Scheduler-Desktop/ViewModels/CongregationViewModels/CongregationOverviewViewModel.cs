@@ -602,6 +602,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
             RaisePropertyChanged(nameof(SpecialPioneersCount));
             RaisePropertyChanged(nameof(RegularPioneersCount));
             RaisePropertyChanged(nameof(DifferentAPsCount));
+            RaisePropertyChanged(nameof(DifferentAPsText));
             RaisePropertyChanged(nameof(EldersDifference));
             RaisePropertyChanged(nameof(MinisterialServantsDifference));
             RaisePropertyChanged(nameof(SpecialPioneersDifference));
