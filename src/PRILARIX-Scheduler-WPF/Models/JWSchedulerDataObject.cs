@@ -279,7 +279,7 @@ namespace JW_Scheduler.Models
                 var person = PersonsList.FirstOrDefault(x => x.PersonID == emergencyContact.PersonID);
                 if (person != null)
                 {
-                    if (CongregationApp.AppShowMyContactInformation)
+                    if (CongregationApp.AppShowMyEmergencyContacts)
                     {
                         person.SendToApp = true;
                     }
