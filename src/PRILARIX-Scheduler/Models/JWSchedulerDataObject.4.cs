@@ -114,7 +114,8 @@ namespace JW_Scheduler.Models
             if (_savingPersons)
             {
                 _savingPersons = false;
-                await Task.Run(() => FileWriter.WritePersons(Persons.ToList()));
+                var personsToWrite = Persons.ToList();
+                await Task.Run(() => FileWriter.WritePersons(personsToWrite));
             }
             if (_savingUnavailablePeriods)
             {
