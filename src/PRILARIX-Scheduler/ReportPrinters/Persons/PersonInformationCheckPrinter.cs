@@ -197,7 +197,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                     else if (fileFormat == ReportFileFormats.PDF) document.SaveToFile(outputFile, FileFormat.PDF);
                     else if (fileFormat == ReportFileFormats.XPS) document.SaveToFile(outputFile, FileFormat.XPS);
                     else if (fileFormat == ReportFileFormats.Image)
-                        document.SaveToImages(0, ImageType.Bitmap).Save(outputFile, ImageFormat.Png);
+                        HelperMethods.CombinePageImages(document.SaveToImages(ImageType.Bitmap)).Save(outputFile, ImageFormat.Png);
                     document.Close();
                 }
                 return (true, savedAttachments);
