@@ -15,7 +15,7 @@ namespace JW_Scheduler.DataConnection
         public static (string, List<Person>) ImportPublicSpeakersFromCSV(JWSchedulerDataObject JWSchedulerDataObject, PublicSpeakerCongregation selectedPublicSpeakerCongregation, string fileName)
         {
             string message = "";
-            PublicSpeakerCongregation selectedCongregation = null;
+            PublicSpeakerCongregation selectedCongregation = selectedPublicSpeakerCongregation;
             var newSpeakers = new List<Person>();
             try
             {
