@@ -389,6 +389,8 @@ namespace JW_Scheduler.DataConnection
                         removeSharingLogs: true,
                         removeSharedPersons: true);
 
+                    SharingStatusTypes removeSharedDataStatus = SharingStatus;
+
                     await db.Collection("c1").Document(GetCongregationIDHash(JWSchedulerDataObject.Congregation.ID))
                     .SetAsync(new Dictionary<string, object>
                         {
@@ -396,6 +398,12 @@ namespace JW_Scheduler.DataConnection
                             { "expiryDate", DateTime.Now.AddDays(DATA_EXPIRY_DAYS_SHARED_CONGREGATION).ToUniversalTime() },
                             { "deleted", true },
                         }, SetOptions.MergeAll);
+
+                    if (removeSharedDataStatus != SharingStatusTypes.Connected)
+                    {
+                        SharingStatus = removeSharedDataStatus;
+                        return;
+                    }
                 }
 
                 SharingStatus = SharingStatusTypes.Connected;
