@@ -9,10 +9,12 @@ namespace JW_Scheduler.Helpers
     {
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            int dayOffset = (int)values[0];
-            DateTime? shiftStart = (DateTime?)values[1];
-            DateTime? shiftEnd = (DateTime?)values[2];
-            JWSchedulerDataObject dataObject = (JWSchedulerDataObject)values[3];
+            if (!(values[0] is int dayOffset) || !(values[3] is JWSchedulerDataObject dataObject))
+            {
+                return string.Empty;
+            }
+            DateTime? shiftStart = values[1] as DateTime?;
+            DateTime? shiftEnd = values[2] as DateTime?;
 
             if (dayOffset < 0 || dayOffset > 6)
             {
