@@ -140,6 +140,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
 
         private async void ProcessCancelMyRequest()
         {
+            var selectedRequest = SelectedPublicSpeakerRequest;
             var request = new PublicSpeakerRequest()
             {
                 ID = SelectedPublicSpeakerRequest.ID,
@@ -166,15 +167,15 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
 
             if (SharingStatus == PublicSpeakerSharingStatus.Connected)
             {
-                var oldAssignment = JWSchedulerDataObject.Assignments.FirstOrDefault(x => x.Date.Date == SelectedPublicSpeakerRequest.DateRequested.Date && x.PersonID == SelectedPublicSpeakerRequest.PersonID && x.PublicSpeakerCongregationID == SelectedPublicSpeakerRequest.RequestedCongregationID && x.Type == AssignmentTypes.AwayPublicTalk && x.LanguageGroupID == -2);
+                var oldAssignment = JWSchedulerDataObject.Assignments.FirstOrDefault(x => x.Date.Date == selectedRequest.DateRequested.Date && x.PersonID == selectedRequest.PersonID && x.PublicSpeakerCongregationID == selectedRequest.RequestedCongregationID && x.Type == AssignmentTypes.AwayPublicTalk && x.LanguageGroupID == -2);
 
                 if (oldAssignment != null)
                 {
                     JWSchedulerDataObject.RemoveAssignment(oldAssignment.ID, false);
                 }
 
-                SelectedPublicSpeakerRequest.Status = PublicSpeakerRequestStatus.Cancelled;
-                SelectedPublicSpeakerRequest.Log = request.Log;
+                selectedRequest.Status = PublicSpeakerRequestStatus.Cancelled;
+                selectedRequest.Log = request.Log;
 
                 SelectedPublicSpeakerRequest = null;
 
