@@ -96,6 +96,8 @@ namespace JW_Scheduler.DataConnection
                                     person.Privilege = Privilege.PUB;
                                 else if (jPersons[i]["status"].ToString() == "Unbaptized Publisher")
                                     person.Privilege = Privilege.UBP;
+                                else if (jPersons[i]["status"].ToString().Contains("Pioneer"))
+                                    person.Privilege = Privilege.PUB;
 
                                 if (jPersons[i]["status"].ToString() == "Regular Pioneer")
                                     person.PioneerStatus = PioneerStatusTypes.RegularPioneer;
@@ -117,7 +119,7 @@ namespace JW_Scheduler.DataConnection
                                 person.DOB = DateTime.ParseExact(jPersons[i]["birth"].ToString(), "yyyy-MM-dd", CultureInfo.InvariantCulture);
                             if (jPersons[i]["firstmonth"] != null && !string.IsNullOrWhiteSpace(jPersons[i]["firstmonth"].ToString()))
                                 person.DateOfFirstMonth = DateTime.ParseExact(jPersons[i]["firstmonth"].ToString(), "yyyy-MM", CultureInfo.InvariantCulture);
-                            if (jPersons[i]["anointed"] != null && jPersons[i]["anointed"].ToString() == "true")
+                            if (jPersons[i]["anointed"] != null && string.Equals(jPersons[i]["anointed"].ToString(), "true", StringComparison.OrdinalIgnoreCase))
                                 person.Anointed = true;
                             if (jPersons[i]["address_id"] != null && !string.IsNullOrWhiteSpace(jPersons[i]["address_id"].ToString()))
                                 person.AddressID = (int)jPersons[i]["address_id"];
@@ -180,8 +182,8 @@ namespace JW_Scheduler.DataConnection
                         if (jAddresses[i]["id"] != null && !string.IsNullOrWhiteSpace(jAddresses[i]["id"].ToString()))
                             addressID = (int)jAddresses[i]["id"];
 
-                        var per = persons.FirstOrDefault(x => x.AddressID == addressID);
-                        if (per != null)
+                        var pers = persons.Where(x => x.AddressID == addressID).ToList();
+                        if (pers.Count > 0)
                         {
                             var address = "";
 
@@ -198,8 +200,11 @@ namespace JW_Scheduler.DataConnection
                             if (jAddresses[i]["country"] != null)
                                 address += " " + jAddresses[i]["country"].ToString();
 
-                            per.Address = address;
-                            per.AddressID = 0;
+                            foreach (var per in pers)
+                            {
+                                per.Address = address;
+                                per.AddressID = 0;
+                            }
                         }
                     }
 
@@ -481,6 +486,8 @@ namespace JW_Scheduler.DataConnection
                     {
                         var territoryID = (int)jTerritoryAssignments[i]["territory_id"];
                         var publisherID = (int)jTerritoryAssignments[i]["user_id"];
+                        if (deDuplicateIDs.ContainsKey(publisherID))
+                            publisherID = deDuplicateIDs[publisherID];
                         var territoryAssigmentStart = "";
                         if (jTerritoryAssignments[i]["start"] != null)
                             territoryAssigmentStart = (string)jTerritoryAssignments[i]["start"];
