@@ -476,9 +476,9 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                 table.Rows[10].Cells[2].Paragraphs[0].Text = pubfsravg3.ToString("0");
                 table.Rows[11].Cells[2].Paragraphs[0].Text = pubfsravg6.ToString("0");
                 table.Rows[12].Cells[2].Paragraphs[0].Text = pubfsravg12.ToString("0");
-                avghoursAP3 = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > recentCongregationFieldServiceReport.Date.AddMonths(-3).Date && x.Date.Date <= recentCongregationFieldServiceReport.Date).Average(x => x.SpecialPioneersHours + x.FieldMissionariesHours) / pubfsravg3;
-                avghoursAP6 = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > recentCongregationFieldServiceReport.Date.AddMonths(-6).Date && x.Date.Date <= recentCongregationFieldServiceReport.Date).Average(x => x.SpecialPioneersHours + x.FieldMissionariesHours) / pubfsravg6;
-                avghoursAP12 = JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > recentCongregationFieldServiceReport.Date.AddMonths(-12).Date && x.Date.Date <= recentCongregationFieldServiceReport.Date).Average(x => x.SpecialPioneersHours + x.FieldMissionariesHours) / pubfsravg12;
+                avghoursAP3 = pubfsravg3 > 0 ? JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > recentCongregationFieldServiceReport.Date.AddMonths(-3).Date && x.Date.Date <= recentCongregationFieldServiceReport.Date).Average(x => x.SpecialPioneersHours + x.FieldMissionariesHours) / pubfsravg3 : 0;
+                avghoursAP6 = pubfsravg6 > 0 ? JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > recentCongregationFieldServiceReport.Date.AddMonths(-6).Date && x.Date.Date <= recentCongregationFieldServiceReport.Date).Average(x => x.SpecialPioneersHours + x.FieldMissionariesHours) / pubfsravg6 : 0;
+                avghoursAP12 = pubfsravg12 > 0 ? JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date > recentCongregationFieldServiceReport.Date.AddMonths(-12).Date && x.Date.Date <= recentCongregationFieldServiceReport.Date).Average(x => x.SpecialPioneersHours + x.FieldMissionariesHours) / pubfsravg12 : 0;
                 TextRange textRange12 = table.Rows[10].Cells[3].Paragraphs[0].AppendText(avghoursAP3.ToString("0.0"));
                 textRange12.CharacterFormat.TextColor = GetTextColour(avghoursAP3, avghoursAP6);
                 textRange12.CharacterFormat.FontSize = 12f;
