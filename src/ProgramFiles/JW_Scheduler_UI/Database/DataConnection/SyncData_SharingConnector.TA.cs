@@ -114,7 +114,7 @@ namespace JW_Scheduler.DataConnection
                         sharingLog += CongregationSharingLogCreator.CreateSharingLogTerritoryAddress(JWSchedulerDataObject, (TerritoryAddress)item, true);
                     }
 
-                    if (addedList.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.TerritoryAddress1))
+                    if (addedList.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.TerritoryAddress2))
                     {
                         JWSchedulerDataObject.DataTimestamps.TerritoryAddresses2Timestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                         timestampsUpdated.TerritoryAddresses2Timestamp = JWSchedulerDataObject.DataTimestamps.TerritoryAddresses2Timestamp;
