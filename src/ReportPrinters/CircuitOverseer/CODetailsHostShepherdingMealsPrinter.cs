@@ -88,7 +88,7 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                     date += activity.Date.ToString(JWSchedulerDataObject.Settings.TimeFormat + " dddd, MMMM dd", JWSchedulerDataObject.CongregationLanguageCultureInfo);
 
                     string publisher = "";
-                    if (activity.COPartnersIDs.Count > 0)
+                    if (activity.PublisherID != 0)
                     {
                         publisher = JWSchedulerDataObject.GetPersonName(activity.PublisherID, nameFormat, "", false);
                     }
