@@ -302,6 +302,17 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                             }
                         }
                     }
+                    else if (groupsWithoutUnassigned.Count() <= 20)
+                    {
+                        table1 = doc.Sections[2].Tables[1] as Table;
+                        for (int i = 4; i > groupsWithoutUnassigned.Count() - 16; i--)
+                        {
+                            for (int o = 0; o < table1.Rows.Count; o++)
+                            {
+                                table1.Rows[o].Cells.RemoveAt(i - 1);
+                            }
+                        }
+                    }
                 }
                 else
                 {
