@@ -410,7 +410,15 @@ namespace JW_Scheduler.ReportPrinters.Duties
 
         void AddGroupOverseerAndAssistantFromDuty(Duty duty)
         {
-            var group = JWSchedulerDataObject.FieldServiceGroupsList.FirstOrDefault(x => x.ID == duty.UserID);
+            if (duty.AssignTo == ScheduleAssignToTypes.Person)
+            {
+                personsWithPart.Add($"{JWSchedulerDataObject.Congregation.ID}-{duty.UserID}");
+                return;
+            }
+
+            var group = duty.AssignTo == ScheduleAssignToTypes.FieldServiceGroup
+                ? JWSchedulerDataObject.FieldServiceGroupsList.FirstOrDefault(x => x.ID == duty.UserID)
+                : null;
 
             if (group is not null)
             {
