@@ -145,7 +145,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                         // save one file for each overseer
                         if (overseer is not null)
                         {
-                            outputFile = ProgramConstants.ATTACHMENTS_FOLDER + Helpers.HelperMethods.CleanFileName(overseer.ID + "_" + group.Name + " " + JWSchedulerDataObject.CongregationLanguageUI.EmergencyContactList) + Helpers.HelperMethods.GetAttachmentExtension(fileFormat);
+                            outputFile = ProgramConstants.ATTACHMENTS_FOLDER + Helpers.HelperMethods.CleanFileName(overseer.ID + "_" + group.Name + " " + JWSchedulerDataObject.CongregationLanguageUI.LastVisited) + Helpers.HelperMethods.GetAttachmentExtension(fileFormat);
 
                             switch (fileFormat)
                             {
