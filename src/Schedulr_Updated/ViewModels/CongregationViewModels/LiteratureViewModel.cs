@@ -377,9 +377,11 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
         {
             FreeTextSelected = !string.IsNullOrWhiteSpace(SelectedLiteratureRequest?.LiteratureItemFreeText);
 
+            RaisePropertyChanged(nameof(SelectedLiteratureRequestCategory));
+            UpdateLiteratureItemsInCategory(SelectedLiteratureRequest?.LiteratureItemCategory ?? 0);
+
             SelectedLiteratureRequestItemIndex = LiteratureItemsInCategory.FindIndex(x => x.ID == SelectedLiteratureRequest?.LiteratureItemID);
 
-            RaisePropertyChanged(nameof(SelectedLiteratureRequestCategory));
             RaisePropertyChanged(nameof(SelectedLiteratureRequestStatus));
         }
 
