@@ -890,6 +890,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
                 assignment.PersonID = SelectedPublicSpeaker.PersonID;
                 assignment.PublicSpeakerCongregationID = JWSchedulerDataObject.Congregation.ID;
                 assignment.OutlineNumber = number;
+                assignment.OutgoingTalkCongregationID = "";
                 assignment.VisitingCongregationName = OtherCongregationName;
             }
             assignment.Notes = Notes;
@@ -1090,7 +1091,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
         {
             SwapDatesDisplay.Clear();
             List<DateTime> swapDates = new List<DateTime>();
-            for (DateTime dateTime = PublicTalkAwaySchedule.FirstOrDefault().Date; dateTime < PublicTalkAwaySchedule.LastOrDefault().Date; dateTime = dateTime.AddDays(7.0))
+            for (DateTime dateTime = PublicTalkAwaySchedule.FirstOrDefault().Date; dateTime <= PublicTalkAwaySchedule.LastOrDefault().Date; dateTime = dateTime.AddDays(7.0))
             {
                 SwapDatesDisplay.Add(dateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat));
                 swapDates.Add(dateTime);
