@@ -877,28 +877,28 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
         {
             if (autoAssignCleaningType1U1 || autoAssignCleaningType1U2)
             {
-                foreach (Duty duty in JWSchedulerDataObject.DutiesList.Where(x => x.Date.Date >= date.Date && (x.Type == DutyTypes.CleaningType1U1 || x.Type == DutyTypes.CleaningType1U2)).ToList())
+                foreach (Duty duty in JWSchedulerDataObject.DutiesList.Where(x => x.Date.Date >= date.Date && ((autoAssignCleaningType1U1 && x.Type == DutyTypes.CleaningType1U1) || (autoAssignCleaningType1U2 && x.Type == DutyTypes.CleaningType1U2))).ToList())
                 {
                     JWSchedulerDataObject.DeleteDuty(duty.ID);
                 }
             }
             if (autoAssignCleaningType2U1 || autoAssignCleaningType2U2)
             {
-                foreach (Duty duty in JWSchedulerDataObject.DutiesList.Where(x => x.Date.Date >= date.Date && (x.Type == DutyTypes.CleaningType2U1 || x.Type == DutyTypes.CleaningType2U2)).ToList())
+                foreach (Duty duty in JWSchedulerDataObject.DutiesList.Where(x => x.Date.Date >= date.Date && ((autoAssignCleaningType2U1 && x.Type == DutyTypes.CleaningType2U1) || (autoAssignCleaningType2U2 && x.Type == DutyTypes.CleaningType2U2))).ToList())
                 {
                     JWSchedulerDataObject.DeleteDuty(duty.ID);
                 }
             }
             if (autoAssignCleaningType3U1 || autoAssignCleaningType3U2)
             {
-                foreach (Duty duty in JWSchedulerDataObject.DutiesList.Where(x => x.Date.Date >= date.Date && (x.Type == DutyTypes.CleaningType3U1 || x.Type == DutyTypes.CleaningType3U2)).ToList())
+                foreach (Duty duty in JWSchedulerDataObject.DutiesList.Where(x => x.Date.Date >= date.Date && ((autoAssignCleaningType3U1 && x.Type == DutyTypes.CleaningType3U1) || (autoAssignCleaningType3U2 && x.Type == DutyTypes.CleaningType3U2))).ToList())
                 {
                     JWSchedulerDataObject.DeleteDuty(duty.ID);
                 }
             }
             if (autoAssignCleaningType4U1 || autoAssignCleaningType4U2)
             {
-                foreach (Duty duty in JWSchedulerDataObject.DutiesList.Where(x => x.Date.Date >= date.Date && (x.Type == DutyTypes.CleaningType4U1 || x.Type == DutyTypes.CleaningType4U2)).ToList())
+                foreach (Duty duty in JWSchedulerDataObject.DutiesList.Where(x => x.Date.Date >= date.Date && ((autoAssignCleaningType4U1 && x.Type == DutyTypes.CleaningType4U1) || (autoAssignCleaningType4U2 && x.Type == DutyTypes.CleaningType4U2))).ToList())
                 {
                     JWSchedulerDataObject.DeleteDuty(duty.ID);
                 }
