@@ -127,7 +127,7 @@ namespace JW_Scheduler.DataConnection
                                 }
                                 else
                                 {
-                                    var existingTerritory = JWSchedulerDataObject.TerritoriesList.FirstOrDefault(x => x.Number == territoryNumber);
+                                    var existingTerritory = JWSchedulerDataObject.TerritoriesList.FirstOrDefault(x => x.Number == territoryNumber && x.Type == TerritoryTypes.Phone);
                                     if (existingTerritory != null)
                                         territory = existingTerritory;
                                     else
