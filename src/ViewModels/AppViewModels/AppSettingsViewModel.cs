@@ -405,6 +405,13 @@ namespace JW_Scheduler.ViewModels.AppViewModels
             {
                 for (DateTime weekDay = HelperMethods.GetNextWeekday(DateTime.Now.AddDays(-6), DayOfWeek.Monday); weekDay < DateTime.Now.AddMonths(4); weekDay = weekDay.AddDays(7))
                 {
+                    FieldServiceSchedule fieldServiceSchedule = JWSchedulerDataObject.FieldServiceSchedules.FirstOrDefault(x => x.Date.Date == weekDay.Date);
+                    if (fieldServiceSchedule != null)
+                    {
+                        fieldServiceSchedule.SendToApp = true;
+                        continue;
+                    }
+
                     JWSchedulerDataObject.FieldServiceSchedules.Add(new FieldServiceSchedule()
                     {
                         Date = weekDay,
