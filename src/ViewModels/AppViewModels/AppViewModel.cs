@@ -237,7 +237,7 @@ namespace JW_Scheduler.ViewModels.AppViewModels
 
         public async Task ProcessConnect(string congregationPIN)
         {
-            if (string.IsNullOrWhiteSpace(congregationPIN))
+            if (string.IsNullOrWhiteSpace(congregationPIN) && JWSchedulerDataObject.AppConnector != null)
             {
                 JWSchedulerDataObject.AppConnector.AppStatus = AppStatus.CodeIncorrect;
                 return;
@@ -272,10 +272,22 @@ namespace JW_Scheduler.ViewModels.AppViewModels
             }
             else
             {
-                JWSchedulerDataObject.AppConnector.AppStatus = AppStatus.Error;
-                JWSchedulerDataObject.AppConnector.ErrorMessage = "ProcessConnect() - AppConnector NULL. Please restart NW Scheduler and try again.";
+                ShowAppConnectorNullError();
                 return;
             }
+        }
+
+        private void ShowAppConnectorNullError()
+        {
+            Application.Current.Dispatcher.Invoke(new Action(() =>
+            {
+                CustomErrorSmallView custWindow = new CustomErrorSmallView("ProcessConnect() - AppConnector NULL. Please restart NW Scheduler and try again.", "")
+                {
+                    Owner = Application.Current.MainWindow,
+                    DataContext = this
+                };
+                custWindow.ShowDialog();
+            }));
         }
 
         public async Task InitialConnectReceiveImportData()
