@@ -449,9 +449,23 @@ namespace JW_Scheduler.ViewModels.CongregationSharingViewModels
         {
             return (JWSchedulerDataObject.ProgramStatus != ProgramStatusTypes.Loading && JWSchedulerDataObject.UserAccess != null && JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit);
         }
-        private void RestoreSharedPersonsFromAutomaticBackupExecuteAsync()
+        private async void RestoreSharedPersonsFromAutomaticBackupExecuteAsync()
         {
-            ProcessRestoreSharedPersonsFromAutomaticBackupAsync();
+            try
+            {
+                await ProcessRestoreSharedPersonsFromAutomaticBackupAsync();
+            }
+            catch (Exception ex)
+            {
+                IsProcessing = false;
+
+                CustomErrorCrashView customErrorCrashView = new CustomErrorCrashView("Error RestoreSharedPersonsFromAutomaticBackup() - " + ex.ToString())
+                {
+                    Owner = Application.Current.MainWindow,
+                    DataContext = this
+                };
+                customErrorCrashView.ShowDialog();
+            }
         }
         private async Task ProcessRestoreSharedPersonsFromAutomaticBackupAsync()
         {
