@@ -804,6 +804,13 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
                 JWSchedulerDataObject.DeleteFieldServiceGroup(SelectedFieldServiceGroup.ID);
                 SetFieldServiceGroupIndexes();
+                RaisePropertyChanged("SelectedFieldServiceGroup1");
+                RaisePropertyChanged("SelectedFieldServiceGroup2");
+                RaisePropertyChanged("SelectedFieldServiceGroup3");
+                RaisePropertyChanged("SelectedFieldServiceGroup4");
+                RaisePropertyChanged("SelectedFieldServiceGroup5");
+                RaisePropertyChanged("SelectedFieldServiceGroup6");
+                RefreshAllFieldServiceGroupPersons();
             }
         }
 
