@@ -338,7 +338,15 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
             if (dialog.ShowDialog() == true)
             {
-                File.WriteAllText(dialog.FileName, log);
+                try
+                {
+                    File.WriteAllText(dialog.FileName, log);
+                }
+                catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+                {
+                    new CustomErrorMediumView(JWSchedulerDataObject.ProgramUI.Error, ex is IOException ? JWSchedulerDataObject.ProgramUI.FileCurrentlyOpenPleaseClose : ex.Message) { Owner = Application.Current.MainWindow, DataContext = this }.ShowDialog();
+                    return;
+                }
                 if (new CustomQuestionMediumView(JWSchedulerDataObject.ProgramUI.LogFileSavedSuccessfully, JWSchedulerDataObject.ProgramUI.OpenNow) { Owner = Application.Current.MainWindow, DataContext = this }.ShowDialog() == true)
                 {
                     Process proc = new Process();
