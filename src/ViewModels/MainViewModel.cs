@@ -160,7 +160,7 @@ namespace JW_Scheduler.ViewModels
             }
         }
 
-        private void OpenCongregationFromSharingExecute()
+        private async void OpenCongregationFromSharingExecute()
         {
             // Check if data already exists.
             if (JWSchedulerDataObject.Congregation != null)
@@ -179,7 +179,7 @@ namespace JW_Scheduler.ViewModels
                 }
             }
 
-            JWSchedulerDataObject.ClearCurrentDataAsync(true);
+            await JWSchedulerDataObject.ClearCurrentDataAsync(true);
 
             // Connector settings.
             JWSchedulerDataObject.SharingConnector.SharingStatus = SharingStatusTypes.NotConnected;
