@@ -508,7 +508,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                 return "";
             }
 
-            DateTime overdueDate = DateTime.Now.AddMonths(-JWSchedulerDataObject.CongregationTerritory.TerritoriesOverduePeriod + 1);
+            DateTime overdueDate = DateTime.Now.AddMonths(-JWSchedulerDataObject.CongregationTerritory.TerritoriesOverduePeriod);
             List<string> lines = new List<string>();
             foreach (TerritoryAssignment territoryAssignment in JWSchedulerDataObject.TerritoryAssignmentsList.Where(x => x.DateAssigned is not null && x.DateCompleted is null && x.DateAssigned < overdueDate).OrderBy(x => x.DateAssigned))
             {
