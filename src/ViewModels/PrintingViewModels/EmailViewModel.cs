@@ -28,7 +28,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
             /////// Missing Person Information
 
             Person? groupOverseer = JWSchedulerDataObject.PersonsList.FirstOrDefault(x => x.ID == personID);
-            if (groupOverseer.GroupResponsibility is GroupResponsibilities.Overseer || groupOverseer.GroupResponsibility is GroupResponsibilities.Assistant)
+            if (groupOverseer is not null && (groupOverseer.GroupResponsibility is GroupResponsibilities.Overseer || groupOverseer.GroupResponsibility is GroupResponsibilities.Assistant))
             {
                 FieldServiceGroup? fieldServiceGroup = JWSchedulerDataObject.FieldServiceGroupsList.FirstOrDefault(x => x.ID == groupOverseer.FieldServiceGroupID);
                 if (fieldServiceGroup is not null)
@@ -290,7 +290,16 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
             // Duties
             foreach (var duty in JWSchedulerDataObject.DutiesList.Where(x => x.Date.Date >= startDate.Date && x.Date.Date <= endDate.Date && x.Type is DutyTypes.WeekendMeeting))
             {
-                if (!personsWithDuties.Any(x => x.PersonID == duty.UserID))
+                if (duty.AssignTo is ScheduleAssignToTypes.FieldServiceGroup)
+                {
+                    Person? groupOverseer = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.FieldServiceGroupID == duty.UserID && x.GroupResponsibility is GroupResponsibilities.Overseer);
+                    Person? overseer = groupOverseer is null ? null : JWSchedulerDataObject.EmailToPersonsAssignFilter.FirstOrDefault(x => x.PersonID == groupOverseer.PersonID);
+                    if (overseer is not null && !personsWithDuties.Any(x => x.PersonID == overseer.PersonID))
+                    {
+                        personsWithDuties.Add(overseer);
+                    }
+                }
+                else if (duty.AssignTo is ScheduleAssignToTypes.Person && !personsWithDuties.Any(x => x.PersonID == duty.UserID))
                 {
                     Person? person = JWSchedulerDataObject.EmailToPersonsAssignFilter.FirstOrDefault(x => x.PersonID == duty.UserID);
                     if (person is not null)
