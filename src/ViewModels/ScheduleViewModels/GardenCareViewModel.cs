@@ -505,7 +505,11 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
 
         private void ClearFutureAssignments(DateTime date)
         {
-            foreach (Duty duty in JWSchedulerDataObject.DutiesList.Where(x => x.Date.Date >= date.Date && HelperMethods.IsGardenCareDuty(x.Type)).ToList())
+            foreach (Duty duty in JWSchedulerDataObject.DutiesList.Where(x => x.Date.Date >= date.Date && HelperMethods.IsGardenCareDuty(x.Type)
+                                                                                && ((x.Type == DutyTypes.GardenCareType1U1 && AutoAssignGardenCareType1U1)
+                                                                                    || (x.Type == DutyTypes.GardenCareType1U2 && AutoAssignGardenCareType1U2)
+                                                                                    || (x.Type == DutyTypes.GardenCareType2U1 && AutoAssignGardenCareType2U1)
+                                                                                    || (x.Type == DutyTypes.GardenCareType2U2 && AutoAssignGardenCareType2U2))).ToList())
             {
                 JWSchedulerDataObject.DeleteDuty(duty.ID);
             }
@@ -568,6 +572,11 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
         private bool HasUserChanged(Duty duty)
         {
             if (duty == null)
+            {
+                return true;
+            }
+
+            if (duty.AssignTo != SelectedAssignToType)
             {
                 return true;
             }
@@ -703,6 +712,11 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
                 SetExistingSelectedUser(existingDuty);
             }
 
+            if (SelectedAssignToType == ScheduleAssignToTypes.Congregation)
+            {
+                SelectedNeighborCongregation = new PublicSpeakerCongregation { ID = JWSchedulerDataObject.Congregation.ID };
+            }
+
             Window window = new GardenCareSelectUserView { Owner = Application.Current.MainWindow, DataContext = this };
 
             if (window.ShowDialog() == true)
@@ -752,6 +766,11 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
                 SetExistingSelectedUser(existingDuty);
             }
 
+            if (SelectedAssignToType == ScheduleAssignToTypes.Congregation)
+            {
+                SelectedNeighborCongregation = new PublicSpeakerCongregation { ID = JWSchedulerDataObject.Congregation.ID };
+            }
+
             Window window = new GardenCareSelectUserView { Owner = Application.Current.MainWindow, DataContext = this };
 
             if (window.ShowDialog() == true)
@@ -799,6 +818,11 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
             {
                 SelectedAssignToTypeIndex = (int)existingDuty.AssignTo;
                 SetExistingSelectedUser(existingDuty);
+            }
+
+            if (SelectedAssignToType == ScheduleAssignToTypes.Congregation)
+            {
+                SelectedNeighborCongregation = new PublicSpeakerCongregation { ID = JWSchedulerDataObject.Congregation.ID };
             }
 
             Window window = new GardenCareSelectUserView { Owner = Application.Current.MainWindow, DataContext = this };
