@@ -564,7 +564,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
 
             if (SelectedTerritory.Type == TerritoryTypes.InPerson || SelectedTerritory.Type == TerritoryTypes.Business)
             {
-                if (String.IsNullOrWhiteSpace(SelectedTerritory.MapPolygon))
+                if (String.IsNullOrWhiteSpace(SelectedTerritory.MapPolygon) && String.IsNullOrWhiteSpace(SelectedTerritory.GeoJson))
                 {
                     Application.Current.Dispatcher.Invoke((Action)delegate
                     {
