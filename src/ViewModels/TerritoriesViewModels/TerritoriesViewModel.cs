@@ -541,7 +541,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
                         name = date.ToString("MMM");
                     }
 
-                    var value = territoriesCompleted.Count(x => x.DateCompleted.Value.Month == date.Month);
+                    var value = territoriesCompleted.Count(x => x.DateCompleted.Value.Month == date.Month && x.DateCompleted.Value.Year == date.Year);
 
                     item = new ChartModel()
                     {
