@@ -126,7 +126,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
                 string publicTalkAssignmentCongregation = "";
 
                 PublicSpeakerRequestStatuses publicSpeakerSharingRequestStatus = PublicSpeakerRequestStatuses.NotRequested;
-                PublicSpeakerRequest publicSpeakerSharingRequest = JWSchedulerDataObject.PublicSpeakerRequestsList.FirstOrDefault(x => x.Date.Date == date.Date);
+                PublicSpeakerRequest publicSpeakerSharingRequest = JWSchedulerDataObject.PublicSpeakerRequestsList.FirstOrDefault(x => x.RequestedCongregationID != JWSchedulerDataObject.Congregation.ID && x.RequestedDates.Any(y => y.Date == date.Date));
 
                 if (publicSpeakerSharingRequest != null)
                 {
