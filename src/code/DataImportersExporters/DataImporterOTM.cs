@@ -150,10 +150,13 @@ namespace JW_Scheduler.DataImportersExporters
                     {
                         log += " - Updating existing Territory: " + category + "-" + territory.Number + ", Boundary: " + boundarystatus + Environment.NewLine;
 
-                        existingTerritory.GeoJson = territory.GeoJson;
-                        existingTerritory.MapPolygon = territory.MapPolygon;
-                        existingTerritory.CenterLatitude = territory.CenterLatitude;
-                        existingTerritory.CenterLongitude = territory.CenterLongitude;
+                        if (!string.IsNullOrWhiteSpace(territory.MapPolygon))
+                        {
+                            existingTerritory.GeoJson = territory.GeoJson;
+                            existingTerritory.MapPolygon = territory.MapPolygon;
+                            existingTerritory.CenterLatitude = territory.CenterLatitude;
+                            existingTerritory.CenterLongitude = territory.CenterLongitude;
+                        }
 
                         existingTerritory.CustomNotes1 = territory.CustomNotes1;
                     }
@@ -437,7 +440,8 @@ namespace JW_Scheduler.DataImportersExporters
                                     State = state,
 
                                     Name = name,
-                                    Phone = phone
+                                    Phone = phone,
+                                    Notes = notes
                                 };
 
                                 log += "Territory: " + JWSchedulerDataObject.GetTerritoryCodeAndName(0, territory) + ", Adding Address: " + newAddress.LogAddress + Environment.NewLine;
