@@ -149,13 +149,18 @@ namespace JW_Scheduler.ReportPrinters.Maintenance
 
                 foreach (FieldServiceGroup fieldServiceGroup in JWSchedulerDataObject.FieldServiceGroupsList)
                 {
-                    IEnumerable<Duty> personMaintenanceDuties = JWSchedulerDataObject.DutiesList.Where(x => x.UserID == fieldServiceGroup.ID && HelperMethods.IsMaintenanceDuty(x.Type) && x.Date.Date >= startMonth.Date.Date && x.Date.Date < endMonth.Date.AddMonths(1).Date);
+                    IEnumerable<Duty> personMaintenanceDuties = JWSchedulerDataObject.DutiesList.Where(x => x.AssignTo == ScheduleAssignToTypes.FieldServiceGroup && x.UserID == fieldServiceGroup.ID && HelperMethods.IsMaintenanceDuty(x.Type) && x.Date.Date >= startMonth.Date.Date && x.Date.Date < endMonth.Date.AddMonths(1).Date);
 
                     if (personMaintenanceDuties.Count() != 0)
                     {
                         if (sendIndividually)
                         {
                             document.LoadFromFile(templateFilePath);
+
+                            style = new ParagraphStyle(document);
+                            style.Name = "FontStyle";
+                            style.CharacterFormat.FontSize = 9f;
+                            document.Styles.Add(style);
 
                             firstTime = true;
                         }
@@ -228,7 +233,7 @@ namespace JW_Scheduler.ReportPrinters.Maintenance
 
                     foreach (OtherGroup otherGroup in JWSchedulerDataObject.OtherGroupsList)
                     {
-                        IEnumerable<Duty> maintenanceDuties = JWSchedulerDataObject.DutiesList.Where(x => x.UserID == otherGroup.ID && HelperMethods.IsMaintenanceDuty(x.Type) && x.Date.Date >= startMonth.Date.Date && x.Date.Date < endMonth.Date.AddMonths(1).Date);
+                        IEnumerable<Duty> maintenanceDuties = JWSchedulerDataObject.DutiesList.Where(x => x.AssignTo == ScheduleAssignToTypes.OtherGroup && x.UserID == otherGroup.ID && HelperMethods.IsMaintenanceDuty(x.Type) && x.Date.Date >= startMonth.Date.Date && x.Date.Date < endMonth.Date.AddMonths(1).Date);
 
                         if (maintenanceDuties.Count() != 0)
                         {
