@@ -78,7 +78,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                     float? totalHours = publisherReportsList.Sum(x => x.Hours);
                     int? totalCredit = publisherReportsList.Sum(x => x.Credit);
                     float? total = totalHours + totalCredit;
-                    double average = (float)(total / (float)countOfMonths);
+                    double average = countOfMonths > 0 ? (float)(total / (float)countOfMonths) : 0;
                     string averageStr = "";
                     float requiredHoursForTheYear = countOfMonthsOfServiceYear * 50;
                     float? remainHoursForTheYear = requiredHoursForTheYear - total;
