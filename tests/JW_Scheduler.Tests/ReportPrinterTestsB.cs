@@ -188,6 +188,51 @@ namespace JW_Scheduler.Tests
             }
         }
 
+        [Fact]
+        public void PublishersFieldServiceSummary_NotSeparatedByGroup_ListsTheInactivePublishers()
+        {
+            var data = CreateDataObject();
+            data.FieldServiceGroups = new ObservableCollection<FieldServiceGroup> { new FieldServiceGroup { ID = 1, Name = "Group North" } };
+            data.Persons = new ObservableCollection<Person>
+            {
+                new Person { PersonID = 1, FirstName = "Anna", LastName = "Berg", Privilege = Privilege.PUB, FieldServiceGroupID = 1 },
+                new Person { PersonID = 2, FirstName = "Olof", LastName = "Holm", Privilege = Privilege.PUB, FieldServiceGroupID = 1, Active = false, LastPublisherRecordServiceYear = 2022 }
+            };
+            data.CongregationLanguageUI.Inactive = "Inactive";
+
+            string output = Path.Combine(folder, "PublishersSummaryOut.docx");
+            var (success, _) = ((bool, List<string>))Save("JW_Scheduler.ReportPrinters.Secretary.PublishersFieldServiceSummaryPrinter", data,
+                new Month { Date = new DateTime(2024, 3, 1) }, new List<Person> { data.Persons[0] }, "All groups - Publishers", false, false,
+                NameFormats.FirstLastName, TestData.ShippedTemplate("PublishersFieldServiceSummary"), output, ReportFileFormats.Word);
+
+            Assert.True(success);
+            Assert.Contains(Squeeze("Inactive: Olof Holm (2022)"), WordText(output));
+        }
+
+        [Fact]
+        public void RegularPioneerHours_PioneerAppointedThisMonth_PrintsAZeroAverage()
+        {
+            var data = CreateDataObject();
+            DateTime thisMonth = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
+            data.Persons = new ObservableCollection<Person>
+            {
+                new Person { PersonID = 1, FirstName = "Lena", LastName = "Holm", Privilege = Privilege.PUB, PioneerStatus = PioneerStatusTypes.RegularPioneer, DateOfRP = thisMonth }
+            };
+            Type yearType = typeof(JWSchedulerDataObject).Assembly.GetType("JW_Scheduler.Models.Year", true);
+            object serviceYear = Activator.CreateInstance(yearType, true);
+            yearType.GetProperty("Number").SetValue(serviceYear, thisMonth.Month >= 9 ? thisMonth.Year + 1 : thisMonth.Year);
+
+            string output = Path.Combine(folder, "RegularPioneerHoursOut.docx");
+            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Secretary.RegularPioneerHoursPrinter", data,
+                serviceYear, NameFormats.FirstLastName, TestData.ShippedTemplate("RegularPioneerHours"), output, ReportFileFormats.Word));
+
+            using (WordprocessingDocument document = WordprocessingDocument.Open(output, false))
+            {
+                W.TableRow row = document.MainDocumentPart.Document.Body.Elements<W.Table>().ElementAt(1).Elements<W.TableRow>().ElementAt(1);
+                Assert.Equal("0.0", RowText(row).Split('|')[5]);
+            }
+        }
+
         #region Helpers
 
         /// <summary>Makes the internal printer with the data object and calls its SaveSchedule.</summary>
