@@ -293,6 +293,39 @@ namespace JW_Scheduler.Tests
             }
         }
 
+        [Fact]
+        public void MaintenanceDutiesByPerson_APersonsDuty_IsNotListedUnderTheGroupWithTheSameID()
+        {
+            var data = CreateDataObject();
+            data.CongregationLanguageUI.MaintenanceDutiesByPerson = "Maintenance duties by person";
+            data.Persons = new ObservableCollection<Person> { new Person { PersonID = 1, FirstName = "Anna", LastName = "Berg", FieldServiceGroupID = 2 } };
+            data.FieldServiceGroups = new ObservableCollection<FieldServiceGroup>
+            {
+                new FieldServiceGroup { ID = 1, Name = "Group North" },
+                new FieldServiceGroup { ID = 2, Name = "Group South" }
+            };
+            data.MaintenanceTaskCategories = new ObservableCollection<MaintenanceTaskCategory> { new MaintenanceTaskCategory { ID = 1, Name = "Building" } };
+            data.MaintenanceTasks = new ObservableCollection<MaintenanceTask> { new MaintenanceTask { ID = 11, CategoryID = 1, Name = "Roof" } };
+            data.Duties = new ObservableCollection<Duty>
+            {
+                new Duty { ID = 1, Date = new DateTime(2024, 2, 1), MaintenanceTaskID = 11, AssignTo = ScheduleAssignToTypes.Person, UserID = 1, Type = DutyTypes.MaintenanceTaskU1 }
+            };
+
+            string output = Path.Combine(folder, "MaintenanceDutiesByPersonOut.docx");
+            var (success, _) = ((bool, List<string>))Save("JW_Scheduler.ReportPrinters.Maintenance.MaintenanceDutiesByPersonPrinter", data,
+                new Month { Date = new DateTime(2024, 1, 1) }, new Month { Date = new DateTime(2024, 3, 1) }, false, NameFormats.FirstLastName,
+                TestData.ShippedTemplate("MaintenanceDutiesByPerson"), output, ReportFileFormats.Word);
+
+            Assert.True(success);
+            using (WordprocessingDocument document = WordprocessingDocument.Open(output, false))
+            {
+                string text = document.MainDocumentPart.Document.Body.InnerText;
+                Assert.Contains("Anna Berg", text);
+                Assert.Contains("Building Roof", text);
+                Assert.DoesNotContain("Group North", text);
+            }
+        }
+
         #region Helpers
 
         private static object Save(string printerType, JWSchedulerDataObject data, params object[] arguments)
