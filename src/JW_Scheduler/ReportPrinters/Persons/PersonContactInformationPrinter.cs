@@ -269,7 +269,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                         {
                             if (groupOverseer != null)
                             {
-                                var overseerAttachmentFileName = HelperMethods.CleanFileName(groupOverseer.ID + "_" + group.Name + " " + JWSchedulerDataObject.CongregationLanguageUI.EmergencyContactList) + HelperMethods.GetAttachmentExtension(fileFormat);
+                                var overseerAttachmentFileName = HelperMethods.CleanFileName(groupOverseer.ID + "_" + group.Name + " " + JWSchedulerDataObject.CongregationLanguageUI.PersonContactInformation) + HelperMethods.GetAttachmentExtension(fileFormat);
                                 outputFile = ProgramConstants.ATTACHMENTS_FOLDER + overseerAttachmentFileName;
 
                                 if (fileFormat == ReportFileFormats.Word)
