@@ -78,6 +78,8 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
 
                     if (territory.AreaID != 0)
                         document.Replace("<AREA" + cardOnPage + ">", JWSchedulerDataObject.GetTerritoryAreaName(territory.AreaID), true, true);
+                    else
+                        document.Replace("<AREA" + cardOnPage + ">", "", true, true);
 
                     string categoryName = JWSchedulerDataObject.GetTerritoryCategoryName(territory.CategoryID);
                     document.Replace("<CATEGORY" + cardOnPage + ">", categoryName, true, true);
