@@ -77,6 +77,8 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
 
                     if (territory.AreaID != 0)
                         templateDocument.Replace("<AREA>", JWSchedulerDataObject.GetTerritoryAreaName(territory.AreaID), true, true);
+                    else
+                        templateDocument.Replace("<AREA>", "", true, true);
 
                     Table table1;
                     table1 = templateDocument.Sections[ctr].Tables[2] as Table;
