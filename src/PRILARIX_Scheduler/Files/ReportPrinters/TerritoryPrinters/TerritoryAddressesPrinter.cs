@@ -77,6 +77,10 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
 						{
 							templateDocument.Replace("<CUSTOM1_TEXT>", territory.CustomNotes1, true, true);
 						}
+						else
+						{
+							templateDocument.Replace("<CUSTOM1_TEXT>", "", true, true);
+						}
 					}
 
 					if (includeTerritoryCardsNotes2 && !string.IsNullOrWhiteSpace(JWSchedulerDataObject.CongregationTerritory.CustomTerritoryNotes2))
@@ -85,6 +89,10 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
 						if (!string.IsNullOrWhiteSpace(territory.CustomNotes2))
 						{
 							templateDocument.Replace("<CUSTOM2_TEXT>", territory.CustomNotes2, true, true);
+						}
+						else
+						{
+							templateDocument.Replace("<CUSTOM2_TEXT>", "", true, true);
 						}
 					}
 
@@ -96,6 +104,10 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
 					if (territory.AreaID != 0)
 					{
 						templateDocument.Replace("<AREA>", JWSchedulerDataObject.GetTerritoryAreaName(territory.AreaID), true, true);
+					}
+					else
+					{
+						templateDocument.Replace("<AREA>", "", true, true);
 					}
 
 					if (territory.CategoryID != 0)
