@@ -118,7 +118,7 @@ namespace JW_Scheduler.Tests
             dataObject.Congregation.ID = "cong-1";
             string file = WriteFile("khs.csv",
                 "firstlast,address,home_phone,mobile_phone,e_mail,e,ms,yrs_baptized,group_overseer\n" +
-                "Berg Karl,\"1 Main St, Town\",555-1,555-2,karl@example.org,X,,20,Group A\n" +
+                "Karl Berg,\"1 Main St, Town\",555-1,555-2,karl@example.org,X,,20,Group A\n" +
                 "Ek Jonas,,,,,,X,5,Group B\n" +
                 "Lind Maria,,,,,,,0,Group A\n" +
                 "Nord Eva,,,,,,,12,\n");
