@@ -109,6 +109,67 @@ namespace JW_Scheduler.Tests
             Assert.False(talk2.Confirmed);
         }
 
+        [Fact]
+        public void MaintenanceAssignmentsCsv_ReadsAssignToAndCompletedColumns()
+        {
+            var dataObject = CreateDataObject();
+            dataObject.MaintenanceTaskCategories.Add(new MaintenanceTaskCategory { ID = 4, Name = "Hall" });
+            var task = new MaintenanceTask { ID = 7, CategoryID = 4, Name = "Windows" };
+            dataObject.MaintenanceTasks.Add(task);
+            dataObject.FieldServiceGroups.Add(new FieldServiceGroup { ID = 3, Name = "North" });
+            string file = WriteFile("maintenance.csv",
+                "date,congregation,name,assignto,type,maintenancetaskname,maintenancetaskcategory,completed\n" +
+                "202403,Central,North,FieldServiceGroup,MaintenanceTaskU2,Windows,Hall,True\n");
+
+            var (message, duties) = ((string, List<Duty>))CallStatic("JW_Scheduler.DataConnection.DataImporterCSV", "ImportMaintenanceAssignmentsFromCSV", file, dataObject);
+
+            Assert.True(message == "", message);
+            Duty duty = Assert.Single(duties);
+            Assert.Equal(new DateTime(2024, 3, 1), duty.Date);
+            Assert.Equal(ScheduleAssignToTypes.FieldServiceGroup, duty.AssignTo);
+            Assert.Equal(3, duty.UserID);
+            Assert.Equal(DutyTypes.MaintenanceTaskU2, duty.Type);
+            Assert.Equal(7, duty.MaintenanceTaskID);
+            Assert.Contains(new DateTime(2024, 3, 1), task.DatesCompleted);
+        }
+
+        [Fact]
+        public void PublicSpeakersCsv_IntoTheChosenNeighborCongregation()
+        {
+            var dataObject = CreateDataObject();
+            var congregation = new PublicSpeakerCongregation { ID = "N1", Name = "North" };
+            string file = WriteFile("speakers.csv",
+                "firstname,lastname,privilege\n" +
+                "Karl,Berg,MS\n");
+
+            var (message, speakers) = ((string, List<Person>))CallStatic("JW_Scheduler.DataConnection.DataImporterCSV", "ImportPublicSpeakersFromCSV", dataObject, congregation, file);
+
+            Assert.Equal("", message);
+            Person speaker = Assert.Single(speakers);
+            Assert.Equal("N1", speaker.CongregationID);
+            Assert.Equal("Karl", speaker.FirstName);
+            Assert.Equal(Privilege.MS, speaker.Privilege);
+        }
+
+        [Fact]
+        public void TerritoriesCsv_ReimportWithoutLinkNotesAndTypeColumns_KeepsThoseOfTheExistingTerritory()
+        {
+            var dataObject = CreateDataObject();
+            dataObject.TerritoryAreas.Add(new TerritoryArea { ID = 2, Name = "" });
+            var territory = new Territory { ID = 9, Number = 5, Type = TerritoryTypes.Business, Link1 = "https://map/5", CustomNotes1 = "Gate code 12", CustomNotes2 = "No calls at 3" };
+            dataObject.Territories.Add(territory);
+            string file = WriteFile("territories.csv",
+                "number,suffix\n" +
+                "5,\n");
+
+            CallStatic("JW_Scheduler.DataConnection.DataImporterCSV", "ImportTerritoriesFromCSV", file, dataObject);
+
+            Assert.Equal(TerritoryTypes.Business, territory.Type);
+            Assert.Equal("https://map/5", territory.Link1);
+            Assert.Equal("Gate code 12", territory.CustomNotes1);
+            Assert.Equal("No calls at 3", territory.CustomNotes2);
+        }
+
         // ---------- KHS (standard export) ----------
 
         [Fact]
