@@ -1671,7 +1671,7 @@ namespace JW_Scheduler.DataConnection
                                             publicSpeakerCongregationExisting.ImportID = publicSpeakerCongregationKHS.congregation_id;
                                             foreach (PublicSpeakerKHS publicSpeakerKHS in publicSpeakerCongregationKHS.speakers)
                                             {
-                                                Person publicSpeakerExisting = JWSchedulerDataObject.PublicSpeakersList.FirstOrDefault(x => (x.CongregationID == publicSpeakerCongregationExisting.ID || publicSpeakerKHS.congregation_id == publicSpeakerCongregationExisting.ImportID) && (x.ImportSpeakerID == publicSpeakerKHS.speaker_id || (x.FirstName.Trim().ToUpper() == publicSpeakerKHS.firstname.Trim().ToUpper() && x.LastName.Trim().ToUpper() == publicSpeakerKHS.lastname.Trim().ToUpper())));
+                                                Person publicSpeakerExisting = JWSchedulerDataObject.PublicSpeakersList.FirstOrDefault(x => (x.CongregationID == publicSpeakerCongregationExisting.ID) && (x.ImportSpeakerID == publicSpeakerKHS.speaker_id || (x.FirstName.Trim().ToUpper() == publicSpeakerKHS.firstname.Trim().ToUpper() && x.LastName.Trim().ToUpper() == publicSpeakerKHS.lastname.Trim().ToUpper())));
                                                 if (publicSpeakerExisting != null)
                                                 {
                                                     publicSpeakerExisting.ImportSpeakerID = publicSpeakerKHS.speaker_id;
