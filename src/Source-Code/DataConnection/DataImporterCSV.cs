@@ -103,6 +103,7 @@ namespace JW_Scheduler.DataConnection
                         if (HelperMethods.HasProperty(record, "territorynumber"))
                             int.TryParse(record.territorynumber, out territoryNumber);
 
+                        TerritoryCategory existingCategory = null;
                         if (territory == null)
                         {
                             if (territoryID > 0)
@@ -116,7 +117,7 @@ namespace JW_Scheduler.DataConnection
 
                             if (territory == null)
                             {
-                                var existingCategory = JWSchedulerDataObject.TerritoryCategoriesList.FirstOrDefault(x => (!string.IsNullOrWhiteSpace(territoryCategoryName) && x.Name == territoryCategoryName) || (!string.IsNullOrWhiteSpace(territoryCategoryCode) && x.Code == territoryCategoryCode));
+                                existingCategory = JWSchedulerDataObject.TerritoryCategoriesList.FirstOrDefault(x => (!string.IsNullOrWhiteSpace(territoryCategoryName) && x.Name == territoryCategoryName) || (!string.IsNullOrWhiteSpace(territoryCategoryCode) && x.Code == territoryCategoryCode));
                                 if (existingCategory != null)
                                 {
                                     var existingTerritory = JWSchedulerDataObject.TerritoriesList.FirstOrDefault(x => x.Number == territoryNumber && x.CategoryID == existingCategory.ID);
@@ -145,6 +146,7 @@ namespace JW_Scheduler.DataConnection
                                     {
                                         ID = JWSchedulerDataObject.TerritoriesNextID(),
                                         Number = territoryNumber,
+                                        CategoryID = existingCategory != null ? existingCategory.ID : 0,
                                         Type = TerritoryTypes.Phone
                                     };
                                     JWSchedulerDataObject.AddUpdateTerritory(territory, false);
