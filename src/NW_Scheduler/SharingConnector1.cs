@@ -56,7 +56,7 @@ namespace JW_Scheduler.DataConnection
                     }
                     else
                     {
-                        return (false, ProgramConstants.UNABLE_TO_DECRYPT + "|" + JWSchedulerDataObject.Settings.SharingServerRegion.ToString() + "|" + _congregationID + "|" + JWSchedulerDataObject.Config.SC_CODE + "|" + "***");
+                        return (false, ProgramConstants.UNABLE_TO_DECRYPT + "|" + JWSchedulerDataObject.Settings.SharingServerRegion.ToString() + "|" + _congregationID);
                     }
                 }
                 else
