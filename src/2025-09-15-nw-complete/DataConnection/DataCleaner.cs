@@ -933,7 +933,7 @@ namespace JW_Scheduler.DataConnection
                 else
                 {
                     // Duplicate Assignments (excluding Away Public Talks, who do not have a set date)
-                    if (HelperMethods.IsAssignmentWeekend(assignment.Type) || assignment.Type == AssignmentTypes.LocalPublicTalk)
+                    if ((HelperMethods.IsAssignmentWeekend(assignment.Type) || assignment.Type == AssignmentTypes.LocalPublicTalk) && JWSchedulerDataObject.AssignmentsList.Any(x => x.ID == assignment.ID))
                     {
                         if (assignment.Type != AssignmentTypes.AwayPublicTalk)
                         {
@@ -952,7 +952,7 @@ namespace JW_Scheduler.DataConnection
                     }
 
                     // Duplicate Away Public Talks
-                    if (assignment.Type == AssignmentTypes.AwayPublicTalk)
+                    if (assignment.Type == AssignmentTypes.AwayPublicTalk && JWSchedulerDataObject.AssignmentsList.Any(x => x.ID == assignment.ID))
                     {
                         foreach (Assignment duplicatePAssignment in JWSchedulerDataObject.AssignmentsList.Where(x => x.Date.Date == assignment.Date.Date &&
                                                                                                                      x.Type == AssignmentTypes.AwayPublicTalk &&
