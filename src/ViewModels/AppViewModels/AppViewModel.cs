@@ -387,6 +387,13 @@ namespace JW_Scheduler.ViewModels.AppViewModels
             {
                 for (DateTime day = HelperMethods.GetNextWeekday(DateTime.Now.AddDays(-6), DayOfWeek.Monday); day < DateTime.Now.AddMonths(ProgramConstants.MONTHS_TO_SEND_FIELD_SERVICE_SCHEDULE); day = day.AddDays(7))
                 {
+                    FieldServiceSchedule fieldServiceSchedule = JWSchedulerDataObject.FieldServiceSchedules.FirstOrDefault(x => x.Date.Date == day.Date);
+                    if (fieldServiceSchedule != null)
+                    {
+                        fieldServiceSchedule.SendToApp = true;
+                        continue;
+                    }
+
                     JWSchedulerDataObject.FieldServiceSchedules.Add(new FieldServiceSchedule()
                     {
                         Date = day,
