@@ -271,6 +271,10 @@ namespace JW_Scheduler.DataConnection
 
                                 UpdateCongregationExpiryDateAsync();
                             }
+                            else if (db == null)
+                            {
+                                sharingStatuResult = SharingStatus;
+                            }
                         }
 
                         SharingStatus = sharingStatuResult;
