@@ -642,6 +642,7 @@ namespace JW_Scheduler.DataConnection
                         SharingStatus = SharingStatusTypes.ConnectionError;
                         ErrorMessage = "SyncSharedData Rpc Error: " + e.ToString();
                     }
+                    return;
                 }
                 catch (Exception e)
                 {
@@ -654,6 +655,7 @@ namespace JW_Scheduler.DataConnection
                         SharingStatus = SharingStatusTypes.ConnectionError;
                     }
                     ErrorMessage = "SyncSharedData General Error: " + e.ToString();
+                    return;
                 }
             }
             else
