@@ -55,7 +55,7 @@ namespace JW_Scheduler.DataConnection
                     sharingLog += CongregationSharingLogCreator.CreateSharingLogTerritoryAddress(JWSchedulerDataObject, localTerritoryAddresss, true);
                 }
 
-                if (mergeIntoServerData.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.TerritoryAddress1))
+                if (mergeIntoServerData.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.TerritoryAddress3))
                 {
                     JWSchedulerDataObject.DataTimestamps.TerritoryAddresses3Timestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                     timestampsUpdated.TerritoryAddresses3Timestamp = JWSchedulerDataObject.DataTimestamps.TerritoryAddresses3Timestamp;
