@@ -57,7 +57,7 @@ namespace JW_Scheduler.DataConnection
                         sharingLog = sharingLog + CongregationSharingLogCreator.CreateSharingLogTerritoryAddressApartment(JWSchedulerDataObject, (TerritoryAddressApartment)item, true);
                     }
 
-                    if (dataToSendToFirebase.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.TerritoryAddressApartment1))
+                    if (dataToSendToFirebase.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.TerritoryAddressApartment2))
                     {
                         JWSchedulerDataObject.DataTimestamps.TerritoryAddressApartments2Timestamp = Int64.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                         timestampsUpdated.TerritoryAddressApartments2Timestamp = JWSchedulerDataObject.DataTimestamps.TerritoryAddressApartments2Timestamp;
@@ -127,7 +127,7 @@ namespace JW_Scheduler.DataConnection
                         sharingLog = sharingLog + CongregationSharingLogCreator.CreateSharingLogTerritoryAddressApartment(JWSchedulerDataObject, (TerritoryAddressApartment)item, true);
                     }
 
-                    if (dataToSendToFirebase.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.TerritoryAddressApartment1))
+                    if (dataToSendToFirebase.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.TerritoryAddressApartment3))
                     {
 
                         JWSchedulerDataObject.DataTimestamps.TerritoryAddressApartments3Timestamp = Int64.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
