@@ -65,7 +65,7 @@ namespace JW_Scheduler.DataConnection
 
                     if (querySnapshot.Documents.Count > 0)
                     {
-                        JWSchedulerDataObject.UpdateDevicesTimestamp();
+                        JWSchedulerDataObject.DataTimestamps.DevicesTimestamp = querySnapshot.Documents.Max(x => x.TryGetValue<long>("t", out var t) ? t : JWSchedulerDataObject.DataTimestamps.DevicesTimestamp);
                         // now save the logs
                         await SendAppDataLogs(appDataLogs, AppLogCategories.Received);
                     }
