@@ -154,5 +154,25 @@ namespace JW_Scheduler.Tests
             Assert.Equal(AppStatus.Error, appConnector.AppStatus);
             Assert.Contains("db is null", appConnector.ErrorMessage);
         }
+
+        // The field service schedule shown in the app again after its weeks were sent: each week is marked to send, once.
+        [Fact]
+        public void ShowFieldServiceScheduleAgain_MarksEachWeekToSendOnce()
+        {
+            var dataObject = CreateDataObject();
+            dataObject.CongregationApp = (CongregationApp)RuntimeHelpers.GetUninitializedObject(typeof(CongregationApp));
+            dataObject.CongregationApp.AppShowFieldServiceSchedule = true;
+            Type viewModelType = typeof(JWSchedulerDataObject).Assembly.GetType("JW_Scheduler.ViewModels.AppViewModels.AppSettingsViewModel", true);
+            object viewModel = Activator.CreateInstance(viewModelType, dataObject);
+            MethodInfo showFieldServiceSchedule = viewModelType.GetMethod("EnableDisableShowFieldServiceScheduleExecute", BindingFlags.Instance | BindingFlags.NonPublic);
+
+            showFieldServiceSchedule.Invoke(viewModel, null);
+            int weeks = dataObject.FieldServiceSchedules.Count;
+            dataObject.FieldServiceSchedules.ForEach(x => x.SendToApp = false);
+            showFieldServiceSchedule.Invoke(viewModel, null);
+
+            Assert.Equal(weeks, dataObject.FieldServiceSchedules.Count);
+            Assert.All(dataObject.FieldServiceSchedules, x => Assert.True(x.SendToApp));
+        }
     }
 }
