@@ -150,6 +150,23 @@ namespace JW_Scheduler.Tests
         }
 
         [Fact]
+        public async Task SyncSharedData_SendsTheFieldServiceMeetingsAndLocalNeeds_WhenAnIDIsListedTwice()
+        {
+            string congregationID = NewCongregationID();
+            JWSchedulerDataObject computerA = CreateComputer(congregationID);
+            computerA.FieldServiceMeetings.Add(new FieldServiceMeeting { ID = 5 });
+            computerA.FieldServiceMeetings.Add(new FieldServiceMeeting { ID = 5 });
+            computerA.LocalNeeds.Add(new LocalNeed { ID = 5 });
+            computerA.LocalNeeds.Add(new LocalNeed { ID = 5 });
+
+            await computerA.SharingConnector.SyncSharedData(congregationID);
+
+            var sharedData = (CollectionReference)typeof(SharingConnector).GetField("_sharedDataCollectionReference", Members).GetValue(computerA.SharingConnector);
+            Assert.True((await sharedData.Document(ProgramConstants.CONGREGATION_SHARING_FIELD_SERVICE_MEETINGS).GetSnapshotAsync()).ContainsField("data"));
+            Assert.True((await sharedData.Document(ProgramConstants.CONGREGATION_SHARING_LOCAl_NEEDS).GetSnapshotAsync()).ContainsField("data"));
+        }
+
+        [Fact]
         public async Task SharingLogsScreen_GetsTheLogsThatAnotherComputerSent()
         {
             (string congregationID, _) = await SyncApartmentsOfGroups2And3();
