@@ -775,6 +775,13 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
             SelectedFieldServiceGroup = new FieldServiceGroup { ID = JWSchedulerDataObject.FieldServiceGroupsNextID(), Name = "<" + JWSchedulerDataObject.ProgramUI.Name + ">" };
             JWSchedulerDataObject.AddUpdateFieldServiceGroup(SelectedFieldServiceGroup, false);
             SetFieldServiceGroupIndexes();
+            RaisePropertyChanged("SelectedFieldServiceGroup1");
+            RaisePropertyChanged("SelectedFieldServiceGroup2");
+            RaisePropertyChanged("SelectedFieldServiceGroup3");
+            RaisePropertyChanged("SelectedFieldServiceGroup4");
+            RaisePropertyChanged("SelectedFieldServiceGroup5");
+            RaisePropertyChanged("SelectedFieldServiceGroup6");
+            RefreshAllFieldServiceGroupPersons();
         }
 
         public ICommand DeleteFieldServiceGroup
