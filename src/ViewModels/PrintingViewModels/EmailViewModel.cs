@@ -333,7 +333,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
         {
             List<Person> states = new();
 
-            foreach (TerritoryAssignment? territoryAssignment in JWSchedulerDataObject.TerritoryAssignmentsList.Where(x => x.DateAssigned is not null && x.DateCompleted is null && x.DateAssigned < DateTime.Now.AddMonths(-JWSchedulerDataObject.CongregationTerritory.TerritoriesOverduePeriod + 1)))
+            foreach (TerritoryAssignment? territoryAssignment in JWSchedulerDataObject.TerritoryAssignmentsList.Where(x => x.DateAssigned is not null && x.DateCompleted is null && x.DateAssigned < DateTime.Now.AddMonths(-JWSchedulerDataObject.CongregationTerritory.TerritoriesOverduePeriod)))
             {
                 // Publisher Assigned
                 if (territoryAssignment.PublisherID > 0)
