@@ -138,6 +138,49 @@ namespace JW_Scheduler.Tests
             Assert.Equal(new[] { "Ben" }, Get<List<Person>>(viewModel, "EmailToPersonsFilteredList").Select(x => x.FirstName));
         }
 
+        // A weekend meeting duty of a field service group reaches that group's overseer, not the person whose number is the group's.
+        [Fact]
+        public void DutiesFilter_AGroupsWeekendMeetingDuty_ReachesTheGroupOverseer()
+        {
+            var (dataObject, viewModel, week) = CreateCongregation();
+            Person carl = dataObject.Persons.Single(x => x.PersonID == 3);
+            carl.FieldServiceGroupID = 2;
+            carl.GroupResponsibility = GroupResponsibilities.Overseer;
+            dataObject.Duties = new ObservableCollection<Duty>
+            {
+                new Duty { ID = 1, Date = week.AddDays(5), Type = DutyTypes.WeekendMeeting, AssignTo = ScheduleAssignToTypes.FieldServiceGroup, UserID = 2 }
+            };
+
+            Set(viewModel, "SelectedSpecialEmailFilter", 7); // duties
+
+            Assert.Equal(new[] { "Carl" }, Get<List<Person>>(viewModel, "EmailToPersonsFilteredList").Select(x => x.FirstName));
+        }
+
+        // A territory is overdue once it has been assigned longer than the congregation's overdue period (4 months): Ben's,
+        // assigned a little less long ago, is neither in the filter nor in his message.
+        [Fact]
+        public void TerritoriesOverdue_FilterAndTag_TakeTheOverduePeriodItself()
+        {
+            var (dataObject, viewModel, _) = CreateCongregation();
+            dataObject.CongregationTerritory = new CongregationTerritory { TerritoriesOverduePeriod = 4 };
+            dataObject.CongregationLanguageUI.NoTerritoriesOverdue = "None overdue";
+            dataObject.Territories = new ObservableCollection<Territory> { new Territory { ID = 1, Number = 11 }, new Territory { ID = 2, Number = 12 } };
+            dataObject.TerritoryAssignments = new ObservableCollection<TerritoryAssignment>
+            {
+                new TerritoryAssignment { ID = 1, TerritoryID = 1, PublisherID = 1, DateAssigned = DateTime.Now.AddMonths(-5) },
+                new TerritoryAssignment { ID = 2, TerritoryID = 2, PublisherID = 2, DateAssigned = DateTime.Now.AddMonths(-4).AddDays(10) }
+            };
+
+            Set(viewModel, "SelectedSpecialEmailFilter", 9); // overdue territories
+            Assert.Equal(new[] { "Anna" }, Get<List<Person>>(viewModel, "EmailToPersonsFilteredList").Select(x => x.FirstName));
+
+            Call(viewModel, "AddEmails", dataObject.PersonsList.Where(x => x.PersonID <= 2).ToList(), EmailSendTypes.To);
+            var emails = Get<ObservableCollection<Email>>(viewModel, "Emails");
+            string Overdue(string firstName) => (string)Call(viewModel, "AddTagsToText", false, "[TERRITORIES_OVERDUE]", emails.Single(x => x.FirstName == firstName), new List<EmailAttachment>());
+            Assert.StartsWith("11 - ", Overdue("Anna"));
+            Assert.Equal("None overdue", Overdue("Ben"));
+        }
+
         [Fact]
         public void MessageText_FromTheCustomTemplate_HasTheRecipientsNameAssignmentsAndGroupDuties()
         {
