@@ -142,6 +142,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
 
         private async void ProcessReceivedRequest(bool approved)
         {
+            var selectedRequest = SelectedPublicSpeakerRequest;
             var request = new PublicSpeakerRequest()
             {
                 ID = SelectedPublicSpeakerRequest.ID,
@@ -168,10 +169,10 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
 
             if (SharingStatus == PublicSpeakerSharingStatus.Connected)
             {
-                SelectedPublicSpeakerRequest.Status = approved ? PublicSpeakerRequestStatus.Approved : PublicSpeakerRequestStatus.Denied;
-                SelectedPublicSpeakerRequest.Log = request.Log;
+                selectedRequest.Status = approved ? PublicSpeakerRequestStatus.Approved : PublicSpeakerRequestStatus.Denied;
+                selectedRequest.Log = request.Log;
 
-                var oldAssignment = JWSchedulerDataObject.Assignments.FirstOrDefault(x => x.Date.Date == HelperMethods.GetNextWeekday(SelectedPublicSpeakerRequest.DateRequested.AddDays(-2).Date, DayOfWeek.Saturday) && x.PersonID == SelectedPublicSpeakerRequest.PersonID && x.OutgoingTalkCongregationID == SelectedPublicSpeakerRequest.RequesterCongregationID && x.Type == UI_Objects.Enums.AssignmentTypes.AwayPublicTalk && x.LanguageGroupID == -2);
+                var oldAssignment = JWSchedulerDataObject.Assignments.FirstOrDefault(x => x.Date.Date == HelperMethods.GetNextWeekday(selectedRequest.DateRequested.AddDays(-2).Date, DayOfWeek.Saturday) && x.PersonID == selectedRequest.PersonID && x.OutgoingTalkCongregationID == selectedRequest.RequesterCongregationID && x.Type == UI_Objects.Enums.AssignmentTypes.AwayPublicTalk && x.LanguageGroupID == -2);
 
                 if (oldAssignment != null)
                 {
