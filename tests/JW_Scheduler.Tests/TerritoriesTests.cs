@@ -51,6 +51,57 @@ namespace JW_Scheduler.Tests
         }
 
         [Fact]
+        public void ExportTerritoryAddressesToCSV_ApartmentRows_CarryTheTerritoryCodeAsTheHouseRowsDo()
+        {
+            var dataObject = TestData.CreateDataObject();
+            // (the category's constructor sets its WPF colour)
+            var category = (TerritoryCategory)RuntimeHelpers.GetUninitializedObject(typeof(TerritoryCategory));
+            category.ID = 3;
+            category.Code = "N";
+            category.Name = "North";
+            dataObject.TerritoryCategories = new ObservableCollection<TerritoryCategory> { category };
+            var territory = new Territory { ID = 5, Number = 12, CategoryID = 3 };
+            dataObject.TerritoryAddresses = new ObservableCollection<TerritoryAddress>
+            {
+                new TerritoryAddress { ID = 1, TerritoryID = 5, Number = "1" },
+                new TerritoryAddress { ID = 4, TerritoryID = 5, Number = "4", AddressType = (int)TerritoryAddressTypes.Apartment }
+            };
+            dataObject.TerritoryAddressApartments = new ObservableCollection<TerritoryAddressApartment>
+            {
+                new TerritoryAddressApartment { ID = 41, TerritoryAddressID = 4, Number = "A" }
+            };
+            Type type = typeof(JWSchedulerDataObject).Assembly.GetType("JW_Scheduler.ViewModels.TerritoriesViewModels.TerritoriesViewModel", true);
+            object viewModel = RuntimeHelpers.GetUninitializedObject(type);
+            type.GetField("<JWSchedulerDataObject>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(viewModel, dataObject);
+            string fileName = Path.Combine(Path.GetTempPath(), "nws-territory-addresses-" + Guid.NewGuid().ToString("N") + ".csv");
+
+            var ticked = new List<TerritoryAddressStatusTypes> { TerritoryAddressStatusTypes.Available };
+            Assert.Equal("", type.GetMethod("ProcessExportTerritoryAddressesToCSV", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(viewModel, new object[] { fileName, territory, ticked }));
+
+            string[] lines = File.ReadAllLines(fileName);
+            File.Delete(fileName);
+            Assert.Equal(new[] { "1,N-12 North", "41,N-12 North" }, lines.Skip(1).Select(x => x.Split(',')[3] + "," + x.Split(',')[1]));
+        }
+
+        [Fact]
+        public void MasterMapImportBoundaryFromKML_CoordinatesOnTheirOwnWindowsLine_SetTheCongregationBorder()
+        {
+            var dataObject = TestData.CreateDataObject();
+            Type type = typeof(JWSchedulerDataObject).Assembly.GetType("JW_Scheduler.ViewModels.TerritoriesViewModels.TerritoriesMasterMapViewModel", true);
+            object viewModel = RuntimeHelpers.GetUninitializedObject(type);
+            type.GetField("<JWSchedulerDataObject>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(viewModel, dataObject);
+            string fileName = Path.Combine(Path.GetTempPath(), "nws-border-" + Guid.NewGuid().ToString("N") + ".kml");
+            File.WriteAllText(fileName, "<kml><Placemark><Polygon><outerBoundaryIs><LinearRing><coordinates>\r\n"
+                + "174.7,-36.8,0 174.8,-36.8,0 174.8,-36.9,0 174.7,-36.8,0\r\n</coordinates></LinearRing></outerBoundaryIs></Polygon></Placemark></kml>\r\n");
+
+            string log = (string)type.GetMethod("ProcessImportBoundaryFromKML").Invoke(viewModel, new object[] { fileName });
+            File.Delete(fileName);
+
+            Assert.StartsWith("POLYGON", dataObject.CongregationTerritory.CongregationBorderPolygon ?? "", StringComparison.Ordinal);
+            Assert.Contains("Adding Boundary: POLYGON((174.7 -36.8,", log);
+        }
+
+        [Fact]
         public void TerritoryObject_CarriesTheAddresses_OnlyWhenAsked_AndTheSizeGrowsWithThem()
         {
             var dataObject = TestData.CreateDataObject();
