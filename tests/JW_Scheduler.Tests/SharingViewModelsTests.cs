@@ -72,6 +72,32 @@ namespace JW_Scheduler.Tests
         }
 
         [Fact]
+        public void RequestWeeks_ShowAnOutgoingRequestOnTheWeekItAsksFor_AndNoRequestReceived()
+        {
+            var dataObject = CreateDataObject();
+            dataObject.Congregation.ID = "111-222-333";
+            dataObject.PublicSpeakerCongregations.Add(new PublicSpeakerCongregation { ID = "444-555-666", Name = "Other" });
+            DateTime asked = DateTime.UtcNow.Date.AddMonths(1);
+            while (asked.DayOfWeek != DayOfWeek.Saturday)
+            {
+                asked = asked.AddDays(1);
+            }
+            DateTime askedOfUs = asked.AddDays(7);
+            dataObject.WeekendMeetingSchedules = new ObservableCollection<WeekendMeetingSchedule> { new WeekendMeetingSchedule { Date = asked }, new WeekendMeetingSchedule { Date = askedOfUs } };
+            // sent today, asking the other congregation for a speaker; and one the other congregation sent us
+            dataObject.PublicSpeakerRequests.Add(new PublicSpeakerRequest { ID = 1, Date = DateTime.Now, RequesterCongregationID = "111-222-333", RequestedCongregationID = "444-555-666", RequestStatus = PublicSpeakerRequestStatuses.NewRequest, RequestedDates = new ObservableCollection<DateTime> { asked } });
+            dataObject.PublicSpeakerRequests.Add(new PublicSpeakerRequest { ID = 2, Date = DateTime.Now, RequesterCongregationID = "444-555-666", RequestedCongregationID = "111-222-333", RequestStatus = PublicSpeakerRequestStatuses.NewRequest, RequestedDates = new ObservableCollection<DateTime> { askedOfUs } });
+            var viewModel = new PublicSpeakerSharingViewModel(dataObject);
+
+            typeof(PublicSpeakerSharingViewModel).GetMethod("ProcessSetLimitedPublicTalkIncomingSchedule", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(viewModel, null);
+
+            DisplayWeekendSchedule week = Assert.Single(viewModel.PublicTalkIncomingSchedule, x => x.Date == asked);
+            Assert.Equal(("Other", PublicSpeakerRequestStatuses.NewRequest), (week.Congregation, week.PublicSpeakerSharingRequestStatus));
+            week = Assert.Single(viewModel.PublicTalkIncomingSchedule, x => x.Date == askedOfUs);
+            Assert.Equal(("", PublicSpeakerRequestStatuses.NotRequested), (week.Congregation, week.PublicSpeakerSharingRequestStatus));
+        }
+
+        [Fact]
         public void SendOutgoingRequest_SpeakerAndOutlineChosenInTheDialog_AreInTheRequestSent()
         {
             var dataObject = CreateDataObject();
