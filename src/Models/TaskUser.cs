@@ -166,7 +166,7 @@ namespace JW_Scheduler.Models
         [JsonIgnore]
         public bool Overdue { get { return Completed == false && DateTime.Now.Date > DueDate.Date; } }
         [JsonIgnore]
-        public bool NearlyDue { get { return Overdue == false && DateTime.Now.AddDays(14).Date > DueDate.Date; } }
+        public bool NearlyDue { get { return Completed == false && Overdue == false && DateTime.Now.AddDays(14).Date > DueDate.Date; } }
 
         [JsonProperty(PropertyName = "f")]
         public bool Completed
