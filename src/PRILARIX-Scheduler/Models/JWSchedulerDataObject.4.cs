@@ -49,67 +49,80 @@ namespace JW_Scheduler.Models
             if (_savingCongregationEvents)
             {
                 _savingCongregationEvents = false;
-                await Task.Run(() => FileWriter.WriteCongregationEvents(CongregationEvents.ToList()));
+                var congregationEventsToWrite = CongregationEvents.ToList();
+                await Task.Run(() => FileWriter.WriteCongregationEvents(congregationEventsToWrite));
             }
             if (_savingCongregationAnnouncements)
             {
                 _savingCongregationAnnouncements = false;
-                await Task.Run(() => FileWriter.WriteCongregationAnnouncements(CongregationAnnouncements.ToList()));
+                var congregationAnnouncementsToWrite = CongregationAnnouncements.ToList();
+                await Task.Run(() => FileWriter.WriteCongregationAnnouncements(congregationAnnouncementsToWrite));
             }
             if (_savingCongregationDocuments)
             {
                 _savingCongregationDocuments = false;
-                await Task.Run(() => FileWriter.WriteCongregationDocuments(CongregationDocuments.ToList()));
+                var congregationDocumentsToWrite = CongregationDocuments.ToList();
+                await Task.Run(() => FileWriter.WriteCongregationDocuments(congregationDocumentsToWrite));
             }
             if (_savingCongregationFieldServiceReports)
             {
                 _savingCongregationFieldServiceReports = false;
-                await Task.Run(() => FileWriter.WriteCongregationFieldServiceReports(CongregationFieldServiceReports.ToList()));
+                var congregationFieldServiceReportsToWrite = CongregationFieldServiceReports.ToList();
+                await Task.Run(() => FileWriter.WriteCongregationFieldServiceReports(congregationFieldServiceReportsToWrite));
             }
             if (_savingFieldServiceGroups)
             {
                 _savingFieldServiceGroups = false;
-                await Task.Run(() => FileWriter.WriteFieldServiceGroups(FieldServiceGroups.ToList()));
+                var fieldServiceGroupsToWrite = FieldServiceGroups.ToList();
+                await Task.Run(() => FileWriter.WriteFieldServiceGroups(fieldServiceGroupsToWrite));
             }
             if (_savingOtherGroups)
             {
                 _savingOtherGroups = false;
-                await Task.Run(() => FileWriter.WriteOtherGroups(OtherGroups.ToList()));
+                var otherGroupsToWrite = OtherGroups.ToList();
+                await Task.Run(() => FileWriter.WriteOtherGroups(otherGroupsToWrite));
             }
             if (_savingCircuits)
             {
                 _savingCircuits = false;
-                await Task.Run(() => FileWriter.WriteCircuits(Circuits.ToList()));
+                var circuitsToWrite = Circuits.ToList();
+                await Task.Run(() => FileWriter.WriteCircuits(circuitsToWrite));
             }
             if (_savingPublicSpeakerCongregations)
             {
                 _savingPublicSpeakerCongregations = false;
-                await Task.Run(() => FileWriter.WritePublicSpeakerCongregations(PublicSpeakerCongregations.ToList()));
+                var publicSpeakerCongregationsToWrite = PublicSpeakerCongregations.ToList();
+                await Task.Run(() => FileWriter.WritePublicSpeakerCongregations(publicSpeakerCongregationsToWrite));
             }
             if (_savingPublicSpeakers)
             {
                 _savingPublicSpeakers = false;
-                await Task.Run(() => FileWriter.WritePublicSpeakers(PublicSpeakers.ToList()));
+                var publicSpeakersToWrite = PublicSpeakers.ToList();
+                await Task.Run(() => FileWriter.WritePublicSpeakers(publicSpeakersToWrite));
             }
             if (_savingPublicSpeakerRequests)
             {
                 _savingPublicSpeakerRequests = false;
-                await Task.Run(() => FileWriter.WritePublicSpeakerRequests(PublicSpeakerRequests.ToList()));
+                var publicSpeakerRequestsToWrite = PublicSpeakerRequests.ToList();
+                await Task.Run(() => FileWriter.WritePublicSpeakerRequests(publicSpeakerRequestsToWrite));
             }
             if (_savingMeetingAttendanceRecords)
             {
                 _savingMeetingAttendanceRecords = false;
-                await Task.Run(() => FileWriter.WriteMeetingAttendanceRecords(MeetingAttendanceRecords.ToList()));
+                var meetingAttendanceRecordsToWrite = MeetingAttendanceRecords.ToList();
+                await Task.Run(() => FileWriter.WriteMeetingAttendanceRecords(meetingAttendanceRecordsToWrite));
             }
             if (_savingLiteratureRequests)
             {
                 _savingLiteratureRequests = false;
-                await Task.Run(() => FileWriter.WriteLiteratureRequests(LiteratureRequests.ToList()));
+                var literatureRequestsToWrite = LiteratureRequests.ToList();
+                await Task.Run(() => FileWriter.WriteLiteratureRequests(literatureRequestsToWrite));
             }
             if (_savingLiteratureItems)
             {
                 _savingLiteratureItems = false;
-                await Task.Run(() => FileWriter.WriteLiteratureItems(LiteratureItems.Where(x => x.Inbuilt == false).ToList()));
+                var literatureItemsToWrite = LiteratureItems.Where(x => x.Inbuilt == false).ToList();
+                await Task.Run(() => FileWriter.WriteLiteratureItems(literatureItemsToWrite));
             }
             if (_savingPersons)
             {
@@ -120,17 +133,20 @@ namespace JW_Scheduler.Models
             if (_savingUnavailablePeriods)
             {
                 _savingUnavailablePeriods = false;
-                await Task.Run(() => FileWriter.WriteUnavailablePeriods(UnavailablePeriods.ToList()));
+                var unavailablePeriodsToWrite = UnavailablePeriods.ToList();
+                await Task.Run(() => FileWriter.WriteUnavailablePeriods(unavailablePeriodsToWrite));
             }
             if (_savingEmergencyContacts)
             {
                 _savingEmergencyContacts = false;
-                await Task.Run(() => FileWriter.WriteEmergencyContacts(EmergencyContacts.ToList()));
+                var emergencyContactsToWrite = EmergencyContacts.ToList();
+                await Task.Run(() => FileWriter.WriteEmergencyContacts(emergencyContactsToWrite));
             }
             if (_savingFamilies)
             {
                 _savingFamilies = false;
-                await Task.Run(() => FileWriter.WriteFamilies(Families.ToList()));
+                var familiesToWrite = Families.ToList();
+                await Task.Run(() => FileWriter.WriteFamilies(familiesToWrite));
             }
             if (_savingPublisherReports)
             {
@@ -141,137 +157,164 @@ namespace JW_Scheduler.Models
             if (_savingCLMSchedules)
             {
                 _savingCLMSchedules = false;
-                await Task.Run(() => FileWriter.WriteCLMSchedules(CLMSchedules.ToList()));
+                var cLMSchedulesToWrite = CLMSchedules.ToList();
+                await Task.Run(() => FileWriter.WriteCLMSchedules(cLMSchedulesToWrite));
             }
             if (_savingCLMAssignments)
             {
                 _savingCLMAssignments = false;
-                await Task.Run(() => FileWriter.WriteCLMAssignments(CLMAssignments.ToList()));
+                var cLMAssignmentsToWrite = CLMAssignments.ToList();
+                await Task.Run(() => FileWriter.WriteCLMAssignments(cLMAssignmentsToWrite));
             }
             if (_savingLocalNeeds)
             {
                 _savingLocalNeeds = false;
-                await Task.Run(() => FileWriter.WriteLocalNeeds(LocalNeeds.ToList()));
+                var localNeedsToWrite = LocalNeeds.ToList();
+                await Task.Run(() => FileWriter.WriteLocalNeeds(localNeedsToWrite));
             }
             if (_savingWeekendMeetingSchedules)
             {
                 _savingWeekendMeetingSchedules = false;
-                await Task.Run(() => FileWriter.WriteWeekendMeetingSchedules(WeekendMeetingSchedules.ToList()));
+                var weekendMeetingSchedulesToWrite = WeekendMeetingSchedules.ToList();
+                await Task.Run(() => FileWriter.WriteWeekendMeetingSchedules(weekendMeetingSchedulesToWrite));
             }
             if (_savingAssignments)
             {
                 _savingAssignments = false;
-                await Task.Run(() => FileWriter.WriteAssignments(Assignments.ToList()));
+                var assignmentsToWrite = Assignments.ToList();
+                await Task.Run(() => FileWriter.WriteAssignments(assignmentsToWrite));
             }
             if (_savingDuties)
             {
                 _savingDuties = false;
-                await Task.Run(() => FileWriter.WriteDuties(Duties.ToList()));
+                var dutiesToWrite = Duties.ToList();
+                await Task.Run(() => FileWriter.WriteDuties(dutiesToWrite));
             }
             if (_savingFieldServiceLocations)
             {
                 _savingFieldServiceLocations = false;
-                await Task.Run(() => FileWriter.WriteFieldServiceLocations(FieldServiceLocations.ToList()));
+                var fieldServiceLocationsToWrite = FieldServiceLocations.ToList();
+                await Task.Run(() => FileWriter.WriteFieldServiceLocations(fieldServiceLocationsToWrite));
             }
             if (_savingFieldServiceMeetings)
             {
                 _savingFieldServiceMeetings = false;
-                await Task.Run(() => FileWriter.WriteFieldServiceMeetings(FieldServiceMeetings.ToList()));
+                var fieldServiceMeetingsToWrite = FieldServiceMeetings.ToList();
+                await Task.Run(() => FileWriter.WriteFieldServiceMeetings(fieldServiceMeetingsToWrite));
             }
             if (_savingFieldServiceTemplates)
             {
                 _savingFieldServiceTemplates = false;
-                await Task.Run(() => FileWriter.WriteFieldServiceTemplates(FieldServiceTemplates.ToList()));
+                var fieldServiceTemplatesToWrite = FieldServiceTemplates.ToList();
+                await Task.Run(() => FileWriter.WriteFieldServiceTemplates(fieldServiceTemplatesToWrite));
             }
             if (_savingPublicWitnessingLocations)
             {
                 _savingPublicWitnessingLocations = false;
-                await Task.Run(() => FileWriter.WritePublicWitnessingLocations(PublicWitnessingLocations.ToList()));
+                var publicWitnessingLocationsToWrite = PublicWitnessingLocations.ToList();
+                await Task.Run(() => FileWriter.WritePublicWitnessingLocations(publicWitnessingLocationsToWrite));
             }
             if (_savingPublicWitnessingReservations)
             {
                 _savingPublicWitnessingReservations = false;
-                await Task.Run(() => FileWriter.WritePublicWitnessingReservations(PublicWitnessingReservations.ToList()));
+                var publicWitnessingReservationsToWrite = PublicWitnessingReservations.ToList();
+                await Task.Run(() => FileWriter.WritePublicWitnessingReservations(publicWitnessingReservationsToWrite));
             }
             if (_savingPublicWitnessingTemplates)
             {
                 _savingPublicWitnessingTemplates = false;
-                await Task.Run(() => FileWriter.WritePublicWitnessingTemplates(PublicWitnessingTemplates.ToList()));
+                var publicWitnessingTemplatesToWrite = PublicWitnessingTemplates.ToList();
+                await Task.Run(() => FileWriter.WritePublicWitnessingTemplates(publicWitnessingTemplatesToWrite));
             }
             if (_savingMaintenanceTasks)
             {
                 _savingMaintenanceTasks = false;
-                await Task.Run(() => FileWriter.WriteMaintenanceTasks(MaintenanceTasks.ToList()));
+                var maintenanceTasksToWrite = MaintenanceTasks.ToList();
+                await Task.Run(() => FileWriter.WriteMaintenanceTasks(maintenanceTasksToWrite));
             }
             if (_savingMaintenanceTaskCategories)
             {
                 _savingMaintenanceTaskCategories = false;
-                await Task.Run(() => FileWriter.WriteMaintenanceTaskCategories(MaintenanceTaskCategories.ToList()));
+                var maintenanceTaskCategoriesToWrite = MaintenanceTaskCategories.ToList();
+                await Task.Run(() => FileWriter.WriteMaintenanceTaskCategories(maintenanceTaskCategoriesToWrite));
             }
             if (_savingCOVisitActivities)
             {
                 _savingCOVisitActivities = false;
-                await Task.Run(() => FileWriter.WriteCOVisitActivities(COVisitActivities.ToList()));
+                var cOVisitActivitiesToWrite = COVisitActivities.ToList();
+                await Task.Run(() => FileWriter.WriteCOVisitActivities(cOVisitActivitiesToWrite));
             }
             if (_savingTerritories)
             {
                 _savingTerritories = false;
-                await Task.Run(() => FileWriter.WriteTerritories(Territories.ToList()));
+                var territoriesToWrite = Territories.ToList();
+                await Task.Run(() => FileWriter.WriteTerritories(territoriesToWrite));
             }
             if (_savingTerritoryAddresses)
             {
                 _savingTerritoryAddresses = false;
-                await Task.Run(() => FileWriter.WriteTerritoryAddresses(TerritoryAddresses.ToList()));
+                var territoryAddressesToWrite = TerritoryAddresses.ToList();
+                await Task.Run(() => FileWriter.WriteTerritoryAddresses(territoryAddressesToWrite));
             }
             if (_savingTerritoryAddressApartments)
             {
                 _savingTerritoryAddressApartments = false;
-                await Task.Run(() => FileWriter.WriteTerritoryAddressApartments(TerritoryAddressApartments.ToList()));
+                var territoryAddressApartmentsToWrite = TerritoryAddressApartments.ToList();
+                await Task.Run(() => FileWriter.WriteTerritoryAddressApartments(territoryAddressApartmentsToWrite));
             }
             if (_savingTerritoryAssignments)
             {
                 _savingTerritoryAssignments = false;
-                await Task.Run(() => FileWriter.WriteTerritoryAssignments(TerritoryAssignments.ToList()));
+                var territoryAssignmentsToWrite = TerritoryAssignments.ToList();
+                await Task.Run(() => FileWriter.WriteTerritoryAssignments(territoryAssignmentsToWrite));
             }
             if (_savingTerritoryCampaigns)
             {
                 _savingTerritoryCampaigns = false;
-                await Task.Run(() => FileWriter.WriteTerritoryCampaigns(TerritoryCampaigns.ToList()));
+                var territoryCampaignsToWrite = TerritoryCampaigns.ToList();
+                await Task.Run(() => FileWriter.WriteTerritoryCampaigns(territoryCampaignsToWrite));
             }
             if (_savingTerritoryLabels)
             {
                 _savingTerritoryLabels = false;
-                await Task.Run(() => FileWriter.WriteTerritoryLabels(TerritoryLabels.ToList()));
+                var territoryLabelsToWrite = TerritoryLabels.ToList();
+                await Task.Run(() => FileWriter.WriteTerritoryLabels(territoryLabelsToWrite));
             }
             if (_savingTerritoryAreas)
             {
                 _savingTerritoryAreas = false;
-                await Task.Run(() => FileWriter.WriteTerritoryAreas(TerritoryAreas.ToList()));
+                var territoryAreasToWrite = TerritoryAreas.ToList();
+                await Task.Run(() => FileWriter.WriteTerritoryAreas(territoryAreasToWrite));
             }
             if (_savingTerritoryCategories)
             {
                 _savingTerritoryCategories = false;
-                await Task.Run(() => FileWriter.WriteTerritoryCategories(TerritoryCategories.ToList()));
+                var territoryCategoriesToWrite = TerritoryCategories.ToList();
+                await Task.Run(() => FileWriter.WriteTerritoryCategories(territoryCategoriesToWrite));
             }
             if (_savingDevices)
             {
                 _savingDevices = false;
-                await Task.Run(() => FileWriter.WriteDevices(Devices.ToList()));
+                var devicesToWrite = Devices.ToList();
+                await Task.Run(() => FileWriter.WriteDevices(devicesToWrite));
             }
             if (_savingEmailTemplates)
             {
                 _savingEmailTemplates = false;
-                await Task.Run(() => FileWriter.WriteCustomEmailTemplates(CustomEmailTemplates.ToList()));
+                var customEmailTemplatesToWrite = CustomEmailTemplates.ToList();
+                await Task.Run(() => FileWriter.WriteCustomEmailTemplates(customEmailTemplatesToWrite));
             }
             if (_savingTasksUser)
             {
                 _savingTasksUser = false;
-                await Task.Run(() => FileWriter.WriteTasksUser(TasksUser.ToList()));
+                var tasksUserToWrite = TasksUser.ToList();
+                await Task.Run(() => FileWriter.WriteTasksUser(tasksUserToWrite));
             }
             if (_savingTasksAutomatic)
             {
                 _savingTasksAutomatic = false;
-                await Task.Run(() => FileWriter.WriteTasksAutomatic(TasksAutomatic.ToList()));
+                var tasksAutomaticToWrite = TasksAutomatic.ToList();
+                await Task.Run(() => FileWriter.WriteTasksAutomatic(tasksAutomaticToWrite));
             }
             if (_savingDataTimestamps)
             {
@@ -296,7 +339,8 @@ namespace JW_Scheduler.Models
             if (_savingMapsToDelete)
             {
                 _savingMapsToDelete = false;
-                await Task.Run(() => FileWriter.WriteMapsToDelete(MapsToDelete.ToList()));
+                var mapsToDeleteToWrite = MapsToDelete.ToList();
+                await Task.Run(() => FileWriter.WriteMapsToDelete(mapsToDeleteToWrite));
             }
             return true;
         }
