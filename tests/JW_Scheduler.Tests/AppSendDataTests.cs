@@ -144,6 +144,27 @@ namespace JW_Scheduler.Tests
         }
 
         [Fact]
+        public void WeekendScheduleAssignments_AWeekWithoutMeetingOfTheCongregation_IsSentAsNoMeeting()
+        {
+            var dataObject = CreateDataObject();
+            DateTime saturday = HelperMethods.GetNextWeekday(DateTime.Now.AddDays(-6), DayOfWeek.Saturday).Date;
+            dataObject.WeekendMeetingSchedules = new ObservableCollection<WeekendMeetingSchedule>
+            {
+                new WeekendMeetingSchedule { Date = saturday, LanguageGroupID = "-2", NoMeeting = true },
+            };
+            dataObject.Assignments = new ObservableCollection<Assignment>
+            {
+                new Assignment { Type = AssignmentTypes.LocalPublicTalk, Date = saturday, LanguageGroupID = -2, OutlineName = "Talk" },
+            };
+
+            (_, string data) = AppObjectCreator.CreateWeekendScheduleAssignmentsObjects(dataObject, None);
+
+            JToken week = Decrypt(dataObject, data).First(x => (string)x["wd"] == saturday.ToString("yyyy-MM-dd"));
+            Assert.True((bool?)week["nM"] == true);
+            Assert.True(string.IsNullOrEmpty((string)week["pTT"]));
+        }
+
+        [Fact]
         public async Task UpdateCongregationObject_WithoutConnection_ReportsAnError()
         {
             var dataObject = CreateDataObject();
