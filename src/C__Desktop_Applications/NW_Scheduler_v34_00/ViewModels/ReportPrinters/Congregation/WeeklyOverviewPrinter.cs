@@ -1753,7 +1753,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 }
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile).Save(outputFile, ImageFormat.Png);
+                    HelperMethods.CombinePageImages(templateDocument.SaveToImages(Spire.Doc.Documents.ImageType.Metafile)).Save(outputFile, ImageFormat.Png);
                 }
 
                 templateDocument.Close();
