@@ -527,7 +527,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        var image = templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Bitmap);
+                        var image = HelperMethods.CombinePageImages(templateDocument.SaveToImages(Spire.Doc.Documents.ImageType.Bitmap));
                         image.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                     }
                 }
