@@ -314,7 +314,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        var doc = printDoc.SaveToImages(0, ImageType.Bitmap);
+                        var doc = HelperMethods.CombinePageImages(printDoc.SaveToImages(ImageType.Bitmap));
                         doc.Save(outputFile, ImageFormat.Png);
                     }
 
