@@ -310,7 +310,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                         }
                         else if (fileFormat == ReportFileFormats.Image)
                         {
-                            document.SaveToImages(0, ImageType.Bitmap).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                            HelperMethods.CombinePageImages(document.SaveToImages(ImageType.Bitmap)).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                         }
                     }
                     document.Close();
