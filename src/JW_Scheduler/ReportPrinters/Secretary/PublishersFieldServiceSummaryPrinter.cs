@@ -315,7 +315,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                     if (fileFormat == ReportFileFormats.Word) doc.SaveToFile(outputFile, Spire.Doc.FileFormat.Docx);
                     else if (fileFormat == ReportFileFormats.PDF) doc.SaveToFile(outputFile, Spire.Doc.FileFormat.PDF);
                     else if (fileFormat == ReportFileFormats.XPS) doc.SaveToFile(outputFile, Spire.Doc.FileFormat.XPS);
-                    else if (fileFormat == ReportFileFormats.Image) doc.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                    else if (fileFormat == ReportFileFormats.Image) HelperMethods.CombinePageImages(doc.SaveToImages(Spire.Doc.Documents.ImageType.Metafile)).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                     doc.Close();
                 }
 
