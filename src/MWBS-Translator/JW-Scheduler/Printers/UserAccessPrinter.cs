@@ -258,7 +258,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                 }
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    document.SaveToImages(0, ImageType.Metafile).Save(outputFile, ImageFormat.Png);
+                    HelperMethods.CombinePageImages(document.SaveToImages(ImageType.Metafile)).Save(outputFile, ImageFormat.Png);
                 }
 
                 document.Close();
