@@ -175,7 +175,7 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        templateDocument.SaveToImages(0, ImageType.Bitmap).Save(outputFile, ImageFormat.Png);
+                        HelperMethods.CombinePageImages(templateDocument.SaveToImages(ImageType.Bitmap)).Save(outputFile, ImageFormat.Png);
                     }
 
                     templateDocument.Close();
