@@ -137,7 +137,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 }
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    System.Drawing.Image img = mainDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Bitmap);
+                    System.Drawing.Image img = JW_Scheduler.Helpers.HelperMethods.CombinePageImages(mainDocument.SaveToImages(Spire.Doc.Documents.ImageType.Bitmap));
                     img.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                 }
 
