@@ -181,7 +181,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        var imageStream = document.SaveToImages(0, ImageType.Bitmap);
+                        var imageStream = HelperMethods.CombinePageImages(document.SaveToImages(ImageType.Bitmap));
                         imageStream.Save(outputFile, ImageFormat.Png);
                     }
 
