@@ -332,7 +332,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        wordDocument.SaveToImages(0, ImageType.Bitmap).Save(outputFile, ImageFormat.Png);
+                        HelperMethods.CombinePageImages(wordDocument.SaveToImages(ImageType.Bitmap)).Save(outputFile, ImageFormat.Png);
                     }
                     wordDocument.Close();
                 }
