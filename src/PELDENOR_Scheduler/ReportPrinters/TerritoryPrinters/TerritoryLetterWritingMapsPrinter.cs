@@ -258,7 +258,7 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        Image image = templateDocument.SaveToImages(0, ImageType.Bitmap);
+                        Image image = HelperMethods.CombinePageImages(templateDocument.SaveToImages(ImageType.Bitmap));
                         image.Save(outputFile, ImageFormat.Png);
                     }
                     templateDocument.Close();
