@@ -275,7 +275,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        doc.SaveToImages(0, ImageType.Bitmap).Save(outputFile, ImageFormat.Png);
+                        HelperMethods.CombinePageImages(doc.SaveToImages(ImageType.Bitmap)).Save(outputFile, ImageFormat.Png);
                     }
 
                     doc.Close();
