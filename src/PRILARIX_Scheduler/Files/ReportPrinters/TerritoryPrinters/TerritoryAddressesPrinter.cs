@@ -350,7 +350,7 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
 							break;
 
 						case ReportFileFormats.Image:
-							templateDocument.SaveToImages(0, ImageType.Metafile).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+							HelperMethods.CombinePageImages(templateDocument.SaveToImages(ImageType.Metafile)).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
 							break;
 
 						default:
