@@ -205,7 +205,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 }
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    var images = docx.SaveToImages(0, Spire.Doc.Documents.ImageType.Bitmap);
+                    var images = HelperMethods.CombinePageImages(docx.SaveToImages(Spire.Doc.Documents.ImageType.Bitmap));
                     images.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                 }
 
