@@ -407,7 +407,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 else if (fileFormat == ReportFileFormats.Image)
                 {
                     System.Drawing.Image pageImage;
-                    pageImage = doc.SaveToImages(0, ImageType.Metafile);
+                    pageImage = HelperMethods.CombinePageImages(doc.SaveToImages(ImageType.Metafile));
                     pageImage.Save(outputFile, ImageFormat.Png);
                 }
 
