@@ -370,7 +370,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                 }
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    System.Drawing.Image bmp = document.SaveToImages(0, ImageType.Bitmap);
+                    System.Drawing.Image bmp = HelperMethods.CombinePageImages(document.SaveToImages(ImageType.Bitmap));
                     bmp.Save(outputFile, ImageFormat.Png);
                 }
                 document.Close();
