@@ -417,7 +417,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                 else if (fileFormat == ReportFileFormats.XPS)
                     doc.SaveToFile(outputFile, FileFormat.XPS);
                 else if (fileFormat == ReportFileFormats.Image)
-                    doc.SaveToImages(0, ImageType.Bitmap).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                    HelperMethods.CombinePageImages(doc.SaveToImages(ImageType.Bitmap)).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
 
                 doc.Close();
 
