@@ -256,7 +256,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        var image = template.SaveToImages(0, ImageType.Metafile);
+                        var image = HelperMethods.CombinePageImages(template.SaveToImages(ImageType.Metafile));
 
                         image.Save(outputFile, ImageFormat.Png);
                     }
