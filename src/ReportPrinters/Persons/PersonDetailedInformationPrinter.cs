@@ -94,7 +94,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                 }
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    document.SaveToImages(0, ImageType.Bitmap).Save(outputFile, ImageFormat.Png);
+                    HelperMethods.CombinePageImages(document.SaveToImages(ImageType.Bitmap)).Save(outputFile, ImageFormat.Png);
                 }
 
                 document.Close();
