@@ -275,7 +275,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        Image image = doc.SaveToImages(0, ImageType.Metafile);
+                        Image image = HelperMethods.CombinePageImages(doc.SaveToImages(ImageType.Metafile));
                         image.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                     }
 
