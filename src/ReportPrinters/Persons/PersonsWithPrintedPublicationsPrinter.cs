@@ -185,7 +185,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                 }
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    System.Drawing.Image img = document.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile);
+                    System.Drawing.Image img = HelperMethods.CombinePageImages(document.SaveToImages(Spire.Doc.Documents.ImageType.Metafile));
                     img.Save(outputFile, ImageFormat.Png);
                 }
 
