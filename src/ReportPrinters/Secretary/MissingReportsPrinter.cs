@@ -153,7 +153,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                         }
                         else if (fileFormat == ReportFileFormats.Image)
                         {
-                            doc.SaveToImages(0, Spire.Doc.Documents.ImageType.Bitmap).Save(outputFile, ImageFormat.Png);
+                            HelperMethods.CombinePageImages(doc.SaveToImages(Spire.Doc.Documents.ImageType.Bitmap)).Save(outputFile, ImageFormat.Png);
                         }
 
                         doc.Close();
