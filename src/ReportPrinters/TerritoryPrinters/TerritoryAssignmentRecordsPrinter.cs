@@ -178,7 +178,7 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
         { document.SaveToFile(outputFile, FileFormat.XPS); }
         else if (fileFormat == ReportFileFormats.Image)
         {
-          document.SaveToImages(0, ImageType.Emf)
+          HelperMethods.CombinePageImages(document.SaveToImages(ImageType.Emf))
               .Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
         }
         document.Close();
