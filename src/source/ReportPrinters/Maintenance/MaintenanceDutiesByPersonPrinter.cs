@@ -303,7 +303,7 @@ namespace JW_Scheduler.ReportPrinters.Maintenance
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        Image image = document.SaveToImages(0, ImageType.Bitmap);
+                        Image image = HelperMethods.CombinePageImages(document.SaveToImages(ImageType.Bitmap));
                         image.Save(outputFile, ImageFormat.Png);
                     }
 
