@@ -144,6 +144,27 @@ namespace JW_Scheduler.Tests
         }
 
         [Fact]
+        public void WeekendScheduleAssignments_AWeekWithoutMeetingOfTheCongregation_IsSentAsNoMeeting()
+        {
+            var dataObject = CreateDataObject();
+            DateTime saturday = HelperMethods.GetNextWeekday(DateTime.Now.AddDays(-6), DayOfWeek.Saturday).Date;
+            dataObject.WeekendMeetingSchedules = new ObservableCollection<WeekendMeetingSchedule>
+            {
+                new WeekendMeetingSchedule { Date = saturday, LanguageGroupID = "-2", NoMeeting = true },
+            };
+            dataObject.Assignments = new ObservableCollection<Assignment>
+            {
+                new Assignment { Type = AssignmentTypes.LocalPublicTalk, Date = saturday, LanguageGroupID = -2, OutlineName = "Talk" },
+            };
+
+            (_, string data) = AppObjectCreator.CreateWeekendScheduleAssignmentsObjects(dataObject, None);
+
+            JToken week = Decrypt(dataObject, data).First(x => (string)x["wd"] == saturday.ToString("yyyy-MM-dd"));
+            Assert.True((bool?)week["nM"] == true);
+            Assert.True(string.IsNullOrEmpty((string)week["pTT"]));
+        }
+
+        [Fact]
         public async Task UpdateCongregationObject_WithoutConnection_ReportsAnError()
         {
             var dataObject = CreateDataObject();
@@ -153,6 +174,26 @@ namespace JW_Scheduler.Tests
 
             Assert.Equal(AppStatus.Error, appConnector.AppStatus);
             Assert.Contains("db is null", appConnector.ErrorMessage);
+        }
+
+        // The field service schedule shown in the app again after its weeks were sent: each week is marked to send, once.
+        [Fact]
+        public void ShowFieldServiceScheduleAgain_MarksEachWeekToSendOnce()
+        {
+            var dataObject = CreateDataObject();
+            dataObject.CongregationApp = (CongregationApp)RuntimeHelpers.GetUninitializedObject(typeof(CongregationApp));
+            dataObject.CongregationApp.AppShowFieldServiceSchedule = true;
+            Type viewModelType = typeof(JWSchedulerDataObject).Assembly.GetType("JW_Scheduler.ViewModels.AppViewModels.AppSettingsViewModel", true);
+            object viewModel = Activator.CreateInstance(viewModelType, dataObject);
+            MethodInfo showFieldServiceSchedule = viewModelType.GetMethod("EnableDisableShowFieldServiceScheduleExecute", BindingFlags.Instance | BindingFlags.NonPublic);
+
+            showFieldServiceSchedule.Invoke(viewModel, null);
+            int weeks = dataObject.FieldServiceSchedules.Count;
+            dataObject.FieldServiceSchedules.ForEach(x => x.SendToApp = false);
+            showFieldServiceSchedule.Invoke(viewModel, null);
+
+            Assert.Equal(weeks, dataObject.FieldServiceSchedules.Count);
+            Assert.All(dataObject.FieldServiceSchedules, x => Assert.True(x.SendToApp));
         }
     }
 }

@@ -45,9 +45,9 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                 string langCode = JWSchedulerDataObject.Congregation.LanguageCode;
                 if (LanguageGroup.ID > 0)
                 {
-                    langUI = selectedLanguageGroup.LanguageUI;
-                    langCI = selectedLanguageGroup.LanguageCultureInfo;
-                    langSongs = selectedLanguageGroup.LanguageSongs;
+                    langUI = LanguageGroup.LanguageUI;
+                    langCI = LanguageGroup.LanguageCultureInfo;
+                    langSongs = LanguageGroup.LanguageSongs;
                     langCode = LanguageGroup.LanguageCode;
                 }
 
@@ -1080,7 +1080,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                 else if (fileFormat == ReportFileFormats.Image)
                 {
 
-                    var images = templateDocument.SaveToImages(0, ImageType.Metafile);
+                    var images = HelperMethods.CombinePageImages(templateDocument.SaveToImages(ImageType.Metafile));
                     images.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                 }
                 templateDocument.Close();

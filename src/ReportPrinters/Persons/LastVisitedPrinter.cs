@@ -145,7 +145,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                         // save one file for each overseer
                         if (overseer is not null)
                         {
-                            outputFile = ProgramConstants.ATTACHMENTS_FOLDER + Helpers.HelperMethods.CleanFileName(overseer.ID + "_" + group.Name + " " + JWSchedulerDataObject.CongregationLanguageUI.EmergencyContactList) + Helpers.HelperMethods.GetAttachmentExtension(fileFormat);
+                            outputFile = ProgramConstants.ATTACHMENTS_FOLDER + Helpers.HelperMethods.CleanFileName(overseer.ID + "_" + group.Name + " " + JWSchedulerDataObject.CongregationLanguageUI.LastVisited) + Helpers.HelperMethods.GetAttachmentExtension(fileFormat);
 
                             switch (fileFormat)
                             {
@@ -188,7 +188,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                             templateDocument.SaveToFile(outputFile, Spire.Doc.FileFormat.XPS);
                             break;
                         case Enums.ReportFileFormats.Image:
-                            var images = templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile);
+                            var images = Helpers.HelperMethods.CombinePageImages(templateDocument.SaveToImages(Spire.Doc.Documents.ImageType.Metafile));
                             images.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                             break;
                     }

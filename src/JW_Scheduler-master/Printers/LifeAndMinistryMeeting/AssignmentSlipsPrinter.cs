@@ -51,8 +51,8 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
 
             if (LanguageGroup.ID > 0)
             {
-                languageUI = selectedLanguageGroup.LanguageUI;
-                cultureInfo = selectedLanguageGroup.LanguageCultureInfo;
+                languageUI = LanguageGroup.LanguageUI;
+                cultureInfo = LanguageGroup.LanguageCultureInfo;
             }
 
             try
@@ -527,7 +527,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        var image = templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Bitmap);
+                        var image = HelperMethods.CombinePageImages(templateDocument.SaveToImages(Spire.Doc.Documents.ImageType.Bitmap));
                         image.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                     }
                 }

@@ -269,7 +269,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                         {
                             if (groupOverseer != null)
                             {
-                                var overseerAttachmentFileName = HelperMethods.CleanFileName(groupOverseer.ID + "_" + group.Name + " " + JWSchedulerDataObject.CongregationLanguageUI.EmergencyContactList) + HelperMethods.GetAttachmentExtension(fileFormat);
+                                var overseerAttachmentFileName = HelperMethods.CleanFileName(groupOverseer.ID + "_" + group.Name + " " + JWSchedulerDataObject.CongregationLanguageUI.PersonContactInformation) + HelperMethods.GetAttachmentExtension(fileFormat);
                                 outputFile = ProgramConstants.ATTACHMENTS_FOLDER + overseerAttachmentFileName;
 
                                 if (fileFormat == ReportFileFormats.Word)
@@ -314,7 +314,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        var doc = printDoc.SaveToImages(0, ImageType.Bitmap);
+                        var doc = HelperMethods.CombinePageImages(printDoc.SaveToImages(ImageType.Bitmap));
                         doc.Save(outputFile, ImageFormat.Png);
                     }
 

@@ -78,6 +78,8 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
 
                     if (territory.AreaID != 0)
                         document.Replace("<AREA" + cardOnPage + ">", JWSchedulerDataObject.GetTerritoryAreaName(territory.AreaID), true, true);
+                    else
+                        document.Replace("<AREA" + cardOnPage + ">", "", true, true);
 
                     string categoryName = JWSchedulerDataObject.GetTerritoryCategoryName(territory.CategoryID);
                     document.Replace("<CATEGORY" + cardOnPage + ">", categoryName, true, true);
@@ -148,7 +150,6 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
                                     address_list += new_display + Environment.NewLine;
                                 }
                             }
-                            else
                             {
                                 if (showAddressStatus == true)
                                 {
@@ -393,7 +394,7 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        document.SaveToImages(0, ImageType.Bitmap).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                        HelperMethods.CombinePageImages(document.SaveToImages(ImageType.Bitmap)).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                     }
 
                     document.Close();

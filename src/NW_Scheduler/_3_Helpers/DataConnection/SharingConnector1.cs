@@ -271,6 +271,10 @@ namespace JW_Scheduler.DataConnection
 
                                 UpdateCongregationExpiryDateAsync();
                             }
+                            else if (db == null)
+                            {
+                                sharingStatuResult = SharingStatus;
+                            }
                         }
 
                         SharingStatus = sharingStatuResult;
@@ -638,6 +642,7 @@ namespace JW_Scheduler.DataConnection
                         SharingStatus = SharingStatusTypes.ConnectionError;
                         ErrorMessage = "SyncSharedData Rpc Error: " + e.ToString();
                     }
+                    return;
                 }
                 catch (Exception e)
                 {
@@ -650,6 +655,7 @@ namespace JW_Scheduler.DataConnection
                         SharingStatus = SharingStatusTypes.ConnectionError;
                     }
                     ErrorMessage = "SyncSharedData General Error: " + e.ToString();
+                    return;
                 }
             }
             else

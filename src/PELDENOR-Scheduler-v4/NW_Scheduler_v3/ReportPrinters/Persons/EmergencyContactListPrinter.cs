@@ -332,7 +332,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        wordDocument.SaveToImages(0, ImageType.Bitmap).Save(outputFile, ImageFormat.Png);
+                        HelperMethods.CombinePageImages(wordDocument.SaveToImages(ImageType.Bitmap)).Save(outputFile, ImageFormat.Png);
                     }
                     wordDocument.Close();
                 }
@@ -380,7 +380,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                 {
                     if (congregationPerson.AddressID > 0 && congregationPerson.FamilyID > 0 && !congregationPerson.FamilyHead)
                     {
-                        Person person = JWSchedulerDataObject.PersonsList.FirstOrDefault(x => x.FamilyID == congregationPerson.FamilyID);
+                        Person person = JWSchedulerDataObject.PersonsList.FirstOrDefault(x => x.FamilyID == congregationPerson.FamilyID && x.FamilyHead);
                         if (person != null)
                         {
                             ret += person.Address + Environment.NewLine;

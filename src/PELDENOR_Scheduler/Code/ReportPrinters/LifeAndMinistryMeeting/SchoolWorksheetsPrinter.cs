@@ -36,8 +36,8 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
             System.Globalization.CultureInfo currentCulture = JWSchedulerDataObject.CongregationLanguageCultureInfo;
             if (LanguageGroup.ID > 0)
             {
-                currentUI = selectedLanguageGroup.LanguageUI;
-                currentCulture = selectedLanguageGroup.LanguageCultureInfo;
+                currentUI = LanguageGroup.LanguageUI;
+                currentCulture = LanguageGroup.LanguageCultureInfo;
             }
 
             try
@@ -315,7 +315,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        var images = templateDocument.SaveToImages(0, ImageType.Metafile);
+                        var images = HelperMethods.CombinePageImages(templateDocument.SaveToImages(ImageType.Metafile));
                         images.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                     }
                     templateDocument.Close();
