@@ -12,7 +12,7 @@ namespace JW_Scheduler.Models
     /// <summary>
     /// Members that congregation sharing (SharingConnector, CongregationSharingHelpers) calls: the congregation objects,
     /// and add/update, clear and timestamp members of the shared lists, following AddUpdateOtherGroup / ClearAllOtherGroups /
-    /// UpdateAllOtherGroupsTimestamp (DataObjects/JWSchedulerDataObject_OtherGroups.cs) and, for the territory lists split into
+    /// UpdateAllOtherGroupsTimestamp (JWSchedulerDataObject.OtherGroupsFamiliesAndCircuits.cs) and, for the territory lists split into
     /// three groups by ID, AddUpdateTerritoryAddressApartment.
     /// </summary>
     public partial class JWSchedulerDataObject : ObservableObject
