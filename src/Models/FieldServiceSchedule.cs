@@ -62,10 +62,10 @@ namespace JW_Scheduler.Models
 		{
 			List<FieldServiceMeetingDisplay> fieldServiceMeetings = new List<FieldServiceMeetingDisplay>();
 
-			List<FieldServiceMeeting> fieldServiceMeetings1 = JWSchedulerDataObject.FieldServiceMeetingsList.Where(x => x.Date.Date >= date.Date && x.Date.Date <= date.AddDays(6).Date).ToList();
-			if (fieldServiceMeetings1 != null)
+			List<FieldServiceMeeting> fieldServiceMeetingsThisWeek = JWSchedulerDataObject.FieldServiceMeetingsList.Where(x => x.Date.Date >= date.Date && x.Date.Date <= date.AddDays(6).Date).ToList();
+			if (fieldServiceMeetingsThisWeek != null)
 			{
-				foreach (FieldServiceMeeting item in fieldServiceMeetings1.OrderBy(x => x.Date).ThenBy(x => x.FieldServiceGroups.FirstOrDefault()?.Name ?? ""))
+				foreach (FieldServiceMeeting item in fieldServiceMeetingsThisWeek.OrderBy(x => x.Date).ThenBy(x => x.FieldServiceGroups.FirstOrDefault()?.Name ?? ""))
 				{
 					if (item != null)
 					{

@@ -189,12 +189,12 @@ namespace JW_Scheduler.Models
         {
             string personName = "";
 
-            var asignment = CLMAssignmentsList.FirstOrDefault(x => x.Date.Date == date.Date && x.PartType == partType && x.School == school && x.LanguageGroupID == languageGroupID);
-            if (asignment != null)
+            var assignment = CLMAssignmentsList.FirstOrDefault(x => x.Date.Date == date.Date && x.PartType == partType && x.School == school && x.LanguageGroupID == languageGroupID);
+            if (assignment != null)
             {
-                personName = GetPersonName(asignment.PersonID, nameFormat, "", showContactInformation);
+                personName = GetPersonName(assignment.PersonID, nameFormat, "", showContactInformation);
 
-                if (asignment.Online)
+                if (assignment.Online)
                     personName = personName + " (" + ProgramUI.Online + ")";
             }
 
@@ -205,9 +205,9 @@ namespace JW_Scheduler.Models
         #region Get Assignment Person ID
         public int GetCLMAssignmentPersonID(DateTime date, PartTypes partType, int school, int languageGroupID)
         {
-            var asignment = CLMAssignmentsList.FirstOrDefault(x => x.Date.Date == date.Date && x.PartType == partType && x.School == school && x.LanguageGroupID == languageGroupID);
-            if (asignment != null)
-                return asignment.PersonID;
+            var assignment = CLMAssignmentsList.FirstOrDefault(x => x.Date.Date == date.Date && x.PartType == partType && x.School == school && x.LanguageGroupID == languageGroupID);
+            if (assignment != null)
+                return assignment.PersonID;
 
             return 0;
         }
@@ -333,8 +333,8 @@ namespace JW_Scheduler.Models
 
         public void DeleteLocalNeed(int id)
         {
-            var people = LocalNeeds.FirstOrDefault(x => x.ID == id);
-            if (people != null)
+            var localNeed = LocalNeeds.FirstOrDefault(x => x.ID == id);
+            if (localNeed != null)
             {
                 var timestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
 
@@ -345,8 +345,8 @@ namespace JW_Scheduler.Models
                     StartSendSharedDataTimer();
                 }
 
-                LogWriter.WriteAddUpdateDeleteDataLog(this, people, true, false);
-                people.Delete(timestamp);
+                LogWriter.WriteAddUpdateDeleteDataLog(this, localNeed, true, false);
+                localNeed.Delete(timestamp);
 
                 _savingLocalNeeds = true;
                 StartResetSaveTimer();

@@ -51,26 +51,26 @@ namespace JW_Scheduler.Models
 
                 if (e.PropertyName == "Living1Theme" || e.PropertyName == "Living1Length" || e.PropertyName == "Living1Description")
                 {
-                    var cong1 = CLMAssignmentsList.FirstOrDefault(x => x.Date.Date == cLMSchedule.Date.Date && x.PartType == PartTypes.Living1 && x.PersonID != 0 && x.LanguageGroupID == cLMSchedule.LanguageGroupID);
-                    if (cong1 != null)
+                    var living1Assignment = CLMAssignmentsList.FirstOrDefault(x => x.Date.Date == cLMSchedule.Date.Date && x.PartType == PartTypes.Living1 && x.PersonID != 0 && x.LanguageGroupID == cLMSchedule.LanguageGroupID);
+                    if (living1Assignment != null)
                     {
-                        cong1.SendToApp = true;
+                        living1Assignment.SendToApp = true;
                     }
                 }
                 else if (e.PropertyName == "Living2Theme" || e.PropertyName == "Living2Length" || e.PropertyName == "Living2Description")
                 {
-                    var cong2 = CLMAssignmentsList.FirstOrDefault(x => x.Date.Date == cLMSchedule.Date.Date && x.PartType == PartTypes.Living2 && x.PersonID != 0 && x.LanguageGroupID == cLMSchedule.LanguageGroupID);
-                    if (cong2 != null)
+                    var living2Assignment = CLMAssignmentsList.FirstOrDefault(x => x.Date.Date == cLMSchedule.Date.Date && x.PartType == PartTypes.Living2 && x.PersonID != 0 && x.LanguageGroupID == cLMSchedule.LanguageGroupID);
+                    if (living2Assignment != null)
                     {
-                        cong2.SendToApp = true;
+                        living2Assignment.SendToApp = true;
                     }
                 }
                 else if (e.PropertyName == "Living3Theme" || e.PropertyName == "Living3Length" || e.PropertyName == "Living3Description")
                 {
-                    var cong3 = CLMAssignmentsList.FirstOrDefault(x => x.Date.Date == cLMSchedule.Date.Date && x.PartType == PartTypes.Living3 && x.PersonID != 0 && x.LanguageGroupID == cLMSchedule.LanguageGroupID);
-                    if (cong3 != null)
+                    var living3Assignment = CLMAssignmentsList.FirstOrDefault(x => x.Date.Date == cLMSchedule.Date.Date && x.PartType == PartTypes.Living3 && x.PersonID != 0 && x.LanguageGroupID == cLMSchedule.LanguageGroupID);
+                    if (living3Assignment != null)
                     {
-                        cong3.SendToApp = true;
+                        living3Assignment.SendToApp = true;
                     }
                 }
             }
@@ -167,54 +167,54 @@ namespace JW_Scheduler.Models
                 var languageGroup = LanguageGroupsAll.FirstOrDefault(x => x.ID == cLMSchedule.LanguageGroupID);
                 if (languageGroup != null)
                 {
-                    var mheetingMeetingData = midweekMeetingData.FirstOrDefault(x => x.Date.Date == cLMSchedule.Date.Date && x.LanguageCode == languageGroup.LanguageCode);
-                    if (mheetingMeetingData != null)
+                    var meetingData = midweekMeetingData.FirstOrDefault(x => x.Date.Date == cLMSchedule.Date.Date && x.LanguageCode == languageGroup.LanguageCode);
+                    if (meetingData != null)
                     {
                         cLMSchedule.HasMeetingData = true;
-                        cLMSchedule.Song1 = mheetingMeetingData.Song1;
-                        cLMSchedule.Song2 = mheetingMeetingData.Song2;
-                        cLMSchedule.Song3 = mheetingMeetingData.Song3;
+                        cLMSchedule.Song1 = meetingData.Song1;
+                        cLMSchedule.Song2 = meetingData.Song2;
+                        cLMSchedule.Song3 = meetingData.Song3;
 
-                        cLMSchedule.TreasuresTalkTheme = mheetingMeetingData.TreasuresTalkTheme;
+                        cLMSchedule.TreasuresTalkTheme = meetingData.TreasuresTalkTheme;
                         cLMSchedule.TreasuresTalkLength = 10;
 
-                        cLMSchedule.SpiritualGemsDescription = mheetingMeetingData.SpiritualGemsDescription;
+                        cLMSchedule.SpiritualGemsDescription = meetingData.SpiritualGemsDescription;
                         cLMSchedule.SpiritualGemsLength = 10;
 
-                        cLMSchedule.BibleReadingDescription = mheetingMeetingData.BibleReadingDescription;
+                        cLMSchedule.BibleReadingDescription = meetingData.BibleReadingDescription;
 
-                        cLMSchedule.Apply1Type = (int)mheetingMeetingData.Apply1Type;
-                        cLMSchedule.Apply1Title = mheetingMeetingData.Apply1Title;
-                        cLMSchedule.Apply1Description = mheetingMeetingData.Apply1Description;
-                        cLMSchedule.Apply1Length = mheetingMeetingData.Apply1Length;
+                        cLMSchedule.Apply1Type = (int)meetingData.Apply1Type;
+                        cLMSchedule.Apply1Title = meetingData.Apply1Title;
+                        cLMSchedule.Apply1Description = meetingData.Apply1Description;
+                        cLMSchedule.Apply1Length = meetingData.Apply1Length;
 
-                        cLMSchedule.Apply2Type = (int)mheetingMeetingData.Apply2Type;
-                        cLMSchedule.Apply2Title = mheetingMeetingData.Apply2Title;
-                        cLMSchedule.Apply2Description = mheetingMeetingData.Apply2Description;
-                        cLMSchedule.Apply2Length = mheetingMeetingData.Apply2Length;
+                        cLMSchedule.Apply2Type = (int)meetingData.Apply2Type;
+                        cLMSchedule.Apply2Title = meetingData.Apply2Title;
+                        cLMSchedule.Apply2Description = meetingData.Apply2Description;
+                        cLMSchedule.Apply2Length = meetingData.Apply2Length;
 
-                        cLMSchedule.Apply3Type = (int)mheetingMeetingData.Apply3Type;
-                        cLMSchedule.Apply3Title = mheetingMeetingData.Apply3Title;
-                        cLMSchedule.Apply3Description = mheetingMeetingData.Apply3Description;
-                        cLMSchedule.Apply3Length = mheetingMeetingData.Apply3Length;
+                        cLMSchedule.Apply3Type = (int)meetingData.Apply3Type;
+                        cLMSchedule.Apply3Title = meetingData.Apply3Title;
+                        cLMSchedule.Apply3Description = meetingData.Apply3Description;
+                        cLMSchedule.Apply3Length = meetingData.Apply3Length;
 
-                        cLMSchedule.Apply4Type = (int)mheetingMeetingData.Apply4Type;
-                        cLMSchedule.Apply4Title = mheetingMeetingData.Apply4Title;
-                        cLMSchedule.Apply4Description = mheetingMeetingData.Apply4Description;
-                        cLMSchedule.Apply4Length = mheetingMeetingData.Apply4Length;
+                        cLMSchedule.Apply4Type = (int)meetingData.Apply4Type;
+                        cLMSchedule.Apply4Title = meetingData.Apply4Title;
+                        cLMSchedule.Apply4Description = meetingData.Apply4Description;
+                        cLMSchedule.Apply4Length = meetingData.Apply4Length;
 
-                        cLMSchedule.Living1Theme = mheetingMeetingData.Living1Theme;
-                        cLMSchedule.Living1Description = mheetingMeetingData.Living1Description;
-                        cLMSchedule.Living1Length = mheetingMeetingData.Living1Length;
-                        cLMSchedule.Living1Type = mheetingMeetingData.Living1LocalNeeds ? 1 : 0;
+                        cLMSchedule.Living1Theme = meetingData.Living1Theme;
+                        cLMSchedule.Living1Description = meetingData.Living1Description;
+                        cLMSchedule.Living1Length = meetingData.Living1Length;
+                        cLMSchedule.Living1Type = meetingData.Living1LocalNeeds ? 1 : 0;
 
-                        cLMSchedule.Living2Theme = mheetingMeetingData.Living2Theme;
-                        cLMSchedule.Living2Description = mheetingMeetingData.Living2Description;
-                        cLMSchedule.Living2Length = mheetingMeetingData.Living2Length;
-                        cLMSchedule.Living2Type = mheetingMeetingData.Living2LocalNeeds ? 1 : 0;
+                        cLMSchedule.Living2Theme = meetingData.Living2Theme;
+                        cLMSchedule.Living2Description = meetingData.Living2Description;
+                        cLMSchedule.Living2Length = meetingData.Living2Length;
+                        cLMSchedule.Living2Type = meetingData.Living2LocalNeeds ? 1 : 0;
 
-                        cLMSchedule.CBSPartNumber = mheetingMeetingData.CBSPartNumber;
-                        cLMSchedule.CBSDescription = mheetingMeetingData.CBSDescription;
+                        cLMSchedule.CBSPartNumber = meetingData.CBSPartNumber;
+                        cLMSchedule.CBSDescription = meetingData.CBSDescription;
                         cLMSchedule.CBSLength = 30;
                     }
                 }
@@ -225,54 +225,54 @@ namespace JW_Scheduler.Models
         {
             foreach (var cLMSchedule in CLMSchedulesList.Where(x => LanguageGroupsAll.FirstOrDefault(y => y.ID == x.LanguageGroupID)?.LanguageCode == updateLanguageCode))
             {
-                var mheetingMeetingData = midweekMeetingData.FirstOrDefault(x => x.Date.Date == cLMSchedule.Date.Date && x.LanguageCode == fromLanguageCode);
-                if (mheetingMeetingData != null)
+                var meetingData = midweekMeetingData.FirstOrDefault(x => x.Date.Date == cLMSchedule.Date.Date && x.LanguageCode == fromLanguageCode);
+                if (meetingData != null)
                 {
                     cLMSchedule.HasMeetingData = true;
-                    cLMSchedule.Song1 = mheetingMeetingData.Song1;
-                    cLMSchedule.Song2 = mheetingMeetingData.Song2;
-                    cLMSchedule.Song3 = mheetingMeetingData.Song3;
+                    cLMSchedule.Song1 = meetingData.Song1;
+                    cLMSchedule.Song2 = meetingData.Song2;
+                    cLMSchedule.Song3 = meetingData.Song3;
 
-                    cLMSchedule.TreasuresTalkTheme = mheetingMeetingData.TreasuresTalkTheme;
+                    cLMSchedule.TreasuresTalkTheme = meetingData.TreasuresTalkTheme;
                     cLMSchedule.TreasuresTalkLength = 10;
 
-                    cLMSchedule.SpiritualGemsDescription = mheetingMeetingData.SpiritualGemsDescription;
+                    cLMSchedule.SpiritualGemsDescription = meetingData.SpiritualGemsDescription;
                     cLMSchedule.SpiritualGemsLength = 10;
 
-                    cLMSchedule.BibleReadingDescription = mheetingMeetingData.BibleReadingDescription;
+                    cLMSchedule.BibleReadingDescription = meetingData.BibleReadingDescription;
 
-                    cLMSchedule.Apply1Type = (int)mheetingMeetingData.Apply1Type;
-                    cLMSchedule.Apply1Title = mheetingMeetingData.Apply1Title;
-                    cLMSchedule.Apply1Description = mheetingMeetingData.Apply1Description;
-                    cLMSchedule.Apply1Length = mheetingMeetingData.Apply1Length;
+                    cLMSchedule.Apply1Type = (int)meetingData.Apply1Type;
+                    cLMSchedule.Apply1Title = meetingData.Apply1Title;
+                    cLMSchedule.Apply1Description = meetingData.Apply1Description;
+                    cLMSchedule.Apply1Length = meetingData.Apply1Length;
 
-                    cLMSchedule.Apply2Type = (int)mheetingMeetingData.Apply2Type;
-                    cLMSchedule.Apply2Title = mheetingMeetingData.Apply2Title;
-                    cLMSchedule.Apply2Description = mheetingMeetingData.Apply2Description;
-                    cLMSchedule.Apply2Length = mheetingMeetingData.Apply2Length;
+                    cLMSchedule.Apply2Type = (int)meetingData.Apply2Type;
+                    cLMSchedule.Apply2Title = meetingData.Apply2Title;
+                    cLMSchedule.Apply2Description = meetingData.Apply2Description;
+                    cLMSchedule.Apply2Length = meetingData.Apply2Length;
 
-                    cLMSchedule.Apply3Type = (int)mheetingMeetingData.Apply3Type;
-                    cLMSchedule.Apply3Title = mheetingMeetingData.Apply3Title;
-                    cLMSchedule.Apply3Description = mheetingMeetingData.Apply3Description;
-                    cLMSchedule.Apply3Length = mheetingMeetingData.Apply3Length;
+                    cLMSchedule.Apply3Type = (int)meetingData.Apply3Type;
+                    cLMSchedule.Apply3Title = meetingData.Apply3Title;
+                    cLMSchedule.Apply3Description = meetingData.Apply3Description;
+                    cLMSchedule.Apply3Length = meetingData.Apply3Length;
 
-                    cLMSchedule.Apply4Type = (int)mheetingMeetingData.Apply4Type;
-                    cLMSchedule.Apply4Title = mheetingMeetingData.Apply4Title;
-                    cLMSchedule.Apply4Description = mheetingMeetingData.Apply4Description;
-                    cLMSchedule.Apply4Length = mheetingMeetingData.Apply4Length;
+                    cLMSchedule.Apply4Type = (int)meetingData.Apply4Type;
+                    cLMSchedule.Apply4Title = meetingData.Apply4Title;
+                    cLMSchedule.Apply4Description = meetingData.Apply4Description;
+                    cLMSchedule.Apply4Length = meetingData.Apply4Length;
 
-                    cLMSchedule.Living1Theme = mheetingMeetingData.Living1Theme;
-                    cLMSchedule.Living1Description = mheetingMeetingData.Living1Description;
-                    cLMSchedule.Living1Length = mheetingMeetingData.Living1Length;
-                    cLMSchedule.Living1Type = mheetingMeetingData.Living1LocalNeeds ? 1 : 0;
+                    cLMSchedule.Living1Theme = meetingData.Living1Theme;
+                    cLMSchedule.Living1Description = meetingData.Living1Description;
+                    cLMSchedule.Living1Length = meetingData.Living1Length;
+                    cLMSchedule.Living1Type = meetingData.Living1LocalNeeds ? 1 : 0;
 
-                    cLMSchedule.Living2Theme = mheetingMeetingData.Living2Theme;
-                    cLMSchedule.Living2Description = mheetingMeetingData.Living2Description;
-                    cLMSchedule.Living2Length = mheetingMeetingData.Living2Length;
-                    cLMSchedule.Living2Type = mheetingMeetingData.Living2LocalNeeds ? 1 : 0;
+                    cLMSchedule.Living2Theme = meetingData.Living2Theme;
+                    cLMSchedule.Living2Description = meetingData.Living2Description;
+                    cLMSchedule.Living2Length = meetingData.Living2Length;
+                    cLMSchedule.Living2Type = meetingData.Living2LocalNeeds ? 1 : 0;
 
-                    cLMSchedule.CBSPartNumber = mheetingMeetingData.CBSPartNumber;
-                    cLMSchedule.CBSDescription = mheetingMeetingData.CBSDescription;
+                    cLMSchedule.CBSPartNumber = meetingData.CBSPartNumber;
+                    cLMSchedule.CBSDescription = meetingData.CBSDescription;
                     cLMSchedule.CBSLength = 30;
                 }
             }

@@ -381,17 +381,17 @@ namespace JW_Scheduler.Models
                     if (fieldServiceMeeting.Date >= DateTime.Now.AddDays(-6) && fieldServiceMeeting.Date <= DateTime.Now.AddMonths(ProgramConstants.MONTHS_TO_SEND_FIELD_SERVICE_SCHEDULE))
                     {
                         DateTime mondayDate = HelperMethods.GetMondayOfWeek(fieldServiceMeeting.Date);
-                        var fsl = FieldServiceSchedules.FirstOrDefault(x => x.Date.Date == mondayDate.Date);
-                        if (fsl == null)
+                        var fieldServiceSchedule = FieldServiceSchedules.FirstOrDefault(x => x.Date.Date == mondayDate.Date);
+                        if (fieldServiceSchedule == null)
                         {
-                            fsl = new FieldServiceSchedule()
+                            fieldServiceSchedule = new FieldServiceSchedule()
                             {
                                 Date = mondayDate
                             };
-                            FieldServiceSchedules.Add(fsl);
+                            FieldServiceSchedules.Add(fieldServiceSchedule);
                         }
-                        fsl.SendToApp = true;
-                        fsl.SendToAppDate = DateTime.Now;
+                        fieldServiceSchedule.SendToApp = true;
+                        fieldServiceSchedule.SendToAppDate = DateTime.Now;
                     }
                 }
 
@@ -449,17 +449,17 @@ namespace JW_Scheduler.Models
                 if (fieldServiceMeeting.Date >= DateTime.Now.AddDays(-6) && fieldServiceMeeting.Date <= DateTime.Now.AddMonths(ProgramConstants.MONTHS_TO_SEND_FIELD_SERVICE_SCHEDULE) && e.PropertyName != "SendToAppDate")
                 {
                     DateTime mondayDate = HelperMethods.GetMondayOfWeek(fieldServiceMeeting.Date);
-                    var fsl = FieldServiceSchedules.FirstOrDefault(x => x.Date.Date == mondayDate.Date);
-                    if (fsl == null)
+                    var fieldServiceSchedule = FieldServiceSchedules.FirstOrDefault(x => x.Date.Date == mondayDate.Date);
+                    if (fieldServiceSchedule == null)
                     {
-                        fsl = new FieldServiceSchedule()
+                        fieldServiceSchedule = new FieldServiceSchedule()
                         {
                             Date = mondayDate
                         };
-                        FieldServiceSchedules.Add(fsl);
+                        FieldServiceSchedules.Add(fieldServiceSchedule);
                     }
-                    fsl.SendToApp = true;
-                    fsl.SendToAppDate = DateTime.Now;
+                    fieldServiceSchedule.SendToApp = true;
+                    fieldServiceSchedule.SendToAppDate = DateTime.Now;
                 }
             }
 
@@ -521,17 +521,17 @@ namespace JW_Scheduler.Models
                     if (fieldServiceMeeting.Date >= DateTime.Now.AddDays(-6) && fieldServiceMeeting.Date <= DateTime.Now.AddMonths(ProgramConstants.MONTHS_TO_SEND_FIELD_SERVICE_SCHEDULE))
                     {
                         DateTime mondayDate = HelperMethods.GetMondayOfWeek(fieldServiceMeeting.Date);
-                        var fsl = FieldServiceSchedules.FirstOrDefault(x => x.Date.Date == mondayDate.Date);
-                        if (fsl == null)
+                        var fieldServiceSchedule = FieldServiceSchedules.FirstOrDefault(x => x.Date.Date == mondayDate.Date);
+                        if (fieldServiceSchedule == null)
                         {
-                            fsl = new FieldServiceSchedule()
+                            fieldServiceSchedule = new FieldServiceSchedule()
                             {
                                 Date = mondayDate
                             };
-                            FieldServiceSchedules.Add(fsl);
+                            FieldServiceSchedules.Add(fieldServiceSchedule);
                         }
-                        fsl.SendToApp = true;
-                        fsl.SendToAppDate = DateTime.Now;
+                        fieldServiceSchedule.SendToApp = true;
+                        fieldServiceSchedule.SendToAppDate = DateTime.Now;
                     }
                 }
 

@@ -257,8 +257,8 @@ namespace JW_Scheduler.Models
         {
             congregationFieldServiceReport.PropertyChanged += _congregationFieldServiceReportChangedEventHandler;
 
-            var fieldServiceGroup = CongregationFieldServiceReports.FirstOrDefault(x => x.ID == congregationFieldServiceReport.ID);
-            var index = CongregationFieldServiceReports.IndexOf(fieldServiceGroup);
+            var existingCongregationFieldServiceReport = CongregationFieldServiceReports.FirstOrDefault(x => x.ID == congregationFieldServiceReport.ID);
+            var index = CongregationFieldServiceReports.IndexOf(existingCongregationFieldServiceReport);
             if (index != -1)
             {
                 // Item already exists and should be updated
@@ -462,8 +462,8 @@ namespace JW_Scheduler.Models
         {
             fieldServiceGroup.PropertyChanged += _fieldServiceGroupChangedEventHandler;
 
-            var fieldServiceGroupX = FieldServiceGroups.FirstOrDefault(x => x.ID == fieldServiceGroup.ID);
-            var index = FieldServiceGroups.IndexOf(fieldServiceGroupX);
+            var existingFieldServiceGroup = FieldServiceGroups.FirstOrDefault(x => x.ID == fieldServiceGroup.ID);
+            var index = FieldServiceGroups.IndexOf(existingFieldServiceGroup);
             if (index != -1)
             {
                 // Item already exists and should be updated

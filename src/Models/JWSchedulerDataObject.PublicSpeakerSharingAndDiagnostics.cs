@@ -73,9 +73,9 @@ namespace JW_Scheduler.Models
 
 			if (appDataToSendType == AppDataToSendTypes.FieldServiceSchedule || appDataToSendType == AppDataToSendTypes.All)
 			{
-				foreach (FieldServiceSchedule log in FieldServiceSchedules.Where(x => x.SendToApp).ToList())
+				foreach (FieldServiceSchedule fieldServiceSchedule in FieldServiceSchedules.Where(x => x.SendToApp).ToList())
 				{
-					log.SendToApp = false;
+					fieldServiceSchedule.SendToApp = false;
 				}
 			}
 
@@ -83,25 +83,25 @@ namespace JW_Scheduler.Models
 
 			if (appDataToSendType == AppDataToSendTypes.PublicWitnessingReservation || appDataToSendType == AppDataToSendTypes.All)
 			{
-				foreach (PublicWitnessingReservation wit in PublicWitnessingReservations.Where(x => x.SendToApp).ToList())
+				foreach (PublicWitnessingReservation publicWitnessingReservation in PublicWitnessingReservations.Where(x => x.SendToApp).ToList())
 				{
-					wit.SendToApp = false;
+					publicWitnessingReservation.SendToApp = false;
 				}
 			}
 
 			if (appDataToSendType == AppDataToSendTypes.Duty || appDataToSendType == AppDataToSendTypes.All)
 			{
-				foreach (Duty kvp in Duties.Where(x => x.SendToApp && x.AssignTo != ScheduleAssignToTypes.Congregation).ToList())
+				foreach (Duty duty in Duties.Where(x => x.SendToApp && x.AssignTo != ScheduleAssignToTypes.Congregation).ToList())
 				{
-					kvp.SendToApp = false;
+					duty.SendToApp = false;
 				}
 			}
 
 			if (appDataToSendType == AppDataToSendTypes.CongregationDuty || appDataToSendType == AppDataToSendTypes.All)
 			{
-				foreach (Duty kvp in Duties.Where(x => x.SendToApp && x.AssignTo == ScheduleAssignToTypes.Congregation).ToList())
+				foreach (Duty duty in Duties.Where(x => x.SendToApp && x.AssignTo == ScheduleAssignToTypes.Congregation).ToList())
 				{
-					kvp.SendToApp = false;
+					duty.SendToApp = false;
 				}
 			}
 

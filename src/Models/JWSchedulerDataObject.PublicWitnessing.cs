@@ -169,8 +169,8 @@ namespace JW_Scheduler.Models
         {
             try
             {
-                var publicWitnessingLocation = FileReader.LoadPublicWitnessingLocations(ProgramConstants.MY_DATA_FOLDER, restoreFromBackup);
-                foreach (var value in publicWitnessingLocation)
+                var loadedPublicWitnessingLocations = FileReader.LoadPublicWitnessingLocations(ProgramConstants.MY_DATA_FOLDER, restoreFromBackup);
+                foreach (var value in loadedPublicWitnessingLocations)
                 {
                     if (CongregationSharingHelpers.HasDataExpired(value.ExpiryDate))
                     {
@@ -353,8 +353,8 @@ namespace JW_Scheduler.Models
         {
             try
             {
-                var publicWitnessingReservation = FileReader.LoadPublicWitnessingReservations(ProgramConstants.MY_DATA_FOLDER, restoreFromBackup);
-                foreach (var value in publicWitnessingReservation)
+                var loadedPublicWitnessingReservations = FileReader.LoadPublicWitnessingReservations(ProgramConstants.MY_DATA_FOLDER, restoreFromBackup);
+                foreach (var value in loadedPublicWitnessingReservations)
                 {
                     if (CongregationSharingHelpers.HasDataExpired(value.ExpiryDate))
                     {
@@ -545,8 +545,8 @@ namespace JW_Scheduler.Models
         {
             try
             {
-                var publicWitnessingTemplate = FileReader.LoadPublicWitnessingTemplates(ProgramConstants.MY_DATA_FOLDER, restoreFromBackup);
-                foreach (var value in publicWitnessingTemplate)
+                var loadedPublicWitnessingTemplates = FileReader.LoadPublicWitnessingTemplates(ProgramConstants.MY_DATA_FOLDER, restoreFromBackup);
+                foreach (var value in loadedPublicWitnessingTemplates)
                 {
                     if (CongregationSharingHelpers.HasDataExpired(value.ExpiryDate))
                     {
@@ -626,8 +626,8 @@ namespace JW_Scheduler.Models
 
         public void DeletePublicWitnessingTemplate(int id)
         {
-            var PublicWitnessingTemplate = PublicWitnessingTemplates.FirstOrDefault(x => x.ID == id);
-            if (PublicWitnessingTemplate != null)
+            var publicWitnessingTemplate = PublicWitnessingTemplates.FirstOrDefault(x => x.ID == id);
+            if (publicWitnessingTemplate != null)
             {
                 var timestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                 DataTimestamps.PublicWitnessingTemplatesTimestamp = timestamp; //set new timestamp
@@ -635,9 +635,9 @@ namespace JW_Scheduler.Models
                 {
                     StartSendSharedDataTimer();
                 }
-                LogWriter.WriteAddUpdateDeleteDataLog(this, PublicWitnessingTemplate, true, false, false);
+                LogWriter.WriteAddUpdateDeleteDataLog(this, publicWitnessingTemplate, true, false, false);
 
-                PublicWitnessingTemplate.Delete(timestamp); //Set Deleted to True and Timestamp
+                publicWitnessingTemplate.Delete(timestamp); //Set Deleted to True and Timestamp
                 _savingPublicWitnessingTemplates = true;
                 StartResetSaveTimer();
 
@@ -661,9 +661,9 @@ namespace JW_Scheduler.Models
         public void UpdateAllPublicWitnessingTemplatesTimestamp()
         {
             DataTimestamps.PublicWitnessingTemplatesTimestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
-            foreach (var PublicWitnessingTemplate in PublicWitnessingTemplates.ToList())
+            foreach (var publicWitnessingTemplate in PublicWitnessingTemplates.ToList())
             {
-                PublicWitnessingTemplate.Timestamp = DataTimestamps.PublicWitnessingTemplatesTimestamp;
+                publicWitnessingTemplate.Timestamp = DataTimestamps.PublicWitnessingTemplatesTimestamp;
             }
         }
 

@@ -250,9 +250,9 @@ namespace JW_Scheduler.Models
 
         public string GetTaskUserName(int id)
         {
-            var territory = TasksUserList.FirstOrDefault(x => x.ID == id);
-            if (territory == null) { return ""; }
-            return territory.Name;
+            var taskUser = TasksUserList.FirstOrDefault(x => x.ID == id);
+            if (taskUser == null) { return ""; }
+            return taskUser.Name;
         }
         #endregion
 
@@ -305,8 +305,8 @@ namespace JW_Scheduler.Models
         {
             taskAutomatic.PropertyChanged += _taskAutomaticChangedEventHandler;
 
-            var oldTerritory = TasksAutomatic.FirstOrDefault(x => x.ID == taskAutomatic.ID);
-            var index = TasksAutomatic.IndexOf(oldTerritory);
+            var oldTaskAutomatic = TasksAutomatic.FirstOrDefault(x => x.ID == taskAutomatic.ID);
+            var index = TasksAutomatic.IndexOf(oldTaskAutomatic);
             if (index != -1)
             {
                 Application.Current.Dispatcher.Invoke(() => { TasksAutomatic[index] = taskAutomatic; });
@@ -521,8 +521,8 @@ namespace JW_Scheduler.Models
 
         public string GetEmailTemplateName(string id)
         {
-            var device = EmailTemplatesList.FirstOrDefault(x => x.ID.ToString() == id);
-            if (device != null) { return device.Name; }
+            var emailTemplate = EmailTemplatesList.FirstOrDefault(x => x.ID.ToString() == id);
+            if (emailTemplate != null) { return emailTemplate.Name; }
             return "NO NAME";
         }
 
