@@ -57,7 +57,7 @@ namespace JW_Scheduler.Models
                 if (CongregationApp.AppEnabled)
                 {
                     if ((
-                                (HelperMethods.IsGardenCareDuty(duty.Type) && CongregationSchedule.GardenCareAssignByPeriod == 1 && duty.Date >= new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1)) || (
+                                (HelperMethods.IsGardenCareDuty(duty.Type) && CongregationSchedule.GardenCareAssignByPeriod == (int)GardenCareAssignByPeriods.Month && duty.Date >= new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1)) || (
                                 HelperMethods.IsMaintenanceDuty(duty.Type) && duty.Date >= new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1)) ||
                                 duty.Date >= DateTime.Now.AddDays(-7)
                             ))
@@ -73,7 +73,7 @@ namespace JW_Scheduler.Models
                             if (duty.Date <= DateTime.Now.AddMonths(ProgramConstants.MONTHS_TO_SEND_CLM_SCHEDULE))
                             {
                                 if (duty.Date.DayOfWeek == DayOfWeek.Monday ||
-                                    (HelperMethods.IsCleaningDuty(duty.Type) && CongregationSchedule.CleaningAssignBy == 0) ||
+                                    (HelperMethods.IsCleaningDuty(duty.Type) && CongregationSchedule.CleaningAssignBy == (int)CleaningAssignByOptions.Week) ||
                                     HelperMethods.IsGardenCareDuty(duty.Type))
                                 {
                                     DateTime mondayOfWeek = HelperMethods.GetMondayOfWeek(duty.Date);
@@ -87,7 +87,7 @@ namespace JW_Scheduler.Models
                                 }
                                 if (duty.Date.DayOfWeek == DayOfWeek.Saturday ||
                                     (HelperMethods.IsStandardDuty(duty.Type) && CongregationSchedule.DutiesAssignBy == 0) ||
-                                    (HelperMethods.IsCleaningDuty(duty.Type) && CongregationSchedule.CleaningAssignBy == 0) ||
+                                    (HelperMethods.IsCleaningDuty(duty.Type) && CongregationSchedule.CleaningAssignBy == (int)CleaningAssignByOptions.Week) ||
                                     HelperMethods.IsGardenCareDuty(duty.Type))
                                 {
                                     DateTime saturdayOfWeek = HelperMethods.GetSaturdayOfWeek(duty.Date);
@@ -174,7 +174,7 @@ namespace JW_Scheduler.Models
             if (CongregationApp.AppEnabled)
             {
                 if ((
-                            (HelperMethods.IsGardenCareDuty(duty.Type) && CongregationSchedule.GardenCareAssignByPeriod == 1 && duty.Date >= new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1)) || (
+                            (HelperMethods.IsGardenCareDuty(duty.Type) && CongregationSchedule.GardenCareAssignByPeriod == (int)GardenCareAssignByPeriods.Month && duty.Date >= new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1)) || (
                             HelperMethods.IsMaintenanceDuty(duty.Type) && duty.Date >= new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1)) ||
                             duty.Date >= DateTime.Now.AddDays(-7)
                         ))
@@ -190,7 +190,7 @@ namespace JW_Scheduler.Models
                         if (duty.Date <= DateTime.Now.AddMonths(ProgramConstants.MONTHS_TO_SEND_CLM_SCHEDULE))
                         {
                             if (duty.Date.DayOfWeek == DayOfWeek.Monday ||
-                                (HelperMethods.IsCleaningDuty(duty.Type) && CongregationSchedule.CleaningAssignBy == 0) ||
+                                (HelperMethods.IsCleaningDuty(duty.Type) && CongregationSchedule.CleaningAssignBy == (int)CleaningAssignByOptions.Week) ||
                                 HelperMethods.IsGardenCareDuty(duty.Type))
                             {
                                 DateTime mondayOfWeek = HelperMethods.GetMondayOfWeek(duty.Date);
@@ -204,7 +204,7 @@ namespace JW_Scheduler.Models
                             }
                             if (duty.Date.DayOfWeek == DayOfWeek.Saturday ||
                                 (HelperMethods.IsStandardDuty(duty.Type) && CongregationSchedule.DutiesAssignBy == 0) ||
-                                (HelperMethods.IsCleaningDuty(duty.Type) && CongregationSchedule.CleaningAssignBy == 0) ||
+                                (HelperMethods.IsCleaningDuty(duty.Type) && CongregationSchedule.CleaningAssignBy == (int)CleaningAssignByOptions.Week) ||
                                 HelperMethods.IsGardenCareDuty(duty.Type))
                             {
                                 DateTime saturdayOfWeek = HelperMethods.GetSaturdayOfWeek(duty.Date);
@@ -271,7 +271,7 @@ namespace JW_Scheduler.Models
                 if (CongregationApp.AppEnabled)
                 {
                     if ((
-                                (HelperMethods.IsGardenCareDuty(persists.Type) && CongregationSchedule.GardenCareAssignByPeriod == 1 && persists.Date >= new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1)) || (
+                                (HelperMethods.IsGardenCareDuty(persists.Type) && CongregationSchedule.GardenCareAssignByPeriod == (int)GardenCareAssignByPeriods.Month && persists.Date >= new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1)) || (
                                 HelperMethods.IsMaintenanceDuty(persists.Type) && persists.Date >= new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1)) ||
                                 persists.Date >= DateTime.Now.AddDays(-7)
                             ))
@@ -287,7 +287,7 @@ namespace JW_Scheduler.Models
                             if (persists.Date <= DateTime.Now.AddMonths(ProgramConstants.MONTHS_TO_SEND_CLM_SCHEDULE))
                             {
                                 if (persists.Date.DayOfWeek == DayOfWeek.Monday ||
-                                    (HelperMethods.IsCleaningDuty(persists.Type) && CongregationSchedule.CleaningAssignBy == 0) ||
+                                    (HelperMethods.IsCleaningDuty(persists.Type) && CongregationSchedule.CleaningAssignBy == (int)CleaningAssignByOptions.Week) ||
                                     HelperMethods.IsGardenCareDuty(persists.Type))
                                 {
                                     DateTime mondayOfWeek = HelperMethods.GetMondayOfWeek(persists.Date);
@@ -301,7 +301,7 @@ namespace JW_Scheduler.Models
                                 }
                                 if (persists.Date.DayOfWeek == DayOfWeek.Saturday ||
                                     (HelperMethods.IsStandardDuty(persists.Type) && CongregationSchedule.DutiesAssignBy == 0) ||
-                                    (HelperMethods.IsCleaningDuty(persists.Type) && CongregationSchedule.CleaningAssignBy == 0) ||
+                                    (HelperMethods.IsCleaningDuty(persists.Type) && CongregationSchedule.CleaningAssignBy == (int)CleaningAssignByOptions.Week) ||
                                     HelperMethods.IsGardenCareDuty(persists.Type))
                                 {
                                     DateTime saturdayOfWeek = HelperMethods.GetSaturdayOfWeek(persists.Date);

@@ -2246,7 +2246,7 @@ namespace JW_Scheduler.Models
             SpiritualGemsLength = cLMSchedule.SpiritualGemsLength;
 
             //Living
-            if (cLMSchedule.Living1Type == 1)
+            if (cLMSchedule.Living1Type == (int)UI_Objects.Enums.LivingTypes.LocalNeeds)
             {
                 LocalNeed localNeed = localNeeds.FirstOrDefault(x => x.ID == cLMSchedule.Living1LocalNeedsID);
                 if (localNeed != null)
@@ -2262,7 +2262,7 @@ namespace JW_Scheduler.Models
             {
                 Living1Theme = cLMSchedule.Living1Theme;
             }
-            if (cLMSchedule.Living2Type == 1)
+            if (cLMSchedule.Living2Type == (int)UI_Objects.Enums.LivingTypes.LocalNeeds)
             {
                 LocalNeed localNeed = localNeeds.FirstOrDefault(x => x.ID == cLMSchedule.Living2LocalNeedsID);
                 if (localNeed != null)
@@ -2278,7 +2278,7 @@ namespace JW_Scheduler.Models
             {
                 Living2Theme = cLMSchedule.Living2Theme;
             }
-            if (cLMSchedule.Living3Type == 1)
+            if (cLMSchedule.Living3Type == (int)UI_Objects.Enums.LivingTypes.LocalNeeds)
             {
                 LocalNeed localNeed = localNeeds.FirstOrDefault(x => x.ID == cLMSchedule.Living3LocalNeedsID);
                 if (localNeed != null)
@@ -2653,7 +2653,7 @@ namespace JW_Scheduler.Models
             }
 
             DateTime gardenCareDate = HelperMethods.GetNextWeekday(cLMSchedule.Date.AddDays(-6), DayOfWeek.Monday);
-            if (JWSchedulerDataObject.CongregationSchedule.GardenCareAssignByPeriod == 1)
+            if (JWSchedulerDataObject.CongregationSchedule.GardenCareAssignByPeriod == (int)UI_Objects.Enums.GardenCareAssignByPeriods.Month)
             {
                 gardenCareDate = new DateTime(cLMSchedule.Date.Year, cLMSchedule.Date.Month, 1);
             }

@@ -464,7 +464,7 @@ namespace JW_Scheduler.Models
 			#region Garden Care
 
 			var gardenCareDate = HelperMethods.GetNextWeekday(cLMSchedule.Date.AddDays(-6), DayOfWeek.Monday);
-			if (JWSchedulerDataObject.CongregationSchedule.GardenCareAssignByPeriod == 1)
+			if (JWSchedulerDataObject.CongregationSchedule.GardenCareAssignByPeriod == (int)GardenCareAssignByPeriods.Month)
 				gardenCareDate = new DateTime(cLMSchedule.Date.Year, cLMSchedule.Date.Month, 1);
 
 			var gardenCareType1U1 = JWSchedulerDataObject.DutiesList.Where(x => x.Type == DutyTypes.GardenCareType1U1 && x.Date.Date == gardenCareDate.Date && (x.UserID != 0 || x.NeighborCongregationID != "")).ToList().FirstOrDefault();

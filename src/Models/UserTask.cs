@@ -246,7 +246,7 @@ namespace JW_Scheduler.Models
 
         public bool IsMyLocalTask(int myPersonID)
         {
-            return (AssignedByPersonID == -4 || AssignedByPersonID == myPersonID)
+            return (AssignedByPersonID == (int)UI_Objects.Enums.TaskUserAssignedByType.LocalServer || AssignedByPersonID == myPersonID)
                 && (PersonIDs.Count == 0 || (PersonIDs.Count == 1 && PersonIDs.Contains(myPersonID))); //No PersonIDs specified or one equal to my PersonID
         }
 

@@ -812,7 +812,7 @@ namespace JW_Scheduler.Models
 
             DateTime cleaningDate = date;
 
-            if (JWSchedulerDataObject.CongregationSchedule.CleaningAssignBy == 0)
+            if (JWSchedulerDataObject.CongregationSchedule.CleaningAssignBy == (int)CleaningAssignByOptions.Week)
             {
                 cleaningDate = HelperMethods.GetNextWeekday(date.AddDays(-6), DayOfWeek.Monday);
             }
@@ -1047,7 +1047,7 @@ namespace JW_Scheduler.Models
 
             DateTime gardenCareDate = HelperMethods.GetNextWeekday(date.AddDays(-6), DayOfWeek.Monday);
 
-            if (JWSchedulerDataObject.CongregationSchedule.GardenCareAssignByPeriod == 1)
+            if (JWSchedulerDataObject.CongregationSchedule.GardenCareAssignByPeriod == (int)GardenCareAssignByPeriods.Month)
             {
                 gardenCareDate = new DateTime(date.Year, date.Month, 1);
             }
