@@ -147,9 +147,9 @@ namespace JW_Scheduler.Models
                         {
                             if (assignment.Date <= DateTime.Now.AddMonths(MONTHS_TO_SEND_WEEKEND_SCHEDULE))
                             {
-                                if (!WeekendMeetingScheduleAssignmentsSendToAppDates.Contains((assignment.Date, (int)assignment.LanguageGroupID)))
+                                if (!WeekendMeetingScheduleAssignmentsSendToAppDates.Contains((assignment.Date, assignment.LanguageGroupID)))
                                 {
-                                    WeekendMeetingScheduleAssignmentsSendToAppDates.Add((assignment.Date, (int)assignment.LanguageGroupID));
+                                    WeekendMeetingScheduleAssignmentsSendToAppDates.Add((assignment.Date, assignment.LanguageGroupID));
                                 }
                             }
                         }
@@ -240,9 +240,9 @@ namespace JW_Scheduler.Models
                     {
                         if (assignment.Date <= DateTime.Now.AddMonths(MONTHS_TO_SEND_WEEKEND_SCHEDULE))
                         {
-                            if (!WeekendMeetingScheduleAssignmentsSendToAppDates.Contains((assignment.Date, (int)assignment.LanguageGroupID)))
+                            if (!WeekendMeetingScheduleAssignmentsSendToAppDates.Contains((assignment.Date, assignment.LanguageGroupID)))
                             {
-                                WeekendMeetingScheduleAssignmentsSendToAppDates.Add((assignment.Date, (int)assignment.LanguageGroupID));
+                                WeekendMeetingScheduleAssignmentsSendToAppDates.Add((assignment.Date, assignment.LanguageGroupID));
                             }
                         }
                     }
@@ -322,9 +322,9 @@ namespace JW_Scheduler.Models
                         {
                             if (assignment.Date <= DateTime.Now.AddMonths(MONTHS_TO_SEND_WEEKEND_SCHEDULE))
                             {
-                                if (!WeekendMeetingScheduleAssignmentsSendToAppDates.Contains((assignment.Date, (int)assignment.LanguageGroupID)))
+                                if (!WeekendMeetingScheduleAssignmentsSendToAppDates.Contains((assignment.Date, assignment.LanguageGroupID)))
                                 {
-                                    WeekendMeetingScheduleAssignmentsSendToAppDates.Add((assignment.Date, (int)assignment.LanguageGroupID));
+                                    WeekendMeetingScheduleAssignmentsSendToAppDates.Add((assignment.Date, assignment.LanguageGroupID));
                                 }
                             }
                         }
