@@ -413,8 +413,7 @@ namespace JW_Scheduler.Models {
 
 
         public Person GetFamilyHead(Person person) {
-            Person result = PersonsListHere.FirstOrDefault(x => x.FamilyID > 0 && x.FamilyID == person.FamilyID && x.FamilyHead);
-            return result;
+            return PersonsListHere.FirstOrDefault(x => x.FamilyID > 0 && x.FamilyID == person.FamilyID && x.FamilyHead);
         }
 
 
@@ -580,8 +579,7 @@ namespace JW_Scheduler.Models {
 
 
         public string CircuitNextID() {
-            string result = Random.Next(1000000, 9999999).ToString() + "-" + Random.Next(1000000, 9999999).ToString();
-            return result;
+            return Random.Next(1000000, 9999999).ToString() + "-" + Random.Next(1000000, 9999999).ToString();
         }
 
 

@@ -125,8 +125,7 @@ namespace JW_Scheduler.Models
             for (var i = 0; i < 10000; i++)
             {
                 var number = Random.Next(1000000, 9999999);
-                var obj = FieldServiceTemplates.Any(x => x.ID == number);
-                if (!obj)
+                if (!FieldServiceTemplates.Any(x => x.ID == number))
                 {
                     return number;
                 }
@@ -320,8 +319,7 @@ namespace JW_Scheduler.Models
             for (var i = 0; i < 10000; i++)
             {
                 var number = Random.Next(1000000, 9999999);
-                var obj = PublicWitnessingLocations.Any(x => x.ID == number);
-                if (!obj)
+                if (!PublicWitnessingLocations.Any(x => x.ID == number))
                 {
                     return number;
                 }
@@ -512,8 +510,7 @@ namespace JW_Scheduler.Models
             for (var i = 0; i < 10000; i++)
             {
                 var number = Random.Next(1000000, 9999999);
-                var obj = PublicWitnessingReservations.Any(x => x.ID == number);
-                if (!obj)
+                if (!PublicWitnessingReservations.Any(x => x.ID == number))
                 {
                     return number;
                 }
@@ -692,8 +689,7 @@ namespace JW_Scheduler.Models
             for (var i = 0; i < 10000; i++)
             {
                 var number = Random.Next(1000000, 9999999);
-                var obj = PublicWitnessingTemplates.Any(x => x.ID == number);
-                if (!obj)
+                if (!PublicWitnessingTemplates.Any(x => x.ID == number))
                 {
                     return number;
                 }

@@ -28,7 +28,7 @@ namespace JW_Scheduler.Models
             Deleted = true;
             DeleteLog = Name;
             Timestamp = timestamp;
-            var blank = Name = CircuitName = KingdomHallAddress = COBEFirstName = COBELastName = COBEEmail = COBEEmail2 = COBEPhone = PTCFirstName = PTCLastName = PTCEmail = PTCEmail2 = PTCPhone = Notes = "";
+            Name = CircuitName = KingdomHallAddress = COBEFirstName = COBELastName = COBEEmail = COBEEmail2 = COBEPhone = PTCFirstName = PTCLastName = PTCEmail = PTCEmail2 = PTCPhone = Notes = "";
             Status = CircuitSharedCongregationStatuses.NotRequested;
             CircuitID = "0000-0000";
             ExpiryDate = DateTime.UtcNow.AddDays(JW_Scheduler.UI_Objects.ProgramConstants.DATA_EXPIRY_DAYS_DELETED_DATA);

@@ -56,8 +56,8 @@ namespace JW_Scheduler.Models
             DeleteLog = new string(RequestLog.Take(25).ToArray()) + "...";
             Timestamp = timestamp;
             var blankDate = Date = DateRequested = DateTime.MinValue;
-            var blank = CircuitID = RequesterCongregationID = RequestedCongregationID = SpeakerID = RequestLog = "";
-            var zero = PersonID = OutlineNumber = 0;
+            CircuitID = RequesterCongregationID = RequestedCongregationID = SpeakerID = RequestLog = "";
+            PersonID = OutlineNumber = 0;
             blankDate = DateTime.UtcNow;
             ExpiryDate = blankDate.AddDays(JW_Scheduler.UI_Objects.ProgramConstants.DATA_EXPIRY_DAYS_DELETED_DATA);
         }

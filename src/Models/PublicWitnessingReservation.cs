@@ -41,7 +41,7 @@ namespace JW_Scheduler.Models
             DeleteLog = "Person ID: " + PersonID + ", Date: " + Date.ToString("yyyy-MM-dd") + ", Shift ID: " + ShiftID + ", Position: " + Position;
             Timestamp = timestamp;
             Date = DateTime.MinValue;
-            var zero = ShiftID = Position = 0;
+            ShiftID = Position = 0;
             ExpiryDate = DateTime.UtcNow.AddDays(ProgramConstants.DATA_EXPIRY_DAYS_DELETED_DATA);
         }
 
