@@ -78,18 +78,18 @@ namespace JW_Scheduler.DataConnection
                         JWSchedulerDataObject.DataTimestamps.EmailTemplatesTimestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                         timestampsUpdated.EmailTemplatesTimestamp = JWSchedulerDataObject.DataTimestamps.EmailTemplatesTimestamp;
 
-                        (bool, string) grp = CompressEncryptSharedData(JsonConvert.SerializeObject((from r in JWSchedulerDataObject.EmailTemplates
+                        (bool, string) compressEncryptResult = CompressEncryptSharedData(JsonConvert.SerializeObject((from r in JWSchedulerDataObject.EmailTemplates
                                                                                                     where r.Custom is true
                                                                                                     group r by r.ID into g
                                                                                                     select g.First()).ToList(), jsonSettings));
-                        if (grp.Item1) 
+                        if (compressEncryptResult.Item1) 
                         {
                             await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_EMAIL_TEMPLATE)
-                                .SetAsync(new { data = grp.Item2 });
+                                .SetAsync(new { data = compressEncryptResult.Item2 });
                         }
                         else
                         {
-                            sharingLog = JWSchedulerDataObject.ProgramUI.DataCouldNotBeEncrypted + ": " + grp.Item2;
+                            sharingLog = JWSchedulerDataObject.ProgramUI.DataCouldNotBeEncrypted + ": " + compressEncryptResult.Item2;
                         }
                     }
                     else

@@ -117,11 +117,11 @@ namespace JW_Scheduler.DataConnection
                 QuerySnapshot querySnapshot = await _sharingLogsCollectionReference.GetSnapshotAsync();
 
                 int documentCount = querySnapshot.Documents.Count();
-                int percentComplete = documentCount > 0 ? 100 / documentCount : 0;
+                int progressIncrement = documentCount > 0 ? 100 / documentCount : 0;
 
                 foreach (DocumentSnapshot snapshot in querySnapshot.Documents)
                 {
-                    JWSchedulerDataObject.WaitingProgressPercent += percentComplete;
+                    JWSchedulerDataObject.WaitingProgressPercent += progressIncrement;
 
                     List<string> encryptedLogs = new List<string>();
                     if (snapshot.ContainsField("logs"))
@@ -219,18 +219,18 @@ namespace JW_Scheduler.DataConnection
                 if (!String.IsNullOrWhiteSpace(dataString))
                 {
                     string keyHash = HelperMethods.GetStringSha256Hash(_congregationID + JWSchedulerDataObject.Config.SC_CODE + JWSchedulerDataObject.Settings.TransferKey);
-                    string encryptedCompressedString = StringCipher.DecryptArgon2idAES256(dataString, keyHash);
+                    string compressedString = StringCipher.DecryptArgon2idAES256(dataString, keyHash);
 
-                    if(encryptedCompressedString != ProgramConstants.UNABLE_TO_DECRYPT)
+                    if(compressedString != ProgramConstants.UNABLE_TO_DECRYPT)
                     {
-                        string decompressed = StringCompressor.DecompressGZip(encryptedCompressedString);
+                        string decompressed = StringCompressor.DecompressGZip(compressedString);
                         return (true, decompressed);
                     }
 
-                    encryptedCompressedString = StringCipher.DecryptSharingData2024(dataString, _congregationID + JWSchedulerDataObject.Config.SC_CODE + JWSchedulerDataObject.Settings.TransferKey);
-                    if (encryptedCompressedString != ProgramConstants.UNABLE_TO_DECRYPT)
+                    compressedString = StringCipher.DecryptSharingData2024(dataString, _congregationID + JWSchedulerDataObject.Config.SC_CODE + JWSchedulerDataObject.Settings.TransferKey);
+                    if (compressedString != ProgramConstants.UNABLE_TO_DECRYPT)
                     {
-                        string decompressed = StringCompressor.Decompress(encryptedCompressedString);
+                        string decompressed = StringCompressor.Decompress(compressedString);
                         return (true, decompressed);
                     }
 

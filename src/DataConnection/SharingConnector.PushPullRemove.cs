@@ -33,11 +33,11 @@ namespace JW_Scheduler.DataConnection
                 {
                     SharingStatus = SharingStatusTypes.Syncing;
 
-                    string json = JsonConvert.SerializeObject(sharingLogs.ToList(), jsonSettings);
+                    string sharingLogsJson = JsonConvert.SerializeObject(sharingLogs.ToList(), jsonSettings);
 
                     var isEncryptionSuccessfulLog = false;
                     var sharingLogsCompressedEncrypted = "";
-                    (isEncryptionSuccessfulLog, sharingLogsCompressedEncrypted) = CompressEncryptSharedData(json);
+                    (isEncryptionSuccessfulLog, sharingLogsCompressedEncrypted) = CompressEncryptSharedData(sharingLogsJson);
 
                     if (isEncryptionSuccessfulLog)
                     {
@@ -45,11 +45,11 @@ namespace JW_Scheduler.DataConnection
                         WriteBatch batch = db.StartBatch();
                         batch.Delete(_sharedDataCollectionReference.Document(dataDocument));
 
-                        string json2 = JsonConvert.SerializeObject(dataObject, jsonSettings);
+                        string dataObjectJson = JsonConvert.SerializeObject(dataObject, jsonSettings);
 
                         var isEncryptionSuccessful = false;
                         var sharedDataCompressedEncrypted = "";
-                        (isEncryptionSuccessful, sharedDataCompressedEncrypted) = CompressEncryptSharedData(json2);
+                        (isEncryptionSuccessful, sharedDataCompressedEncrypted) = CompressEncryptSharedData(dataObjectJson);
 
                         if (isEncryptionSuccessful)
                         {

@@ -24,11 +24,11 @@ namespace JW_Scheduler.DataConnection
                 Dictionary<string, object> localDataDictionary = JWSchedulerDataObject.COVisitActivities.ToDictionary(x => x.ID.ToString(), x => (object)x);
 
                 var firestoreSnap = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_CO_VISIT_ACTIVITIES).GetSnapshotAsync();
-                (string sharingLogText, string syncErrorMessage, List<dynamic> newServerItems, List<dynamic> modifiedServerItems) = SyncSpecificSharedDataList(firestoreSnap, localDataDictionary);
+                (string sharingLogText, string syncErrorMessage, List<dynamic> newServerItems, List<dynamic> modifiedLocalItems) = SyncSpecificSharedDataList(firestoreSnap, localDataDictionary);
                 sharingLog = sharingLogText;
                 sharingErrorLogs = syncErrorMessage;
                 List<dynamic> serverItemsReceived = newServerItems;
-                List<dynamic> modifiedServerItemsReceived = modifiedServerItems;
+                List<dynamic> modifiedLocalItemsToSend = modifiedLocalItems;
                 if (!string.IsNullOrWhiteSpace(sharingLog))
                 {
                     sharingLog += sharingLog + Environment.NewLine;
@@ -48,13 +48,13 @@ namespace JW_Scheduler.DataConnection
                     }
 
                     //Log modified items:
-                    foreach (var modifiedServerItem in modifiedServerItemsReceived)
+                    foreach (var modifiedLocalItem in modifiedLocalItemsToSend)
                     {
-                        sharingLog += CongregationSharingLogCreator.CreateSharingLogCOVisitActivity(JWSchedulerDataObject, (COVisitActivity)modifiedServerItem, true);
+                        sharingLog += CongregationSharingLogCreator.CreateSharingLogCOVisitActivity(JWSchedulerDataObject, (COVisitActivity)modifiedLocalItem, true);
                     }
 
                     //So send data up to server:
-                    if (modifiedServerItemsReceived.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.COVisitActivity))
+                    if (modifiedLocalItemsToSend.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.COVisitActivity))
                     {
                         JWSchedulerDataObject.DataTimestamps.COVisitActivitiesTimestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                         timestampsUpdated.COVisitActivitiesTimestamp = JWSchedulerDataObject.DataTimestamps.COVisitActivitiesTimestamp;
@@ -99,11 +99,11 @@ namespace JW_Scheduler.DataConnection
                 Dictionary<string, object> localDataDictionary = JWSchedulerDataObject.Territories.Where(x => HelperMethods.IsIDInGroup(x.ID, 1)).ToDictionary(x => x.ID.ToString(), x => (object)x);
 
                 var firestoreSnap = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_TERRITORIES1).GetSnapshotAsync();
-                (string sharingLogText, string syncErrorMessage, List<dynamic> newServerItems, List<dynamic> modifiedServerItems) = SyncSpecificSharedDataList(firestoreSnap, localDataDictionary);
+                (string sharingLogText, string syncErrorMessage, List<dynamic> newServerItems, List<dynamic> modifiedLocalItems) = SyncSpecificSharedDataList(firestoreSnap, localDataDictionary);
                 sharingLog = sharingLogText;
                 sharingErrorLogs = syncErrorMessage;
                 List<dynamic> serverItemsReceived = newServerItems;
-                List<dynamic> modifiedServerItemsReceived = modifiedServerItems;
+                List<dynamic> modifiedLocalItemsToSend = modifiedLocalItems;
                 if (!string.IsNullOrWhiteSpace(sharingLog))
                 {
                     sharingLog += sharingLog + Environment.NewLine;
@@ -123,13 +123,13 @@ namespace JW_Scheduler.DataConnection
                     }
 
                     //Log modified items:
-                    foreach (var modifiedServerItem in modifiedServerItemsReceived)
+                    foreach (var modifiedLocalItem in modifiedLocalItemsToSend)
                     {
-                        sharingLog += CongregationSharingLogCreator.CreateSharingLogTerritory(JWSchedulerDataObject, (Territory)modifiedServerItem, true);
+                        sharingLog += CongregationSharingLogCreator.CreateSharingLogTerritory(JWSchedulerDataObject, (Territory)modifiedLocalItem, true);
                     }
 
                     //So send data up to server:
-                    if (modifiedServerItemsReceived.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.Territory1))
+                    if (modifiedLocalItemsToSend.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.Territory1))
                     {
                         JWSchedulerDataObject.DataTimestamps.Territories1Timestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                         timestampsUpdated.Territories1Timestamp = JWSchedulerDataObject.DataTimestamps.Territories1Timestamp;

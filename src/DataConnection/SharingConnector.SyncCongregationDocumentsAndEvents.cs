@@ -21,36 +21,36 @@ namespace JW_Scheduler.DataConnection
         #region CongregationDocument
         private async Task<string> SyncCongregationDocuments(long serverDataTimestamp, dynamic timestampsUpdated)
         {
-            string sharingLog = ""; string fileExchangeLog = "";
+            string sharingLog = ""; string errorMessage = "";
             try
             {
                 var localDataDictionary = JWSchedulerDataObject.CongregationDocuments.ToDictionary(x => x.ID.ToString(), x => (object)x);
                 var firestoreDataItem = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_CONGREGATION_DOCUMENTS).GetSnapshotAsync();
-                (sharingLog, fileExchangeLog, var itemListA, var itemListB) = SyncSpecificSharedDataList(firestoreDataItem, localDataDictionary);
+                (sharingLog, errorMessage, var dataToAdd, var dataToUpload) = SyncSpecificSharedDataList(firestoreDataItem, localDataDictionary);
 
                 if (!string.IsNullOrWhiteSpace(sharingLog))
                     sharingLog += Environment.NewLine;
-                if (!string.IsNullOrWhiteSpace(fileExchangeLog))
+                if (!string.IsNullOrWhiteSpace(errorMessage))
                 {
-                    sharingLog += fileExchangeLog + Environment.NewLine;
+                    sharingLog += errorMessage + Environment.NewLine;
                 }
                 else
                 {
-                    foreach (var itemB in itemListA)
+                    foreach (var item in dataToAdd)
                     {
-                        var parsedBJson = JsonConvert.SerializeObject(itemB);
-                        CongregationDocument documentB = JsonConvert.DeserializeObject<CongregationDocument>(parsedBJson);
-                        JWSchedulerDataObject.AddUpdateCongregationDocument(documentB, true);
-                        sharingLog += CongregationSharingLogCreator.CreateSharingLogCongregationDocument(JWSchedulerDataObject, documentB, false);
+                        var itemJson = JsonConvert.SerializeObject(item);
+                        CongregationDocument serverDocument = JsonConvert.DeserializeObject<CongregationDocument>(itemJson);
+                        JWSchedulerDataObject.AddUpdateCongregationDocument(serverDocument, true);
+                        sharingLog += CongregationSharingLogCreator.CreateSharingLogCongregationDocument(JWSchedulerDataObject, serverDocument, false);
                     }
 
 
-                    foreach (CongregationDocument documentA in itemListB)
+                    foreach (CongregationDocument localDocument in dataToUpload)
                     {
-                        sharingLog = sharingLog + CongregationSharingLogCreator.CreateSharingLogCongregationDocument(JWSchedulerDataObject, documentA, true);
+                        sharingLog = sharingLog + CongregationSharingLogCreator.CreateSharingLogCongregationDocument(JWSchedulerDataObject, localDocument, true);
                     }
 
-                    if (itemListB.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.CongregationDocument))
+                    if (dataToUpload.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.CongregationDocument))
                     {
                         JWSchedulerDataObject.DataTimestamps.CongregationDocumentsTimestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                         timestampsUpdated.CongregationDocumentsTimestamp = JWSchedulerDataObject.DataTimestamps.CongregationDocumentsTimestamp;
@@ -81,35 +81,35 @@ namespace JW_Scheduler.DataConnection
         #region CongregationEvents
         private async Task<string> SyncCongregationEvents(long serverDataTimestamp, dynamic timestampsUpdated)
         {
-            string sharingLog = ""; string fileExchangeLog = "";
+            string sharingLog = ""; string errorMessage = "";
             try
             {
                 var localDataDictionary = JWSchedulerDataObject.CongregationEvents.ToDictionary(x => x.ID.ToString(), x => (object)x);
                 var firestoreDataItem = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_CONGREGATION_EVENTS).GetSnapshotAsync();
-                (sharingLog, fileExchangeLog, var itemListA, var itemListB) = SyncSpecificSharedDataList(firestoreDataItem, localDataDictionary);
+                (sharingLog, errorMessage, var dataToAdd, var dataToUpload) = SyncSpecificSharedDataList(firestoreDataItem, localDataDictionary);
 
                 if (!string.IsNullOrWhiteSpace(sharingLog))
                     sharingLog += Environment.NewLine;
-                if (!string.IsNullOrWhiteSpace(fileExchangeLog))
+                if (!string.IsNullOrWhiteSpace(errorMessage))
                 {
-                    sharingLog += fileExchangeLog + Environment.NewLine;
+                    sharingLog += errorMessage + Environment.NewLine;
                 }
                 else
                 {
-                    foreach (var itemB in itemListA)
+                    foreach (var item in dataToAdd)
                     {
-                        var parsedBJson = JsonConvert.SerializeObject(itemB);
-                        CongregationEvent eventB = JsonConvert.DeserializeObject<CongregationEvent>(parsedBJson);
-                        JWSchedulerDataObject.AddUpdateCongregationEvent(eventB, true);
-                        sharingLog += CongregationSharingLogCreator.CreateSharingLogCongregationEvent(JWSchedulerDataObject, eventB, false);
+                        var itemJson = JsonConvert.SerializeObject(item);
+                        CongregationEvent serverEvent = JsonConvert.DeserializeObject<CongregationEvent>(itemJson);
+                        JWSchedulerDataObject.AddUpdateCongregationEvent(serverEvent, true);
+                        sharingLog += CongregationSharingLogCreator.CreateSharingLogCongregationEvent(JWSchedulerDataObject, serverEvent, false);
                     }
 
-                    foreach (CongregationEvent eventA in itemListB)
+                    foreach (CongregationEvent localEvent in dataToUpload)
                     {
-                        sharingLog = sharingLog + CongregationSharingLogCreator.CreateSharingLogCongregationEvent(JWSchedulerDataObject, eventA, true);
+                        sharingLog = sharingLog + CongregationSharingLogCreator.CreateSharingLogCongregationEvent(JWSchedulerDataObject, localEvent, true);
                     }
 
-                    if (itemListB.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.CongregationEvent))
+                    if (dataToUpload.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.CongregationEvent))
                     {
                         JWSchedulerDataObject.DataTimestamps.CongregationEventsTimestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                         timestampsUpdated.CongregationEventsTimestamp = JWSchedulerDataObject.DataTimestamps.CongregationEventsTimestamp;

@@ -19,12 +19,12 @@ namespace JW_Scheduler.DataConnection
         /// <summary>
         /// useful when opening or syncing a shared collection.
         /// </summary>
-        /// <returns>sharingLog, SharingProgressStatus</returns>
+        /// <returns>sharingLog, errorMessage</returns>
         private (string, string, List<object>, List<object>) SyncSpecificSharedDataList(DocumentSnapshot documentSnapshot, Dictionary<string, dynamic> localDataDictionary)
         {
 
             string sharingLog = "";
-            string SharingProgressStatus = "";
+            string errorMessage = "";
 
             List<object> serverChanges = new();
             List<object> localChanges = new();
@@ -89,18 +89,18 @@ namespace JW_Scheduler.DataConnection
                     }
                     else
                     {
-                        SharingProgressStatus = JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + ": " + data;
+                        errorMessage = JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + ": " + data;
                     }
                 }
             }
             catch (Exception ex)
             {
                 StackTrace trace = new StackTrace(ex, true);
-                int asd = trace.GetFrame(trace.FrameCount - 1).GetFileLineNumber();
-                SharingProgressStatus = "SyncSpecificSharedData() Error line: " + asd + ", Error:" + ex;
+                int line = trace.GetFrame(trace.FrameCount - 1).GetFileLineNumber();
+                errorMessage = "SyncSpecificSharedData() Error line: " + line + ", Error:" + ex;
             }
 
-            return (sharingLog, SharingProgressStatus, serverChanges, localChanges);
+            return (sharingLog, errorMessage, serverChanges, localChanges);
         }
 
         private async Task<string> SyncCongregation(long serverDataTimestamp, dynamic timestampsUpdated)

@@ -25,17 +25,17 @@ namespace JW_Scheduler.DataConnection
         private async Task<string> SyncFieldServiceTemplates(long serverDataTimestamp, object timestampsUpdated)
         {
             string sharingLog = "";
-            string crashLog = "";
+            string errorMessage = "";
             try
             {
                 Dictionary<string, object> localDataDictionary = JWSchedulerDataObject.FieldServiceTemplates.ToDictionary(x => x.ID.ToString(), x => (object)x);
 
                 DocumentSnapshot documentSnapshot = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_FIELD_SERVICE_TEMPLATES).GetSnapshotAsync();
-                (string, string, List<object>, List<object>) createdActions = SyncSpecificSharedDataList(documentSnapshot, localDataDictionary);
-                sharingLog = createdActions.Item1;
-                crashLog = createdActions.Item2;
-                List<object> updatedList = createdActions.Item3;
-                List<object> createUpdateList = createdActions.Item4;
+                (string, string, List<object>, List<object>) syncResult = SyncSpecificSharedDataList(documentSnapshot, localDataDictionary);
+                sharingLog = syncResult.Item1;
+                errorMessage = syncResult.Item2;
+                List<object> updatedList = syncResult.Item3;
+                List<object> createUpdateList = syncResult.Item4;
 
                 // Log crash
                 if (!string.IsNullOrWhiteSpace(sharingLog))
@@ -43,9 +43,9 @@ namespace JW_Scheduler.DataConnection
                     sharingLog = sharingLog + sharingLog + Environment.NewLine;
                 }
 
-                if (!string.IsNullOrWhiteSpace(crashLog))
+                if (!string.IsNullOrWhiteSpace(errorMessage))
                 {
-                    sharingLog = sharingLog + crashLog + Environment.NewLine;
+                    sharingLog = sharingLog + errorMessage + Environment.NewLine;
                 }
                 else
                 {
@@ -71,18 +71,18 @@ namespace JW_Scheduler.DataConnection
 
                         List<FieldServiceTemplate> documentData = JWSchedulerDataObject.FieldServiceTemplates.GroupBy(x => x.ID).Select(x => x.First()).ToList();
 
-                        (bool result, string data) encryptedSharedJws = CompressEncryptSharedData(JsonConvert.SerializeObject(documentData, jsonSettings));
-                        if (encryptedSharedJws.result)
+                        (bool result, string data) encryptedSharedData = CompressEncryptSharedData(JsonConvert.SerializeObject(documentData, jsonSettings));
+                        if (encryptedSharedData.result)
                         {
                             await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_FIELD_SERVICE_TEMPLATES).SetAsync(
                                 new
                                 {
-                                    data = encryptedSharedJws.data
+                                    data = encryptedSharedData.data
                                 });
                         }
                         else
                         {
-                            sharingLog = $"{JWSchedulerDataObject.ProgramUI.DataCouldNotBeEncrypted}: {encryptedSharedJws.data}";
+                            sharingLog = $"{JWSchedulerDataObject.ProgramUI.DataCouldNotBeEncrypted}: {encryptedSharedData.data}";
                         }
                     }
                     else
@@ -107,18 +107,18 @@ namespace JW_Scheduler.DataConnection
         private async Task<string> SyncPublicWitnessingLocations(long serverDataTimestamp, object timestampsUpdated)
         {
             string sharingLog = "";
-            string crashLog = "";
+            string errorMessage = "";
             try
             {
                 Dictionary<string, object> localDataDictionary = JWSchedulerDataObject.PublicWitnessingLocations.ToDictionary(x => x.ID.ToString(), x => (object)x);
 
                 DocumentSnapshot documentSnapshot = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_PUBLIC_WITNESSING_LOCATIONS).GetSnapshotAsync();
-                (string, string, List<object>, List<object>) createdActions = SyncSpecificSharedDataList(documentSnapshot, localDataDictionary);
+                (string, string, List<object>, List<object>) syncResult = SyncSpecificSharedDataList(documentSnapshot, localDataDictionary);
 
-                sharingLog = createdActions.Item1;
-                crashLog = createdActions.Item2;
-                List<object> updatedList = createdActions.Item3;
-                List<object> createUpdateList = createdActions.Item4;
+                sharingLog = syncResult.Item1;
+                errorMessage = syncResult.Item2;
+                List<object> updatedList = syncResult.Item3;
+                List<object> createUpdateList = syncResult.Item4;
 
                 // Log crash
                 if (!string.IsNullOrWhiteSpace(sharingLog))
@@ -126,9 +126,9 @@ namespace JW_Scheduler.DataConnection
                     sharingLog = sharingLog + sharingLog + Environment.NewLine;
                 }
 
-                if (!string.IsNullOrWhiteSpace(crashLog))
+                if (!string.IsNullOrWhiteSpace(errorMessage))
                 {
-                    sharingLog = sharingLog + crashLog + Environment.NewLine;
+                    sharingLog = sharingLog + errorMessage + Environment.NewLine;
                 }
                 else
                 {
@@ -154,18 +154,18 @@ namespace JW_Scheduler.DataConnection
                         
                         List<PublicWitnessingLocation> documentData = JWSchedulerDataObject.PublicWitnessingLocations.GroupBy(x => x.ID).Select(x => x.First()).ToList();
 
-                        (bool result, string data) encryptedSharedJws = CompressEncryptSharedData(JsonConvert.SerializeObject(documentData, jsonSettings));
-                        if(encryptedSharedJws.result)
+                        (bool result, string data) encryptedSharedData = CompressEncryptSharedData(JsonConvert.SerializeObject(documentData, jsonSettings));
+                        if(encryptedSharedData.result)
                         {
                             await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_PUBLIC_WITNESSING_LOCATIONS).SetAsync(
                                 new
                                 {
-                                    data = encryptedSharedJws.data
+                                    data = encryptedSharedData.data
                                 });
                         }
                         else
                         {
-                            sharingLog = $"{JWSchedulerDataObject.ProgramUI.DataCouldNotBeEncrypted}: {encryptedSharedJws.data}";
+                            sharingLog = $"{JWSchedulerDataObject.ProgramUI.DataCouldNotBeEncrypted}: {encryptedSharedData.data}";
                         }
                     }
                     else

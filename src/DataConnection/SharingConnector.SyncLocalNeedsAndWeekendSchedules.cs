@@ -23,19 +23,19 @@ namespace JW_Scheduler.DataConnection
         private async Task<string> SyncLocalNeeds(long serverDataTimestamp, dynamic timestampsUpdated)
         {
             string sharingLog = "";
-            string localNeedSharingLog = "";
+            string errorMessage = "";
             try
             {
                 var localDataDictionary = JWSchedulerDataObject.LocalNeeds.GroupBy(p => p.ID).Select(g => g.First()).ToDictionary(x => x.ID.ToString(), x => (object)x);
 
                 var snapshotLocalNeeds = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_LOCAl_NEEDS).GetSnapshotAsync();
 
-                (string sharingLog, string errorMessage, List<object> addedSharedData, List<object> removedSharedData) localNeedsSyncedInfo =
+                (string sharingLog, string errorMessage, List<object> addedSharedData, List<object> changedLocalData) localNeedsSyncedInfo =
                     SyncSpecificSharedDataList(snapshotLocalNeeds, localDataDictionary);
                 sharingLog = localNeedsSyncedInfo.sharingLog;
-                localNeedSharingLog = localNeedsSyncedInfo.errorMessage; 
+                errorMessage = localNeedsSyncedInfo.errorMessage; 
                 var addedSharedData = localNeedsSyncedInfo.addedSharedData;
-                var removedSharedData = localNeedsSyncedInfo.removedSharedData;
+                var changedLocalData = localNeedsSyncedInfo.changedLocalData;
 
 
                 if (!String.IsNullOrWhiteSpace(sharingLog))
@@ -43,9 +43,9 @@ namespace JW_Scheduler.DataConnection
                     sharingLog += sharingLog + Environment.NewLine;
                 }
 
-                if (!String.IsNullOrWhiteSpace(localNeedSharingLog))
+                if (!String.IsNullOrWhiteSpace(errorMessage))
                 {
-                    sharingLog += localNeedSharingLog + Environment.NewLine;
+                    sharingLog += errorMessage + Environment.NewLine;
                 }
                 else
                 {
@@ -60,12 +60,12 @@ namespace JW_Scheduler.DataConnection
                         sharingLog += CongregationSharingLogCreator.CreateSharingLogLocalNeed(JWSchedulerDataObject, localNeed, false);
                     }
 
-                    foreach (var sharedData in removedSharedData)
+                    foreach (var sharedData in changedLocalData)
                     {
                         sharingLog += CongregationSharingLogCreator.CreateSharingLogLocalNeed(JWSchedulerDataObject, (LocalNeed)sharedData, true);
                     }
 
-                    if (removedSharedData.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, UI_Objects.Enums.SharedDataTypes.LocalNeed))
+                    if (changedLocalData.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, UI_Objects.Enums.SharedDataTypes.LocalNeed))
                     {
                         JWSchedulerDataObject.DataTimestamps.LocalNeedsTimestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                         timestampsUpdated.LocalNeedsTimestamp = JWSchedulerDataObject.DataTimestamps.LocalNeedsTimestamp;
@@ -111,7 +111,7 @@ namespace JW_Scheduler.DataConnection
         private async Task<string> SyncWeekendMeetingSchedules(long serverDataTimestamp, dynamic timestampsUpdated)
         {
             string sharingLog = "";
-            string localNeedSharingLog = "";
+            string errorMessage = "";
             try
             {
                 var localDataDictionary = JWSchedulerDataObject.WeekendMeetingSchedules.GroupBy(p => p.ID)
@@ -120,21 +120,21 @@ namespace JW_Scheduler.DataConnection
 
                 var snapshotLocalNeeds = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_WEEKEND_MEETING_SCHEDULES).GetSnapshotAsync();
 
-                (string sharingLog, string errorMessage, List<object> addedSharedData, List<object> removedSharedData) weekendMeetingScheduleInfo =
+                (string sharingLog, string errorMessage, List<object> addedSharedData, List<object> changedLocalData) weekendMeetingScheduleInfo =
                     SyncSpecificSharedDataList(snapshotLocalNeeds, localDataDictionary);
                 sharingLog = weekendMeetingScheduleInfo.sharingLog;
-                localNeedSharingLog = weekendMeetingScheduleInfo.errorMessage;
+                errorMessage = weekendMeetingScheduleInfo.errorMessage;
                 var addedSharedData = weekendMeetingScheduleInfo.addedSharedData;
-                var removedSharedData = weekendMeetingScheduleInfo.removedSharedData;
+                var changedLocalData = weekendMeetingScheduleInfo.changedLocalData;
 
                 if (!String.IsNullOrWhiteSpace(sharingLog))
                 {
                     sharingLog += sharingLog + Environment.NewLine;
                 }
 
-                if (!String.IsNullOrWhiteSpace(localNeedSharingLog))
+                if (!String.IsNullOrWhiteSpace(errorMessage))
                 {
-                    sharingLog += localNeedSharingLog + Environment.NewLine;
+                    sharingLog += errorMessage + Environment.NewLine;
                 }
                 else
                 {
@@ -150,12 +150,12 @@ namespace JW_Scheduler.DataConnection
                         sharingLog += CongregationSharingLogCreator.CreateSharingLogWeekendMeetingSchedule(JWSchedulerDataObject, weekendMeetingSchedule, false);
                     }
 
-                    foreach (var sharedData in removedSharedData)
+                    foreach (var sharedData in changedLocalData)
                     {
                         sharingLog += CongregationSharingLogCreator.CreateSharingLogWeekendMeetingSchedule(JWSchedulerDataObject, (WeekendMeetingSchedule)sharedData, true);
                     }
 
-                    if (removedSharedData.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, UI_Objects.Enums.SharedDataTypes.WeekendMeetingSchedule))
+                    if (changedLocalData.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, UI_Objects.Enums.SharedDataTypes.WeekendMeetingSchedule))
                     {
                         JWSchedulerDataObject.DataTimestamps.WeekendMeetingSchedulesTimestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                         timestampsUpdated.WeekendMeetingSchedulesTimestamp = JWSchedulerDataObject.DataTimestamps.WeekendMeetingSchedulesTimestamp;

@@ -23,7 +23,7 @@ namespace JW_Scheduler.DataConnection
         private async Task<string> SyncOtherGroups(long serverDataTimestamp, object timestampsUpdated)
         {
             string sharingLog = "";
-            string errorFileName = "";
+            string errorMessage = "";
             try
             {
                 Dictionary<string, object> localDataDictionary = JWSchedulerDataObject.OtherGroups.ToDictionary(x => x.ID.ToString(), x => (object)x);
@@ -32,10 +32,10 @@ namespace JW_Scheduler.DataConnection
                 DocumentSnapshot docSnapshot = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_OTHER_GROUPS).GetSnapshotAsync();
                 
 
-                (sharingLog, errorFileName, addDataObjects, updateDataObjects) = SyncSpecificSharedDataList(docSnapshot, localDataDictionary);
+                (sharingLog, errorMessage, addDataObjects, updateDataObjects) = SyncSpecificSharedDataList(docSnapshot, localDataDictionary);
 
                 if (!string.IsNullOrWhiteSpace(sharingLog)) { sharingLog = sharingLog + Environment.NewLine; }
-                if (!string.IsNullOrWhiteSpace(errorFileName)) { sharingLog = sharingLog + errorFileName + Environment.NewLine; }
+                if (!string.IsNullOrWhiteSpace(errorMessage)) { sharingLog = sharingLog + errorMessage + Environment.NewLine; }
                 else
                 {
                     foreach (var addDataObject in addDataObjects)
@@ -88,7 +88,7 @@ namespace JW_Scheduler.DataConnection
         private async Task<string> SyncFamilies(long serverDataTimestamp, object timestampsUpdated)
         {
             string sharingLog = "";
-            string errorFileName = "";
+            string errorMessage = "";
             try
             {
                 Dictionary<string, object> localDataDictionary = JWSchedulerDataObject.Families.ToDictionary(x => x.ID.ToString(), x => (object)x);
@@ -96,10 +96,10 @@ namespace JW_Scheduler.DataConnection
                 List<object> updateDataObjects;
                 DocumentSnapshot docSnapshot = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_FAMILIES).GetSnapshotAsync();
 
-                (sharingLog, errorFileName, addDataObjects, updateDataObjects) = SyncSpecificSharedDataList(docSnapshot, localDataDictionary);
+                (sharingLog, errorMessage, addDataObjects, updateDataObjects) = SyncSpecificSharedDataList(docSnapshot, localDataDictionary);
 
                 if (!string.IsNullOrWhiteSpace(sharingLog)) { sharingLog = sharingLog + Environment.NewLine; }
-                if (!string.IsNullOrWhiteSpace(errorFileName)) { sharingLog = sharingLog + errorFileName + Environment.NewLine; }
+                if (!string.IsNullOrWhiteSpace(errorMessage)) { sharingLog = sharingLog + errorMessage + Environment.NewLine; }
                 else
                 {
                     foreach (var addDataObject in addDataObjects)
@@ -152,7 +152,7 @@ namespace JW_Scheduler.DataConnection
         private async Task<string> SyncCircuits(long serverDataTimestamp, object timestampsUpdated)
         {
             string sharingLog = "";
-            string errorFileName = "";
+            string errorMessage = "";
             try
             {
                 Dictionary<string, object> localDataDictionary = JWSchedulerDataObject.Circuits.ToDictionary(x => x.ID.ToString(), x => (object)x);
@@ -160,10 +160,10 @@ namespace JW_Scheduler.DataConnection
                 List<object> updateDataObjects;
                 DocumentSnapshot docSnapshot = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_CIRCUITS).GetSnapshotAsync();
 
-                (sharingLog, errorFileName, addDataObjects, updateDataObjects) = SyncSpecificSharedDataList(docSnapshot, localDataDictionary);
+                (sharingLog, errorMessage, addDataObjects, updateDataObjects) = SyncSpecificSharedDataList(docSnapshot, localDataDictionary);
 
                 if (!string.IsNullOrWhiteSpace(sharingLog)) { sharingLog = sharingLog + Environment.NewLine; }
-                if (!string.IsNullOrWhiteSpace(errorFileName)) { sharingLog = sharingLog + errorFileName + Environment.NewLine; }
+                if (!string.IsNullOrWhiteSpace(errorMessage)) { sharingLog = sharingLog + errorMessage + Environment.NewLine; }
                 else
                 {
                     foreach (var addDataObject in addDataObjects)

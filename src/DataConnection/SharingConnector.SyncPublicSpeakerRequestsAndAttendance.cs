@@ -21,7 +21,7 @@ namespace JW_Scheduler.DataConnection
             {
                 Dictionary<string, dynamic> localDataDictionary = JWSchedulerDataObject.PublicSpeakerRequests.ToDictionary(x => x.ID.ToString(), x => (dynamic)x);
                 var snapshot = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_PUBLIC_SPEAKER_REQUESTS).GetSnapshotAsync();
-                (sharingLog, sendSharingError, List<dynamic> changedOrAddedData, List<dynamic> removedData) = SyncSpecificSharedDataList(snapshot, localDataDictionary);
+                (sharingLog, sendSharingError, List<dynamic> changedOrAddedData, List<dynamic> changedLocalData) = SyncSpecificSharedDataList(snapshot, localDataDictionary);
 
                 if (!String.IsNullOrWhiteSpace(sharingLog))
                 {
@@ -41,12 +41,12 @@ namespace JW_Scheduler.DataConnection
                         sharingLog += CongregationSharingLogCreator.CreateSharingLogPublicSpeakerRequest(JWSchedulerDataObject, updatedOrAddedData, false);
                     }
 
-                    foreach (var data in removedData)
+                    foreach (var data in changedLocalData)
                     {
                         sharingLog += CongregationSharingLogCreator.CreateSharingLogPublicSpeakerRequest(JWSchedulerDataObject, (PublicSpeakerRequest)data, true);
                     }
 
-                    if (removedData.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.PublicSpeakerRequest))
+                    if (changedLocalData.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.PublicSpeakerRequest))
                     {
                         JWSchedulerDataObject.DataTimestamps.PublicSpeakerRequestsTimestamp = Int64.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                         timestampsUpdated.PublicSpeakerRequestsTimestamp = JWSchedulerDataObject.DataTimestamps.PublicSpeakerRequestsTimestamp;
@@ -92,7 +92,7 @@ namespace JW_Scheduler.DataConnection
             {
                 Dictionary<string, dynamic> localDataDictionary = JWSchedulerDataObject.MeetingAttendanceRecords.ToDictionary(x => x.ID.ToString(), x => (dynamic)x);
                 var snapshot = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_MEETING_ATTENDANCE_RECORDS).GetSnapshotAsync();
-                (sharingLog, sendSharingError, List<dynamic> changedOrAddedData, List<dynamic> removedData) = SyncSpecificSharedDataList(snapshot, localDataDictionary);
+                (sharingLog, sendSharingError, List<dynamic> changedOrAddedData, List<dynamic> changedLocalData) = SyncSpecificSharedDataList(snapshot, localDataDictionary);
 
                 if (!String.IsNullOrWhiteSpace(sharingLog))
                 {
@@ -112,19 +112,19 @@ namespace JW_Scheduler.DataConnection
                         sharingLog += CongregationSharingLogCreator.CreateSharingLogMeetingAttendanceRecord(JWSchedulerDataObject, updatedOrAddedData, false);
                     }
 
-                    foreach (var data in removedData)
+                    foreach (var data in changedLocalData)
                     {
                         sharingLog += CongregationSharingLogCreator.CreateSharingLogMeetingAttendanceRecord(JWSchedulerDataObject, (MeetingAttendanceRecord)data, sent: true);
                     }
 
-                    if (removedData.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.MeetingAttendanceRecord))
+                    if (changedLocalData.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.MeetingAttendanceRecord))
                     {
                         JWSchedulerDataObject.DataTimestamps.MeetingAttendanceRecordsTimestamp = Int64.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                         timestampsUpdated.MeetingAttendanceRecordsTimestamp = JWSchedulerDataObject.DataTimestamps.MeetingAttendanceRecordsTimestamp;
 
-                        string speakingAssignmentsJson = JsonConvert.SerializeObject(JWSchedulerDataObject.MeetingAttendanceRecords.GroupBy(x => x.ID).Select(x => x.First()).ToList(), jsonSettings);
+                        string meetingAttendanceRecordsJson = JsonConvert.SerializeObject(JWSchedulerDataObject.MeetingAttendanceRecords.GroupBy(x => x.ID).Select(x => x.First()).ToList(), jsonSettings);
 
-                        (bool dataEncryptedSuccessfully, string sharedString) = CompressEncryptSharedData(speakingAssignmentsJson);
+                        (bool dataEncryptedSuccessfully, string sharedString) = CompressEncryptSharedData(meetingAttendanceRecordsJson);
 
                         if (dataEncryptedSuccessfully)
                         {

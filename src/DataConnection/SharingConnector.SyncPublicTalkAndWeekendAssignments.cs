@@ -29,20 +29,20 @@ namespace JW_Scheduler.DataConnection
                 Dictionary<string, dynamic> localDataList = JWSchedulerDataObject.Assignments.Where(x => HelperMethods.IsAssignmentPublicTalk(x.Type)).ToDictionary(x => x.ID.ToString(), x => (dynamic)x);
 
                 DocumentSnapshot sharingDocument = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_ASSIGNMENTS_PUBLIC_TALK).GetSnapshotAsync();
-                (string sharingLog, string infoLog, List<object> newDataList, List<object> deletedDataList) syncLogs = SyncSpecificSharedDataList(sharingDocument, localDataList);
+                (string sharingLog, string errorMessage, List<object> newDataList, List<object> changedLocalDataList) syncLogs = SyncSpecificSharedDataList(sharingDocument, localDataList);
 
                 sharingLog = syncLogs.sharingLog;
-                string specSharingLogInfo = syncLogs.infoLog;
+                string errorMessage = syncLogs.errorMessage;
                 List<dynamic> newDataList = syncLogs.newDataList;
-                List<dynamic> deletedDataList = syncLogs.deletedDataList;
+                List<dynamic> changedLocalDataList = syncLogs.changedLocalDataList;
 
                 if (!string.IsNullOrWhiteSpace(sharingLog))
                 {
                     sharingLog = sharingLog + sharingLog + Environment.NewLine;
                 }
-                if (!string.IsNullOrWhiteSpace(specSharingLogInfo))
+                if (!string.IsNullOrWhiteSpace(errorMessage))
                 {
-                    sharingLog = sharingLog + specSharingLogInfo + Environment.NewLine;
+                    sharingLog = sharingLog + errorMessage + Environment.NewLine;
                 }
                 else
                 {
@@ -55,13 +55,13 @@ namespace JW_Scheduler.DataConnection
                         sharingLog += CongregationSharingLogCreator.CreateSharingLogAssignmentPublicTalk(JWSchedulerDataObject, newData, false);
                     }
 
-                    foreach (var data in deletedDataList)
+                    foreach (var data in changedLocalDataList)
                     {
-                        var deletedData = (Assignment)data;
-                        sharingLog += CongregationSharingLogCreator.CreateSharingLogAssignmentPublicTalk(JWSchedulerDataObject, deletedData, true);
+                        var changedLocalData = (Assignment)data;
+                        sharingLog += CongregationSharingLogCreator.CreateSharingLogAssignmentPublicTalk(JWSchedulerDataObject, changedLocalData, true);
                     }
 
-                    if (deletedDataList.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.AssignmentPublicTalk))
+                    if (changedLocalDataList.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.AssignmentPublicTalk))
                     {
 
                         JWSchedulerDataObject.DataTimestamps.AssignmentsPTTimestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
@@ -106,20 +106,20 @@ namespace JW_Scheduler.DataConnection
                 Dictionary<string, dynamic> localDataList = JWSchedulerDataObject.Assignments.Where(x => HelperMethods.IsAssignmentWeekend(x.Type)).ToDictionary(x => x.ID.ToString(), x => (dynamic)x);
 
                 DocumentSnapshot sharingDocument = await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_ASSIGNMENTS_WEEKEND).GetSnapshotAsync();
-                (string sharingLog, string infoLog, List<object> newDataList, List<object> deletedDataList) syncLogs = SyncSpecificSharedDataList(sharingDocument, localDataList);
+                (string sharingLog, string errorMessage, List<object> newDataList, List<object> changedLocalDataList) syncLogs = SyncSpecificSharedDataList(sharingDocument, localDataList);
 
                 sharingLog = syncLogs.sharingLog;
-                string specSharingLogInfo = syncLogs.infoLog;
+                string errorMessage = syncLogs.errorMessage;
                 List<dynamic> newDataList = syncLogs.newDataList;
-                List<dynamic> deletedDataList = syncLogs.deletedDataList;
+                List<dynamic> changedLocalDataList = syncLogs.changedLocalDataList;
 
                 if (!string.IsNullOrWhiteSpace(sharingLog))
                 {
                     sharingLog = sharingLog + sharingLog + Environment.NewLine;
                 }
-                if (!string.IsNullOrWhiteSpace(specSharingLogInfo))
+                if (!string.IsNullOrWhiteSpace(errorMessage))
                 {
-                    sharingLog = sharingLog + specSharingLogInfo + Environment.NewLine;
+                    sharingLog = sharingLog + errorMessage + Environment.NewLine;
                 }
                 else
                 {
@@ -132,13 +132,13 @@ namespace JW_Scheduler.DataConnection
                         sharingLog += CongregationSharingLogCreator.CreateSharingLogAssignmentWeekend(JWSchedulerDataObject, newData, false);
                     }
 
-                    foreach (var data in deletedDataList)
+                    foreach (var data in changedLocalDataList)
                     {
-                        var deletedData = (Assignment)data;
-                        sharingLog += CongregationSharingLogCreator.CreateSharingLogAssignmentWeekend(JWSchedulerDataObject, deletedData, true);
+                        var changedLocalData = (Assignment)data;
+                        sharingLog += CongregationSharingLogCreator.CreateSharingLogAssignmentWeekend(JWSchedulerDataObject, changedLocalData, true);
                     }
 
-                    if (deletedDataList.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.AssignmentWeekend))
+                    if (changedLocalDataList.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.AssignmentWeekend))
                     {
                         JWSchedulerDataObject.DataTimestamps.AssignmentsWeekendTimestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
                         timestampsUpdated.AssignmentsWeekendTimestamp = JWSchedulerDataObject.DataTimestamps.AssignmentsWeekendTimestamp;

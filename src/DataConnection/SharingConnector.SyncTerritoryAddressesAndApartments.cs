@@ -118,15 +118,15 @@ namespace JW_Scheduler.DataConnection
 
                 foreach (var serverDataItem in mergeIntoLocalData)
                 {
-                    TerritoryAddressApartment serverTerritoryAddress = JsonConvert.DeserializeObject<TerritoryAddressApartment>(JsonConvert.SerializeObject(serverDataItem));
-                    JWSchedulerDataObject.AddUpdateTerritoryAddressApartment(serverTerritoryAddress, true, false);
-                    sharingLog += CongregationSharingLogCreator.CreateSharingLogTerritoryAddressApartment(JWSchedulerDataObject, serverTerritoryAddress, false);
+                    TerritoryAddressApartment serverTerritoryAddressApartment = JsonConvert.DeserializeObject<TerritoryAddressApartment>(JsonConvert.SerializeObject(serverDataItem));
+                    JWSchedulerDataObject.AddUpdateTerritoryAddressApartment(serverTerritoryAddressApartment, true, false);
+                    sharingLog += CongregationSharingLogCreator.CreateSharingLogTerritoryAddressApartment(JWSchedulerDataObject, serverTerritoryAddressApartment, false);
                 }
 
                 foreach (var localDataItem in mergeIntoServerData)
                 {
-                    TerritoryAddressApartment localTerritoryAddress = (TerritoryAddressApartment)localDataItem;
-                    sharingLog += CongregationSharingLogCreator.CreateSharingLogTerritoryAddressApartment(JWSchedulerDataObject, localTerritoryAddress, true);
+                    TerritoryAddressApartment localTerritoryAddressApartment = (TerritoryAddressApartment)localDataItem;
+                    sharingLog += CongregationSharingLogCreator.CreateSharingLogTerritoryAddressApartment(JWSchedulerDataObject, localTerritoryAddressApartment, true);
                 }
 
                 if (mergeIntoServerData.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.TerritoryAddressApartment1))

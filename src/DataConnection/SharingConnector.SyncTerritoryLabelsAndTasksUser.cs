@@ -25,7 +25,7 @@ namespace JW_Scheduler.DataConnection
 				var localDataDictionary = JWSchedulerDataObject.TerritoryLabels
 																.ToDictionary(x => x.ID.ToString(), x => (dynamic)x);
 
-				(string newLogMessages, string errMessage, List<dynamic> firestoreObjectsToUpsert, List<dynamic> firestoreObjectsToDelete) =
+				(string newLogMessages, string errMessage, List<dynamic> firestoreObjectsToUpsert, List<dynamic> localObjectsToUpload) =
 					SyncSpecificSharedDataList(await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_TERRITORY_LABELS).GetSnapshotAsync(), localDataDictionary); ;
 				sharingLog = newLogMessages;
 				sharingErr = errMessage;
@@ -40,21 +40,21 @@ namespace JW_Scheduler.DataConnection
 				{
 					foreach (var item in firestoreObjectsToUpsert)
 					{
-						var unknownObject = JsonConvert.SerializeObject(item);
-						var firestoreItem = (TerritoryLabel)JsonConvert.DeserializeObject<TerritoryLabel>(unknownObject);
+						var json = JsonConvert.SerializeObject(item);
+						var firestoreItem = (TerritoryLabel)JsonConvert.DeserializeObject<TerritoryLabel>(json);
 
 						JWSchedulerDataObject.AddUpdateTerritoryLabel(firestoreItem, true);
 						sharingLog += CongregationSharingLogCreator.CreateSharingLogTerritoryLabel(JWSchedulerDataObject, firestoreItem, false);
 					}
 
-					foreach (var item in firestoreObjectsToDelete)
+					foreach (var item in localObjectsToUpload)
 					{
 						sharingLog += CongregationSharingLogCreator.CreateSharingLogTerritoryLabel(JWSchedulerDataObject, (TerritoryLabel)item, true);
 					}
 
 					// Part 2: Check Local Data for changes that need to be uploaded to the Firestore Database.
 					// Update Timestamps (do this before encrypting or compressing)
-					if (firestoreObjectsToDelete.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.TerritoryLabel))
+					if (localObjectsToUpload.Count > 0 && CongregationSharingHelpers.HasEditUserAccessToThisSharedData(JWSchedulerDataObject, SharedDataTypes.TerritoryLabel))
 					{
 						JWSchedulerDataObject.DataTimestamps.TerritoryLabelsTimestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));
 						// Update Timestamps Object.
@@ -98,7 +98,7 @@ namespace JW_Scheduler.DataConnection
 				var localDataDictionary = JWSchedulerDataObject.TasksUser.Where(x => x.IsMyLocalTask(JWSchedulerDataObject.Settings.SharedPersonID) == false)
 																.ToDictionary(x => x.ID.ToString(), x => (dynamic)x);
 
-				(string newLogMessages, string errMessage, List<dynamic> firestoreObjectsToUpsert, List<dynamic> firestoreObjectsToDelete) =
+				(string newLogMessages, string errMessage, List<dynamic> firestoreObjectsToUpsert, List<dynamic> localObjectsToUpload) =
 					SyncSpecificSharedDataList(await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_TASKS_USER).GetSnapshotAsync(), localDataDictionary); ;
 				sharingLog = newLogMessages;
 				sharingErr = errMessage;
@@ -113,20 +113,20 @@ namespace JW_Scheduler.DataConnection
 				{
 					foreach (var item in firestoreObjectsToUpsert)
 					{
-						var unknownObject = JsonConvert.SerializeObject(item);
-						var firestoreItem = (TaskUser)JsonConvert.DeserializeObject<TaskUser>(unknownObject);
+						var json = JsonConvert.SerializeObject(item);
+						var firestoreItem = (TaskUser)JsonConvert.DeserializeObject<TaskUser>(json);
 
 						JWSchedulerDataObject.AddUpdateTaskUser(firestoreItem, true);
 						sharingLog += CongregationSharingLogCreator.CreateSharingLogTaskUser(JWSchedulerDataObject, firestoreItem, false);
 					}
 
-					foreach (var item in firestoreObjectsToDelete)
+					foreach (var item in localObjectsToUpload)
 					{
 						sharingLog += CongregationSharingLogCreator.CreateSharingLogTaskUser(JWSchedulerDataObject, (TaskUser)item, true);
 					}
 
 					// Part 2: Check Local Data for changes that need to be uploaded to the Firestore Database.
-					if (firestoreObjectsToDelete.Count > 0)
+					if (localObjectsToUpload.Count > 0)
 					{
 						// Update Timestamps (do this before encrypting or compressing)
 						JWSchedulerDataObject.DataTimestamps.TasksUserTimestamp = long.Parse(DateTime.UtcNow.ToString("yyyyMMddHHmmss"));

@@ -328,7 +328,7 @@ namespace JW_Scheduler.DataConnection
                 if (db != null)
                 {
                     DocumentReference congregationRef = db.Collection("c").Document(HelperMethods.GetCongregationIDHash(JWSchedulerDataObject.Congregation.ID));
-                    Dictionary<string, object> dict1 = new Dictionary<string, object>
+                    Dictionary<string, object> congregationData = new Dictionary<string, object>
                 {
                     { "code", sharingKey },
                     { "version", ProgramConstants.PROGRAM_VERSION },
@@ -336,7 +336,7 @@ namespace JW_Scheduler.DataConnection
                     { "expiryDate", DateTime.Now.AddDays(ProgramConstants.DATA_EXPIRY_DAYS_SHARED_CONGREGATION).ToUniversalTime() },
                     { "deleted", false }
                 };
-                    await congregationRef.SetAsync(dict1, SetOptions.MergeAll);
+                    await congregationRef.SetAsync(congregationData, SetOptions.MergeAll);
 
                     this.SharingStatus = SharingStatusTypes.Connected;
                 }

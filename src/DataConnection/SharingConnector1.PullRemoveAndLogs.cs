@@ -288,10 +288,10 @@ namespace JW_Scheduler.DataConnection {
             foreach (string encryptedLog in encryptedLogs) {
               try {
                 bool decryptStatus = false;
-                string decryptError = "";
-                (decryptStatus, decryptError) = DecryptDecompressSharedData(encryptedLog);
+                string decryptResult = "";
+                (decryptStatus, decryptResult) = DecryptDecompressSharedData(encryptedLog);
                 if (decryptStatus) {
-                  allSharingLogs.AddRange(JsonConvert.DeserializeObject<List<SharingLog>>(decryptError));
+                  allSharingLogs.AddRange(JsonConvert.DeserializeObject<List<SharingLog>>(decryptResult));
                 }
               }
               catch (Exception) {

@@ -31,8 +31,8 @@ namespace JW_Scheduler.DataConnection
                     return (ErrorString, newLocalSharedDataList, keyDataToAddToServer);
                 }
 
-                string resultDecryptedData = documentSnapshot.GetValue<string>("data");
-                (bool decryptionSuccessful, string decryptionResponse) = DecryptDecompressSharedData(resultDecryptedData);
+                string encryptedData = documentSnapshot.GetValue<string>("data");
+                (bool decryptionSuccessful, string decryptionResponse) = DecryptDecompressSharedData(encryptedData);
                 resultString = decryptionResponse; // JSON String
                 if (decryptionSuccessful == false)
                 {

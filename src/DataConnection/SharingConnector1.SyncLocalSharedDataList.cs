@@ -24,11 +24,11 @@ namespace JW_Scheduler.DataConnection
         var dataDocRef = _sharedDataCollectionReference.Document(CongregationSharingHelpers.GetCongregationSharingDataDocumentName(sharedDataType));
         DocumentSnapshot dataDocSnapshot = await dataDocRef.GetSnapshotAsync();
 
-        (string message, List<object> syncedLocalDataList, List<object> syncedServerDataList) success = SyncLocalAndServerDataLists(sharedDataType, dataDocSnapshot,
+        (string message, List<object> syncedLocalDataList, List<object> syncedServerDataList) syncResult = SyncLocalAndServerDataLists(sharedDataType, dataDocSnapshot,
             localDataDictionary);
-        var message = success.message;
-        var syncedLocalDataList = success.syncedLocalDataList;
-        var syncedServerDataList = success.syncedServerDataList;
+        var message = syncResult.message;
+        var syncedLocalDataList = syncResult.syncedLocalDataList;
+        var syncedServerDataList = syncResult.syncedServerDataList;
         if (!string.IsNullOrWhiteSpace(message))
         {
             sharingLog += message + Environment.NewLine;
@@ -63,10 +63,10 @@ namespace JW_Scheduler.DataConnection
                 // get json string
                 var localRecords = localDataDictionary.Values.ToList();
                 string jsonString = JsonConvert.SerializeObject(localRecords, jsonSettings);
-                (bool Succeeded, string EncryptedValue) success1 = CompressEncryptSharedData(jsonString);
-                var excryptionSucceeded = success1.Succeeded;
-                var encryptedValue = success1.EncryptedValue;
-                if (excryptionSucceeded)
+                (bool Succeeded, string EncryptedValue) encryptionResult = CompressEncryptSharedData(jsonString);
+                var encryptionSucceeded = encryptionResult.Succeeded;
+                var encryptedValue = encryptionResult.EncryptedValue;
+                if (encryptionSucceeded)
                 {
                     var update = new Dictionary<string, object>
                     {

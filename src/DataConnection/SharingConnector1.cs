@@ -366,7 +366,7 @@ namespace JW_Scheduler.DataConnection
                 var authProvider = new FirebaseAuthProvider(new FirebaseConfig(firebaseApiKey));
 
                 firebaseAuth = authProvider.SignInWithCustomTokenAsync(token).Result;
-                var gcredential = CallCredentials.FromInterceptor(async (context, metadata) =>
+                var callCredentials = CallCredentials.FromInterceptor(async (context, metadata) =>
                 {
                     if (firebaseAuth.IsExpired())
                     {
@@ -378,7 +378,7 @@ namespace JW_Scheduler.DataConnection
                     metadata.Add("authorization", "Bearer " + firebaseAuth.FirebaseToken);
 
                 });
-                var channelcredentials = ChannelCredentials.Create(new SslCredentials(), gcredential);
+                var channelcredentials = ChannelCredentials.Create(new SslCredentials(), callCredentials);
 
                 var grpcClient = new FirestoreClientBuilder { ChannelCredentials = channelcredentials }.Build();
                 FirestoreDb firestoreDb = FirestoreDb.Create(firebaseProjectId, grpcClient);
@@ -601,11 +601,11 @@ namespace JW_Scheduler.DataConnection
                     {
                         SharingStatus = SharingStatusTypes.Connected;
                         JWSchedulerDataObject.SharingSyncProgressTextSecondary = "";
-                        bool compressionTrue = false;
+                        bool compressionSucceeded = false;
                         string sharingLogsSerialized = "";
-                        (compressionTrue, sharingLogsSerialized) = CompressEncryptSharedData(JsonConvert.SerializeObject(sharingLogs, jsonSettings));
+                        (compressionSucceeded, sharingLogsSerialized) = CompressEncryptSharedData(JsonConvert.SerializeObject(sharingLogs, jsonSettings));
 
-                        if (compressionTrue)
+                        if (compressionSucceeded)
                         {
                             try
                             {
