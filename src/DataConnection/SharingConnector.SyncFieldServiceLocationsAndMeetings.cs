@@ -47,7 +47,7 @@ namespace JW_Scheduler.DataConnection
                     foreach (var serverData in serverDataList)
                     {
                         string jsonString = JsonConvert.SerializeObject(serverData);
-                        var fieldServiceLocation = (FieldServiceLocation)JsonConvert.DeserializeObject<FieldServiceLocation>(jsonString);
+                        var fieldServiceLocation = JsonConvert.DeserializeObject<FieldServiceLocation>(jsonString);
 
                         // Update program to have desired server version of field service location
                         JWSchedulerDataObject.AddUpdateFieldServiceLocation(fieldServiceLocation, true);
@@ -130,7 +130,7 @@ namespace JW_Scheduler.DataConnection
                     foreach (var serverData in serverDataList)
                     {
                         string jsonString = JsonConvert.SerializeObject(serverData);
-                        var fieldServiceMeeting = (FieldServiceMeeting)JsonConvert.DeserializeObject<FieldServiceMeeting>(jsonString);
+                        var fieldServiceMeeting = JsonConvert.DeserializeObject<FieldServiceMeeting>(jsonString);
 
                         // Update program to have desired server version of field service meeting
                         JWSchedulerDataObject.AddUpdateFieldServiceMeeting(fieldServiceMeeting, true);
