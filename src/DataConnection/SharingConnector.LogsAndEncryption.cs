@@ -223,15 +223,13 @@ namespace JW_Scheduler.DataConnection
 
                     if(compressedString != ProgramConstants.UNABLE_TO_DECRYPT)
                     {
-                        string decompressed = StringCompressor.DecompressGZip(compressedString);
-                        return (true, decompressed);
+                        return (true, StringCompressor.DecompressGZip(compressedString));
                     }
 
                     compressedString = StringCipher.DecryptSharingData2024(dataString, _congregationID + JWSchedulerDataObject.Config.SC_CODE + JWSchedulerDataObject.Settings.TransferKey);
                     if (compressedString != ProgramConstants.UNABLE_TO_DECRYPT)
                     {
-                        string decompressed = StringCompressor.Decompress(compressedString);
-                        return (true, decompressed);
+                        return (true, StringCompressor.Decompress(compressedString));
                     }
 
                     // Failed to decrypt with old method, so show an error
@@ -246,18 +244,15 @@ namespace JW_Scheduler.DataConnection
             }
             catch (CryptographicException ex)
             {
-                string errorString = $"{JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{ex.GetType()?.ToString()} {ex.ToString()}]";
-                return (false, errorString);
+                return (false, $"{JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{ex.GetType()?.ToString()} {ex.ToString()}]");
             }
             catch (FormatException ex)
             {
-                string errorString = $"{JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{ex.GetType()?.ToString()} {ex.ToString()}]";
-                return (false, errorString);
+                return (false, $"{JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{ex.GetType()?.ToString()} {ex.ToString()}]");
             }
             catch (Exception ex)
             {
-                string errorString = $"{JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{ex.GetType()?.ToString()} {ex.ToString()}]";
-                return (false, errorString);
+                return (false, $"{JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted} [{ex.GetType()?.ToString()} {ex.ToString()}]");
             }
         }
 

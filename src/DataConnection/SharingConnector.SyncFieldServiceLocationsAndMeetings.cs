@@ -71,9 +71,7 @@ namespace JW_Scheduler.DataConnection
 
                         string fieldServiceLocationJSON = JsonConvert.SerializeObject(JWSchedulerDataObject.FieldServiceLocations.GroupBy(x => x.ID).Select(x => x.First()).ToList(), jsonSettings);
 
-                        (bool Success, string Id) = CompressEncryptSharedData(fieldServiceLocationJSON);
-                        bool sucessfullEncryption = Success;
-                        string encreptedFieldServiceLocationJSON = Id;
+                        (bool sucessfullEncryption, string encreptedFieldServiceLocationJSON) = CompressEncryptSharedData(fieldServiceLocationJSON);
 
                         if (sucessfullEncryption)
                         {
@@ -154,9 +152,7 @@ namespace JW_Scheduler.DataConnection
 
                         string fieldServiceMeetingJSON = JsonConvert.SerializeObject(JWSchedulerDataObject.FieldServiceMeetings.GroupBy(x => x.ID).Select(x => x.First()).ToList(), jsonSettings);
 
-                        (bool Success, string Id) = CompressEncryptSharedData(fieldServiceMeetingJSON);
-                        bool sucessfullEncryption = Success;
-                        string encreptedFieldServiceMeetingJSON = Id;
+                        (bool sucessfullEncryption, string encreptedFieldServiceMeetingJSON) = CompressEncryptSharedData(fieldServiceMeetingJSON);
 
                         if (sucessfullEncryption)
                         {

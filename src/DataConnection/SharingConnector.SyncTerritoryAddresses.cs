@@ -55,8 +55,7 @@ namespace JW_Scheduler.DataConnection
                         (bool isSuccess, string compressedAndEncryptedData) = CompressEncryptSharedData(JsonConvert.SerializeObject(JWSchedulerDataObject.TerritoryAddresses.Where(x => HelperMethods.IsIDInGroup(x.ID, 1)).GroupBy(x => x.ID).Select(x => x.First()).ToList(), jsonSettings));
                         if (isSuccess)
                         {
-                            var aws_SheetHistoryData = new { data = compressedAndEncryptedData };
-                            await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_TERRITORY_ADDRESSES1).SetAsync(aws_SheetHistoryData);
+                            await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_TERRITORY_ADDRESSES1).SetAsync(new { data = compressedAndEncryptedData });
                         }
                         else
                         {
@@ -121,8 +120,7 @@ namespace JW_Scheduler.DataConnection
                         (bool isSuccess, string compressedAndEncryptedData) = CompressEncryptSharedData(JsonConvert.SerializeObject(JWSchedulerDataObject.TerritoryAddresses.Where(x => HelperMethods.IsIDInGroup(x.ID, 2)).GroupBy(x => x.ID).Select(x => x.First()).ToList(), jsonSettings));
                         if (isSuccess)
                         {
-                            var aws_SheetHistoryData = new { data = compressedAndEncryptedData };
-                            await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_TERRITORY_ADDRESSES2).SetAsync(aws_SheetHistoryData);
+                            await _sharedDataCollectionReference.Document(ProgramConstants.CONGREGATION_SHARING_TERRITORY_ADDRESSES2).SetAsync(new { data = compressedAndEncryptedData });
                         }
                         else
                         {

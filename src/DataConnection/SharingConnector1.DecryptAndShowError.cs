@@ -50,9 +50,7 @@ namespace JW_Scheduler.DataConnection
                     if (decryptedString != ProgramConstants.UNABLE_TO_DECRYPT)
                     {
                         // decompress the data
-                        var decompressedData = StringCompressor.DecompressGZip(decryptedString);
-
-                        return (true, decompressedData);
+                        return (true, StringCompressor.DecompressGZip(decryptedString));
                     }
                     else
                     {
@@ -68,18 +66,15 @@ namespace JW_Scheduler.DataConnection
             // The computed authentication tag did not match the input authentication tag. MEANS THAT THE KEY WAS PROBABLY INCORRECT.
             catch (CryptographicException ex)
             {
-                var data = JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType() + " " + ex.ToString() + "]";
-                return (false, data);
+                return (false, JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType() + " " + ex.ToString() + "]");
             }
             catch (FormatException ex)
             {
-                var data = JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType() + " " + ex.ToString() + "]";
-                return (false, data);
+                return (false, JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType() + " " + ex.ToString() + "]");
             }
             catch (Exception ex)
             {
-                var data = JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType() + " " + ex.ToString() + "]";
-                return (false, data);
+                return (false, JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + ex.GetType() + " " + ex.ToString() + "]");
             }
         }
 

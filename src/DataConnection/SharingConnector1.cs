@@ -381,9 +381,7 @@ namespace JW_Scheduler.DataConnection
                 var channelcredentials = ChannelCredentials.Create(new SslCredentials(), callCredentials);
 
                 var grpcClient = new FirestoreClientBuilder { ChannelCredentials = channelcredentials }.Build();
-                FirestoreDb firestoreDb = FirestoreDb.Create(firebaseProjectId, grpcClient);
-
-                return firestoreDb;
+                return FirestoreDb.Create(firebaseProjectId, grpcClient);
             }
             catch (RpcException e)
             {
