@@ -42,26 +42,26 @@ namespace JW_Scheduler.DataConnection
                             {
                                 int.TryParse(p.Key, out var shiftID);
 
-                                var value = (Dictionary<string, object>)p.Value;
-                                foreach (var v in value)
+                                var dates = (Dictionary<string, object>)p.Value;
+                                foreach (var dateEntry in dates)
                                 {
-                                    DateTime.TryParseExact(v.Key, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var date);
+                                    DateTime.TryParseExact(dateEntry.Key, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var date);
 
-                                    var v2s = (Dictionary<string, object>)v.Value;
-                                    foreach (var v2 in v2s)
+                                    var positions = (Dictionary<string, object>)dateEntry.Value;
+                                    foreach (var positionEntry in positions)
                                     {
-                                        if (!string.IsNullOrWhiteSpace(v2.Value.ToString()))
+                                        if (!string.IsNullOrWhiteSpace(positionEntry.Value.ToString()))
                                         {
-                                            int.TryParse(v2.Key, out var position);
+                                            int.TryParse(positionEntry.Key, out var position);
 
-                                            var dataX = v2.Value.ToString().Split('|');
+                                            var reservationParts = positionEntry.Value.ToString().Split('|');
 
-                                            int.TryParse(dataX.FirstOrDefault(), out var personID);
+                                            int.TryParse(reservationParts.FirstOrDefault(), out var personID);
 
                                             var shiftStartTime = default(DateTime);
-                                            if (dataX.Length > 2)
+                                            if (reservationParts.Length > 2)
                                             {
-                                                DateTime.TryParse(dataX[2], out shiftStartTime);
+                                                DateTime.TryParse(reservationParts[2], out shiftStartTime);
                                             }
 
                                             var newDate = new DateTime(date.Year, date.Month, date.Day, shiftStartTime.Hour, shiftStartTime.Minute, 0);

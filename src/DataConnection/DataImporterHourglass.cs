@@ -321,13 +321,13 @@ namespace JW_Scheduler.DataConnection
                             };
                             if (jReports[i]["minutes"] != null)
                             {
-                                var rHours = 0;
-                                int.TryParse(jReports[i]["minutes"].ToString(), out rHours);
-                                if (rHours > 0)
+                                var minutes = 0;
+                                int.TryParse(jReports[i]["minutes"].ToString(), out minutes);
+                                if (minutes > 0)
                                 {
                                     publisherReport.SharedInMinistry = true;
-                                    if (rHours > 5)
-                                        publisherReport.Hours = rHours / 60F;
+                                    if (minutes > 5)
+                                        publisherReport.Hours = minutes / 60F;
                                 }
                             }
                             if (jReports[i]["studies"] != null)

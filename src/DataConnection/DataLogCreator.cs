@@ -11,30 +11,30 @@ namespace JW_Scheduler.DataConnection
             var personVersion = GetPersonDisplayNameOrId(JWSchedulerDataObject, JWSchedulerDataObject.Settings.SharedPersonID);
             return personVersion + " | " + UI_Objects.ProgramConstants.PROGRAM_VERSION + " #" + UI_Objects.ProgramConstants.BUILD_VERSION;
         }
-        public static string CreateDataLogText(Models.JWSchedulerDataObject d, Models.SharingLog1 l)
+        public static string CreateDataLogText(Models.JWSchedulerDataObject jWSchedulerDataObject, Models.SharingLog1 sharingLog)
         {
             string dataLogText;
 
-            dataLogText = l.Date.ToLocalTime().ToString("g", CultureInfo.CurrentCulture) + ": " + d.ProgramUI.SharedDataTypes.ElementAtOrDefault((int)l.SharedDataType);
+            dataLogText = sharingLog.Date.ToLocalTime().ToString("g", CultureInfo.CurrentCulture) + ": " + jWSchedulerDataObject.ProgramUI.SharedDataTypes.ElementAtOrDefault((int)sharingLog.SharedDataType);
 
-            if (l.PullPersonID != 0)
+            if (sharingLog.PullPersonID != 0)
             {
-                dataLogText += " !!! " + d.ProgramUI.PullDataLogMessage + " " + GetPersonDisplayNameOrId(d, l.PullPersonID);
+                dataLogText += " !!! " + jWSchedulerDataObject.ProgramUI.PullDataLogMessage + " " + GetPersonDisplayNameOrId(jWSchedulerDataObject, sharingLog.PullPersonID);
             }
-            else if (l.PushPersonID != 0)
+            else if (sharingLog.PushPersonID != 0)
             {
-                dataLogText += " !!! " + (l.Push == true ? d.ProgramUI!.PushDataLogMessage : d.ProgramUI!.PushedDataMessage) + " " + GetPersonDisplayNameOrId(d, l.PushPersonID);
+                dataLogText += " !!! " + (sharingLog.Push == true ? jWSchedulerDataObject.ProgramUI!.PushDataLogMessage : jWSchedulerDataObject.ProgramUI!.PushedDataMessage) + " " + GetPersonDisplayNameOrId(jWSchedulerDataObject, sharingLog.PushPersonID);
             }
             else
             {
-                dataLogText += l.Sent == true ? " ==> " + d.ProgramUI.Sent : " <== " + d.ProgramUI.Received;
+                dataLogText += sharingLog.Sent == true ? " ==> " + jWSchedulerDataObject.ProgramUI.Sent : " <== " + jWSchedulerDataObject.ProgramUI.Received;
             }
 
-            dataLogText += " | " + l.PersonVersion;
+            dataLogText += " | " + sharingLog.PersonVersion;
 
-            if (string.IsNullOrWhiteSpace(l.SharingLogText) == false)
+            if (string.IsNullOrWhiteSpace(sharingLog.SharingLogText) == false)
             {
-                return dataLogText + Environment.NewLine + l.SharingLogText;
+                return dataLogText + Environment.NewLine + sharingLog.SharingLogText;
             }
 
             return dataLogText;
@@ -310,10 +310,10 @@ namespace JW_Scheduler.DataConnection
 
             var culture = CultureInfo.CurrentCulture;
 
-            string value = awayPeriod.FromDate.ToString("MMM yyyy", culture);
-            string value2 = awayPeriod.ToDate.ToString("MMM yyyy", culture);
+            string fromMonth = awayPeriod.FromDate.ToString("MMM yyyy", culture);
+            string toMonth = awayPeriod.ToDate.ToString("MMM yyyy", culture);
 
-            return awayPeriod.PersonID + " " + value + "-" + value2;
+            return awayPeriod.PersonID + " " + fromMonth + "-" + toMonth;
         }
 
         private static string CreateDataLogEmergencyContact(Models.JWSchedulerDataObject jWSchedulerDataObject, Models.EmergencyContact emergencyContact)

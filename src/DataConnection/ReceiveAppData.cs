@@ -32,7 +32,7 @@ namespace JW_Scheduler.DataConnection
             AppStatusTextMain = JWSchedulerDataObject.ProgramUI.ReceivingAppData;
 
             JWSchedulerDataObject.ClearAppDataToReceive();
-            string strLervLog = "", strTerrLog = "", strHelpToRegisterLog = "", strPublisherReports = "", strPersonInformation = "", strMaintenance = "";
+            string strMeetingAttendanceLog = "", strTerrLog = "", strHelpToRegisterLog = "", strPublisherReports = "", strPersonInformation = "", strMaintenance = "";
             List<int> personsWhoCompletedMaintenanceTasks = new List<int>();
             List<AppDataLog> itemsToLog = new List<AppDataLog>();
 
@@ -60,7 +60,7 @@ namespace JW_Scheduler.DataConnection
                                 foreach (KeyValuePair<string, object> kvp in (Dictionary<string, object>)i.Value)
                                 {
                                     AppDataToReceive p = AppObjectCreator.CreateCongregationAppDataToReceiveObject(JWSchedulerDataObject, AppDataToReceiveTypes.MidweekMeetingAttendance, kvp.Key, kvp.Value.ToString());
-                                    strLervLog += " - " + AppDataReceivedProcessor.CreateReceivedMidweekMeetingAttendance(JWSchedulerDataObject, p) + Environment.NewLine;
+                                    strMeetingAttendanceLog += " - " + AppDataReceivedProcessor.CreateReceivedMidweekMeetingAttendance(JWSchedulerDataObject, p) + Environment.NewLine;
                                 }
                             }
                             if (i.Key == "weMA" && (JWSchedulerDataObject.UserAccess.CongregationMeetingAttendanceAccess == ViewAccessTypes.Edit || overrideUserAccess))
@@ -68,7 +68,7 @@ namespace JW_Scheduler.DataConnection
                                 foreach (KeyValuePair<string, object> kvp in (Dictionary<string, object>)i.Value)
                                 {
                                     AppDataToReceive p = AppObjectCreator.CreateCongregationAppDataToReceiveObject(JWSchedulerDataObject, AppDataToReceiveTypes.WeekendMeetingAttendance, kvp.Key, kvp.Value.ToString());
-                                    strLervLog += " - " + AppDataReceivedProcessor.CreateReceivedWeekendMeetingAttendance(JWSchedulerDataObject, p) + Environment.NewLine;
+                                    strMeetingAttendanceLog += " - " + AppDataReceivedProcessor.CreateReceivedWeekendMeetingAttendance(JWSchedulerDataObject, p) + Environment.NewLine;
                                 }
                             }
                             if (i.Key == "tA" && (JWSchedulerDataObject.UserAccess.TerritoriesAccess == ViewAccessTypes.Edit || overrideUserAccess))
@@ -182,15 +182,15 @@ namespace JW_Scheduler.DataConnection
                                 {
                                     int dutyID;
                                     int.TryParse(kvp.Key, out dutyID);
-                                    var f = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.ID == dutyID);
-                                    if (f != null)
+                                    var duty = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.ID == dutyID);
+                                    if (duty != null)
                                     {
-                                        personsWhoCompletedMaintenanceTasks.Add(f.UserID);
-                                        var fsr = JWSchedulerDataObject.MaintenanceTasksList.FirstOrDefault(x => x.ID == f.MaintenanceTaskID);
-                                        if (fsr != null)
+                                        personsWhoCompletedMaintenanceTasks.Add(duty.UserID);
+                                        var maintenanceTask = JWSchedulerDataObject.MaintenanceTasksList.FirstOrDefault(x => x.ID == duty.MaintenanceTaskID);
+                                        if (maintenanceTask != null)
                                         {
-                                            if(fsr != null) fsr.AddDate(new DateTime(f.Date.Year, f.Date.Month, 1));
-                                            strMaintenance += $" - {fsr.Name}{JWSchedulerDataObject.ProgramUI.SPACECHAR}{JWSchedulerDataObject.ProgramUI.Completed}{Environment.NewLine}";
+                                            if(maintenanceTask != null) maintenanceTask.AddDate(new DateTime(duty.Date.Year, duty.Date.Month, 1));
+                                            strMaintenance += $" - {maintenanceTask.Name}{JWSchedulerDataObject.ProgramUI.SPACECHAR}{JWSchedulerDataObject.ProgramUI.Completed}{Environment.NewLine}";
                                         }
                                     }
                                 }
@@ -203,12 +203,12 @@ namespace JW_Scheduler.DataConnection
                         await DeleteImportedCompletedMaintenanceTasks(personsWhoCompletedMaintenanceTasks);
                     }
 
-                    if (!string.IsNullOrWhiteSpace(strLervLog))
+                    if (!string.IsNullOrWhiteSpace(strMeetingAttendanceLog))
                     {
                         itemsToLog.Add(new AppDataLog()
                         {
                             ReceivedType = AppDataLogReceivedTypes.MeetingAttendance,
-                            Data = strLervLog,
+                            Data = strMeetingAttendanceLog,
                             Date = DateTime.Now,
                             ProgramVersion = ProgramConstants.PROGRAM_VERSION + " #" + ProgramConstants.BUILD_VERSION.ToString(),
                             SharedPersonID = JWSchedulerDataObject.Settings.SharedPersonID
@@ -289,7 +289,7 @@ namespace JW_Scheduler.DataConnection
                     ErrorMessage = $"AppConnector - ReceiveAppData() - No Connection (db is null).{Environment.NewLine}";
                 }
                 itemsToLog = null;
-                strLervLog = null;
+                strMeetingAttendanceLog = null;
                 strTerrLog = null;
                 strHelpToRegisterLog = null;
                 strPublisherReports = null;
