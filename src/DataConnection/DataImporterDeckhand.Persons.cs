@@ -8,11 +8,11 @@ namespace JW_Scheduler.DataConnection
     internal partial class DataImporterDeckhand
     {
 
-        private static (string FeedbackFromMethod, List<Person> PersonsFromCVS, List<FieldServiceGroup> FSGsCreatedFromCVS) ImportDeckhandPersons(JWSchedulerDataObject JWSchedulerDataObject, String fileName)
+        private static (string FeedbackFromMethod, List<Person> PersonsFromCSV, List<FieldServiceGroup> FSGsCreatedFromCSV) ImportDeckhandPersons(JWSchedulerDataObject JWSchedulerDataObject, String fileName)
         {
             String MethodFeedback = "";
-            List<Person> PersonsCreatedFromCVS = new List<Person>();
-            List<FieldServiceGroup> FSGsCreatedFromCVS = new List<FieldServiceGroup>();
+            List<Person> PersonsCreatedFromCSV = new List<Person>();
+            List<FieldServiceGroup> FSGsCreatedFromCSV = new List<FieldServiceGroup>();
 
             try
             {
@@ -40,7 +40,7 @@ namespace JW_Scheduler.DataConnection
                             else
                             {
                                 //  If FSG isn't in the Main Datafile, look in the new FSGs created.
-                                tmpFSG = FSGsCreatedFromCVS.FirstOrDefault(x => x.Name.Trim().ToLower() == record.group.Trim().ToLower());
+                                tmpFSG = FSGsCreatedFromCSV.FirstOrDefault(x => x.Name.Trim().ToLower() == record.group.Trim().ToLower());
                                 if (tmpFSG != null) { newPerson.FieldServiceGroupID = tmpFSG.ID; }
 
                                 //  Otherwise, create a new FSG.
@@ -51,7 +51,7 @@ namespace JW_Scheduler.DataConnection
                                     newFSG.Name = record.group.Trim();
                                     //  Add new FSG to Person and to FSG List
                                     FieldServiceGroup returnedGroup = newFSG;
-                                    FSGsCreatedFromCVS.Add(returnedGroup);
+                                    FSGsCreatedFromCSV.Add(returnedGroup);
                                     newPerson.FieldServiceGroupID = returnedGroup.ID;
                                 }
                             }
@@ -86,7 +86,7 @@ namespace JW_Scheduler.DataConnection
                         if (Helpers.HelperMethods.HasProperty(record, "baptism_date")) { DateTime.TryParseExact(record.baptism_date, "d MMM yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime baptDate); if (baptDate != DateTime.MinValue) { newPerson.DateOfBaptism = baptDate; } }
                         if (Helpers.HelperMethods.HasProperty(record, "hope") && !record.hope.Contains("OS")) { newPerson.Anointed = true; }
 
-                        PersonsCreatedFromCVS.Add(newPerson);
+                        PersonsCreatedFromCSV.Add(newPerson);
                     }
                 }
             }
@@ -99,7 +99,7 @@ namespace JW_Scheduler.DataConnection
             {
                 MethodFeedback += Environment.NewLine + "ImportDeckhandPersons() - ERROR" + Environment.NewLine + ex.ToString();
             }
-            return (MethodFeedback, PersonsCreatedFromCVS, FSGsCreatedFromCVS);
+            return (MethodFeedback, PersonsCreatedFromCSV, FSGsCreatedFromCSV);
         }
 
     }
