@@ -74,16 +74,14 @@ namespace JW_Scheduler.DataConnection
                 AppStatus = UI_Objects.Enums.AppStatus.Connected;
                 AppStatusTextMain = AppStatusTextSecondary = "";
                 ErrorMessage = "GetAppLogs Rpc Error: " + rex.GetType()?.ToString() + " " + rex.ToString();
-                List<AppDataLog> logs = new List<AppDataLog>();
-                return logs;
+                return new List<AppDataLog>();
             }
             catch (Exception ex)
             {
                 AppStatus = UI_Objects.Enums.AppStatus.Connected;
                 AppStatusTextMain = AppStatusTextSecondary = "";
                 ErrorMessage = "GetAppLogs General Error: " + ex.GetType()?.ToString() + " " + ex.ToString();
-                List<AppDataLog> logs = new List<AppDataLog>();
-                return logs;
+                return new List<AppDataLog>();
             }
         }
         #endregion
@@ -299,9 +297,8 @@ namespace JW_Scheduler.DataConnection
         #region Log
         private string CreateSendLog(string dataType)
         {
-            string log = DateTime.Now.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + DateTime.Now.ToString(JWSchedulerDataObject.Settings.TimeFormat) + " "
+            return DateTime.Now.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + DateTime.Now.ToString(JWSchedulerDataObject.Settings.TimeFormat) + " "
                 + JWSchedulerDataObject.GetMyLogName() + JWSchedulerDataObject.CongregationLanguageUI.Updated + JWSchedulerDataObject.ProgramUI.SPACECHAR + dataType;
-            return log;
         }
 
         private string CreateReceiveAppDataLogs(List<PublisherReport> publisherReports, List<ContactInformation> contactInformationList)
@@ -326,8 +323,7 @@ namespace JW_Scheduler.DataConnection
         private string CreateAppRequestToken(string authenticationKey)
         {
             // Get a token for the app to authenticate with the function app
-            string requestToken = TokenGenerator.Encrypt(JWSchedulerDataObject.Congregation.ID + ProgramConstants.TOKEN_DELIMITER + authenticationKey + ProgramConstants.TOKEN_DELIMITER + JWSchedulerDataObject.Settings.SharedPersonID.ToString(), JWSchedulerDataObject.Config.APP_TOKEN_CODE);
-            return requestToken;
+            return TokenGenerator.Encrypt(JWSchedulerDataObject.Congregation.ID + ProgramConstants.TOKEN_DELIMITER + authenticationKey + ProgramConstants.TOKEN_DELIMITER + JWSchedulerDataObject.Settings.SharedPersonID.ToString(), JWSchedulerDataObject.Config.APP_TOKEN_CODE);
         }
 
         #endregion
@@ -339,14 +335,12 @@ namespace JW_Scheduler.DataConnection
             if (string.IsNullOrWhiteSpace(text))
                 return "";
 
-            string encryptedText = StringCipher.EncryptSharingData2024(text, JWSchedulerDataObject.Congregation.ID + JWSchedulerDataObject.Config.APP_LOG_KEY);
-            return encryptedText;
+            return StringCipher.EncryptSharingData2024(text, JWSchedulerDataObject.Congregation.ID + JWSchedulerDataObject.Config.APP_LOG_KEY);
         }
 
         private string DecryptAppLogs(string text)
         {
-            string encryptText = StringCipher.DecryptSharingData2024(text, JWSchedulerDataObject.Congregation.ID + JWSchedulerDataObject.Config.APP_LOG_KEY);
-            return encryptText;
+            return StringCipher.DecryptSharingData2024(text, JWSchedulerDataObject.Congregation.ID + JWSchedulerDataObject.Config.APP_LOG_KEY);
         }
         #endregion
     }

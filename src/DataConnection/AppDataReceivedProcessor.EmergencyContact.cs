@@ -36,8 +36,7 @@ namespace JW_Scheduler.DataConnection
                     PublisherInformedEmergencyContact = (bool)appDataObj.i
                 };
                 addObj.AppImportID = appDataToReceive.DataID;
-                var emergencyContactAdd = addObj;
-                JWSchedulerDataObject.ReceivedEmergencyContacts.Add(emergencyContactAdd);
+                JWSchedulerDataObject.ReceivedEmergencyContacts.Add(addObj);
                 return JWSchedulerDataObject.GetPersonName(appDataToReceive.PersonID, UI_Objects.Enums.NameFormats.DisplayName);
             }
             catch (Exception ex)

@@ -149,17 +149,13 @@ namespace JW_Scheduler.DataConnection
                     
                     foreach (PublisherReport pr in prs)
                     {
-                        var rf = CreatePublisherReportObject(pr);
-
-                        pubReports.Add(rf);
+                        pubReports.Add(CreatePublisherReportObject(pr));
                     }
 
 
                     if (HelperMethods.AppShowPublisherInformationViewReports(JWSchedulerDataObject.CongregationApp))
                     {
-                        var ps = CreatePublisherReportYearSummaryObject(JWSchedulerDataObject, person);
-                            
-                        pubReportsYearSummary.Add(ps);
+                        pubReportsYearSummary.Add(CreatePublisherReportYearSummaryObject(JWSchedulerDataObject, person));
                     }
                 }
 
@@ -179,9 +175,7 @@ namespace JW_Scheduler.DataConnection
             var json = JsonConvert.SerializeObject(parent, jsonSettings);
 
 
-            var encrpyedData = AppObjectCreator.CompressEncryptData(json, JWSchedulerDataObject.AppCongregationDataKey);
-
-            return encrpyedData;
+            return AppObjectCreator.CompressEncryptData(json, JWSchedulerDataObject.AppCongregationDataKey);
         }
     }
 }

@@ -100,8 +100,7 @@ public class FileWriter
             }
 
             string filePath = ProgramConstants.NW_SCHEDULER_FOLDER + ProgramConstants.DATA_TIMESTAMPS_FILENAME;
-            string serializedTimeStamps = JsonConvert.SerializeObject(dataTimestamps);
-            File.WriteAllText(filePath, serializedTimeStamps);
+            File.WriteAllText(filePath, JsonConvert.SerializeObject(dataTimestamps));
         }
         catch (Exception exc)
         {

@@ -89,8 +89,7 @@ namespace JW_Scheduler.DataConnection
                 //Add the token in Authorization header
                 request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
                 response = await httpClient.SendAsync(request);
-                var content = await response.Content.ReadAsStringAsync();
-                return content;
+                return await response.Content.ReadAsStringAsync();
             }
             catch (Exception ex)
             {
