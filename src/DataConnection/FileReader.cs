@@ -457,8 +457,8 @@ namespace JW_Scheduler.DataConnection
 
         public (Dictionary<string, string>, Dictionary<string, string>) LoadCountriesAll()
         {
-            Dictionary<string, string> dictionary1 = new Dictionary<string, string>();
-            Dictionary<string, string> dictionary2 = new Dictionary<string, string>();
+            Dictionary<string, string> displayNames = new Dictionary<string, string>();
+            Dictionary<string, string> englishNames = new Dictionary<string, string>();
             if (File.Exists(ProgramConstants.PROGRAM_DATA_FOLDER + ProgramConstants.COUNTRIES_ALL_FILENAME))
             {
                 try
@@ -471,21 +471,21 @@ namespace JW_Scheduler.DataConnection
                             var rg = new RegionInfo(line);
                             var DisplayName = rg.DisplayName.Replace("(", "").Replace(")", "");
                             var EnglishName = rg.EnglishName.Replace("(", "").Replace(")", "");
-                            dictionary1.Add(line, DisplayName);
-                            dictionary2.Add(line, EnglishName);
+                            displayNames.Add(line, DisplayName);
+                            englishNames.Add(line, EnglishName);
                         }
                         catch (Exception ex) { LogWriter.WriteErrorLog(ex.ToString()); }
                     }
                 }
                 catch (Exception ex) { LogWriter.WriteErrorLog(ex.ToString()); }
             }
-            return (dictionary1, dictionary2);
+            return (displayNames, englishNames);
         }
 
         public (Dictionary<string, string>, Dictionary<string, string>) LoadCountriesPSS()
         {
-            Dictionary<string, string> dictionary1 = new Dictionary<string, string>();
-            Dictionary<string, string> dictionary2 = new Dictionary<string, string>();
+            Dictionary<string, string> displayNames = new Dictionary<string, string>();
+            Dictionary<string, string> englishNames = new Dictionary<string, string>();
             if (File.Exists(ProgramConstants.PROGRAM_DATA_FOLDER + ProgramConstants.COUNTRIES_PSS_FILENAME))
             {
                 try
@@ -497,14 +497,14 @@ namespace JW_Scheduler.DataConnection
                         {
                             if (line == "EU")
                             {
-                                dictionary1.Add(line, "European Union");
-                                dictionary2.Add(line, "European Union");
+                                displayNames.Add(line, "European Union");
+                                englishNames.Add(line, "European Union");
                             }
                             else
                             {
                                 var ri = new RegionInfo(line);
-                                dictionary1.Add(line, ri.DisplayName);
-                                dictionary2.Add(line, ri.EnglishName);
+                                displayNames.Add(line, ri.DisplayName);
+                                englishNames.Add(line, ri.EnglishName);
                             }
                         }
                         catch (Exception ex) { LogWriter.WriteErrorLog(ex.ToString()); }
@@ -512,7 +512,7 @@ namespace JW_Scheduler.DataConnection
                 }
                 catch (Exception ex) { LogWriter.WriteErrorLog(ex.ToString()); }
             }
-            return (dictionary1, dictionary2);
+            return (displayNames, englishNames);
         }
 
         public List<Region> LoadRegions()
