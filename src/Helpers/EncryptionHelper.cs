@@ -111,9 +111,9 @@ public static class EncryptionHelper
 		}
 		catch (CryptographicException cryptoException)
 		{
-			string errorString1 = JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + cryptoException.GetType()?.ToString() + " " + cryptoException.ToString() + "]";
+			string errorString = JWSchedulerDataObject.ProgramUI.DataCouldNotBeDecrypted + " [" + cryptoException.GetType()?.ToString() + " " + cryptoException.ToString() + "]";
 
-			return (false, errorString1);
+			return (false, errorString);
 		}
 		catch (FormatException formatException)
 		{

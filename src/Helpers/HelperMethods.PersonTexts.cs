@@ -343,9 +343,9 @@ namespace JW_Scheduler.Helpers
 
             if (string.IsNullOrWhiteSpace(warningText) && avoidSchedulingFamilyOnSameDay)
             {
-                foreach (var family in JWSchedulerDataObject.PersonsListHere.Where(x => person.FamilyID > 0 && x.FamilyID == person.FamilyID && x.PersonID != person.PersonID))
+                foreach (var familyMember in JWSchedulerDataObject.PersonsListHere.Where(x => person.FamilyID > 0 && x.FamilyID == person.FamilyID && x.PersonID != person.PersonID))
                 {
-                    string existingPartWarning = GetExistingPartWarningText(JWSchedulerDataObject, family, meetingDate);
+                    string existingPartWarning = GetExistingPartWarningText(JWSchedulerDataObject, familyMember, meetingDate);
                     if (!string.IsNullOrWhiteSpace(existingPartWarning))
                     {
                         existingPart = true;

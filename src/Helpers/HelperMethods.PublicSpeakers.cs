@@ -249,9 +249,9 @@ namespace JW_Scheduler.Helpers
                     else if (publicSpeakerCongregation is not null && publicSpeakerCongregation.MaximumAwaySpeakersPerWeek > 0)
                     {
                         int numberOfAwaySpeakers = 0;
-                        foreach (var fsp in JWSchedulerDataObject.PublicSpeakersList.Where(x => x.CongregationID == person.CongregationID))
+                        foreach (var speaker in JWSchedulerDataObject.PublicSpeakersList.Where(x => x.CongregationID == person.CongregationID))
                         {
-                            if (fsp.FuturePublicTalks.Any(x => x.Date == date.Date))
+                            if (speaker.FuturePublicTalks.Any(x => x.Date == date.Date))
                                 numberOfAwaySpeakers++;
                         }
 

@@ -19,31 +19,31 @@ namespace JW_Scheduler.Helpers
 	{
         
         #region REVERSE GEOCODING HELPER METHOD
-        internal static async Task<(string city, string postcode, TerritoryAddress normalizedAddress)> PerformReverseGeocodingQueryAsync(JWSchedulerDataObject JWSchedulerDataObject, double X, double Y)
+        internal static async Task<(string resultsMessage, string resultsDetails, TerritoryAddress territoryAddress)> PerformReverseGeocodingQueryAsync(JWSchedulerDataObject JWSchedulerDataObject, double X, double Y)
 		{
-			string city = "";
-			string postcode = "";
-			TerritoryAddress normalizedAddress = null;
+			string resultsMessage = "";
+			string resultsDetails = "";
+			TerritoryAddress territoryAddress = null;
 
 			//Search in LocationIQ
 			if (JWSchedulerDataObject.Settings.SelectedGeocodingProviderIndex == 0)
 			{
-				(city, postcode, normalizedAddress) = await PerformReverseGeocodingQueryLocationIQAsync(JWSchedulerDataObject, X, Y);
+				(resultsMessage, resultsDetails, territoryAddress) = await PerformReverseGeocodingQueryLocationIQAsync(JWSchedulerDataObject, X, Y);
 			}
 
 			//Search in Mapbox
 			if (JWSchedulerDataObject.Settings.SelectedGeocodingProviderIndex == 2)
 			{
-				(city, postcode, normalizedAddress) = await PerformReverseGeocodingQueryMapboxAsync(JWSchedulerDataObject, X, Y);
+				(resultsMessage, resultsDetails, territoryAddress) = await PerformReverseGeocodingQueryMapboxAsync(JWSchedulerDataObject, X, Y);
 			}
 
 			//Search in OpenCage Geocoder
-			if (JWSchedulerDataObject.Settings.SelectedGeocodingProviderIndex == 1 || !string.IsNullOrWhiteSpace(city))
+			if (JWSchedulerDataObject.Settings.SelectedGeocodingProviderIndex == 1 || !string.IsNullOrWhiteSpace(resultsMessage))
 			{
-				(city, postcode, normalizedAddress) = await PerformReverseGeocodingQueryOpenCageAsync(JWSchedulerDataObject, X, Y);
+				(resultsMessage, resultsDetails, territoryAddress) = await PerformReverseGeocodingQueryOpenCageAsync(JWSchedulerDataObject, X, Y);
 			}
 
-			return (city, postcode, normalizedAddress);
+			return (resultsMessage, resultsDetails, territoryAddress);
 		}
         #endregion
     }

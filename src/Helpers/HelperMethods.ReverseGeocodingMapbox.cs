@@ -19,21 +19,21 @@ namespace JW_Scheduler.Helpers
             TerritoryAddress territoryAddress = null;
 
             string PrivateKey = JWSchedulerDataObject.GetMapboxGeocodingNextAPIKey();
-            string X1 = Convert.ToString(X, CultureInfo.InvariantCulture);
-            string Y1 = Convert.ToString(Y, CultureInfo.InvariantCulture);
+            string XString = Convert.ToString(X, CultureInfo.InvariantCulture);
+            string YString = Convert.ToString(Y, CultureInfo.InvariantCulture);
             string uri = $"https://api.mapbox.com/search/geocode/v6/reverse" +
                 $"?access_token={PrivateKey}" +
-                $"&latitude={X1}" +
-                $"&longitude={Y1}";
+                $"&latitude={XString}" +
+                $"&longitude={YString}";
 
             try
             {
                 WebClient client = new WebClient();
                 client.Encoding = Encoding.UTF8;
                 var data = await client.DownloadStringTaskAsync(uri);
-                dynamic weatherData = JsonConvert.DeserializeObject(data);
+                dynamic geocodingResults = JsonConvert.DeserializeObject(data);
 
-                Console.WriteLine("result jsonObject: " + weatherData);
+                Console.WriteLine("result jsonObject: " + geocodingResults);
 
                 territoryAddress = new TerritoryAddress()
                 {
@@ -42,19 +42,19 @@ namespace JW_Scheduler.Helpers
                     Longitude = Y
                 };
 
-                if (weatherData["features"][0]["properties"]["context"] != null)
+                if (geocodingResults["features"][0]["properties"]["context"] != null)
                 {
                     string StreetNumber;
-                    if (string.IsNullOrWhiteSpace(StreetNumber = (string)weatherData["features"][0]["properties"]["context"]["address"]?.address_number) == false) { territoryAddress.Number = StreetNumber; }
+                    if (string.IsNullOrWhiteSpace(StreetNumber = (string)geocodingResults["features"][0]["properties"]["context"]["address"]?.address_number) == false) { territoryAddress.Number = StreetNumber; }
                     string StreetName;
-                    if (string.IsNullOrWhiteSpace(StreetName = (string)weatherData["features"][0]["properties"]["context"]["address"]?.street_name) == false) { territoryAddress.Street = StreetName; }
+                    if (string.IsNullOrWhiteSpace(StreetName = (string)geocodingResults["features"][0]["properties"]["context"]["address"]?.street_name) == false) { territoryAddress.Street = StreetName; }
                     string Locality;
-                    if (string.IsNullOrWhiteSpace(Locality = (string)weatherData["features"][0]["properties"]["context"]["locality"]?.name) == false) { territoryAddress.Suburb = Locality; }
-                    else if (string.IsNullOrWhiteSpace(Locality = (string)weatherData["features"][0]["properties"]["context"]["place"]?.name) == false) { territoryAddress.Suburb = Locality; }
+                    if (string.IsNullOrWhiteSpace(Locality = (string)geocodingResults["features"][0]["properties"]["context"]["locality"]?.name) == false) { territoryAddress.Suburb = Locality; }
+                    else if (string.IsNullOrWhiteSpace(Locality = (string)geocodingResults["features"][0]["properties"]["context"]["place"]?.name) == false) { territoryAddress.Suburb = Locality; }
                     string State;
-                    if (string.IsNullOrWhiteSpace(State = (string)weatherData["features"][0]["properties"]["context"]["region"]?.region_code) == false) { territoryAddress.State = State; }
+                    if (string.IsNullOrWhiteSpace(State = (string)geocodingResults["features"][0]["properties"]["context"]["region"]?.region_code) == false) { territoryAddress.State = State; }
                     string PostCode;
-                    if (string.IsNullOrWhiteSpace(PostCode = (string)weatherData["features"][0]["properties"]["context"]["postcode"]?.name) == false) { territoryAddress.PostalCode = PostCode; }
+                    if (string.IsNullOrWhiteSpace(PostCode = (string)geocodingResults["features"][0]["properties"]["context"]["postcode"]?.name) == false) { territoryAddress.PostalCode = PostCode; }
                 }
 
                 return ("", "", territoryAddress);

@@ -343,28 +343,28 @@ namespace JW_Scheduler.Helpers
             //Get completed percentage for each address.
             int badStatusOwner = 0;
             int badStatus = 0;
-            var allTerritories = JWSchedulerDataObject.TerritoryAddressesList.Where(x => x.TerritoryID == territoryID && x.AddressType != 1);
-            var allAptTerritories = JWSchedulerDataObject.TerritoryAddressApartments.Where(x => x.TerritoryID == territoryID);
+            var allAddresses = JWSchedulerDataObject.TerritoryAddressesList.Where(x => x.TerritoryID == territoryID && x.AddressType != 1);
+            var allApartments = JWSchedulerDataObject.TerritoryAddressApartments.Where(x => x.TerritoryID == territoryID);
 
-            badStatusOwner = allTerritories.Count(x => x.Status == 0) * JWSchedulerDataObject.CongregationTerritory.TerritoriesNotAtHomeAttempts;
-            foreach (var address in allTerritories.Where(x => x.Status == 2 && x.NotHomeAttempt != JWSchedulerDataObject.CongregationTerritory.TerritoriesNotAtHomeAttempts))
+            badStatusOwner = allAddresses.Count(x => x.Status == 0) * JWSchedulerDataObject.CongregationTerritory.TerritoriesNotAtHomeAttempts;
+            foreach (var address in allAddresses.Where(x => x.Status == 2 && x.NotHomeAttempt != JWSchedulerDataObject.CongregationTerritory.TerritoriesNotAtHomeAttempts))
             {
                 badStatus += JWSchedulerDataObject.CongregationTerritory.TerritoriesNotAtHomeAttempts - address.NotHomeAttempt;
             }
 
-            var aptbadStatusOwner = allAptTerritories.Count(x => x.Status == 0) * JWSchedulerDataObject.CongregationTerritory.TerritoriesNotAtHomeAttempts;
+            var aptbadStatusOwner = allApartments.Count(x => x.Status == 0) * JWSchedulerDataObject.CongregationTerritory.TerritoriesNotAtHomeAttempts;
             var aptbadStatus = 0;
-            foreach (var address in allAptTerritories.Where(x => x.Status == 2 && x.NotHomeAttempt != JWSchedulerDataObject.CongregationTerritory.TerritoriesNotAtHomeAttempts))
+            foreach (var address in allApartments.Where(x => x.Status == 2 && x.NotHomeAttempt != JWSchedulerDataObject.CongregationTerritory.TerritoriesNotAtHomeAttempts))
             {
                 aptbadStatus += JWSchedulerDataObject.CongregationTerritory.TerritoriesNotAtHomeAttempts - address.NotHomeAttempt;
             }
 
             int total = badStatusOwner + badStatus + aptbadStatusOwner + aptbadStatus;
-            var total2 = (allTerritories.Count() + allAptTerritories.Count()) * JWSchedulerDataObject.CongregationTerritory.TerritoriesNotAtHomeAttempts;
-            var percent = (double)(total2 - total) / total2;
-            var theFloor = (int)Math.Round(percent * 100);
-            if (allTerritories.Count(x => x.Status == 0 || x.Status == 1 || x.Status == 2) + allAptTerritories.Count(x => x.Status == 0 || x.Status == 1 || x.Status == 2) > 0)
-                return theFloor;
+            var maximumTotal = (allAddresses.Count() + allApartments.Count()) * JWSchedulerDataObject.CongregationTerritory.TerritoriesNotAtHomeAttempts;
+            var percent = (double)(maximumTotal - total) / maximumTotal;
+            var completedPercentage = (int)Math.Round(percent * 100);
+            if (allAddresses.Count(x => x.Status == 0 || x.Status == 1 || x.Status == 2) + allApartments.Count(x => x.Status == 0 || x.Status == 1 || x.Status == 2) > 0)
+                return completedPercentage;
             else
                 return -1;
         }
