@@ -29,8 +29,7 @@ namespace JW_Scheduler.Helpers
             features.Add(properties);
             dynamic Boundary = new ExpandoObject();
             Boundary.features = features.ToArray();
-            var rstrBoundary = JsonConvert.SerializeObject(Boundary);
-            return rstrBoundary;
+            return JsonConvert.SerializeObject(Boundary);
         }
 
         internal static async Task<(string, string, PointShape)> PerformForwardGeocodingQueryAsync(JWSchedulerDataObject JWSchedulerDataObject, string searchText)

@@ -32,8 +32,7 @@ namespace JW_Scheduler.Helpers
                     double longitude = (double)jsonObject["features"][0]["properties"]["coordinates"]["longitude"];
                     double latitude = (double)jsonObject["features"][0]["properties"]["coordinates"]["latitude"];
 
-                    var result = new PointShape(longitude, latitude);
-                    resultPoint = ReprojectPointShapeDecimalDegreesToMeters(result);
+                    resultPoint = ReprojectPointShapeDecimalDegreesToMeters(new PointShape(longitude, latitude));
                 }
 
 

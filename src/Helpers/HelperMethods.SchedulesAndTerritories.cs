@@ -216,8 +216,7 @@ namespace JW_Scheduler.Helpers
         internal static string GetFieldServiceMeetingsText(JWSchedulerDataObject JWSchedulerDataObject, List<FieldServiceMeetingDisplay> fieldServiceMeetings)
         {
             string FieldServiceMeetingsText = "";
-            var fieldServiceGroups = fieldServiceMeetings.OrderBy(x => x.Time.TimeOfDay);
-            foreach (var meeting in fieldServiceGroups)
+            foreach (var meeting in fieldServiceMeetings.OrderBy(x => x.Time.TimeOfDay))
             {
                 FieldServiceMeetingsText += meeting.Date.ToString(JWSchedulerDataObject.Settings.TimeFormat);
                 if (meeting.FieldServiceGroups != "")
