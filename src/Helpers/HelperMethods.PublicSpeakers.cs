@@ -233,7 +233,7 @@ namespace JW_Scheduler.Helpers
                     }
                 }
 
-                if (availability == 0) // while there is not congregation event, check others
+                if (availability == PublicTalkOutlineAvailabilityTypes.Available) // while there is not congregation event, check others
                 {
                     (availability, availabilityString) = GetRecentPublicTalkOutlineAvailability(JWSchedulerDataObject, date, person);
 

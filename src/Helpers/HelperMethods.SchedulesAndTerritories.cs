@@ -342,18 +342,18 @@ namespace JW_Scheduler.Helpers
             //Get completed percentage for each address.
             int badStatusOwner = 0;
             int badStatus = 0;
-            var allAddresses = JWSchedulerDataObject.TerritoryAddressesList.Where(x => x.TerritoryID == territoryID && x.AddressType != 1);
+            var allAddresses = JWSchedulerDataObject.TerritoryAddressesList.Where(x => x.TerritoryID == territoryID && x.AddressType != (int)TerritoryAddressTypes.Apartment);
             var allApartments = JWSchedulerDataObject.TerritoryAddressApartments.Where(x => x.TerritoryID == territoryID);
 
-            badStatusOwner = allAddresses.Count(x => x.Status == 0) * JWSchedulerDataObject.CongregationTerritory.TerritoriesNotAtHomeAttempts;
-            foreach (var address in allAddresses.Where(x => x.Status == 2 && x.NotHomeAttempt != JWSchedulerDataObject.CongregationTerritory.TerritoriesNotAtHomeAttempts))
+            badStatusOwner = allAddresses.Count(x => x.Status == (int)TerritoryAddressStatusTypes.Available) * JWSchedulerDataObject.CongregationTerritory.TerritoriesNotAtHomeAttempts;
+            foreach (var address in allAddresses.Where(x => x.Status == (int)TerritoryAddressStatusTypes.NotHome && x.NotHomeAttempt != JWSchedulerDataObject.CongregationTerritory.TerritoriesNotAtHomeAttempts))
             {
                 badStatus += JWSchedulerDataObject.CongregationTerritory.TerritoriesNotAtHomeAttempts - address.NotHomeAttempt;
             }
 
-            var aptbadStatusOwner = allApartments.Count(x => x.Status == 0) * JWSchedulerDataObject.CongregationTerritory.TerritoriesNotAtHomeAttempts;
+            var aptbadStatusOwner = allApartments.Count(x => x.Status == (int)TerritoryAddressStatusTypes.Available) * JWSchedulerDataObject.CongregationTerritory.TerritoriesNotAtHomeAttempts;
             var aptbadStatus = 0;
-            foreach (var address in allApartments.Where(x => x.Status == 2 && x.NotHomeAttempt != JWSchedulerDataObject.CongregationTerritory.TerritoriesNotAtHomeAttempts))
+            foreach (var address in allApartments.Where(x => x.Status == (int)TerritoryAddressStatusTypes.NotHome && x.NotHomeAttempt != JWSchedulerDataObject.CongregationTerritory.TerritoriesNotAtHomeAttempts))
             {
                 aptbadStatus += JWSchedulerDataObject.CongregationTerritory.TerritoriesNotAtHomeAttempts - address.NotHomeAttempt;
             }
@@ -362,7 +362,7 @@ namespace JW_Scheduler.Helpers
             var maximumTotal = (allAddresses.Count() + allApartments.Count()) * JWSchedulerDataObject.CongregationTerritory.TerritoriesNotAtHomeAttempts;
             var percent = (double)(maximumTotal - total) / maximumTotal;
             var completedPercentage = (int)Math.Round(percent * 100);
-            if (allAddresses.Count(x => x.Status == 0 || x.Status == 1 || x.Status == 2) + allApartments.Count(x => x.Status == 0 || x.Status == 1 || x.Status == 2) > 0)
+            if (allAddresses.Count(x => x.Status == (int)TerritoryAddressStatusTypes.Available || x.Status == (int)TerritoryAddressStatusTypes.Home || x.Status == (int)TerritoryAddressStatusTypes.NotHome) + allApartments.Count(x => x.Status == (int)TerritoryAddressStatusTypes.Available || x.Status == (int)TerritoryAddressStatusTypes.Home || x.Status == (int)TerritoryAddressStatusTypes.NotHome) > 0)
                 return completedPercentage;
             else
                 return -1;

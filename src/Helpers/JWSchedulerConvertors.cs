@@ -23,7 +23,7 @@ namespace JW_Scheduler.Helpers
 
                 if (status == TerritoryAddressStatusTypes.NewFromPublisher) { return new BrushConverter().ConvertFrom("#ebf4f9"); }
 
-                if (address.AddressType != 1)
+                if (address.AddressType != (int)TerritoryAddressTypes.Apartment)
                 {
                     int notHomeAttempt = address.NotHomeAttempt;
 

@@ -19,7 +19,7 @@ namespace JW_Scheduler.Helpers
                     return true;
                 }
 
-                if (territoryAddress.AddressType == 1) //apartment building
+                if (territoryAddress.AddressType == (int)UI_Objects.Enums.TerritoryAddressTypes.Apartment) //apartment building
                 {
                     foreach (TerritoryAddressApartment apartment in dataObject.TerritoryAddressApartmentsList.Where(x => x.TerritoryAddressID == territoryAddress.ID))
                     {
