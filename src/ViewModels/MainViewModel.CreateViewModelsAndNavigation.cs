@@ -647,10 +647,10 @@ namespace JW_Scheduler.ViewModels
 
             if (QuickStepSelectedMonth != null)
             {
-                var BaristaSchedule = JWSchedulerDataObject.CLMSchedulesList.Where(x => x.Date.ToString("yyyyMM") == QuickStepSelectedMonth.Date.ToString("yyyyMM") && x.LanguageGroupID == -2)
+                var clmSchedules = JWSchedulerDataObject.CLMSchedulesList.Where(x => x.Date.ToString("yyyyMM") == QuickStepSelectedMonth.Date.ToString("yyyyMM") && x.LanguageGroupID == -2)
                                                          .OrderBy(x => x.Date);
 
-                foreach (var schedule in BaristaSchedule)
+                foreach (var schedule in clmSchedules)
                 {
                     QuickStepWeeks.Add(new Week()
                     {
@@ -664,30 +664,30 @@ namespace JW_Scheduler.ViewModels
             RaisePropertyChanged("QuickStepWeeks");
         }
        
-        private void dnd() => JWSchedulerDataObject.FileWriter.ClearUpdatesFolder(false);
+        private void ClearUpdatesFolder() => JWSchedulerDataObject.FileWriter.ClearUpdatesFolder(false);
 
-        private void dne() => JWSchedulerDataObject.FileWriter.ClearAttachmentsFolder(false);
+        private void ClearAttachmentsFolder() => JWSchedulerDataObject.FileWriter.ClearAttachmentsFolder(false);
 
-        private void dnf() => JWSchedulerDataObject.FileWriter.ClearTempFolder(true);
+        private void ClearTempFolder() => JWSchedulerDataObject.FileWriter.ClearTempFolder(true);
 
-        private Task dng() => CongregationSharingViewModel.ProcessConnect(JWSchedulerDataObject?.Congregation?.ID, false);
+        private Task ConnectCongregationSharing() => CongregationSharingViewModel.ProcessConnect(JWSchedulerDataObject?.Congregation?.ID, false);
 
-        private Task dnh() => AppViewModel.ProcessConnect(JWSchedulerDataObject?.Settings.CongregationPIN);
+        private Task ConnectApp() => AppViewModel.ProcessConnect(JWSchedulerDataObject?.Settings.CongregationPIN);
 
-        private Task dni() => PublicSpeakerSharingViewModel.InitialSyncMyCircuits();
+        private Task InitialSyncMyCircuits() => PublicSpeakerSharingViewModel.InitialSyncMyCircuits();
 
-        private Task dnj() => PublicSpeakerSharingViewModel.ConnectReadOnly();
+        private Task ConnectPublicSpeakerSharingReadOnly() => PublicSpeakerSharingViewModel.ConnectReadOnly();
 
-        private void dnk() => DataMaintenance.PerformDataMaintenance(JWSchedulerDataObject);
+        private void PerformDataMaintenance() => DataMaintenance.PerformDataMaintenance(JWSchedulerDataObject);
 
-        private void dnl() => UpdateConnector.CheckForUpdatesExecute();
+        private void CheckForUpdates() => UpdateConnector.CheckForUpdatesExecute();
 
-        private void dnm() => new CustomErrorSmallView("Warning: There were non-critical errors while loading NW Scheduler.\r\n\r\nIf you often see this message, please check your Error Logs and Contact Us for assistance.\r\n\r\nError Logs are located in: " + ProgramConstants.ERROR_LOGS_FOLDER, "")
+        private void ShowLoadingErrorsMessage() => new CustomErrorSmallView("Warning: There were non-critical errors while loading NW Scheduler.\r\n\r\nIf you often see this message, please check your Error Logs and Contact Us for assistance.\r\n\r\nError Logs are located in: " + ProgramConstants.ERROR_LOGS_FOLDER, "")
         {
             Owner = Application.Current.MainWindow,
             DataContext = this
         }.ShowDialog();
 
-        private void dno() => JWSchedulerDataObject.FileWriter.WriteAutomaticBackup(false);
+        private void WriteAutomaticBackup() => JWSchedulerDataObject.FileWriter.WriteAutomaticBackup(false);
     }
 }

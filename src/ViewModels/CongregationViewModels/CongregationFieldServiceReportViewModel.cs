@@ -695,12 +695,12 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
             fsr.Submitted = true;
 
-            int d = 0;
+            int averageWeekendAttendance = 0;
             foreach (MeetingAttendanceRecord x in JWSchedulerDataObject.MeetingAttendanceRecords.Where(x => x.Date.Date == SelectedCongregationFieldServiceReport.Date.Date))
             {
-                d += (int)Math.Round((double)x.AverageWeekendCombined);
+                averageWeekendAttendance += (int)Math.Round((double)x.AverageWeekendCombined);
             }
-            fsr.AverageWeekendMeetingAttendance = d;
+            fsr.AverageWeekendMeetingAttendance = averageWeekendAttendance;
 
             foreach (PublisherReport publisherReport in JWSchedulerDataObject.PublisherReportsList.Where(x => x.Late == true && (x.LateTickedDate == null || x.LateTickedDate != DateTime.MinValue)).ToList())
             {
@@ -729,10 +729,10 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
             foreach (Person person in JWSchedulerDataObject.PersonsListReportHere)
             {
-                bool some = false;
+                bool monthWithoutMinistry = false;
                 bool? stillPreaching = false;
                 bool firstMonth = false;
-                bool DateOfReactivation = false;
+                bool reactivated = false;
 
                 foreach (PublisherReport publisherReport in JWSchedulerDataObject.PublisherReportsList.Where(x => x.PersonID == person.PersonID && x.Date >= date.AddMonths(-5) && x.Date <= date))
                 {
@@ -757,11 +757,11 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                         }
                         else if (person.DateReinstated.HasValue && new DateTime(person.DateReinstated.Value.Year, person.DateReinstated.Value.Month, 1).Date > congregationFieldServiceReport.Date.Date)
                         {
-                            DateOfReactivation = true;
+                            reactivated = true;
                         }
                         else if (!publisherReport.SharedInMinistry && (!publisherReport.Hours.HasValue || publisherReport.Hours.Value <= 0))
                         {
-                            some = true;
+                            monthWithoutMinistry = true;
                         }
                     }
                 }
@@ -772,11 +772,11 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                     {
                         newInactivePersons.Add(person);
                     }
-                    else if (person.Regular && some)
+                    else if (person.Regular && monthWithoutMinistry)
                     {
                         newIrregularPersons.Add(person);
                     }
-                    else if (!person.Regular && !some)
+                    else if (!person.Regular && !monthWithoutMinistry)
                     {
                         newRegularPersons.Add(person);
                     }
@@ -787,7 +787,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
                     {
                         newRegularPersons.Add(person);
                     }
-                    else if (DateOfReactivation)
+                    else if (reactivated)
                     {
                         person.Regular = true;
                         reactivatedPersons.Add(person);

@@ -472,11 +472,11 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
 
         #region Private methods
-        private string GetPersonsPerGroupString(int value1, int value2)
+        private string GetPersonsPerGroupString(int groupsCount, int personsCount)
         {
-            double result = (double)value2 / (double)value1;
+            double result = (double)personsCount / (double)groupsCount;
 
-            if (value2 > 0)
+            if (personsCount > 0)
             {
                 return " (" + result.ToString("0") + JWSchedulerDataObject.ProgramUI.SPACECHAR + JWSchedulerDataObject.ProgramUI.Persons + ")";
             }

@@ -11,10 +11,10 @@ namespace JW_Scheduler.ViewModels.MeViewModels
     {
         private void SetPublicTalksStatus()
         {
-            int count = 0;
-            int count2 = 0;
-            int count3 = 0;
-            int count4 = 0;
+            int publicTalksNotScheduledCount = 0;
+            int publicTalksAwayConflictsCount = 0;
+            int weekendAssignmentsNotScheduledCount = 0;
+            int weekendAwayConflictsCount = 0;
 
             PublicTalksNotScheduledDisplay = PublicTalksScheduledDisplay = "";
             PublicTalksNotScheduled1Date = PublicTalksNotScheduled2Date = PublicTalksNotScheduled3Date = PublicTalksNotScheduled4Date = PublicTalksNotScheduled5Date = PublicTalksNotScheduled6Date = default;
@@ -46,76 +46,76 @@ namespace JW_Scheduler.ViewModels.MeViewModels
 
                 if (currentPublicTalkAssignment == null || (currentPublicTalkAssignment.OutlineNumber == 0 && string.IsNullOrWhiteSpace(currentPublicTalkAssignment.OutlineName)))
                 {
-                    count++;
-                    if (count == 1)
+                    publicTalksNotScheduledCount++;
+                    if (publicTalksNotScheduledCount == 1)
                     {
                         PublicTalksNotScheduled1Date = date;
                         PublicTalksNotScheduled1Display = currentPublicTalkDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat);
                     }
-                    else if (count == 2)
+                    else if (publicTalksNotScheduledCount == 2)
                     {
                         PublicTalksNotScheduled2Date = date;
                         PublicTalksNotScheduled2Display = " " + currentPublicTalkDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat);
                     }
-                    else if (count == 3)
+                    else if (publicTalksNotScheduledCount == 3)
                     {
                         PublicTalksNotScheduled3Date = date;
                         PublicTalksNotScheduled3Display = " " + currentPublicTalkDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat);
                     }
-                    else if (count == 4)
+                    else if (publicTalksNotScheduledCount == 4)
                     {
                         PublicTalksNotScheduled4Date = date;
                         PublicTalksNotScheduled4Display = " " + currentPublicTalkDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat);
                     }
-                    else if (count == 5)
+                    else if (publicTalksNotScheduledCount == 5)
                     {
                         PublicTalksNotScheduled5Date = date;
                         PublicTalksNotScheduled5Display = " " + currentPublicTalkDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat);
                     }
-                    else if (count == 6)
+                    else if (publicTalksNotScheduledCount == 6)
                     {
                         PublicTalksNotScheduled6Date = date;
                         PublicTalksNotScheduled6Display = " " + currentPublicTalkDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat);
                     }
-                    else if (count == 7)
+                    else if (publicTalksNotScheduledCount == 7)
                     {
                         PublicTalksNotScheduled6Display += "...";
                     }
                 }
                 else if (JWSchedulerDataObject.IsAway(currentPublicTalkAssignment.SpeakerID, currentPublicTalkDateTime.Date))
                 {
-                    count2++;
-                    if (count2 == 1)
+                    publicTalksAwayConflictsCount++;
+                    if (publicTalksAwayConflictsCount == 1)
                     {
                         PublicTalksAwayConflicts1Date = date;
                         PublicTalksAwayConflicts1Display = currentPublicTalkDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonName(currentPublicTalkAssignment.PersonID) + " (" + JWSchedulerDataObject.ProgramUI.Local + ")";
                     }
-                    else if (count2 == 2)
+                    else if (publicTalksAwayConflictsCount == 2)
                     {
                         PublicTalksAwayConflicts2Date = date;
                         PublicTalksAwayConflicts2Display = " " + currentPublicTalkDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonName(currentPublicTalkAssignment.PersonID) + " (" + JWSchedulerDataObject.ProgramUI.Local + ")";
                     }
-                    else if (count2 == 3)
+                    else if (publicTalksAwayConflictsCount == 3)
                     {
                         PublicTalksAwayConflicts3Date = date;
                         PublicTalksAwayConflicts3Display = " " + currentPublicTalkDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonName(currentPublicTalkAssignment.PersonID) + " (" + JWSchedulerDataObject.ProgramUI.Local + ")";
                     }
-                    else if (count2 == 4)
+                    else if (publicTalksAwayConflictsCount == 4)
                     {
                         PublicTalksAwayConflicts4Date = date;
                         PublicTalksAwayConflicts4Display = " " + currentPublicTalkDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonName(currentPublicTalkAssignment.PersonID) + " (" + JWSchedulerDataObject.ProgramUI.Local + ")";
                     }
-                    else if (count2 == 5)
+                    else if (publicTalksAwayConflictsCount == 5)
                     {
                         PublicTalksAwayConflicts5Date = date;
                         PublicTalksAwayConflicts5Display = " " + currentPublicTalkDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonName(currentPublicTalkAssignment.PersonID) + " (" + JWSchedulerDataObject.ProgramUI.Local + ")";
                     }
-                    else if (count2 == 6)
+                    else if (publicTalksAwayConflictsCount == 6)
                     {
                         PublicTalksAwayConflicts6Date = date;
                         PublicTalksAwayConflicts6Display = " " + currentPublicTalkDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonName(currentPublicTalkAssignment.PersonID) + " (" + JWSchedulerDataObject.ProgramUI.Local + ")";
                     }
-                    else if (count2 == 7)
+                    else if (publicTalksAwayConflictsCount == 7)
                     {
                         PublicTalksAwayConflicts6Display += "...";
                     }
@@ -128,38 +128,38 @@ namespace JW_Scheduler.ViewModels.MeViewModels
 
                     if (JWSchedulerDataObject.IsAway(awayPublicTalkAssignment.SpeakerID, currentPublicTalkDateTime.Date))
                     {
-                        count2++;
-                        if (count2 == 1)
+                        publicTalksAwayConflictsCount++;
+                        if (publicTalksAwayConflictsCount == 1)
                         {
                             PublicTalksAwayConflicts1Date = date;
                             PublicTalksAwayConflicts1Display = currentPublicTalkDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonName(awayPublicTalkAssignment.PersonID) + " (" + JWSchedulerDataObject.ProgramUI.AwayPublicSpeaker + ")";
                         }
-                        else if (count2 == 2)
+                        else if (publicTalksAwayConflictsCount == 2)
                         {
                             PublicTalksAwayConflicts2Date = date;
                             PublicTalksAwayConflicts2Display = " " + currentPublicTalkDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonName(awayPublicTalkAssignment.PersonID) + " (" + JWSchedulerDataObject.ProgramUI.AwayPublicSpeaker + ")";
                         }
-                        else if (count2 == 3)
+                        else if (publicTalksAwayConflictsCount == 3)
                         {
                             PublicTalksAwayConflicts3Date = date;
                             PublicTalksAwayConflicts3Display = " " + currentPublicTalkDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonName(awayPublicTalkAssignment.PersonID) + " (" + JWSchedulerDataObject.ProgramUI.AwayPublicSpeaker + ")";
                         }
-                        else if (count2 == 4)
+                        else if (publicTalksAwayConflictsCount == 4)
                         {
                             PublicTalksAwayConflicts4Date = date;
                             PublicTalksAwayConflicts4Display = " " + currentPublicTalkDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonName(awayPublicTalkAssignment.PersonID) + " (" + JWSchedulerDataObject.ProgramUI.AwayPublicSpeaker + ")";
                         }
-                        else if (count2 == 5)
+                        else if (publicTalksAwayConflictsCount == 5)
                         {
                             PublicTalksAwayConflicts5Date = date;
                             PublicTalksAwayConflicts5Display = " " + currentPublicTalkDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonName(awayPublicTalkAssignment.PersonID) + " (" + JWSchedulerDataObject.ProgramUI.AwayPublicSpeaker + ")";
                         }
-                        else if (count2 == 6)
+                        else if (publicTalksAwayConflictsCount == 6)
                         {
                             PublicTalksAwayConflicts6Date = date;
                             PublicTalksAwayConflicts6Display = " " + currentPublicTalkDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonName(awayPublicTalkAssignment.PersonID) + " (" + JWSchedulerDataObject.ProgramUI.AwayPublicSpeaker + ")";
                         }
-                        else if (count2 == 7)
+                        else if (publicTalksAwayConflictsCount == 7)
                         {
                             PublicTalksAwayConflicts6Display += "...";
                         }
@@ -186,76 +186,76 @@ namespace JW_Scheduler.ViewModels.MeViewModels
                         Assignment currentWeekendAssignment = JWSchedulerDataObject.AssignmentsList.Where(x => x.Date.Date == date.Date && x.Type == assignmentType && (x.PersonID > 0 || !string.IsNullOrWhiteSpace(x.PersonName))).FirstOrDefault();
                         if (currentWeekendAssignment == null)
                         {
-                            count3++;
-                            if (count3 == 1)
+                            weekendAssignmentsNotScheduledCount++;
+                            if (weekendAssignmentsNotScheduledCount == 1)
                             {
                                 WeekendAssignmentsNotScheduled1Date = date;
                                 WeekendAssignmentsNotScheduled1Display = currentAssignmentDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " (" + assignmentName + ")";
                             }
-                            else if (count3 == 2)
+                            else if (weekendAssignmentsNotScheduledCount == 2)
                             {
                                 WeekendAssignmentsNotScheduled2Date = date;
                                 WeekendAssignmentsNotScheduled2Display = " " + currentAssignmentDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " (" + assignmentName + ")";
                             }
-                            else if (count3 == 3)
+                            else if (weekendAssignmentsNotScheduledCount == 3)
                             {
                                 WeekendAssignmentsNotScheduled3Date = date;
                                 WeekendAssignmentsNotScheduled3Display = " " + currentAssignmentDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " (" + assignmentName + ")";
                             }
-                            else if (count3 == 4)
+                            else if (weekendAssignmentsNotScheduledCount == 4)
                             {
                                 WeekendAssignmentsNotScheduled4Date = date;
                                 WeekendAssignmentsNotScheduled4Display = " " + currentAssignmentDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " (" + assignmentName + ")";
                             }
-                            else if (count3 == 5)
+                            else if (weekendAssignmentsNotScheduledCount == 5)
                             {
                                 WeekendAssignmentsNotScheduled5Date = date;
                                 WeekendAssignmentsNotScheduled5Display = " " + currentAssignmentDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " (" + assignmentName + ")";
                             }
-                            else if (count3 == 6)
+                            else if (weekendAssignmentsNotScheduledCount == 6)
                             {
                                 WeekendAssignmentsNotScheduled6Date = date;
                                 WeekendAssignmentsNotScheduled6Display = " " + currentAssignmentDateTime.Date.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " (" + assignmentName + ")";
                             }
-                            else if (count3 == 7)
+                            else if (weekendAssignmentsNotScheduledCount == 7)
                             {
                                 WeekendAssignmentsNotScheduled6Display += "...";
                             }
                         }
                         else if (JWSchedulerDataObject.IsAway(JWSchedulerDataObject.Congregation.ID + "-" + currentWeekendAssignment.PersonID, currentAssignmentDateTime))
                         {
-                            count4++;
-                            if (count4 == 1)
+                            weekendAwayConflictsCount++;
+                            if (weekendAwayConflictsCount == 1)
                             {
                                 WeekendAwayConflicts1Date = date;
                                 WeekendAwayConflicts1Display = currentAssignmentDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonName(currentWeekendAssignment.PersonID);
                             }
-                            else if (count4 == 2)
+                            else if (weekendAwayConflictsCount == 2)
                             {
                                 WeekendAwayConflicts2Date = date;
                                 WeekendAwayConflicts2Display = " " + currentAssignmentDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonName(currentWeekendAssignment.PersonID);
                             }
-                            else if (count4 == 3)
+                            else if (weekendAwayConflictsCount == 3)
                             {
                                 WeekendAwayConflicts3Date = date;
                                 WeekendAwayConflicts3Display = " " + currentAssignmentDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonName(currentWeekendAssignment.PersonID);
                             }
-                            else if (count4 == 4)
+                            else if (weekendAwayConflictsCount == 4)
                             {
                                 WeekendAwayConflicts4Date = date;
                                 WeekendAwayConflicts4Display = " " + currentAssignmentDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonName(currentWeekendAssignment.PersonID);
                             }
-                            else if (count4 == 5)
+                            else if (weekendAwayConflictsCount == 5)
                             {
                                 WeekendAwayConflicts5Date = date;
                                 WeekendAwayConflicts5Display = " " + currentAssignmentDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonName(currentWeekendAssignment.PersonID);
                             }
-                            else if (count4 == 6)
+                            else if (weekendAwayConflictsCount == 6)
                             {
                                 WeekendAwayConflicts6Date = date;
                                 WeekendAwayConflicts6Display = " " + currentAssignmentDateTime.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + " " + JWSchedulerDataObject.GetPersonName(currentWeekendAssignment.PersonID);
                             }
-                            else if (count4 == 7)
+                            else if (weekendAwayConflictsCount == 7)
                             {
                                 WeekendAwayConflicts6Display += "...";
                             }
@@ -265,29 +265,29 @@ namespace JW_Scheduler.ViewModels.MeViewModels
             }
 
             // Public talks
-            if (count > 0)
+            if (publicTalksNotScheduledCount > 0)
             {
-                PublicTalksNotScheduledDisplay = count.ToString() + " " + JWSchedulerDataObject.ProgramUI.PublicTalksNotScheduled;
+                PublicTalksNotScheduledDisplay = publicTalksNotScheduledCount.ToString() + " " + JWSchedulerDataObject.ProgramUI.PublicTalksNotScheduled;
             }
-            if (count2 > 0)
+            if (publicTalksAwayConflictsCount > 0)
             {
-                PublicTalksAwayConflictsDisplay = count2.ToString() + " " + JWSchedulerDataObject.ProgramUI.AwayPeriodConflicts;
+                PublicTalksAwayConflictsDisplay = publicTalksAwayConflictsCount.ToString() + " " + JWSchedulerDataObject.ProgramUI.AwayPeriodConflicts;
             }
-            if (count == 0 && count2 == 0)
+            if (publicTalksNotScheduledCount == 0 && publicTalksAwayConflictsCount == 0)
             {
                 PublicTalksScheduledDisplay = JWSchedulerDataObject.ProgramUI.AllPublicTalksScheduled + " (" + JWSchedulerDataObject.Settings.PublicTalksNotScheduledPeriod.ToString() + " " + JWSchedulerDataObject.ProgramUI.Months.ToLower() + ")";
             }
 
             // Assignments not scheduled
-            if (count3 > 0)
+            if (weekendAssignmentsNotScheduledCount > 0)
             {
-                WeekendAssignmentsNotScheduledDisplay = count3.ToString() + " " + JWSchedulerDataObject.ProgramUI.WeekendAssignmentsNotScheduled;
+                WeekendAssignmentsNotScheduledDisplay = weekendAssignmentsNotScheduledCount.ToString() + " " + JWSchedulerDataObject.ProgramUI.WeekendAssignmentsNotScheduled;
             }
-            if (count4 > 0)
+            if (weekendAwayConflictsCount > 0)
             {
-                WeekendAwayConflictsDisplay = count4.ToString() + " " + JWSchedulerDataObject.ProgramUI.AwayPeriodConflicts;
+                WeekendAwayConflictsDisplay = weekendAwayConflictsCount.ToString() + " " + JWSchedulerDataObject.ProgramUI.AwayPeriodConflicts;
             }
-            if (count3 == 0 && count4 == 0)
+            if (weekendAssignmentsNotScheduledCount == 0 && weekendAwayConflictsCount == 0)
             {
                 WeekendAssignmentsScheduledDisplay = JWSchedulerDataObject.ProgramUI.AllWeekendAssignmentsScheduled + " (" + JWSchedulerDataObject.Settings.WeekendAssignmentsNotScheduledPeriod.ToString() + " " + JWSchedulerDataObject.ProgramUI.Weeks.ToLower() + ")";
             }

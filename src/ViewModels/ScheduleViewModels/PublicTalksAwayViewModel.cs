@@ -679,8 +679,8 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
             for (date = HelperMethods.GetNextWeekday(DateTime.UtcNow.Date.AddMonths(-3), DayOfWeek.Saturday); date <= DateTime.UtcNow.Date.AddMonths(18); date = date.AddDays(7.0))
             {
                 bool hasEvent = HelperMethods.GetCongregationEventThisWeekend(JWSchedulerDataObject, date, -2) != null;
-                int num = JWSchedulerDataObject.AssignmentsList.Count((Assignment x) => x.Date.Date == date.Date && x.Type == AssignmentTypes.AwayPublicTalk);
-                bool tooManySpeakersAway = JWSchedulerDataObject.Settings.MaximumAwaySpeakersPerWeek > 0 && num >= JWSchedulerDataObject.Settings.MaximumAwaySpeakersPerWeek;
+                int awayTalksCount = JWSchedulerDataObject.AssignmentsList.Count((Assignment x) => x.Date.Date == date.Date && x.Type == AssignmentTypes.AwayPublicTalk);
+                bool tooManySpeakersAway = JWSchedulerDataObject.Settings.MaximumAwaySpeakersPerWeek > 0 && awayTalksCount >= JWSchedulerDataObject.Settings.MaximumAwaySpeakersPerWeek;
                 DisplayAwayPublicTalkSchedule displayAwayPublicTalkSchedule = new DisplayAwayPublicTalkSchedule
                 {
                     Date = date,
@@ -696,75 +696,75 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
                         continue;
                     }
                     (PublicTalkOutlineAvailabilityTypes, string, Assignment, PublicSpeakerRequestStatuses) publicSpeakerAvailability = HelperMethods.GetPublicSpeakerAvailability(JWSchedulerDataObject, date, person, true);
-                    PublicTalkOutlineAvailabilityTypes item = publicSpeakerAvailability.Item1;
-                    Assignment item2 = publicSpeakerAvailability.Item3;
-                    PublicSpeakerRequestStatuses item3 = publicSpeakerAvailability.Item4;
+                    PublicTalkOutlineAvailabilityTypes availability = publicSpeakerAvailability.Item1;
+                    Assignment awayTalkAssignment = publicSpeakerAvailability.Item3;
+                    PublicSpeakerRequestStatuses sharingRequestStatus = publicSpeakerAvailability.Item4;
                     string text = "";
-                    if (item2 != null)
+                    if (awayTalkAssignment != null)
                     {
-                        text = JWSchedulerDataObject.GetPublicSpeakerCongregationName(item2.OutgoingTalkCongregationID, item2) + "  #" + item2.OutlineNumber;
+                        text = JWSchedulerDataObject.GetPublicSpeakerCongregationName(awayTalkAssignment.OutgoingTalkCongregationID, awayTalkAssignment) + "  #" + awayTalkAssignment.OutlineNumber;
                     }
                     switch (i)
                     {
                         case 0:
                             displayAwayPublicTalkSchedule.Speaker1AssignmentText = text;
-                            displayAwayPublicTalkSchedule.Speaker1Availability = item;
-                            displayAwayPublicTalkSchedule.Speaker1SharingRequestStatus = item3;
+                            displayAwayPublicTalkSchedule.Speaker1Availability = availability;
+                            displayAwayPublicTalkSchedule.Speaker1SharingRequestStatus = sharingRequestStatus;
                             break;
                         case 1:
                             displayAwayPublicTalkSchedule.Speaker2AssignmentText = text;
-                            displayAwayPublicTalkSchedule.Speaker2Availability = item;
-                            displayAwayPublicTalkSchedule.Speaker2SharingRequestStatus = item3;
+                            displayAwayPublicTalkSchedule.Speaker2Availability = availability;
+                            displayAwayPublicTalkSchedule.Speaker2SharingRequestStatus = sharingRequestStatus;
                             break;
                         case 2:
                             displayAwayPublicTalkSchedule.Speaker3AssignmentText = text;
-                            displayAwayPublicTalkSchedule.Speaker3Availability = item;
-                            displayAwayPublicTalkSchedule.Speaker3SharingRequestStatus = item3;
+                            displayAwayPublicTalkSchedule.Speaker3Availability = availability;
+                            displayAwayPublicTalkSchedule.Speaker3SharingRequestStatus = sharingRequestStatus;
                             break;
                         case 3:
                             displayAwayPublicTalkSchedule.Speaker4AssignmentText = text;
-                            displayAwayPublicTalkSchedule.Speaker4Availability = item;
-                            displayAwayPublicTalkSchedule.Speaker4SharingRequestStatus = item3;
+                            displayAwayPublicTalkSchedule.Speaker4Availability = availability;
+                            displayAwayPublicTalkSchedule.Speaker4SharingRequestStatus = sharingRequestStatus;
                             break;
                         case 4:
                             displayAwayPublicTalkSchedule.Speaker5AssignmentText = text;
-                            displayAwayPublicTalkSchedule.Speaker5Availability = item;
-                            displayAwayPublicTalkSchedule.Speaker5SharingRequestStatus = item3;
+                            displayAwayPublicTalkSchedule.Speaker5Availability = availability;
+                            displayAwayPublicTalkSchedule.Speaker5SharingRequestStatus = sharingRequestStatus;
                             break;
                         case 5:
                             displayAwayPublicTalkSchedule.Speaker6AssignmentText = text;
-                            displayAwayPublicTalkSchedule.Speaker6Availability = item;
-                            displayAwayPublicTalkSchedule.Speaker6SharingRequestStatus = item3;
+                            displayAwayPublicTalkSchedule.Speaker6Availability = availability;
+                            displayAwayPublicTalkSchedule.Speaker6SharingRequestStatus = sharingRequestStatus;
                             break;
                         case 6:
                             displayAwayPublicTalkSchedule.Speaker7AssignmentText = text;
-                            displayAwayPublicTalkSchedule.Speaker7Availability = item;
-                            displayAwayPublicTalkSchedule.Speaker7SharingRequestStatus = item3;
+                            displayAwayPublicTalkSchedule.Speaker7Availability = availability;
+                            displayAwayPublicTalkSchedule.Speaker7SharingRequestStatus = sharingRequestStatus;
                             break;
                         case 7:
                             displayAwayPublicTalkSchedule.Speaker8AssignmentText = text;
-                            displayAwayPublicTalkSchedule.Speaker8Availability = item;
-                            displayAwayPublicTalkSchedule.Speaker8SharingRequestStatus = item3;
+                            displayAwayPublicTalkSchedule.Speaker8Availability = availability;
+                            displayAwayPublicTalkSchedule.Speaker8SharingRequestStatus = sharingRequestStatus;
                             break;
                         case 8:
                             displayAwayPublicTalkSchedule.Speaker9AssignmentText = text;
-                            displayAwayPublicTalkSchedule.Speaker9Availability = item;
-                            displayAwayPublicTalkSchedule.Speaker9SharingRequestStatus = item3;
+                            displayAwayPublicTalkSchedule.Speaker9Availability = availability;
+                            displayAwayPublicTalkSchedule.Speaker9SharingRequestStatus = sharingRequestStatus;
                             break;
                         case 9:
                             displayAwayPublicTalkSchedule.Speaker10AssignmentText = text;
-                            displayAwayPublicTalkSchedule.Speaker10Availability = item;
-                            displayAwayPublicTalkSchedule.Speaker10SharingRequestStatus = item3;
+                            displayAwayPublicTalkSchedule.Speaker10Availability = availability;
+                            displayAwayPublicTalkSchedule.Speaker10SharingRequestStatus = sharingRequestStatus;
                             break;
                         case 10:
                             displayAwayPublicTalkSchedule.Speaker11AssignmentText = text;
-                            displayAwayPublicTalkSchedule.Speaker11Availability = item;
-                            displayAwayPublicTalkSchedule.Speaker11SharingRequestStatus = item3;
+                            displayAwayPublicTalkSchedule.Speaker11Availability = availability;
+                            displayAwayPublicTalkSchedule.Speaker11SharingRequestStatus = sharingRequestStatus;
                             break;
                         case 11:
                             displayAwayPublicTalkSchedule.Speaker12AssignmentText = text;
-                            displayAwayPublicTalkSchedule.Speaker12Availability = item;
-                            displayAwayPublicTalkSchedule.Speaker12SharingRequestStatus = item3;
+                            displayAwayPublicTalkSchedule.Speaker12Availability = availability;
+                            displayAwayPublicTalkSchedule.Speaker12SharingRequestStatus = sharingRequestStatus;
                             break;
                     }
                 }
@@ -773,46 +773,46 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
             ClearDisplayAwaySpeakers();
             for (int j = 0; j < JWSchedulerDataObject.Settings.AwaySpeakersPerPage; j++)
             {
-                Person person2 = _awaySpeakers.ElementAtOrDefault(AwaySpeakerStartIndex - 1 + j);
-                if (person2 != null)
+                Person awaySpeaker = _awaySpeakers.ElementAtOrDefault(AwaySpeakerStartIndex - 1 + j);
+                if (awaySpeaker != null)
                 {
                     switch (j)
                     {
                         case 0:
-                            DisplayAwaySpeakers.Speaker1 = person2.DisplayName;
+                            DisplayAwaySpeakers.Speaker1 = awaySpeaker.DisplayName;
                             break;
                         case 1:
-                            DisplayAwaySpeakers.Speaker2 = person2.DisplayName;
+                            DisplayAwaySpeakers.Speaker2 = awaySpeaker.DisplayName;
                             break;
                         case 2:
-                            DisplayAwaySpeakers.Speaker3 = person2.DisplayName;
+                            DisplayAwaySpeakers.Speaker3 = awaySpeaker.DisplayName;
                             break;
                         case 3:
-                            DisplayAwaySpeakers.Speaker4 = person2.DisplayName;
+                            DisplayAwaySpeakers.Speaker4 = awaySpeaker.DisplayName;
                             break;
                         case 4:
-                            DisplayAwaySpeakers.Speaker5 = person2.DisplayName;
+                            DisplayAwaySpeakers.Speaker5 = awaySpeaker.DisplayName;
                             break;
                         case 5:
-                            DisplayAwaySpeakers.Speaker6 = person2.DisplayName;
+                            DisplayAwaySpeakers.Speaker6 = awaySpeaker.DisplayName;
                             break;
                         case 6:
-                            DisplayAwaySpeakers.Speaker7 = person2.DisplayName;
+                            DisplayAwaySpeakers.Speaker7 = awaySpeaker.DisplayName;
                             break;
                         case 7:
-                            DisplayAwaySpeakers.Speaker8 = person2.DisplayName;
+                            DisplayAwaySpeakers.Speaker8 = awaySpeaker.DisplayName;
                             break;
                         case 8:
-                            DisplayAwaySpeakers.Speaker9 = person2.DisplayName;
+                            DisplayAwaySpeakers.Speaker9 = awaySpeaker.DisplayName;
                             break;
                         case 9:
-                            DisplayAwaySpeakers.Speaker10 = person2.DisplayName;
+                            DisplayAwaySpeakers.Speaker10 = awaySpeaker.DisplayName;
                             break;
                         case 10:
-                            DisplayAwaySpeakers.Speaker11 = person2.DisplayName;
+                            DisplayAwaySpeakers.Speaker11 = awaySpeaker.DisplayName;
                             break;
                         case 11:
-                            DisplayAwaySpeakers.Speaker12 = person2.DisplayName;
+                            DisplayAwaySpeakers.Speaker12 = awaySpeaker.DisplayName;
                             break;
                     }
                 }
@@ -861,10 +861,10 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
                 number = SelectedOutline.Number;
             }
             Assignment assignment = new Assignment();
-            Assignment assignment2 = JWSchedulerDataObject.AssignmentsList.FirstOrDefault((Assignment x) => x.Date.Date == SelectedDate.Date && x.PersonID == SelectedPublicSpeaker.PersonID && x.PublicSpeakerCongregationID == JWSchedulerDataObject.Congregation.ID && x.Type == AssignmentTypes.AwayPublicTalk);
-            if (assignment2 != null)
+            Assignment existingAssignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault((Assignment x) => x.Date.Date == SelectedDate.Date && x.PersonID == SelectedPublicSpeaker.PersonID && x.PublicSpeakerCongregationID == JWSchedulerDataObject.Congregation.ID && x.Type == AssignmentTypes.AwayPublicTalk);
+            if (existingAssignment != null)
             {
-                assignment = assignment2;
+                assignment = existingAssignment;
             }
             if (SelectedPublicSpeakerCongregation != null)
             {
@@ -894,7 +894,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
                 assignment.VisitingCongregationName = OtherCongregationName;
             }
             assignment.Notes = Notes;
-            if (assignment2 == null)
+            if (existingAssignment == null)
             {
                 JWSchedulerDataObject.AddUpdateAssignment(assignment, false);
             }
@@ -1120,7 +1120,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
                 Assignment assignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault((Assignment x) => x.Date.Date == SelectedDate.Date && x.PersonID == SelectedPublicSpeaker.PersonID && x.Type == AssignmentTypes.AwayPublicTalk);
                 if (assignment != null)
                 {
-                    Assignment assignment2 = new Assignment
+                    Assignment swappedAssignment = new Assignment
                     {
                         ID = JWSchedulerDataObject.AssignmentNextID(),
                         Date = swapDates[SelectedSwapToDateIndex],
@@ -1133,10 +1133,10 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
                     };
                     if (SelectedPublicSpeaker.ID == SelectedSwapToSpeaker.ID)
                     {
-                        assignment2.OutlineNumber = assignment.OutlineNumber;
+                        swappedAssignment.OutlineNumber = assignment.OutlineNumber;
                     }
                     JWSchedulerDataObject.DeleteAssignment(assignment.ID);
-                    JWSchedulerDataObject.AddUpdateAssignment(assignment2, false);
+                    JWSchedulerDataObject.AddUpdateAssignment(swappedAssignment, false);
                 }
                 SetPublicTalkAwaySchedule();
             }

@@ -672,7 +672,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
 				return;
 			}
 
-			var customQuestionView2 = new CustomQuestionMediumView(JWSchedulerDataObject.ProgramUI.TerritoryMasterMapSaveMessage,
+			var customQuestionMediumView = new CustomQuestionMediumView(JWSchedulerDataObject.ProgramUI.TerritoryMasterMapSaveMessage,
 																	JWSchedulerDataObject.ProgramUI.AreYouSure,
 																	"")
 			{
@@ -680,7 +680,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
 				DataContext = this
 			};
 
-			if (customQuestionView2.ShowDialog() != true)
+			if (customQuestionMediumView.ShowDialog() != true)
 			{
 				return;
 			}
