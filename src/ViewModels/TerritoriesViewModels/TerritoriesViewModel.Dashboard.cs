@@ -58,10 +58,10 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
             {
                 if (JWSchedulerDataObject.Settings.SelectedMapOverlayIndex == 0 || JWSchedulerDataObject.Settings.SelectedMapOverlayIndex == 1)
                 {
-                    return (string)JWSchedulerDataObject.ProgramUI.FineZoomingDisabled;
+                    return JWSchedulerDataObject.ProgramUI.FineZoomingDisabled;
                 }
 
-                return (string)JWSchedulerDataObject.ProgramUI.FineZoomingEnabled;
+                return JWSchedulerDataObject.ProgramUI.FineZoomingEnabled;
             }
         }
 
@@ -503,7 +503,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
 
                 var item = new ChartModel()
                 {
-                    Name = (string)JWSchedulerDataObject.ProgramUI.Completed,
+                    Name = JWSchedulerDataObject.ProgramUI.Completed,
                     Value = DashboardCompletedTerritoriesCount,
                     Color = Brushes.DarkGreen
                 };
@@ -512,7 +512,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
 
                 item = new ChartModel()
                 {
-                    Name = (string)JWSchedulerDataObject.ProgramUI.CurrentlyBeingWorked,
+                    Name = JWSchedulerDataObject.ProgramUI.CurrentlyBeingWorked,
                     Value = DashboardTotalTerritoriesCount - DashboardCompletedTerritoriesCount - DashboardNotWorkedTerritoriesCount,
                     Color = Brushes.Orange
                 };
@@ -521,7 +521,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
 
                 item = new ChartModel()
                 {
-                    Name = (string)JWSchedulerDataObject.ProgramUI.NotWorked,
+                    Name = JWSchedulerDataObject.ProgramUI.NotWorked,
                     Value = DashboardNotWorkedTerritoriesCount,
                     Color = Brushes.Red
                 };
@@ -534,7 +534,7 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
 
                 while (date < DateTime.Now)
                 {
-                    var name = ((string)JWSchedulerDataObject.UI.MonthNames[date.Month]);
+                    var name = JWSchedulerDataObject.UI.MonthNames[date.Month];
 
                     if (months == 12)
                     {
