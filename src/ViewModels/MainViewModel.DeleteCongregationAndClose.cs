@@ -38,8 +38,7 @@ namespace JW_Scheduler.ViewModels
                 DataContext = this
             };
 
-            bool? RESULT = CongregationDeleteView.ShowDialog();
-            if (RESULT == true)
+            if (CongregationDeleteView.ShowDialog() == true)
             {
                 IsProcessingOpenCongregation = true;
 

@@ -111,9 +111,7 @@ namespace JW_Scheduler.ViewModels
                 DataContext = this
             };
 
-            var updatedSchedulesView = view.ShowDialog();
-
-            if (updatedSchedulesView == true)
+            if (view.ShowDialog() == true)
             {
                 IsProcessingQuickStep = true;
                 QuickStepLoadEmailTemplate((int)CategoryTypes.PublicTalks, (int)SpecificEmailMessageForPublicTalks.ReminderToAwayPublicSpeaker);
@@ -259,9 +257,7 @@ namespace JW_Scheduler.ViewModels
                 DataContext = this
             };
 
-            var updatedSchedulesView = view.ShowDialog();
-
-            if (updatedSchedulesView == true)
+            if (view.ShowDialog() == true)
             {
                 IsProcessingQuickStep = true;
 
@@ -404,8 +400,7 @@ namespace JW_Scheduler.ViewModels
                     Owner = Application.Current.MainWindow,
                     DataContext = this
                 };
-                var updatedSchedulesView = view.ShowDialog();
-                if (updatedSchedulesView == true)
+                if (view.ShowDialog() == true)
                 {
                     IsProcessingQuickStep = true;
 
@@ -460,9 +455,7 @@ namespace JW_Scheduler.ViewModels
                 Owner = Application.Current.MainWindow,
                 DataContext = this
             };
-            var updatedSchedulesView = view.ShowDialog();
-
-            if (updatedSchedulesView == true)
+            if (view.ShowDialog() == true)
             {
                 IsProcessingQuickStep = true;
 
@@ -507,9 +500,7 @@ namespace JW_Scheduler.ViewModels
                 Owner = Application.Current.MainWindow,
                 DataContext = this
             };
-            var updatedSchedulesView = view.ShowDialog();
-
-            if (updatedSchedulesView == true)
+            if (view.ShowDialog() == true)
             {
                 IsProcessingQuickStep = true;
 

@@ -100,8 +100,7 @@ namespace JW_Scheduler.ViewModels.PublicSpeakerSharingViewModels
         {
             get
             {
-                List<Region> lstResult = JWSchedulerDataObject.UI.Regions.Where(x => x.CountryCode == SelectedCountryCode).OrderBy(x => x.Name).ToList();
-                return lstResult;
+                return JWSchedulerDataObject.UI.Regions.Where(x => x.CountryCode == SelectedCountryCode).OrderBy(x => x.Name).ToList();
             }
         }
 
