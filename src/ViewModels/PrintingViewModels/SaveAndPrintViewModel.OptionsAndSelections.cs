@@ -440,7 +440,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                 }
             }
         }
-        public bool CanSelectSubFilter => SelectedTerritoryFilterIndex == 1 || SelectedTerritoryFilterIndex == 2 || SelectedTerritoryFilterIndex == 3 || SelectedTerritoryFilterIndex == 4;
+        public bool CanSelectSubFilter => SelectedTerritoryFilterIndex == (int)TerritoryFilterTypes.Type || SelectedTerritoryFilterIndex == (int)TerritoryFilterTypes.Area || SelectedTerritoryFilterIndex == (int)TerritoryFilterTypes.AssignedTo || SelectedTerritoryFilterIndex == (int)TerritoryFilterTypes.Group;
         public int SelectedTerritoryDataID
         {
             get
@@ -463,21 +463,21 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
             {
                 Dictionary<int, string> dictionary = new Dictionary<int, string> { { -1, JWSchedulerDataObject.ProgramUI.All } };
 
-                if (SelectedTerritoryFilterIndex == 1) //Type
+                if (SelectedTerritoryFilterIndex == (int)TerritoryFilterTypes.Type) //Type
                 {
                     foreach (string item in JWSchedulerDataObject.ProgramUI.TerritoryTypes)
                     {
                         dictionary.Add(JWSchedulerDataObject.ProgramUI.TerritoryTypes.IndexOf(item), item);
                     }
                 }
-                else if (SelectedTerritoryFilterIndex == 2) //Area
+                else if (SelectedTerritoryFilterIndex == (int)TerritoryFilterTypes.Area) //Area
                 {
                     foreach (TerritoryArea item in JWSchedulerDataObject.TerritoryAreasList)
                     {
                         dictionary.Add(item.ID, item.Name);
                     }
                 }
-                else if (SelectedTerritoryFilterIndex == 3) //Person
+                else if (SelectedTerritoryFilterIndex == (int)TerritoryFilterTypes.AssignedTo) //Person
                 {
                     foreach (Person item in JWSchedulerDataObject.PersonListAssignTerritory.Where(x => x.PersonID != 0))
                     {
@@ -487,7 +487,7 @@ namespace JW_Scheduler.ViewModels.PrintingViewModels
                         }
                     }
                 }
-                else if (SelectedTerritoryFilterIndex == 4) //Group
+                else if (SelectedTerritoryFilterIndex == (int)TerritoryFilterTypes.Group) //Group
                 {
                     foreach (FieldServiceGroup item in JWSchedulerDataObject.FieldServiceGroupsList.Where(x => x.ID > 0))
                     {

@@ -67,19 +67,19 @@ internal partial class SaveAndPrintViewModel : ObservableObject
     {
         if (SelectedTerritoryCategory != null)
         {
-            if (SelectedTerritoryFilterIndex == 1) //Terrtiroy Type
+            if (SelectedTerritoryFilterIndex == (int)TerritoryFilterTypes.Type) //Terrtiroy Type
                 TerritoriesList = JWSchedulerDataObject.TerritoriesList
                     .Where(x => (x.CategoryID == SelectedTerritoryCategory.ID || SelectedTerritoryCategory.ID == -1) && (x.Type == (TerritoryTypes)SelectedTerritoryDataID || SelectedTerritoryDataID == -1)).ToList();
 
-            else if (SelectedTerritoryFilterIndex == 2) //Terrtiroy Area
+            else if (SelectedTerritoryFilterIndex == (int)TerritoryFilterTypes.Area) //Terrtiroy Area
                 TerritoriesList = JWSchedulerDataObject.TerritoriesList
                     .Where(x => (x.CategoryID == SelectedTerritoryCategory.ID || SelectedTerritoryCategory.ID == -1) && (x.AreaID == SelectedTerritoryDataID || SelectedTerritoryDataID == -1)).ToList();
 
-            else if (SelectedTerritoryFilterIndex == 3) //Person Assigned
+            else if (SelectedTerritoryFilterIndex == (int)TerritoryFilterTypes.AssignedTo) //Person Assigned
                 TerritoriesList = JWSchedulerDataObject.TerritoriesList
                     .Where(x => (x.CategoryID == SelectedTerritoryCategory.ID || SelectedTerritoryCategory.ID == -1) && (JWSchedulerDataObject.GetTerritoryAssignedPersonID(x.ID) == SelectedTerritoryDataID || SelectedTerritoryDataID == -1)).ToList();
 
-            else if (SelectedTerritoryFilterIndex == 4) //Group Assigned
+            else if (SelectedTerritoryFilterIndex == (int)TerritoryFilterTypes.Group) //Group Assigned
                 TerritoriesList = JWSchedulerDataObject.TerritoriesList
                     .Where(x => (x.CategoryID == SelectedTerritoryCategory.ID || SelectedTerritoryCategory.ID == -1) && (JWSchedulerDataObject.GetTerritoryAssignedFieldServiceGroupID(x.ID) == SelectedTerritoryDataID || SelectedTerritoryDataID == -1)).ToList();
 

@@ -38,16 +38,16 @@ namespace JW_Scheduler.ViewModels.TerritoriesViewModels
 
             if (SelectedTerritoryCategory != null)
             {
-                if (SelectedTerritoryFilterIndex == 1)
+                if (SelectedTerritoryFilterIndex == (int)Enums.TerritoryFilterTypes.Type)
                     tempTerritoriesList = JWSchedulerDataObject.TerritoriesList.Where(x => (x.CategoryID == SelectedTerritoryCategory.ID || SelectedTerritoryCategory.ID == -1) && ((int)x.Type == SelectedTerritoryDataID || SelectedTerritoryDataID == -1));
 
-                else if (SelectedTerritoryFilterIndex == 2)
+                else if (SelectedTerritoryFilterIndex == (int)Enums.TerritoryFilterTypes.Area)
                     tempTerritoriesList = JWSchedulerDataObject.TerritoriesList.Where(x => (x.CategoryID == SelectedTerritoryCategory.ID || SelectedTerritoryCategory.ID == -1) && (x.AreaID == SelectedTerritoryDataID || SelectedTerritoryDataID == -1));
 
-                else if (SelectedTerritoryFilterIndex == 3)
+                else if (SelectedTerritoryFilterIndex == (int)Enums.TerritoryFilterTypes.AssignedTo)
                     tempTerritoriesList = JWSchedulerDataObject.TerritoriesList.Where(x => (x.CategoryID == SelectedTerritoryCategory.ID || SelectedTerritoryCategory.ID == -1) && (JWSchedulerDataObject.GetTerritoryAssignedPersonID(x.ID) == SelectedTerritoryDataID || SelectedTerritoryDataID == -1));
 
-                else if (SelectedTerritoryFilterIndex == 4)
+                else if (SelectedTerritoryFilterIndex == (int)Enums.TerritoryFilterTypes.Group)
                     tempTerritoriesList = JWSchedulerDataObject.TerritoriesList.Where(x => (x.CategoryID == SelectedTerritoryCategory.ID || SelectedTerritoryCategory.ID == -1) && (JWSchedulerDataObject.GetTerritoryAssignedFieldServiceGroupID(x.ID) == SelectedTerritoryDataID || SelectedTerritoryDataID == -1));
 
                 else if (SelectedTerritoryFilterIndex == 5)
