@@ -225,7 +225,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintLocalNeedsExecute()
         {
             SelectSaveAndPrintViewExecute(false);
-            SaveAndPrintViewModel.SelectedReportCategoryIndex = 3;
+            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.CLM;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.LocalNeeds;
         }
 
@@ -235,7 +235,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintPublicSpeakersExecute()
         {
             SelectSaveAndPrintViewExecute(false);
-            SaveAndPrintViewModel.SelectedReportCategoryIndex = 4;
+            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.PublicTalks;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.PublicSpeakersList;
         }
 
@@ -255,7 +255,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintTerritoryAssignmentRecordsExecute()
         {
             SelectSaveAndPrintViewExecute(false);
-            SaveAndPrintViewModel.SelectedReportCategoryIndex = 7;
+            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Territory;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.TerritoryAssignmentRecords;
         }
 
@@ -265,7 +265,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintTerritoryCardExecute()
         {
             SelectSaveAndPrintViewExecute(false);
-            SaveAndPrintViewModel.SelectedReportCategoryIndex = 7;
+            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Territory;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.TerritoryCards;
         }
 
@@ -275,7 +275,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintTerritoryAssignmentRecordsCOExecute()
         {
             SelectSaveAndPrintViewExecute(false);
-            SaveAndPrintViewModel.SelectedReportCategoryIndex = 9;
+            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.CO;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.TerritoryAssignmentRecords;
         }
 
@@ -325,7 +325,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintPersonInformationExecute()
         {
             SelectSaveAndPrintViewExecute(false);
-            SaveAndPrintViewModel.SelectedReportCategoryIndex = 2;
+            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Persons;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.PersonDetailedInformation;
         }
 
@@ -335,7 +335,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintPersonSpiritualExecute()
         {
             SelectSaveAndPrintViewExecute(false);
-            SaveAndPrintViewModel.SelectedReportCategoryIndex = 2;
+            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Persons;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.PersonsSpiritualSummary;
         }
 
@@ -345,7 +345,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintPersonAssignExecute()
         {
             SelectSaveAndPrintViewExecute(false);
-            SaveAndPrintViewModel.SelectedReportCategoryIndex = 2;
+            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Persons;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.ApprovedAssignmentsAndDutiesByPerson;
         }
 
@@ -365,7 +365,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintPersonContactInformationExecute()
         {
             SelectSaveAndPrintViewExecute(false);
-            SaveAndPrintViewModel.SelectedReportCategoryIndex = 9;
+            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.CO;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.PersonContactInformation;
         }
 
@@ -375,7 +375,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintAppPersonsExecute()
         {
             SelectSaveAndPrintViewExecute(false);
-            SaveAndPrintViewModel.SelectedReportCategoryIndex = 2;
+            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Persons;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.AppPersons;
         }
 
@@ -406,7 +406,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintCLMScheduleExecute()
         {
             SelectSaveAndPrintViewExecute(false);
-            SaveAndPrintViewModel.SelectedReportCategoryIndex = 3;
+            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.CLM;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.LifeAndMinistrySchedule;
         }
 
@@ -416,7 +416,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintPublicTalkLocalScheduleExecute()
         {
             SelectSaveAndPrintViewExecute(false);
-            SaveAndPrintViewModel.SelectedReportCategoryIndex = 4;
+            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.PublicTalks;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.PublicTalkSchedule;
         }
 
@@ -426,7 +426,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintPublicTalkOutgoingScheduleExecute()
         {
             SelectSaveAndPrintViewExecute(false);
-            SaveAndPrintViewModel.SelectedReportCategoryIndex = 4;
+            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.PublicTalks;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.PublicTalkAssignments;
         }
 
@@ -436,7 +436,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintDutiesScheduleExecute()
         {
             SelectSaveAndPrintViewExecute(false);
-            SaveAndPrintViewModel.SelectedReportCategoryIndex = 6;
+            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Duties;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.DutiesSchedule;
         }
 
@@ -446,7 +446,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintCleaningScheduleExecute()
         {
             SelectSaveAndPrintViewExecute(false);
-            SaveAndPrintViewModel.SelectedReportCategoryIndex = 6;
+            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Duties;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.CleaningSchedule;
         }
 
@@ -466,7 +466,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintGardenScheduleExecute()
         {
             SelectSaveAndPrintViewExecute(false);
-            SaveAndPrintViewModel.SelectedReportCategoryIndex = 6;
+            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.Duties;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.GardenCareSchedule;
         }
 
@@ -476,7 +476,7 @@ namespace JW_Scheduler.ViewModels
         private void NavigatePrintFieldServiceScheduleExecute()
         {
             SelectSaveAndPrintViewExecute(false);
-            SaveAndPrintViewModel.SelectedReportCategoryIndex = 5;
+            SaveAndPrintViewModel.SelectedReportCategoryIndex = (int)ReportCategories.FieldService;
             SaveAndPrintViewModel.SelectedReportType = ReportTypes.FieldServiceSchedule;
         }
 

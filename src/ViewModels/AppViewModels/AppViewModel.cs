@@ -448,7 +448,7 @@ namespace JW_Scheduler.ViewModels.AppViewModels
             foreach (Duty duty in JWSchedulerDataObject.DutiesList)
             {
                 // Garden Care assignments from the start of the current month are always sent when option is "By Period"
-                bool gardenCareThisMonth = HelperMethods.IsGardenCareDuty(duty.Type) && JWSchedulerDataObject.CongregationSchedule.GardenCareAssignByPeriod == 1 && duty.Date >= new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
+                bool gardenCareThisMonth = HelperMethods.IsGardenCareDuty(duty.Type) && JWSchedulerDataObject.CongregationSchedule.GardenCareAssignByPeriod == (int)GardenCareAssignByPeriods.Month && duty.Date >= new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);
 
                 // Maintenance assignments from the start of the current month are always sent
                 bool maintenanceThisMonth = HelperMethods.IsMaintenanceDuty(duty.Type) && duty.Date >= new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1);

@@ -48,12 +48,12 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
         {
             get
             {
-                if (SelectedComparisonPeriodTypeIndex == 0)
+                if (SelectedComparisonPeriodTypeIndex == (int)ComparisonPeriodTypes.ThreeMonths)
                 {
                     return 3;
                 }
 
-                if (SelectedComparisonPeriodTypeIndex == 1)
+                if (SelectedComparisonPeriodTypeIndex == (int)ComparisonPeriodTypes.SixMonths)
                 {
                     return 6;
                 }

@@ -156,7 +156,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
             {
                 if (SelectedDisplayCleaningSchedule != null)
                 {
-                    if (JWSchedulerDataObject.CongregationSchedule.CleaningAssignBy == 0)
+                    if (JWSchedulerDataObject.CongregationSchedule.CleaningAssignBy == (int)CleaningAssignByOptions.Week)
                     {
                         CongregationEvent congregationEvent = JWSchedulerDataObject.GetCongregationEventsThisWeek(SelectedDisplayCleaningSchedule.Date, -2).FirstOrDefault();
                         if (congregationEvent != null)
@@ -220,7 +220,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
         {
             get
             {
-                if (JWSchedulerDataObject.CongregationSchedule.CleaningAssignBy == 0)
+                if (JWSchedulerDataObject.CongregationSchedule.CleaningAssignBy == (int)CleaningAssignByOptions.Week)
                 {
                     return JWSchedulerDataObject.ProgramUI.Weeks;
                 }
@@ -248,7 +248,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
             {
                 CongregationEvent congregationEvent = null;
 
-                if (JWSchedulerDataObject.CongregationSchedule.CleaningAssignBy == 0)
+                if (JWSchedulerDataObject.CongregationSchedule.CleaningAssignBy == (int)CleaningAssignByOptions.Week)
                 {
                     congregationEvent = JWSchedulerDataObject.GetCongregationEventsThisWeek(date, -2).FirstOrDefault();
                 }
@@ -323,7 +323,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
                     CleaningType4U2 = cleaningUserNameU8
                 });
 
-                if (SelectedAssignByIndex == 1)
+                if (SelectedAssignByIndex == (int)CleaningAssignByOptions.Meeting)
                 {
                     DateTime weekendDate = date.AddDays(5);
                     congregationEvent = HelperMethods.GetCongregationEventThisWeekend(JWSchedulerDataObject, weekendDate, -2);
@@ -426,7 +426,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
         }
         private string GetDisplayDate(DateTime date, bool shortMonth, CongregationEvent congregationEvent)
         {
-            if (SelectedAssignByIndex == 0)
+            if (SelectedAssignByIndex == (int)CleaningAssignByOptions.Week)
             {
                 return HelperMethods.GetDateRangeString(date, date.AddDays(6), JWSchedulerDataObject.Settings.DateRangeFormat, JWSchedulerDataObject.ProgramLanguageCultureInfo, shortMonth);
             }
@@ -742,7 +742,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
                     }
                 }
 
-                if (SelectedAssignByIndex == 1)
+                if (SelectedAssignByIndex == (int)CleaningAssignByOptions.Meeting)
                 {
                     DateTime weekendDate = date.AddDays(5);
                     if (date.DayOfWeek != DayOfWeek.Monday)

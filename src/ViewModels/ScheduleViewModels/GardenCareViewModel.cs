@@ -260,7 +260,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
         {
             get
             {
-                if (JWSchedulerDataObject.CongregationSchedule.GardenCareAssignByPeriod != 0)
+                if (JWSchedulerDataObject.CongregationSchedule.GardenCareAssignByPeriod != (int)GardenCareAssignByPeriods.Week)
                 {
                     return JWSchedulerDataObject.ProgramUI.Months;
                 }

@@ -283,7 +283,7 @@ namespace JW_Scheduler.ViewModels.ScheduleViewModels
         {
             get
             {
-                if (JWSchedulerDataObject.CongregationSchedule.CleaningAssignBy != 1)
+                if (JWSchedulerDataObject.CongregationSchedule.CleaningAssignBy != (int)CleaningAssignByOptions.Meeting)
                 {
                     return Visibility.Collapsed;
                 }
