@@ -403,7 +403,7 @@ namespace JW_Scheduler.ViewModels.AppViewModels
         {
             if (JWSchedulerDataObject.CongregationApp.AppShowFieldServiceSchedule)
             {
-                for (DateTime weekDay = HelperMethods.GetNextWeekday(DateTime.Now.AddDays(-6), DayOfWeek.Monday); weekDay < DateTime.Now.AddMonths(4); weekDay = weekDay.AddDays(7))
+                for (DateTime weekDay = HelperMethods.GetNextWeekday(DateTime.Now.AddDays(-6), DayOfWeek.Monday); weekDay < DateTime.Now.AddMonths(UI_Objects.ProgramConstants.MONTHS_TO_SEND_FIELD_SERVICE_SCHEDULE); weekDay = weekDay.AddDays(7))
                 {
                     FieldServiceSchedule fieldServiceSchedule = JWSchedulerDataObject.FieldServiceSchedules.FirstOrDefault(x => x.Date.Date == weekDay.Date);
                     if (fieldServiceSchedule != null)
