@@ -22,11 +22,11 @@ namespace JW_Scheduler.Tests
     /// Report printers that fill a Word template (through the Spire.Doc stand-in): the shipped template
     /// (TestData.ShippedTemplate) is filled through the printer with a few records, and the saved .docx is read back.
     /// </summary>
-    public class PaTests : IDisposable
+    public class CongregationEventsAndPersonListPrinterTests : IDisposable
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "nws-pa-tests-" + Guid.NewGuid().ToString("N"));
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "nws-printers-events-person-list-" + Guid.NewGuid().ToString("N"));
 
-        public PaTests()
+        public CongregationEventsAndPersonListPrinterTests()
         {
             Directory.CreateDirectory(folder);
         }

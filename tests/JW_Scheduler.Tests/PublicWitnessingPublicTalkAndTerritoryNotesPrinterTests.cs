@@ -21,11 +21,11 @@ namespace JW_Scheduler.Tests
     /// to Word on the shipped template (TestData.ShippedTemplate) and reads the tables back. The printers are internal,
     /// so they are made and called through reflection; the data object is made without its constructor (WPF DispatcherTimers).
     /// </summary>
-    public class P3PrinterTests : IDisposable
+    public class PublicWitnessingPublicTalkAndTerritoryNotesPrinterTests : IDisposable
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "nws-printers-p3-" + Guid.NewGuid().ToString("N"));
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "nws-printers-public-witnessing-talks-territory-notes-" + Guid.NewGuid().ToString("N"));
 
-        public P3PrinterTests()
+        public PublicWitnessingPublicTalkAndTerritoryNotesPrinterTests()
         {
             Directory.CreateDirectory(folder);
         }

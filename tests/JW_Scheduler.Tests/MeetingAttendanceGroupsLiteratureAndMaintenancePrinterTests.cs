@@ -20,11 +20,11 @@ namespace JW_Scheduler.Tests
     /// Spire.Doc stand-in from the shipped template (TestData.ShippedTemplate) and read back. The printers are internal: made and called
     /// through reflection; the data object is made without its constructor (WPF DispatcherTimers).
     /// </summary>
-    public class P1PrinterTests : IDisposable
+    public class MeetingAttendanceGroupsLiteratureAndMaintenancePrinterTests : IDisposable
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "nws-printers-p1-" + Guid.NewGuid().ToString("N"));
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "nws-printers-attendance-groups-literature-maintenance-" + Guid.NewGuid().ToString("N"));
 
-        public P1PrinterTests()
+        public MeetingAttendanceGroupsLiteratureAndMaintenancePrinterTests()
         {
             Directory.CreateDirectory(folder);
         }

@@ -21,11 +21,11 @@ namespace JW_Scheduler.Tests
     /// SaveSchedule on the shipped template (TestData.ShippedTemplate) and reads the result back. The printers are internal, so they are
     /// made and called through reflection; the data object is made without its constructor (WPF DispatcherTimers).
     /// </summary>
-    public class P2PrinterTests : IDisposable
+    public class PersonAssignmentsAndGroupSummaryPrinterTests : IDisposable
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "nws-printers-p2-" + Guid.NewGuid().ToString("N"));
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "nws-printers-person-assignments-group-summary-" + Guid.NewGuid().ToString("N"));
 
-        public P2PrinterTests()
+        public PersonAssignmentsAndGroupSummaryPrinterTests()
         {
             Directory.CreateDirectory(folder);
         }

@@ -20,15 +20,15 @@ namespace JW_Scheduler.Tests
     /// printer's SaveSchedule on the shipped template (TestData.ShippedTemplate) to Word and reads it back. The printers are internal, so they are made and called through reflection; the data object is made without its
     /// constructor (WPF DispatcherTimers), as in FileReaderWriterTests.
     /// </summary>
-    public class ReportPrinterTestsB : IDisposable
+    public class SecretaryAndPersonsMissingInformationPrinterTests : IDisposable
     {
         // Every printer reads JWSchedulerDataObject.Settings (DateFormat for <PRINTED_DATE>), and Settings keeps a field of the
         // WPF enum WindowState (_lastWindowState), so the Settings type does not load where WPF is missing. The tests pass
         // once that field is stored as an int behind the unchanged LastWindowState property.
 
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "nws-printers-b-" + Guid.NewGuid().ToString("N"));
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "nws-printers-secretary-missing-information-" + Guid.NewGuid().ToString("N"));
 
-        public ReportPrinterTestsB()
+        public SecretaryAndPersonsMissingInformationPrinterTests()
         {
             Directory.CreateDirectory(folder);
         }
