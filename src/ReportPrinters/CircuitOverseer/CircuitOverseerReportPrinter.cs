@@ -218,12 +218,12 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                 table.Rows[1].Cells[3].Paragraphs[0].Text = in4.TrimEnd('\r', '\n');
 
                 table = document.Sections[0].Tables[5] as Spire.Doc.Table;
-                string apublishers = "";
+                string baptizedPublishers = "";
                 foreach (var p in JWSchedulerDataObject.PersonsList.Where(x => x.DateOfBaptism.HasValue && x.DateOfBaptism.Value.Date >= startDate.Date && x.DateOfBaptism.Value.Date < endDate.Date.AddMonths(1)).OrderBy(x => x.FullNameReverse))
                 {
-                    apublishers += JWSchedulerDataObject.GetPersonName(p.PersonID, nameFormat) + " (" + p.DateOfBaptism.Value.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + ")" + Environment.NewLine;
+                    baptizedPublishers += JWSchedulerDataObject.GetPersonName(p.PersonID, nameFormat) + " (" + p.DateOfBaptism.Value.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + ")" + Environment.NewLine;
                 }
-                table.Rows[1].Cells[0].Paragraphs[0].Text = apublishers.TrimEnd('\r', '\n');
+                table.Rows[1].Cells[0].Paragraphs[0].Text = baptizedPublishers.TrimEnd('\r', '\n');
 
                 string reactivated = "";
                 foreach (var fsr in JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date >= new DateTime(startDate.Year, startDate.Month, 1) && x.Date.Date <= new DateTime(endDate.Year, endDate.Month, 1) && x.Submitted))
@@ -242,12 +242,12 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                 }
                 table.Rows[1].Cells[2].Paragraphs[0].Text = dfpublishers.TrimEnd('\r', '\n');
 
-                string ritorgpublishers = "";
+                string reinstatedPublishers = "";
                 foreach (var p in JWSchedulerDataObject.PersonsList.Where(x => x.Removed == false && x.DateReinstated.HasValue && x.DateReinstated.Value.Date >= startDate.Date && x.DateReinstated.Value.Date < endDate.Date.AddMonths(1)).OrderBy(x => x.FullNameReverse))
                 {
-                    ritorgpublishers += JWSchedulerDataObject.GetPersonName(p.PersonID, nameFormat) + " (" + p.DateReinstated.Value.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + ")" + Environment.NewLine;
+                    reinstatedPublishers += JWSchedulerDataObject.GetPersonName(p.PersonID, nameFormat) + " (" + p.DateReinstated.Value.ToString(JWSchedulerDataObject.Settings.ShortDateFormat) + ")" + Environment.NewLine;
                 }
-                table.Rows[1].Cells[3].Paragraphs[0].Text = ritorgpublishers.TrimEnd('\r', '\n');
+                table.Rows[1].Cells[3].Paragraphs[0].Text = reinstatedPublishers.TrimEnd('\r', '\n');
 
                 document.Replace("<TOTAL_PUBLISHERS>", JWSchedulerDataObject.CongregationLanguageUI.TotalPublishers, true, true);
                 document.Replace("<TOTAL_PUBLISHERS_COUNT>", JWSchedulerDataObject.PersonsListHere.Count(x => x.Privilege != Privilege.No).ToString(), true, true);

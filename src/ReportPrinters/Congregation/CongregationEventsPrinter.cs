@@ -50,10 +50,10 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                     {
                         Paragraph paragraph = document.Sections[0].AddParagraph();
 
-                        int dayIndex = HelperMethods.EventTypeToIndex(ev.Type);
-                        string typeDay = JWSchedulerDataObject.CongregationLanguageUI.EventTypes.ElementAtOrDefault(dayIndex) + " | " + ev.Name;
+                        int eventTypeIndex = HelperMethods.EventTypeToIndex(ev.Type);
+                        string typeAndName = JWSchedulerDataObject.CongregationLanguageUI.EventTypes.ElementAtOrDefault(eventTypeIndex) + " | " + ev.Name;
 
-                        TextRange title = paragraph.AppendText(typeDay + "\v");
+                        TextRange title = paragraph.AppendText(typeAndName + "\v");
                         title.CharacterFormat.Bold = true;
                         title.CharacterFormat.FontSize = 14;
 

@@ -27,7 +27,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
             JWSchedulerDataObject = jwSchedulerDataObject;
         }
 
-        public (bool SaveSchedule, List<string> PersonsWithPart2) SaveSchedule(OtherGroup selectedLanguageGroup, List<Week> weeks, bool includeFieldService, bool includeAddresses, NameFormats nameFormat, Template template, string outputFile, ReportFileFormats fileFormat)
+        public (bool success, List<string> personsWithPart) SaveSchedule(OtherGroup selectedLanguageGroup, List<Week> weeks, bool includeFieldService, bool includeAddresses, NameFormats nameFormat, Template template, string outputFile, ReportFileFormats fileFormat)
         {
             personsWithPart = new List<string>();
 

@@ -61,7 +61,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
 
                 templateDocument.LoadFromFile(templateFilePath);
 
-                var htmlTagder = new Regex("<.*?>");
+                var htmlTagRegex = new Regex("<.*?>");
 
                 var templateUses2Pages = false;
                 if (templateFilePath.Contains("_1"))
@@ -188,7 +188,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
 
                                     if (slipPositionCounter == 4 || templateUses2Pages)
                                     {
-                                        templateDocument.Replace(htmlTagder, "");
+                                        templateDocument.Replace(htmlTagRegex, "");
 
                                         if (sendIndividually)
                                         {
@@ -467,7 +467,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
 
                                     if (slipPositionCounter == 4 || templateUses2Pages)
                                     {
-                                        templateDocument.Replace(htmlTagder, "");
+                                        templateDocument.Replace(htmlTagRegex, "");
 
                                         if (sendIndividually)
                                         {
@@ -508,7 +508,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
 
                 if (templateDocument != null && !templateUses2Pages)
                 {
-                    templateDocument.Replace(htmlTagder, "");
+                    templateDocument.Replace(htmlTagRegex, "");
                 }
 
                 if (!sendIndividually)

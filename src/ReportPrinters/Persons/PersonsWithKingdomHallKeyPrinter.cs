@@ -37,14 +37,14 @@ namespace JW_Scheduler.ReportPrinters.Persons
                 Spire.Doc.Table table = document.Sections[0].Tables[1] as Spire.Doc.Table;
                 int t = 1;
 
-                foreach (Person submangerPerson in JWSchedulerDataObject.PersonsListHere.Where(x => x.KingdomHallKey).OrderBy(x => x.FullNameReverse))
+                foreach (Person personWithKey in JWSchedulerDataObject.PersonsListHere.Where(x => x.KingdomHallKey).OrderBy(x => x.FullNameReverse))
                 {
                     JWSchedulerDataObject.WaitingProgressPercent += increment;
 
                     if (t == 1)
                     {
-                        table.Rows[t].Cells[0].Paragraphs[0].Text = JWSchedulerDataObject.GetPersonName(submangerPerson.PersonID, nameFormat);
-                        table.Rows[t].Cells[1].Paragraphs[0].Text = submangerPerson.KHKeyNumber;
+                        table.Rows[t].Cells[0].Paragraphs[0].Text = JWSchedulerDataObject.GetPersonName(personWithKey.PersonID, nameFormat);
+                        table.Rows[t].Cells[1].Paragraphs[0].Text = personWithKey.KHKeyNumber;
                     }
                     else
                     {
@@ -53,12 +53,12 @@ namespace JW_Scheduler.ReportPrinters.Persons
                         // First Column
                         Paragraph para0 = table.Rows[t].Cells[0].AddParagraph();
                         para0.Format.HorizontalAlignment = HorizontalAlignment.Left;
-                        para0.Text = JWSchedulerDataObject.GetPersonName(submangerPerson.PersonID, nameFormat);
+                        para0.Text = JWSchedulerDataObject.GetPersonName(personWithKey.PersonID, nameFormat);
 
                         // Second Column
                         Paragraph para1 = table.Rows[t].Cells[1].AddParagraph();
                         para1.Format.HorizontalAlignment = HorizontalAlignment.Center;
-                        para1.Text = submangerPerson.KHKeyNumber;
+                        para1.Text = personWithKey.KHKeyNumber;
                     }
 
                     t = t + 1;

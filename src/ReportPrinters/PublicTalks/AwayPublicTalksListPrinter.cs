@@ -43,30 +43,30 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks {
                 foreach (Assignment assignment in assignments) {
                     JWSchedulerDataObject.WaitingProgressPercent += progressInterval;
                     String personName = JWSchedulerDataObject.GetPersonName(assignment.PersonID, nameFormat);
-                    string visitingCongistring = "";
+                    string visitingCongregationString = "";
                     string visitingPhone = "";
                     if (!string.IsNullOrWhiteSpace(personName)) {
                         personsWithPart.Add(JWSchedulerDataObject.Congregation.ID + "-" + assignment.PersonID.ToString());
                         PublicSpeakerCongregation outgoingCong = JWSchedulerDataObject.PublicSpeakerCongregationsList.FirstOrDefault(x => x.ID == assignment.OutgoingTalkCongregationID);
                         DateTime compoundDate = HelperMethods.SaturdayDateToCongregationWeekendMeetingDateTime(assignment.Date, JWSchedulerDataObject, null, outgoingCong);
                         if (outgoingCong != null) {
-                            visitingCongistring = outgoingCong.Name + Environment.NewLine + compoundDate.ToString("dddd, MMMM dd", JWSchedulerDataObject.CongregationLanguageCultureInfo);
-                            visitingCongistring += " " + compoundDate.ToString(JWSchedulerDataObject.Settings.TimeFormat);
+                            visitingCongregationString = outgoingCong.Name + Environment.NewLine + compoundDate.ToString("dddd, MMMM dd", JWSchedulerDataObject.CongregationLanguageCultureInfo);
+                            visitingCongregationString += " " + compoundDate.ToString(JWSchedulerDataObject.Settings.TimeFormat);
                             visitingPhone = outgoingCong.PTCFirstName + " " + outgoingCong.PTCLastName + Environment.NewLine + JWSchedulerDataObject.CongregationLanguageUI.Phone + ": " + outgoingCong.PTCPhone + " " + Environment.NewLine + JWSchedulerDataObject.CongregationLanguageUI.Email + ": " + outgoingCong.PTCEmail;
                         } else {
-                            visitingCongistring = assignment.VisitingCongregationName;
+                            visitingCongregationString = assignment.VisitingCongregationName;
                         }
                         if (currentAppendingRow == 1) {
                             dataTable.Rows[currentAppendingRow].Cells[0].Paragraphs[0].Text = compoundDate.ToString(JWSchedulerDataObject.Settings.ShortDateFormat);
                             dataTable.Rows[currentAppendingRow].Cells[1].Paragraphs[0].Text = personName;
-                            dataTable.Rows[currentAppendingRow].Cells[2].Paragraphs[0].Text = visitingCongistring;
+                            dataTable.Rows[currentAppendingRow].Cells[2].Paragraphs[0].Text = visitingCongregationString;
                             dataTable.Rows[currentAppendingRow].Cells[3].Paragraphs[0].Text = assignment.OutlineNumber.ToString();
                             dataTable.Rows[currentAppendingRow].Cells[4].Paragraphs[0].Text = visitingPhone;
                         } else {
                             dataTable.AddRow(true);
                             dataTable.Rows[currentAppendingRow].Cells[0].AddParagraph().Text = compoundDate.ToString(JWSchedulerDataObject.Settings.ShortDateFormat);
                             dataTable.Rows[currentAppendingRow].Cells[1].AddParagraph().Text = personName;
-                            dataTable.Rows[currentAppendingRow].Cells[2].AddParagraph().Text = visitingCongistring;
+                            dataTable.Rows[currentAppendingRow].Cells[2].AddParagraph().Text = visitingCongregationString;
                             dataTable.Rows[currentAppendingRow].Cells[3].AddParagraph().Text = assignment.OutlineNumber.ToString();
                             dataTable.Rows[currentAppendingRow].Cells[4].AddParagraph().Text = visitingPhone;
                         }

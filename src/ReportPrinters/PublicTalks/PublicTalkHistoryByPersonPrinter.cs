@@ -51,7 +51,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks {
                         .Where(x => x.PersonID == person.PersonID && (x.Type == AssignmentTypes.LocalPublicTalk || x.Type == AssignmentTypes.AwayPublicTalk) && x.PublicSpeakerCongregationID == JWSchedulerDataObject.Congregation.ID)
                         .OrderByDescending(x => x.Date)) 
                     {
-                        String visitingCongistring = "";
+                        String visitingCongregationString = "";
                         String dateStr = "";
                         String outlineName = "";
                         Outline ongoingOutline = JWSchedulerDataObject.CongregationLanguageOutlines.FirstOrDefault(x => x.Number == assignment.OutlineNumber);
@@ -64,27 +64,27 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks {
                         if (assignment.Type == AssignmentTypes.LocalPublicTalk) {
                             OtherGroup group = JWSchedulerDataObject.OtherGroupsList.FirstOrDefault(x => x.ID == assignment.LanguageGroupID);
                             dateStr = HelperMethods.SaturdayDateToCongregationWeekendMeetingDateTime(assignment.Date, JWSchedulerDataObject, group).ToString(JWSchedulerDataObject.Settings.DateFormat);
-                            visitingCongistring = JWSchedulerDataObject.Congregation.Name;
+                            visitingCongregationString = JWSchedulerDataObject.Congregation.Name;
                         } else {
                             PublicSpeakerCongregation outgoingCong = JWSchedulerDataObject.PublicSpeakerCongregationsList.FirstOrDefault(x => x.ID == assignment.OutgoingTalkCongregationID);
                             if (outgoingCong != null) {
                                 dateStr = HelperMethods.SaturdayDateToCongregationWeekendMeetingDateTime(assignment.Date, JWSchedulerDataObject, null, outgoingCong).ToString(JWSchedulerDataObject.Settings.DateFormat);
-                                visitingCongistring = outgoingCong.Name;
+                                visitingCongregationString = outgoingCong.Name;
                             } else {
                                 dateStr = assignment.Date.ToString(JWSchedulerDataObject.Settings.DateFormat);
-                                visitingCongistring = assignment.VisitingCongregationName;
+                                visitingCongregationString = assignment.VisitingCongregationName;
                             }
                         }
 
                         if (currentAppendingRow == 1) {
                             dataTable.Rows[currentAppendingRow].Cells[0].Paragraphs[0].Text = dateStr;
                             dataTable.Rows[currentAppendingRow].Cells[1].Paragraphs[0].Text = outlineName;
-                            dataTable.Rows[currentAppendingRow].Cells[2].Paragraphs[0].Text = visitingCongistring;
+                            dataTable.Rows[currentAppendingRow].Cells[2].Paragraphs[0].Text = visitingCongregationString;
                         } else {
                             dataTable.AddRow(true);
                             dataTable.Rows[currentAppendingRow].Cells[0].AddParagraph().Text = dateStr;
                             dataTable.Rows[currentAppendingRow].Cells[1].AddParagraph().Text = outlineName;
-                            dataTable.Rows[currentAppendingRow].Cells[2].AddParagraph().Text = visitingCongistring;
+                            dataTable.Rows[currentAppendingRow].Cells[2].AddParagraph().Text = visitingCongregationString;
                         }
                         currentAppendingRow++;
                     }

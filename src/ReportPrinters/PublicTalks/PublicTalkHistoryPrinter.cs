@@ -101,9 +101,9 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                         tableBlock.Rows[placeholderRowIndex].Cells[0].AddParagraph().Text = item.DisplayName;
 
                         // updated
-                        var c0 = tableBlock.Rows[placeholderRowIndex].Cells[1].AddParagraph();
-                        c0.Text = item.Updated;
-                        c0.Format.HorizontalAlignment = Spire.Doc.Documents.HorizontalAlignment.Right;
+                        var updatedParagraph = tableBlock.Rows[placeholderRowIndex].Cells[1].AddParagraph();
+                        updatedParagraph.Text = item.Updated;
+                        updatedParagraph.Format.HorizontalAlignment = Spire.Doc.Documents.HorizontalAlignment.Right;
                     }
 
                     placeholderRowIndex++;

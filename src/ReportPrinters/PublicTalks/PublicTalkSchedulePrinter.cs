@@ -201,10 +201,10 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                         // Public Talk
                         scheduleTable.Rows[1].Cells[1].Paragraphs[0].Text = publicTalkString;
 
-                        // Thearch
-                        var thearchParagraph = scheduleTable.Rows[1].Cells[2].Paragraphs[0];
-                        thearchParagraph.Text = publicSpeakerString;
-                        thearchParagraph.Format.HorizontalAlignment = HorizontalAlignment.Center;
+                        // Speaker
+                        var speakerParagraph = scheduleTable.Rows[1].Cells[2].Paragraphs[0];
+                        speakerParagraph.Text = publicSpeakerString;
+                        speakerParagraph.Format.HorizontalAlignment = HorizontalAlignment.Center;
 
                         // Chairman
                         if (chairmanAssignment != null)
@@ -278,10 +278,10 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                         // Public Talk
                         scheduleTable.Rows[rowIndex].Cells[1].AddParagraph().Text = publicTalkString;
 
-                        // Thearch
-                        var thearchParagraph = scheduleTable.Rows[rowIndex].Cells[2].AddParagraph();
-                        thearchParagraph.Text = publicSpeakerString;
-                        thearchParagraph.Format.HorizontalAlignment = HorizontalAlignment.Center;
+                        // Speaker
+                        var speakerParagraph = scheduleTable.Rows[rowIndex].Cells[2].AddParagraph();
+                        speakerParagraph.Text = publicSpeakerString;
+                        speakerParagraph.Format.HorizontalAlignment = HorizontalAlignment.Center;
 
                         // Chairman
                         if (chairmanAssignment != null)

@@ -41,9 +41,9 @@ namespace JW_Scheduler.ReportPrinters.Secretary
 
                 int rowIndex = 1;
 
-                var typeForToday = (from d in JWSchedulerDataObject.PersonsListHere where d.DateOfBaptism >= DateTime.Now.AddMonths(-15) && d.DateOfBaptism <= DateTime.Now.AddMonths(-9) select d).ToList();
+                var baptizedAYearAgo = (from d in JWSchedulerDataObject.PersonsListHere where d.DateOfBaptism >= DateTime.Now.AddMonths(-15) && d.DateOfBaptism <= DateTime.Now.AddMonths(-9) select d).ToList();
 
-                foreach (var person in typeForToday)
+                foreach (var person in baptizedAYearAgo)
                 {
                     if (rowIndex == 1)
                     {

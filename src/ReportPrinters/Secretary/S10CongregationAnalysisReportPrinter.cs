@@ -96,12 +96,12 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                 }
                 document.Replace("<INACTIVE_PUBLISHERS_TEXT>", inactiveTotal.ToString(), true, true);
 
-                int reactionatedTotal = 0;
+                int reactivatedTotal = 0;
                 foreach (CongregationFieldServiceReport congregationFieldServiceReport in JWSchedulerDataObject.CongregationFieldServiceReports.Where(x => x.Date.Date >= new DateTime(year.Number - 1, 9, 1).Date && x.Date.Date < new DateTime(year.Number, 9, 1).Date))
                 {
-                    reactionatedTotal += congregationFieldServiceReport.ReactivatedPublishersCount;
+                    reactivatedTotal += congregationFieldServiceReport.ReactivatedPublishersCount;
                 }
-                document.Replace("<REACTIVATED_PUBLISHERS_TEXT>", reactionatedTotal.ToString(), true, true);
+                document.Replace("<REACTIVATED_PUBLISHERS_TEXT>", reactivatedTotal.ToString(), true, true);
 
                 document.Replace("<DEAF_PUBLISHERS_TEXT>", JWSchedulerDataObject.PersonsListReportHere.Count(x => x.Removed == false && x.Privilege != Privilege.No && x.Deaf == true).ToString(), true, true);
                 document.Replace("<BLIND_PUBLISHERS_TEXT>", JWSchedulerDataObject.PersonsListReportHere.Count(x => x.Removed == false && x.Privilege != Privilege.No && x.Blind == true).ToString(), true, true);

@@ -27,7 +27,7 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
 		#endregion
 
 		#region METHODS
-		public (bool successful, List<string> publisherIDsC) Save(List<Territory> territories, int selectedAddressStatusType, bool includeTerritoryCardsNotes1, bool includeTerritoryCardsNotes2, bool showAddressStatus, bool includeAddressNotes,
+		public (bool successful, List<string> publisherIDs) Save(List<Territory> territories, int selectedAddressStatusType, bool includeTerritoryCardsNotes1, bool includeTerritoryCardsNotes2, bool showAddressStatus, bool includeAddressNotes,
 						 bool showCitySuburb, bool showPostalCode, bool showStateProvince, bool showName, bool showPhone, bool includeNotHomeAtHomeColumns, bool sendIndividually, string templateFilePath, string outputFile, ReportFileFormats fileFormat)
 		{
 			List<string> publisherIDs = new List<string>();
