@@ -83,15 +83,15 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                     text = text.TrimEnd('\r', '\n');
                     document.Replace("<COBE_MEMBERS>", text, true, true);
 
-                    var attendentsServant = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.AttendantsServantPersonID);
-                    var attendentsServantAssistant1 = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.AttendantsServantAssistant1PersonID);
-                    var attendentsServantAssistant2 = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.AttendantsServantAssistant2PersonID);
-                    string attendentsServantText = "";
-                    attendentsServantText += attendentsServant != null ? JWSchedulerDataObject.GetPersonName(attendentsServant.PersonID, nameFormat, "", false) + Environment.NewLine : "";
-                    attendentsServantText += attendentsServantAssistant1 != null ? JWSchedulerDataObject.GetPersonName(attendentsServantAssistant1.PersonID, nameFormat, "", false) + JWSchedulerDataObject.CongregationLanguageUI.SPACECHAR + JWSchedulerDataObject.CongregationLanguageUI.AssistantWithBrackets + Environment.NewLine : "";
-                    attendentsServantText += attendentsServantAssistant2 != null ? JWSchedulerDataObject.GetPersonName(attendentsServantAssistant2.PersonID, nameFormat, "", false) + JWSchedulerDataObject.CongregationLanguageUI.SPACECHAR + JWSchedulerDataObject.CongregationLanguageUI.AssistantWithBrackets : "";
-                    attendentsServantText = attendentsServantText.TrimEnd('\r', '\n');
-                    document.Replace("<ATTENDANTS_MEMBERS>", attendentsServantText, true, true);
+                    var attendantsServant = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.AttendantsServantPersonID);
+                    var attendantsServantAssistant1 = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.AttendantsServantAssistant1PersonID);
+                    var attendantsServantAssistant2 = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.AttendantsServantAssistant2PersonID);
+                    string attendantsServantText = "";
+                    attendantsServantText += attendantsServant != null ? JWSchedulerDataObject.GetPersonName(attendantsServant.PersonID, nameFormat, "", false) + Environment.NewLine : "";
+                    attendantsServantText += attendantsServantAssistant1 != null ? JWSchedulerDataObject.GetPersonName(attendantsServantAssistant1.PersonID, nameFormat, "", false) + JWSchedulerDataObject.CongregationLanguageUI.SPACECHAR + JWSchedulerDataObject.CongregationLanguageUI.AssistantWithBrackets + Environment.NewLine : "";
+                    attendantsServantText += attendantsServantAssistant2 != null ? JWSchedulerDataObject.GetPersonName(attendantsServantAssistant2.PersonID, nameFormat, "", false) + JWSchedulerDataObject.CongregationLanguageUI.SPACECHAR + JWSchedulerDataObject.CongregationLanguageUI.AssistantWithBrackets : "";
+                    attendantsServantText = attendantsServantText.TrimEnd('\r', '\n');
+                    document.Replace("<ATTENDANTS_MEMBERS>", attendantsServantText, true, true);
 
                     var audioVideoSupportCoordinator = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.AudioVideoSupportCoordinatorPersonID);
                     var audioVideoSupportCoordinatorAssistant1 = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.AudioVideoSupportCoordinatorAssistant1PersonID);
@@ -184,15 +184,15 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                     document.Replace("<LMMO_MEMBERS>", LMMOText, true, true);
 
 
-                    var auxillaryCounselor = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.AuxiliaryCounselorPersonID);
-                    var auxillaryCounselorAssistant1 = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.AuxiliaryCounselorAssistant1PersonID);
-                    var auxillaryCounselorAssistant2 = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.AuxiliaryCounselorAssistant2PersonID);
-                    string auxillaryCounselorText = "";
-                    auxillaryCounselorText += auxillaryCounselor != null ? JWSchedulerDataObject.GetPersonName(auxillaryCounselor.PersonID, nameFormat, "", false) + Environment.NewLine : "";
-                    auxillaryCounselorText += auxillaryCounselorAssistant1 != null ? JWSchedulerDataObject.GetPersonName(auxillaryCounselorAssistant1.PersonID, nameFormat, "", false) + JWSchedulerDataObject.CongregationLanguageUI.SPACECHAR + JWSchedulerDataObject.CongregationLanguageUI.AssistantWithBrackets + Environment.NewLine : "";
-                    auxillaryCounselorText += auxillaryCounselorAssistant2 != null ? JWSchedulerDataObject.GetPersonName(auxillaryCounselorAssistant2.PersonID, nameFormat, "", false) + JWSchedulerDataObject.CongregationLanguageUI.SPACECHAR + JWSchedulerDataObject.CongregationLanguageUI.AssistantWithBrackets : "";
-                    auxillaryCounselorText = auxillaryCounselorText.TrimEnd('\r', '\n');
-                    document.Replace("<AUXILIARY_COUNSELOR_MEMBERS>", auxillaryCounselorText, true, true);
+                    var auxiliaryCounselor = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.AuxiliaryCounselorPersonID);
+                    var auxiliaryCounselorAssistant1 = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.AuxiliaryCounselorAssistant1PersonID);
+                    var auxiliaryCounselorAssistant2 = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.AuxiliaryCounselorAssistant2PersonID);
+                    string auxiliaryCounselorText = "";
+                    auxiliaryCounselorText += auxiliaryCounselor != null ? JWSchedulerDataObject.GetPersonName(auxiliaryCounselor.PersonID, nameFormat, "", false) + Environment.NewLine : "";
+                    auxiliaryCounselorText += auxiliaryCounselorAssistant1 != null ? JWSchedulerDataObject.GetPersonName(auxiliaryCounselorAssistant1.PersonID, nameFormat, "", false) + JWSchedulerDataObject.CongregationLanguageUI.SPACECHAR + JWSchedulerDataObject.CongregationLanguageUI.AssistantWithBrackets + Environment.NewLine : "";
+                    auxiliaryCounselorText += auxiliaryCounselorAssistant2 != null ? JWSchedulerDataObject.GetPersonName(auxiliaryCounselorAssistant2.PersonID, nameFormat, "", false) + JWSchedulerDataObject.CongregationLanguageUI.SPACECHAR + JWSchedulerDataObject.CongregationLanguageUI.AssistantWithBrackets : "";
+                    auxiliaryCounselorText = auxiliaryCounselorText.TrimEnd('\r', '\n');
+                    document.Replace("<AUXILIARY_COUNSELOR_MEMBERS>", auxiliaryCounselorText, true, true);
 
                     var watchtowerStudyConductor = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.WatchtowerStudyConductorPersonID);
                     var watchtowerStudyConductorAssistant1 = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.WatchtowerStudyConductorAssistant1PersonID);

@@ -389,20 +389,20 @@ namespace JW_Scheduler.ReportPrinters.Congregation
 
                         for (int i = 1; i <= schoolsThisWeek; i++)
                         {
-                            int auxClassCouncelorPersonID = 0;
+                            int auxClassCounselorPersonID = 0;
                             if (i == 2)
                             {
-                                auxClassCouncelorPersonID = JWSchedulerDataObject.GetCLMAssignmentPersonID(currentCLMSchedule.Date, PartTypes.AuxiliaryClassroomCounselor, i, LanguageGroup.ID);
+                                auxClassCounselorPersonID = JWSchedulerDataObject.GetCLMAssignmentPersonID(currentCLMSchedule.Date, PartTypes.AuxiliaryClassroomCounselor, i, LanguageGroup.ID);
 
-                                if (auxClassCouncelorPersonID != 0)
+                                if (auxClassCounselorPersonID != 0)
                                 {
                                     templateDocument.Replace("<AUX_COUNSELOR>", congregationLanguageUI.AuxiliaryClassroomCounselor, true, true);
                                     templateDocument.Replace("<AUX_CLASS>", congregationLanguageUI.AuxiliaryClassroom, true, true);
                                     
-                                    string personAssignedName = JWSchedulerDataObject.GetPersonName(auxClassCouncelorPersonID, nameFormat, "", false);
+                                    string personAssignedName = JWSchedulerDataObject.GetPersonName(auxClassCounselorPersonID, nameFormat, "", false);
 
                                     templateDocument.Replace("<AUX_MEM>", personAssignedName, true, true);
-                                    personsWithPart.Add(JWSchedulerDataObject.Congregation.ID + "-" + auxClassCouncelorPersonID);
+                                    personsWithPart.Add(JWSchedulerDataObject.Congregation.ID + "-" + auxClassCounselorPersonID);
                                 }
                                 else
                                 {
@@ -414,7 +414,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                             }
                             else if (i == 3)
                             {
-                                auxClassCouncelorPersonID = JWSchedulerDataObject.GetCLMAssignmentPersonID(currentCLMSchedule.Date, PartTypes.CBSReader, i, LanguageGroup.ID);
+                                auxClassCounselorPersonID = JWSchedulerDataObject.GetCLMAssignmentPersonID(currentCLMSchedule.Date, PartTypes.CBSReader, i, LanguageGroup.ID);
                             }
 
                           
@@ -862,7 +862,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                     Assignment wtReaderAssignment = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => x.Type == AssignmentTypes.WatchtowerReader
                                         && x.Date.Date == weekendSaturdayDate.Date && x.LanguageGroupID == LanguageGroup.ID);
 
-                    Duty hospitaltyDuty = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Type == DutyTypes.Hospitality
+                    Duty hospitalityDuty = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Type == DutyTypes.Hospitality
                                         && x.Date.Date == weekendSaturdayDate.Date);
 
                     Assignment customLocalAssignment1 = JWSchedulerDataObject.AssignmentsList.FirstOrDefault(x => x.Type == AssignmentTypes.Custom1
@@ -883,9 +883,9 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                     {
                         personsWithPart.Add(JWSchedulerDataObject.Congregation.ID + "-" + wtReaderAssignment.PersonID);
                     }
-                    if (hospitaltyDuty != null && hospitaltyDuty.AssignTo == ScheduleAssignToTypes.Person)
+                    if (hospitalityDuty != null && hospitalityDuty.AssignTo == ScheduleAssignToTypes.Person)
                     {
-                        personsWithPart.Add(JWSchedulerDataObject.Congregation.ID + "-" + hospitaltyDuty.UserID);
+                        personsWithPart.Add(JWSchedulerDataObject.Congregation.ID + "-" + hospitalityDuty.UserID);
                     }
                     if (customLocalAssignment1 != null)
                     {
@@ -900,7 +900,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                     string publicSpeakerName = "";
                     string chairmanName = "";
                     string readerName = "";
-                    string hospitalityName = JWSchedulerDataObject.GetDutyUserName(hospitaltyDuty);
+                    string hospitalityName = JWSchedulerDataObject.GetDutyUserName(hospitalityDuty);
                     string customLocalName1 = JWSchedulerDataObject.GetAssignmentPersonName(customLocalAssignment1);
                     string customLocalName2 = JWSchedulerDataObject.GetAssignmentPersonName(customLocalAssignment2);
 

@@ -391,59 +391,59 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
 
                                         if (assistantPerson is not null)
                                         {
-                                            var assitantName = JWSchedulerDataObject.GetPersonName(assistantPerson.PersonID, nameFormat);
+                                            var assistantName = JWSchedulerDataObject.GetPersonName(assistantPerson.PersonID, nameFormat);
                                             if (showContactDetails)
                                             {
                                                 if (!string.IsNullOrWhiteSpace(assistantPerson.PhoneMobile))
                                                 {
-                                                    assitantName += " (" + assistantPerson.PhoneMobile;
+                                                    assistantName += " (" + assistantPerson.PhoneMobile;
                                                 }
                                                 else if (!string.IsNullOrWhiteSpace(assistantPerson.PhoneHome))
                                                 {
-                                                    assitantName += " (" + assistantPerson.PhoneHome;
+                                                    assistantName += " (" + assistantPerson.PhoneHome;
                                                 }
 
                                                 if (!string.IsNullOrWhiteSpace(assistantPerson.Email))
                                                 {
-                                                    assitantName += " " + assistantPerson.Email;
+                                                    assistantName += " " + assistantPerson.Email;
                                                 }
 
-                                                assitantName += ")";
+                                                assistantName += ")";
                                             }
 
                                             if (assistantAssignment.Online)
                                             {
-                                                assitantName = assitantName + " (" + JWSchedulerDataObject.ProgramUI.Online + ")";
+                                                assistantName = assistantName + " (" + JWSchedulerDataObject.ProgramUI.Online + ")";
                                             }
 
-                                            templateDocument.Replace("<ASSISTANT_TEXT" + slipPositionCounter.ToString() + ">", assitantName, true, true);
+                                            templateDocument.Replace("<ASSISTANT_TEXT" + slipPositionCounter.ToString() + ">", assistantName, true, true);
                                         }
                                     }
                                     else if (HelperMethods.IsSchoolAssistant(assignment.PartType))
                                     {
                                         if (assistantPerson is not null)
                                         {
-                                            var assitantName = JWSchedulerDataObject.GetPersonName(assistantPerson.PersonID, nameFormat);
+                                            var assistantName = JWSchedulerDataObject.GetPersonName(assistantPerson.PersonID, nameFormat);
                                             if (showContactDetails)
                                             {
                                                 if (!string.IsNullOrWhiteSpace(assistantPerson.PhoneMobile))
                                                 {
-                                                    assitantName += " (" + assistantPerson.PhoneMobile;
+                                                    assistantName += " (" + assistantPerson.PhoneMobile;
                                                 }
                                                 else if (!string.IsNullOrWhiteSpace(assistantPerson.PhoneHome))
                                                 {
-                                                    assitantName += " (" + assistantPerson.PhoneHome;
+                                                    assistantName += " (" + assistantPerson.PhoneHome;
                                                 }
 
                                                 if (!string.IsNullOrWhiteSpace(assistantPerson.Email))
                                                 {
-                                                    assitantName += " " + assistantPerson.Email;
+                                                    assistantName += " " + assistantPerson.Email;
                                                 }
 
-                                                assitantName += ")";
+                                                assistantName += ")";
                                             }
 
-                                            templateDocument.Replace("<NAME_TEXT" + slipPositionCounter.ToString() + ">", assitantName, true, true);
+                                            templateDocument.Replace("<NAME_TEXT" + slipPositionCounter.ToString() + ">", assistantName, true, true);
                                         }
 
                                         var studentName = JWSchedulerDataObject.GetPersonName(person.PersonID, nameFormat) + "  *";

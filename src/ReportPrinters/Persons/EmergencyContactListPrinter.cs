@@ -187,8 +187,8 @@ namespace JW_Scheduler.ReportPrinters.Persons
                             if (family != null)
                             {
                                 familyColumn = family.Name;
-                                var familPublishers = JWSchedulerDataObject.PersonsList.Where(x => (x.FamilyID > 0 && x.FamilyID == person.FamilyID) && x.ID != person.ID).OrderBy(x => x.FamilyHead).ThenBy(x => x.DOB);
-                                foreach (Person familyPerson in familPublishers)
+                                var familyPublishers = JWSchedulerDataObject.PersonsList.Where(x => (x.FamilyID > 0 && x.FamilyID == person.FamilyID) && x.ID != person.ID).OrderBy(x => x.FamilyHead).ThenBy(x => x.DOB);
+                                foreach (Person familyPerson in familyPublishers)
                                 {
                                     familyPhone += familyPerson.FullNameReverseComma + System.Environment.NewLine;
 
@@ -201,7 +201,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                                         familyPhone += Environment.NewLine + familyPerson.Email + " ";
                                     }
 
-                                    if (familyPerson != familPublishers.Last())
+                                    if (familyPerson != familyPublishers.Last())
                                     {
                                         familyPhone += Environment.NewLine;
                                     }

@@ -35,7 +35,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                 personsWithPart = new List<string>();
 
                 JWSchedulerDataObject.WaitingProgressPercent = 0;
-                var percentParAssignment = 100d / JWSchedulerDataObject.PersonsListHere.Count();
+                var percentPerPerson = 100d / JWSchedulerDataObject.PersonsListHere.Count();
 
                 var templateDocument = new Document();
                 templateDocument.LoadFromFile(templateFilePath);
@@ -53,7 +53,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
 
                 foreach (var person in JWSchedulerDataObject.PersonsListHere.OrderBy(x => x.FullNameReverse))
                 {
-                    JWSchedulerDataObject.WaitingProgressPercent += percentParAssignment;
+                    JWSchedulerDataObject.WaitingProgressPercent += percentPerPerson;
 
                     var name = JWSchedulerDataObject.GetPersonName(person.PersonID, nameFormat, "", false);
 

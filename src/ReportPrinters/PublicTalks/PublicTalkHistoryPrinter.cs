@@ -112,11 +112,11 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                 var assignmentList = JWSchedulerDataObject.AssignmentsList.Where(x => x.Type == Enums.AssignmentTypes.LocalPublicTalk && x.LanguageGroupID == LanguageGroup.ID && x.Date.Year >= years.First()).ToList();
 
                 JWSchedulerDataObject.WaitingProgressPercent = 0;
-                var percentParAssignment = 100d / assignmentList.Count();
+                var percentPerAssignment = 100d / assignmentList.Count();
 
                 foreach (var assignment in assignmentList.OrderByDescending(x => x.Date))
                 {
-                    JWSchedulerDataObject.WaitingProgressPercent += percentParAssignment;
+                    JWSchedulerDataObject.WaitingProgressPercent += percentPerAssignment;
 
                     if (assignment.OutlineNumber == 1 && string.IsNullOrWhiteSpace(tableBlock.Rows[assignment.OutlineNumber].Cells[years.FindIndex(a => a == assignment.Date.Year) + 2].Paragraphs[0].Text))
                     {

@@ -51,22 +51,22 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                 bool firstRow = true;
                 int rowCounter = 2;
 
-                IEnumerable<Assignment> assigmentsList = JWSchedulerDataObject.AssignmentsList.Where(
+                IEnumerable<Assignment> assignmentsList = JWSchedulerDataObject.AssignmentsList.Where(
                     x => x.Type == AssignmentTypes.LocalPublicTalk && x.Date.Date >= startMonth.Date.AddDays(-1).Date && x.Date.Date < endMonth.Date.AddMonths(1).Date).ToList();
 
                 if (visitingOnly)
                 {
-                    assigmentsList = assigmentsList.Where(x=> x.PublicSpeakerCongregationID != JWSchedulerDataObject.Congregation.ID).ToList();
+                    assignmentsList = assignmentsList.Where(x=> x.PublicSpeakerCongregationID != JWSchedulerDataObject.Congregation.ID).ToList();
                 }
 
-                if (assigmentsList.Count() == 0)
+                if (assignmentsList.Count() == 0)
                 {
                     return (false, personsWithPart);
                 }
 
                 JWSchedulerDataObject.WaitingProgressPercent = 0;
-                double percent = 100.0 / assigmentsList.Count();
-                foreach (Assignment assignment in assigmentsList.OrderBy(x => x.Date).ToList())
+                double percent = 100.0 / assignmentsList.Count();
+                foreach (Assignment assignment in assignmentsList.OrderBy(x => x.Date).ToList())
                 {
                     JWSchedulerDataObject.WaitingProgressPercent += percent;
                     string outlineName = "";

@@ -132,8 +132,8 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                 Person cobe = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.COBEPersonID);
                 document.Replace("<COBE_TEXT>", cobe != null ? cobe.DisplayName : "", true, true);
 
-                Person secretairy = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.SecretaryPersonID);
-                document.Replace("<SECRETARY_TEXT>", secretairy != null ? secretairy.DisplayName : "", true, true);
+                Person secretary = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == JWSchedulerDataObject.Congregation.SecretaryPersonID);
+                document.Replace("<SECRETARY_TEXT>", secretary != null ? secretary.DisplayName : "", true, true);
 
                 Regex r = new Regex("<.*?>");
 
