@@ -179,13 +179,13 @@ namespace JW_Scheduler.ReportPrinters.Persons
                         {
                             firstTable.AddRow(true);
 
-                            var tb_fsg_p = firstTable.Rows[rowCount].Cells[0].AddParagraph();
-                            tb_fsg_p.Format.HorizontalAlignment = HorizontalAlignment.Left;
-                            tb_fsg_p.Text = personWithAssignment.LastName;
+                            var lastNameParagraph = firstTable.Rows[rowCount].Cells[0].AddParagraph();
+                            lastNameParagraph.Format.HorizontalAlignment = HorizontalAlignment.Left;
+                            lastNameParagraph.Text = personWithAssignment.LastName;
 
-                            var tb_fig_p = firstTable.Rows[rowCount].Cells[1].AddParagraph();
-                            tb_fig_p.Format.HorizontalAlignment = HorizontalAlignment.Left;
-                            tb_fig_p.Text = personWithAssignment.FirstName;
+                            var firstNameParagraph = firstTable.Rows[rowCount].Cells[1].AddParagraph();
+                            firstNameParagraph.Format.HorizontalAlignment = HorizontalAlignment.Left;
+                            firstNameParagraph.Text = personWithAssignment.FirstName;
 
                             var pin = personWithAssignment.AppPIN.ToString();
                             if (pin.Length > 4)
@@ -193,17 +193,17 @@ namespace JW_Scheduler.ReportPrinters.Persons
                             if (!JWSchedulerDataObject.PersonsListApp.Any(x => x.PersonID == personWithAssignment.PersonID))
                                 pin = JWSchedulerDataObject.CongregationLanguageUI.NA;
 
-                            var tb_fgr_p = firstTable.Rows[rowCount].Cells[2].AddParagraph();
-                            tb_fgr_p.Format.HorizontalAlignment = HorizontalAlignment.Left;
-                            tb_fgr_p.Text = pin;
+                            var pinParagraph = firstTable.Rows[rowCount].Cells[2].AddParagraph();
+                            pinParagraph.Format.HorizontalAlignment = HorizontalAlignment.Left;
+                            pinParagraph.Text = pin;
 
-                            var tb_fgr_p2 = firstTable.Rows[rowCount].Cells[3].AddParagraph();
-                            tb_fgr_p2.Format.HorizontalAlignment = HorizontalAlignment.Left;
-                            tb_fgr_p2.Text = delegateName;
+                            var delegateParagraph = firstTable.Rows[rowCount].Cells[3].AddParagraph();
+                            delegateParagraph.Format.HorizontalAlignment = HorizontalAlignment.Left;
+                            delegateParagraph.Text = delegateName;
 
-                            var tb_fgr_p1 = firstTable.Rows[rowCount].Cells[4].AddParagraph();
-                            tb_fgr_p1.Format.HorizontalAlignment = HorizontalAlignment.Left;
-                            tb_fgr_p1.Text = connectedDevices;
+                            var devicesParagraph = firstTable.Rows[rowCount].Cells[4].AddParagraph();
+                            devicesParagraph.Format.HorizontalAlignment = HorizontalAlignment.Left;
+                            devicesParagraph.Text = connectedDevices;
                         }
 
                         rowCount++;

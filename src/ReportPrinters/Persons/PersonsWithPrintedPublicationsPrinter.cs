@@ -131,36 +131,36 @@ namespace JW_Scheduler.ReportPrinters.Persons
                         {
                             firstTable.AddRow(true);
 
-                            var tb_fsg_p = firstTable.Rows[rowCount].Cells[0].AddParagraph();
-                            tb_fsg_p.Format.HorizontalAlignment = HorizontalAlignment.Left;
-                            tb_fsg_p.Text = personsName;
+                            var nameParagraph = firstTable.Rows[rowCount].Cells[0].AddParagraph();
+                            nameParagraph.Format.HorizontalAlignment = HorizontalAlignment.Left;
+                            nameParagraph.Text = personsName;
 
                             if (personWithAssignment.PrintedStudyWatchtower && !personWithAssignment.PrintedStudyWatchtowerLarge)
                             {
-                                var tb_fsgr_p2 = firstTable.Rows[rowCount].Cells[1].AddParagraph();
-                                tb_fsgr_p2.ApplyStyle(tickStyleTop.Name);
-                                tb_fsgr_p2.AppendText('ü'.ToString());
+                                var watchtowerParagraph = firstTable.Rows[rowCount].Cells[1].AddParagraph();
+                                watchtowerParagraph.ApplyStyle(tickStyleTop.Name);
+                                watchtowerParagraph.AppendText('ü'.ToString());
                             }
 
                             if (personWithAssignment.PrintedStudyWatchtowerLarge)
                             {
-                                var tb_fsgr_p = firstTable.Rows[rowCount].Cells[2].AddParagraph();
-                                tb_fsgr_p.ApplyStyle(tickStyleTop.Name);
-                                tb_fsgr_p.AppendText('ü'.ToString());
+                                var watchtowerLargeParagraph = firstTable.Rows[rowCount].Cells[2].AddParagraph();
+                                watchtowerLargeParagraph.ApplyStyle(tickStyleTop.Name);
+                                watchtowerLargeParagraph.AppendText('ü'.ToString());
                             }
 
                             if (personWithAssignment.PrintedMeetingWorkbook && !personWithAssignment.PrintedMeetingWorkbookLarge)
                             {
-                                var tb_fsgr_p1 = firstTable.Rows[rowCount].Cells[3].AddParagraph();
-                                tb_fsgr_p1.ApplyStyle(tickStyleTop.Name);
-                                tb_fsgr_p1.AppendText('ü'.ToString());
+                                var meetingWorkbookParagraph = firstTable.Rows[rowCount].Cells[3].AddParagraph();
+                                meetingWorkbookParagraph.ApplyStyle(tickStyleTop.Name);
+                                meetingWorkbookParagraph.AppendText('ü'.ToString());
                             }
 
                             if (personWithAssignment.PrintedMeetingWorkbookLarge)
                             {
-                                var tb_fsgr_p = firstTable.Rows[rowCount].Cells[4].AddParagraph();
-                                tb_fsgr_p.ApplyStyle(tickStyleTop.Name);
-                                tb_fsgr_p.AppendText('ü'.ToString());
+                                var meetingWorkbookLargeParagraph = firstTable.Rows[rowCount].Cells[4].AddParagraph();
+                                meetingWorkbookLargeParagraph.ApplyStyle(tickStyleTop.Name);
+                                meetingWorkbookLargeParagraph.AppendText('ü'.ToString());
                             }
                         }
 
