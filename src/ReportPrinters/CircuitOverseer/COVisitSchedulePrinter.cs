@@ -69,14 +69,14 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
 							else if ((activity.Type != UI_Objects.Enums.COVisitActivityTypes.Meal) && (activity.Type != UI_Objects.Enums.COVisitActivityTypes.Other))
 								activityText += JWSchedulerDataObject.CongregationLanguageUI.COVisitActivitiesList.ElementAtOrDefault((int)activity.Type);
 						}
-						(circuitOverseerTable.Rows[row].Cells[col] as Spire.Doc.TableCell).Paragraphs[0].Text = activityText;
+						circuitOverseerTable.Rows[row].Cells[col].Paragraphs[0].Text = activityText;
 					} else {
 						var activityText = "\u000B" + activity.Date.ToString(JWSchedulerDataObject.Settings.TimeFormat, JWSchedulerDataObject.CongregationLanguageCultureInfo) + " ";
 						if (activity.Type == UI_Objects.Enums.COVisitActivityTypes.Meeting)
 							activityText += "\u000B" + JWSchedulerDataObject.CongregationLanguageUI.COVisitMeetingTypes.ElementAtOrDefault((int)activity.MeetingType);
 						else if ((activity.Type != UI_Objects.Enums.COVisitActivityTypes.Meal) && (activity.Type != UI_Objects.Enums.COVisitActivityTypes.Other))
 							activityText += JWSchedulerDataObject.CongregationLanguageUI.COVisitActivitiesList.ElementAtOrDefault((int)activity.Type);
-						var paragraph = (circuitOverseerTable.Rows[row].Cells[col] as Spire.Doc.TableCell).AddParagraph();
+						var paragraph = circuitOverseerTable.Rows[row].Cells[col].AddParagraph();
 						paragraph.Format.HorizontalAlignment = Spire.Doc.Documents.HorizontalAlignment.Left;
 						paragraph.AppendText(activityText).CharacterFormat.Bold = true;
 					}
@@ -85,7 +85,7 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
 					currentCategory = activity.TimeCategory;
 					if (!activity.NoArrangements) {
 						if ((activity.LocationID != 0) && (activity.Type != UI_Objects.Enums.COVisitActivityTypes.Shepherding)) {
-							var paragraph = (circuitOverseerTable.Rows[row].Cells[col] as Spire.Doc.TableCell).AddParagraph();
+							var paragraph = circuitOverseerTable.Rows[row].Cells[col].AddParagraph();
 							paragraph.Format.HorizontalAlignment = Spire.Doc.Documents.HorizontalAlignment.Left;
 							paragraph.Text = JWSchedulerDataObject.GetLocationName(activity.LocationID, includeAddresses);
 						}
@@ -95,10 +95,10 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
 								partnersText += JWSchedulerDataObject.GetPersonName(partnerID, nameFormat, "", false) + ", ";
 							partnersText = partnersText.TrimEnd(',', ' ');
 							if (!string.IsNullOrWhiteSpace(partnersText)) {
-								var subtitleParagraph = (circuitOverseerTable.Rows[row].Cells[col] as Spire.Doc.TableCell).AddParagraph();
+								var subtitleParagraph = circuitOverseerTable.Rows[row].Cells[col].AddParagraph();
 								subtitleParagraph.Format.HorizontalAlignment = Spire.Doc.Documents.HorizontalAlignment.Left;
 								subtitleParagraph.AppendText(JWSchedulerDataObject.CongregationLanguageUI.COPartner).CharacterFormat.UnderlineStyle = Spire.Doc.Documents.UnderlineStyle.Single;
-								var textParagraph = (circuitOverseerTable.Rows[row].Cells[col] as Spire.Doc.TableCell).AddParagraph();
+								var textParagraph = circuitOverseerTable.Rows[row].Cells[col].AddParagraph();
 								textParagraph.Format.HorizontalAlignment = Spire.Doc.Documents.HorizontalAlignment.Left;
 								textParagraph.Text = partnersText;
 							}
@@ -107,21 +107,21 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
 								wifePartnersText += JWSchedulerDataObject.GetPersonName(partnerID, nameFormat, "", false) + ", ";
 							wifePartnersText = wifePartnersText.TrimEnd(',', ' ');
 							if (!string.IsNullOrWhiteSpace(wifePartnersText)) {
-								var subtitleParagraph = (circuitOverseerTable.Rows[row].Cells[col] as Spire.Doc.TableCell).AddParagraph();
+								var subtitleParagraph = circuitOverseerTable.Rows[row].Cells[col].AddParagraph();
 								subtitleParagraph.Format.HorizontalAlignment = Spire.Doc.Documents.HorizontalAlignment.Left;
 								subtitleParagraph.AppendText(JWSchedulerDataObject.CongregationLanguageUI.COWifePartner).CharacterFormat.UnderlineStyle = Spire.Doc.Documents.UnderlineStyle.Single;
-								var textParagraph = (circuitOverseerTable.Rows[row].Cells[col] as Spire.Doc.TableCell).AddParagraph();
+								var textParagraph = circuitOverseerTable.Rows[row].Cells[col].AddParagraph();
 								textParagraph.Format.HorizontalAlignment = Spire.Doc.Documents.HorizontalAlignment.Left;
 								textParagraph.Text = wifePartnersText;
 							}
 						} else if ((activity.Type == UI_Objects.Enums.COVisitActivityTypes.Shepherding) && (activity.COPartnersIDs.Count > 0)) {
-							var paragraph = (circuitOverseerTable.Rows[row].Cells[col] as Spire.Doc.TableCell).AddParagraph();
+							var paragraph = circuitOverseerTable.Rows[row].Cells[col].AddParagraph();
 							paragraph.Format.HorizontalAlignment = Spire.Doc.Documents.HorizontalAlignment.Left;
 							paragraph.Text = JWSchedulerDataObject.GetPersonName(activity.COPartnersIDs.FirstOrDefault(), nameFormat, "", false);
 						} else if (activity.Type == UI_Objects.Enums.COVisitActivityTypes.Meal) {
 							var publisher = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == activity.PublisherID);
 							if (publisher != null) {
-								var paragraph = (circuitOverseerTable.Rows[row].Cells[col] as Spire.Doc.TableCell).AddParagraph();
+								var paragraph = circuitOverseerTable.Rows[row].Cells[col].AddParagraph();
 								paragraph.Format.HorizontalAlignment = Spire.Doc.Documents.HorizontalAlignment.Left;
 								string activityArrangementText = publisher.DisplayName;
 								if (includeAddresses)
@@ -129,7 +129,7 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
 								paragraph.AppendText(activityArrangementText);
 							}
 						} else if (activity.Type == UI_Objects.Enums.COVisitActivityTypes.Meeting) {
-							var paragraph = (circuitOverseerTable.Rows[row].Cells[col] as Spire.Doc.TableCell).AddParagraph();
+							var paragraph = circuitOverseerTable.Rows[row].Cells[col].AddParagraph();
 							paragraph.Format.HorizontalAlignment = Spire.Doc.Documents.HorizontalAlignment.Left;
 							if (activity.MeetingType == UI_Objects.Enums.COVisitMeetingTypes.MidweekMeeting) {
 								var mondayDate = Helpers.HelperMethods.GetMondayOfWeek(nextCOVisit.StartDate.Value);
@@ -144,12 +144,12 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
 									+ "\u000B" + JWSchedulerDataObject.CongregationLanguageUI.ServiceTalk + ": " + nextCOVisit.WeekendServiceTalkTheme + " (" + JWSchedulerDataObject.CongregationLanguageUI.ClosingSong + " " + nextCOVisit.WeekendClosingSong.ToString() + ")");
 							}
 						} else if (activity.Type == UI_Objects.Enums.COVisitActivityTypes.Other) {
-							var paragraph = (circuitOverseerTable.Rows[row].Cells[col] as Spire.Doc.TableCell).AddParagraph();
+							var paragraph = circuitOverseerTable.Rows[row].Cells[col].AddParagraph();
 							paragraph.Format.HorizontalAlignment = Spire.Doc.Documents.HorizontalAlignment.Left;
 							paragraph.Text = JWSchedulerDataObject.GetPersonName(activity.PublisherID, nameFormat, "", false);
 						}
 						if ((activity.Type != UI_Objects.Enums.COVisitActivityTypes.Shepherding) && (activity.Notes != "")) {
-							var paragraph = (circuitOverseerTable.Rows[row].Cells[col] as Spire.Doc.TableCell).AddParagraph();
+							var paragraph = circuitOverseerTable.Rows[row].Cells[col].AddParagraph();
 							paragraph.Format.HorizontalAlignment = Spire.Doc.Documents.HorizontalAlignment.Left;
 							paragraph.AppendText(activity.Notes).CharacterFormat.Italic = true;
 						}

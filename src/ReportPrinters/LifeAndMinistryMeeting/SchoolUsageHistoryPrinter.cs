@@ -52,7 +52,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
 
                     if (printingRow == 1)
                     {
-                        (printingTable.Rows[printingRow].Cells[0].Paragraphs[0] as Paragraph).Text = JWSchedulerDataObject.GetPersonName(availablePersons[countPersons].PersonID, nameFormat, "", false);
+                        printingTable.Rows[printingRow].Cells[0].Paragraphs[0].Text = JWSchedulerDataObject.GetPersonName(availablePersons[countPersons].PersonID, nameFormat, "", false);
                     }
                     else
                     {
@@ -104,9 +104,9 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
 
                     if (printingRow == 1)
                     {
-                        (printingTable.Rows[printingRow].Cells[1].Paragraphs[0] as Paragraph).Text = printingParts;
-                        (printingTable.Rows[printingRow].Cells[2].Paragraphs[0] as Paragraph).Text = printingDate;
-                        (printingTable.Rows[printingRow].Cells[3].Paragraphs[0] as Paragraph).Text = printingPartsList.Count().ToString();
+                        printingTable.Rows[printingRow].Cells[1].Paragraphs[0].Text = printingParts;
+                        printingTable.Rows[printingRow].Cells[2].Paragraphs[0].Text = printingDate;
+                        printingTable.Rows[printingRow].Cells[3].Paragraphs[0].Text = printingPartsList.Count().ToString();
                     }
                     else
                     {
@@ -129,7 +129,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
 
                     if (printingRow == 1)
                     {
-                        (printingTable.Rows[printingRow].Cells[0].Paragraphs[0] as Paragraph).Text = JWSchedulerDataObject.GetPersonName(availablePersons[countPersons].PersonID, nameFormat, "", false);
+                        printingTable.Rows[printingRow].Cells[0].Paragraphs[0].Text = JWSchedulerDataObject.GetPersonName(availablePersons[countPersons].PersonID, nameFormat, "", false);
                     }
                     else
                     {
@@ -156,9 +156,9 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
 
                     if (printingRow == 1)
                     {
-                        (printingTable.Rows[printingRow].Cells[1].Paragraphs[0] as Paragraph).Text = printingParts;
-                        (printingTable.Rows[printingRow].Cells[2].Paragraphs[0] as Paragraph).Text = printingDate;
-                        (printingTable.Rows[printingRow].Cells[3].Paragraphs[0] as Paragraph).Text = printingPartsList.Count().ToString();
+                        printingTable.Rows[printingRow].Cells[1].Paragraphs[0].Text = printingParts;
+                        printingTable.Rows[printingRow].Cells[2].Paragraphs[0].Text = printingDate;
+                        printingTable.Rows[printingRow].Cells[3].Paragraphs[0].Text = printingPartsList.Count().ToString();
                     }
                     else
                     {

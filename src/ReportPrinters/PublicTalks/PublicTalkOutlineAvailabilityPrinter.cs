@@ -121,7 +121,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                     }
                     else
                     {
-                        setIndex = Convert.ToInt32(Math.Ceiling((double)(speakerCounts[i] - min) / (double)increment));
+                        setIndex = Convert.ToInt32(Math.Ceiling((double)(speakerCounts[i] - min) / increment));
                     }
 
                     System.Drawing.Color bgColour = System.Drawing.ColorTranslator.FromHtml(hexColors[setIndex]);
