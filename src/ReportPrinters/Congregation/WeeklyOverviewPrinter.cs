@@ -245,19 +245,19 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                         }
 
                         string LP1 = currentCLMSchedule.Living1Theme;
-                        if (currentCLMSchedule.Living1Type == 1)
+                        if (currentCLMSchedule.Living1Type == (int)LivingTypes.LocalNeeds)
                         {
                             LP1 = JWSchedulerDataObject.GetLocalNeedsTitle(currentCLMSchedule, PartTypes.Living1);
                         }
 
                         string LP2 = currentCLMSchedule.Living2Theme;
-                        if (currentCLMSchedule.Living2Type == 1)
+                        if (currentCLMSchedule.Living2Type == (int)LivingTypes.LocalNeeds)
                         {
                             LP2 = JWSchedulerDataObject.GetLocalNeedsTitle(currentCLMSchedule, PartTypes.Living2);
                         }
 
                         string LP3 = currentCLMSchedule.Living3Theme;
-                        if (currentCLMSchedule.Living3Type == 1)
+                        if (currentCLMSchedule.Living3Type == (int)LivingTypes.LocalNeeds)
                         {
                             LP3 = JWSchedulerDataObject.GetLocalNeedsTitle(currentCLMSchedule, PartTypes.Living3);
                         }
@@ -297,12 +297,12 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                             templateDocument.Replace("<LP1>", LP1 + startChar + currentCLMSchedule.Living1Length + " " + congregationLanguageUI.MinutesAbbreviation + endChar, true, true);
                         }
 
-                        if (currentCLMSchedule.Apply4Type == 0)
+                        if (currentCLMSchedule.Apply4Type == (int)ApplyPartTypes.None)
                         {
                             templateDocument.Sections[counter].Tables[tableCount].Rows.RemoveAt(11);
                         }
 
-                        if (currentCLMSchedule.Apply3Type == 0)
+                        if (currentCLMSchedule.Apply3Type == (int)ApplyPartTypes.None)
                         {
                             templateDocument.Sections[counter].Tables[tableCount].Rows.RemoveAt(10);
                         }
@@ -557,7 +557,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                     templateDocument.Replace("<DUTY8>", JWSchedulerDataObject.CongregationSchedule.Duty8Name, true, true);
                     templateDocument.Replace("<DUTY9>", JWSchedulerDataObject.CongregationSchedule.Duty9Name, true, true);
 
-                    if (JWSchedulerDataObject.CongregationSchedule.CleaningAssignBy == 0)
+                    if (JWSchedulerDataObject.CongregationSchedule.CleaningAssignBy == (int)CleaningAssignByOptions.Week)
                     {
                         templateDocument.Replace("<WEEKEND_CLEANING>", congregationLanguageUI.Cleaning, true, true);
                     }
@@ -771,7 +771,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                         }
                     }
 
-                    if (JWSchedulerDataObject.CongregationSchedule.CleaningAssignBy == 0)
+                    if (JWSchedulerDataObject.CongregationSchedule.CleaningAssignBy == (int)CleaningAssignByOptions.Week)
                     {
                         templateDocument.Sections[counter].Tables.RemoveAt(tableCount);
                     }
@@ -1390,7 +1390,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                         }
                     }
 
-                    if (JWSchedulerDataObject.CongregationSchedule.CleaningAssignBy == 0)
+                    if (JWSchedulerDataObject.CongregationSchedule.CleaningAssignBy == (int)CleaningAssignByOptions.Week)
                     {
                         string congregationSchedmidweekCleaningType1u1 = currentlifeAndMinistryMeetingSchedule.CleaningType1U1Name;
                         if (!string.IsNullOrWhiteSpace(currentlifeAndMinistryMeetingSchedule.CleaningType1U2Name))
@@ -1542,7 +1542,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                     Duty upperDutyAss = null;
                     Duty lowerDutyAss = null;
 
-                    if (JWSchedulerDataObject.CongregationSchedule.GardenCareAssignByPeriod == 0)
+                    if (JWSchedulerDataObject.CongregationSchedule.GardenCareAssignByPeriod == (int)GardenCareAssignByPeriods.Week)
                     {
                         upperDuty = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Date.Date == week.Date.Date && x.Type == DutyTypes.GardenCareType1U1);
                         lowerDuty = JWSchedulerDataObject.DutiesList.FirstOrDefault(x => x.Date.Date == week.Date.Date && x.Type == DutyTypes.GardenCareType2U1);

@@ -56,7 +56,7 @@ namespace JW_Scheduler.ReportPrinters.Duties
                 Table table = document.Sections[0].Tables[1] as Table;
 
                 DateTime date = startMonth.Date;
-                if (JWSchedulerDataObject.CongregationSchedule.GardenCareAssignByPeriod == 0)
+                if (JWSchedulerDataObject.CongregationSchedule.GardenCareAssignByPeriod == (int)GardenCareAssignByPeriods.Week)
                 {
                     date = HelperMethods.GetNextWeekday(startMonth.Date, DayOfWeek.Monday);
                 }
@@ -67,7 +67,7 @@ namespace JW_Scheduler.ReportPrinters.Duties
                 {
                     JWSchedulerDataObject.WaitingProgressPercent += j;
 
-                    if (JWSchedulerDataObject.CongregationSchedule.GardenCareAssignByPeriod == 1)
+                    if (JWSchedulerDataObject.CongregationSchedule.GardenCareAssignByPeriod == (int)GardenCareAssignByPeriods.Month)
                     {
                         strDate = date.ToString("MMMM yyyy", JWSchedulerDataObject.CongregationLanguageCultureInfo);
                     }
@@ -200,7 +200,7 @@ namespace JW_Scheduler.ReportPrinters.Duties
 
                     tableRow++;
 
-                    if (JWSchedulerDataObject.CongregationSchedule.GardenCareAssignByPeriod == 1)
+                    if (JWSchedulerDataObject.CongregationSchedule.GardenCareAssignByPeriod == (int)GardenCareAssignByPeriods.Month)
                     {
                         date = date.AddMonths(1);
                     }

@@ -199,12 +199,12 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                             Spire.Doc.Table tableCLMScheduleOutlines = templateDocument.Sections[pageCounter].Tables[1] as Spire.Doc.Table;
 
                             string Living1Title = clmSchedule.Living1Theme;
-                            if (clmSchedule.Living1Type == 1)
+                            if (clmSchedule.Living1Type == (int)UI_Objects.Enums.LivingTypes.LocalNeeds)
                                 Living1Title = JWSchedulerDataObject.GetLocalNeedsTitle(clmSchedule, UI_Objects.Enums.PartTypes.Living1);
                             templateDocument.Replace("<LP1_THEME>", Living1Title + " (" + clmSchedule.Living1Length.ToString() + " " + programUI.Minutes + ")", true, true);
 
                             string Living3Title = clmSchedule.Living3Theme;
-                            if (clmSchedule.Living3Type == 1)
+                            if (clmSchedule.Living3Type == (int)UI_Objects.Enums.LivingTypes.LocalNeeds)
                                 Living3Title = JWSchedulerDataObject.GetLocalNeedsTitle(clmSchedule, UI_Objects.Enums.PartTypes.Living3);
                             if (!string.IsNullOrWhiteSpace(Living3Title))
                                 templateDocument.Replace("<LP3_THEME>", Living3Title + " (" + clmSchedule.Living3Length.ToString() + " " + programUI.Minutes + ")", true, true);
@@ -217,7 +217,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                             }
 
                             string Living2Title = clmSchedule.Living2Theme;
-                            if (clmSchedule.Living2Type == 1)
+                            if (clmSchedule.Living2Type == (int)UI_Objects.Enums.LivingTypes.LocalNeeds)
                                 Living2Title = JWSchedulerDataObject.GetLocalNeedsTitle(clmSchedule, UI_Objects.Enums.PartTypes.Living2);
                             if (!string.IsNullOrWhiteSpace(Living2Title))
                                 templateDocument.Replace("<LP2_THEME>", Living2Title + " (" + clmSchedule.Living2Length.ToString() + " " + programUI.Minutes + ")", true, true);
@@ -417,9 +417,9 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                     nextWeekLine += programUI.BibleReadingShort + ": " + BRName + " | ";
                                     nextWeekLine += JWSchedulerDataObject.GetCLMPartTitle(clmSchedule2.Date, UI_Objects.Enums.PartTypes.Apply1, LanguageGroup.ID) + ": " + fullAP1 + " | ";
                                     nextWeekLine += JWSchedulerDataObject.GetCLMPartTitle(clmSchedule2.Date, UI_Objects.Enums.PartTypes.Apply2, LanguageGroup.ID) + ": " + fullAP2 + " | ";
-                                    if (clmSchedule2.Apply3Type != 0)
+                                    if (clmSchedule2.Apply3Type != (int)UI_Objects.Enums.ApplyPartTypes.None)
                                         nextWeekLine += JWSchedulerDataObject.GetCLMPartTitle(clmSchedule2.Date, UI_Objects.Enums.PartTypes.Apply3, LanguageGroup.ID) + ": " + fullAP3 + " | ";
-                                    if (clmSchedule2.Apply4Type != 0)
+                                    if (clmSchedule2.Apply4Type != (int)UI_Objects.Enums.ApplyPartTypes.None)
                                         nextWeekLine += JWSchedulerDataObject.GetCLMPartTitle(clmSchedule2.Date, UI_Objects.Enums.PartTypes.Apply4, LanguageGroup.ID) + ": " + fullAP4 + " | ";
 
                                     nextWeekLine = " " + nextWeekLine.TrimEnd('|', ' ');

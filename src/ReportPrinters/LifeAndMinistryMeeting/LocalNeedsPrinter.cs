@@ -48,7 +48,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                 {
                     DateTime date = HelperMethods.MondayDateToCongregationMidweekMeetingDateTime(clmSchedule.Date, JWSchedulerDataObject);
 
-                    if (clmSchedule.Living1Type == 1)
+                    if (clmSchedule.Living1Type == (int)LivingTypes.LocalNeeds)
                     {
                         int personID = JWSchedulerDataObject.GetLocalNeedsPersonIDFromCLMSchedule(clmSchedule, PartTypes.Living1);
 
@@ -76,7 +76,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                         tr++;
                     }
 
-                    if (clmSchedule.Living2Type == 1)
+                    if (clmSchedule.Living2Type == (int)LivingTypes.LocalNeeds)
                     {
                         int personID = JWSchedulerDataObject.GetLocalNeedsPersonIDFromCLMSchedule(clmSchedule, PartTypes.Living2);
 
@@ -104,7 +104,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                         tr++;
                     }
 
-                    if (clmSchedule.Living3Type == 1)
+                    if (clmSchedule.Living3Type == (int)LivingTypes.LocalNeeds)
                     {
                         int personID = JWSchedulerDataObject.GetLocalNeedsPersonIDFromCLMSchedule(clmSchedule, PartTypes.Living3);
 

@@ -82,8 +82,8 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                     templateSection = templateDocument.Sections[count];
                                 }
 
-                                if (cLMScheduleThisWeek.Apply4Type == 0) templateSection.Tables.RemoveAt(5);
-                                if (cLMScheduleThisWeek.Apply3Type == 0) templateSection.Tables.RemoveAt(4);
+                                if (cLMScheduleThisWeek.Apply4Type == (int)ApplyPartTypes.None) templateSection.Tables.RemoveAt(5);
+                                if (cLMScheduleThisWeek.Apply3Type == (int)ApplyPartTypes.None) templateSection.Tables.RemoveAt(4);
 
                                 templateDocument.Replace("<REPORT_NAME>", currentUI.SchoolWorksheets, true, true);
                                 if (LanguageGroup.ID > 0)

@@ -130,7 +130,7 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
 
 					foreach (var address in JWSchedulerDataObject.TerritoryAddressesList.Where(x => x.TerritoryID == territory.ID).OrderBy(x => x.Suburb).ThenBy(x => x.Street).ThenBy(x => HelperMethods.GetNumbersFromString(x.Number)).ToList())
 					{
-						if (address.AddressType == 1)
+						if (address.AddressType == (int)TerritoryAddressTypes.Apartment)
 						{
 							var apartments = JWSchedulerDataObject.TerritoryAddressApartments.Where(x => x.TerritoryAddressID == address.ID).OrderBy(x => HelperMethods.GetNumbersFromString(x.Number));
 

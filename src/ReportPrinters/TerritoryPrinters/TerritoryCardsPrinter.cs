@@ -130,7 +130,7 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
                         {
                             string status = "";
 
-                            if (address.AddressType == 1)
+                            if (address.AddressType == (int)TerritoryAddressTypes.Apartment)
                             {
                                 foreach (TerritoryAddressApartment apartment in JWSchedulerDataObject.TerritoryAddressApartments.Where(x => x.TerritoryAddressID == address.ID && (selectedAddressStatusType == 0 || (selectedAddressStatusType - 1) == x.Status)).OrderBy(x => HelperMethods.GetNumbersFromString(x.Number)))
                                 {
