@@ -170,8 +170,7 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                 }
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    System.Drawing.Image image = templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile);
-                    image.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                    templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                 }
 
                 templateDocument.Close();

@@ -166,8 +166,7 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
 				} else if (fileFormat == UI_Objects.Enums.ReportFileFormats.XPS) {
 					templateDocument.SaveToFile(outputFile, Spire.Doc.FileFormat.XPS);
 				} else if (fileFormat == UI_Objects.Enums.ReportFileFormats.Image) {
-					var image = templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Bitmap);
-					image.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+					templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Bitmap).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
 				}
 				templateDocument.Close();
 				return true;
@@ -334,8 +333,7 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
 				} else if (fileFormat == UI_Objects.Enums.ReportFileFormats.XPS) {
 					templateDocument.SaveToFile(outputFile, Spire.Doc.FileFormat.XPS);
 				} else if (fileFormat == UI_Objects.Enums.ReportFileFormats.Image) {
-					var image = templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Bitmap);
-					image.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+					templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Bitmap).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
 				}
 				templateDocument.Close();
 				return true;

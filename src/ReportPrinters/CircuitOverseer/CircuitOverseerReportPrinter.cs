@@ -518,8 +518,7 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                 }
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    var imageStream = document.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile);
-                    imageStream.Save($@"{outputFile}", ImageFormat.Png);
+                    document.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile).Save($@"{outputFile}", ImageFormat.Png);
                 }
 
                 document.Close();

@@ -302,8 +302,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                     else if (fileFormat == ReportFileFormats.Image)
                     {
                         // Save the file as .png
-                        var image = document.SaveToImages(0, ImageType.Metafile);
-                        image.Save(outputFile, ImageFormat.Png);                       
+                        document.SaveToImages(0, ImageType.Metafile).Save(outputFile, ImageFormat.Png);                       
                     }
 
                     document.Close();

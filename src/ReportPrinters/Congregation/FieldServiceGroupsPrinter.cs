@@ -406,9 +406,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 }
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    System.Drawing.Image pageImage;
-                    pageImage = HelperMethods.CombinePageImages(doc.SaveToImages(ImageType.Metafile));
-                    pageImage.Save(outputFile, ImageFormat.Png);
+                    HelperMethods.CombinePageImages(doc.SaveToImages(ImageType.Metafile)).Save(outputFile, ImageFormat.Png);
                 }
 
                 doc.Close();

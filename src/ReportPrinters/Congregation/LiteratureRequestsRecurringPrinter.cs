@@ -138,8 +138,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 else if (fileFormat == ReportFileFormats.XPS) document.SaveToFile(outputFile, FileFormat.XPS);
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    var images = document.SaveToImages(0, ImageType.Bitmap);
-                    images.Save(outputFile, ImageFormat.Png);
+                    document.SaveToImages(0, ImageType.Bitmap).Save(outputFile, ImageFormat.Png);
                 }
 
                 // Close the document

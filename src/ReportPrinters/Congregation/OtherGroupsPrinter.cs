@@ -86,8 +86,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 }
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    System.Drawing.Image image = document.SaveToImages(0, ImageType.Bitmap);
-                    image.Save(outputFile, ImageFormat.Png);
+                    document.SaveToImages(0, ImageType.Bitmap).Save(outputFile, ImageFormat.Png);
                 }
                 document.Close();
                 return true;

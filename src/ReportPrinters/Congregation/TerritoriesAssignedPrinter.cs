@@ -171,8 +171,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                                 }
                                 else if (fileFormat == ReportFileFormats.Image)
                                 {
-                                    System.Drawing.Image img = mainDocument.SaveToImages(0, ImageType.Bitmap);
-                                    img.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                                    mainDocument.SaveToImages(0, ImageType.Bitmap).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                                 }
                             }
                             mainDocument.Close();
@@ -196,8 +195,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        System.Drawing.Image img = HelperMethods.CombinePageImages(mainDocument.SaveToImages(ImageType.Bitmap));
-                        img.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                        HelperMethods.CombinePageImages(mainDocument.SaveToImages(ImageType.Bitmap)).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                     }
                     mainDocument.Close();
                 }

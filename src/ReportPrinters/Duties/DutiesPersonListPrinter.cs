@@ -254,8 +254,7 @@ namespace JW_Scheduler.ReportPrinters.Duties
                 }
                 else if (fileFormat == Enums.ReportFileFormats.Image)
                 {
-                    Image img = document.SaveToImages(0, Spire.Doc.Documents.ImageType.Bitmap);
-                    img.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                    document.SaveToImages(0, Spire.Doc.Documents.ImageType.Bitmap).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                 }
 
                 document.Close();

@@ -433,8 +433,7 @@ internal class DutiesSchedulePrinter
                 spireDocument.SaveToFile(outputFile, FileFormat.XPS);
             else if (fileFormat == ReportFileFormats.Image)
             {
-                Image documentImage = spireDocument.SaveToImages(0, ImageType.Bitmap);
-                documentImage.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                spireDocument.SaveToImages(0, ImageType.Bitmap).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
             }
             spireDocument.Close();
 

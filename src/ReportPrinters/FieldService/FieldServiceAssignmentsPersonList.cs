@@ -108,8 +108,7 @@ namespace JW_Scheduler.ReportPrinters.FieldService
                 }
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    var image = doc.SaveToImages(0, ImageType.Bitmap);
-                    image.Save(outputFile, ImageFormat.Png);
+                    doc.SaveToImages(0, ImageType.Bitmap).Save(outputFile, ImageFormat.Png);
                 }
 
                 doc.Close();

@@ -114,8 +114,7 @@ namespace JW_Scheduler.ReportPrinters.FieldService
                 else if (fileFormat == ReportFileFormats.XPS) { templateDocument.SaveToFile(outputFile, FileFormat.XPS); }
                 else if (fileFormat == ReportFileFormats.Image) 
                 {
-                    var images = HelperMethods.CombinePageImages(templateDocument.SaveToImages(ImageType.Metafile));
-                    images.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                    HelperMethods.CombinePageImages(templateDocument.SaveToImages(ImageType.Metafile)).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                 }
 
                 return (true, personsWithPart);
@@ -375,8 +374,7 @@ namespace JW_Scheduler.ReportPrinters.FieldService
                 else if (fileFormat == ReportFileFormats.XPS) { templateDocument.SaveToFile(outputFile, FileFormat.XPS); }
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    var images = templateDocument.SaveToImages(0, ImageType.Metafile);
-                    images.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                    templateDocument.SaveToImages(0, ImageType.Metafile).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                 }
                 return (true, personsWithPart);
             }

@@ -89,8 +89,7 @@ namespace JW_Scheduler.ReportPrinters.FieldService
                 else if (fileFormat == ReportFileFormats.XPS) { templateDocument.SaveToFile(outputFile, FileFormat.XPS); }
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    var images = templateDocument.SaveToImages(0, ImageType.Metafile);
-                    images.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                    templateDocument.SaveToImages(0, ImageType.Metafile).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                 }
                 templateDocument.Close();
 

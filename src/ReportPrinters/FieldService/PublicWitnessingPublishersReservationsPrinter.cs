@@ -163,8 +163,7 @@ namespace JW_Scheduler.ReportPrinters.FieldService
                 else if (fileFormat == ReportFileFormats.Image)
                 {
                     // Saving to an image file
-                    var imgData = templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile);
-                    imgData.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                    templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                 }
 
                 return true;

@@ -370,8 +370,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                 }
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    System.Drawing.Image bmp = HelperMethods.CombinePageImages(document.SaveToImages(ImageType.Bitmap));
-                    bmp.Save(outputFile, ImageFormat.Png);
+                    HelperMethods.CombinePageImages(document.SaveToImages(ImageType.Bitmap)).Save(outputFile, ImageFormat.Png);
                 }
                 document.Close();
                 return true;

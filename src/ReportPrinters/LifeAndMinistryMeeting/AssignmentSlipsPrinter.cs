@@ -209,8 +209,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                             }
                                             else if (fileFormat == ReportFileFormats.Image)
                                             {
-                                                var image = templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Bitmap);
-                                                image.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                                                templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Bitmap).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                                             }
 
                                             templateDocument.Close();
@@ -488,8 +487,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                             }
                                             else if (fileFormat == ReportFileFormats.Image)
                                             {
-                                                var image = templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Bitmap);
-                                                image.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                                                templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Bitmap).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                                             }
 
                                             templateDocument.Close();
@@ -527,8 +525,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        var image = HelperMethods.CombinePageImages(templateDocument.SaveToImages(Spire.Doc.Documents.ImageType.Bitmap));
-                        image.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                        HelperMethods.CombinePageImages(templateDocument.SaveToImages(Spire.Doc.Documents.ImageType.Bitmap)).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                     }
                 }
 

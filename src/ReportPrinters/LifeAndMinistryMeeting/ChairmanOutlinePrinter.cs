@@ -463,8 +463,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                 else if (fileFormat == UI_Objects.Enums.ReportFileFormats.Image)
                                 {
                                     // Save only the first page as PNG
-                                    var images = templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile);
-                                    images.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                                    templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                                 }
                             }
 
@@ -507,8 +506,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                     else if (fileFormat == UI_Objects.Enums.ReportFileFormats.Image)
                     {
                         // Save only the first page as PNG
-                        var images = templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile);
-                        images.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                        templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                     }
                     templateDocument.Close();
                 }

@@ -1080,8 +1080,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                 else if (fileFormat == ReportFileFormats.Image)
                 {
 
-                    var images = HelperMethods.CombinePageImages(templateDocument.SaveToImages(ImageType.Metafile));
-                    images.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                    HelperMethods.CombinePageImages(templateDocument.SaveToImages(ImageType.Metafile)).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                 }
                 templateDocument.Close();
 

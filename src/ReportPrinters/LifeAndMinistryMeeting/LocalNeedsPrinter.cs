@@ -184,8 +184,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                 }
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    var images = document.SaveToImages(0, ImageType.Bitmap);
-                    images.Save(outputFile, ImageFormat.Png);
+                    document.SaveToImages(0, ImageType.Bitmap).Save(outputFile, ImageFormat.Png);
                 }
 
                 document.Close();

@@ -270,8 +270,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                         }
                                         else if (fileFormat == ReportFileFormats.Image)
                                         {
-                                            var images = templateDocument.SaveToImages(0, ImageType.Metafile);
-                                            images.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                                            templateDocument.SaveToImages(0, ImageType.Metafile).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                                         }
                                     }
                                     templateDocument.Close();
@@ -315,8 +314,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        var images = HelperMethods.CombinePageImages(templateDocument.SaveToImages(ImageType.Metafile));
-                        images.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                        HelperMethods.CombinePageImages(templateDocument.SaveToImages(ImageType.Metafile)).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                     }
                     templateDocument.Close();
                 }

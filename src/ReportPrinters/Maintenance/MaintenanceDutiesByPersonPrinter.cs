@@ -134,8 +134,7 @@ namespace JW_Scheduler.ReportPrinters.Maintenance
                             }
                             else if (fileFormat == ReportFileFormats.Image)
                             {
-                                Image image = document.SaveToImages(0, Spire.Doc.Documents.ImageType.Bitmap);
-                                image.Save(outputFile, ImageFormat.Png);
+                                document.SaveToImages(0, Spire.Doc.Documents.ImageType.Bitmap).Save(outputFile, ImageFormat.Png);
                             }
 
                             document.Close();
@@ -215,8 +214,7 @@ namespace JW_Scheduler.ReportPrinters.Maintenance
                                 }
                                 else if (fileFormat == ReportFileFormats.Image)
                                 {
-                                    Image image = document.SaveToImages(0, ImageType.Bitmap);
-                                    image.Save(outputFile, ImageFormat.Png);
+                                    document.SaveToImages(0, ImageType.Bitmap).Save(outputFile, ImageFormat.Png);
                                 }
                             }
 
@@ -303,8 +301,7 @@ namespace JW_Scheduler.ReportPrinters.Maintenance
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        Image image = HelperMethods.CombinePageImages(document.SaveToImages(ImageType.Bitmap));
-                        image.Save(outputFile, ImageFormat.Png);
+                        HelperMethods.CombinePageImages(document.SaveToImages(ImageType.Bitmap)).Save(outputFile, ImageFormat.Png);
                     }
 
                     document.Close();

@@ -230,8 +230,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                             }
                             else if (fileFormat == ReportFileFormats.Image)
                             {
-                                System.Drawing.Image img = document.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile);
-                                img.Save(outputFile, ImageFormat.Png);
+                                document.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile).Save(outputFile, ImageFormat.Png);
                             }
                         }
                         document.Close();
@@ -255,8 +254,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        System.Drawing.Image img = HelperMethods.CombinePageImages(document.SaveToImages(Spire.Doc.Documents.ImageType.Metafile));
-                        img.Save(outputFile, ImageFormat.Png);
+                        HelperMethods.CombinePageImages(document.SaveToImages(Spire.Doc.Documents.ImageType.Metafile)).Save(outputFile, ImageFormat.Png);
                     }
                     document.Close();
                 }

@@ -397,8 +397,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                 }
                 else if (fileFormat == JW_Scheduler.UI_Objects.Enums.ReportFileFormats.Image)
                 {
-                    System.Drawing.Image image = JW_Scheduler.Helpers.HelperMethods.CombinePageImages(document.SaveToImages(Spire.Doc.Documents.ImageType.Bitmap));
-                    image.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                    JW_Scheduler.Helpers.HelperMethods.CombinePageImages(document.SaveToImages(Spire.Doc.Documents.ImageType.Bitmap)).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                 }
                 document.Close();
 

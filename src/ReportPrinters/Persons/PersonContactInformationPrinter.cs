@@ -286,8 +286,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                                 }
                                 else if(fileFormat == ReportFileFormats.Image)
                                 {
-                                    var doc = printDoc.SaveToImages(0, ImageType.Bitmap);
-                                    doc.Save(outputFile, ImageFormat.Png);
+                                    printDoc.SaveToImages(0, ImageType.Bitmap).Save(outputFile, ImageFormat.Png);
                                 }
                             }
 
@@ -314,8 +313,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        var doc = HelperMethods.CombinePageImages(printDoc.SaveToImages(ImageType.Bitmap));
-                        doc.Save(outputFile, ImageFormat.Png);
+                        HelperMethods.CombinePageImages(printDoc.SaveToImages(ImageType.Bitmap)).Save(outputFile, ImageFormat.Png);
                     }
 
                     printDoc.Close();

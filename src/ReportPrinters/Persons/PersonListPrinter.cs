@@ -103,8 +103,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                 }
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    var doc = printDoc.SaveToImages(0, ImageType.Bitmap);
-                    doc.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                    printDoc.SaveToImages(0, ImageType.Bitmap).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                 }
 
                 printDoc.Close();

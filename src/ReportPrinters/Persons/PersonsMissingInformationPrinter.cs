@@ -118,8 +118,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                         templateDocument.SaveToFile(outputFile, Spire.Doc.FileFormat.XPS);
                         break;
                     case Enums.ReportFileFormats.Image:
-                        var images = templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile);
-                        images.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                        templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                         break;
                 }
 

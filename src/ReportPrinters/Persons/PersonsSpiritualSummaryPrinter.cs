@@ -247,8 +247,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                                 }
                                 else if (fileFormat == ReportFileFormats.Image)
                                 {
-                                    Image image = doc.SaveToImages(0, ImageType.Metafile);
-                                    image.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                                    doc.SaveToImages(0, ImageType.Metafile).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                                 }
                             }
 
@@ -275,8 +274,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        Image image = HelperMethods.CombinePageImages(doc.SaveToImages(ImageType.Metafile));
-                        image.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                        HelperMethods.CombinePageImages(doc.SaveToImages(ImageType.Metafile)).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                     }
 
                     doc.Close();

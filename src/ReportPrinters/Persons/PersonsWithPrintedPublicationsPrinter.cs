@@ -185,8 +185,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                 }
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    System.Drawing.Image img = HelperMethods.CombinePageImages(document.SaveToImages(Spire.Doc.Documents.ImageType.Metafile));
-                    img.Save(outputFile, ImageFormat.Png);
+                    HelperMethods.CombinePageImages(document.SaveToImages(Spire.Doc.Documents.ImageType.Metafile)).Save(outputFile, ImageFormat.Png);
                 }
 
                 document.Close();

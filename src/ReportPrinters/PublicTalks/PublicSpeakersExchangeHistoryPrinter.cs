@@ -91,8 +91,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks {
                 } else if (fileFormat == ReportFileFormats.XPS) {
                     doc.SaveToFile(outputFile, FileFormat.XPS);
                 } else if (fileFormat == ReportFileFormats.Image) {
-                    System.Drawing.Image image = doc.SaveToImages(0, ImageType.Metafile);
-                    image.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                    doc.SaveToImages(0, ImageType.Metafile).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                 }
                 doc.Close();
                 return (true, congsToEmail);

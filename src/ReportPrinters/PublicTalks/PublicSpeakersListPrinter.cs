@@ -162,7 +162,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                 if (fileFormat == ReportFileFormats.Word) { doc.SaveToFile(outputFile, FileFormat.Docx); }
                 else if (fileFormat == ReportFileFormats.PDF) { doc.SaveToFile(outputFile, FileFormat.PDF); }
                 else if (fileFormat == ReportFileFormats.XPS) { doc.SaveToFile(outputFile, FileFormat.XPS); }
-                else if (fileFormat == ReportFileFormats.Image) { System.Drawing.Image image = HelperMethods.CombinePageImages(doc.SaveToImages(Spire.Doc.Documents.ImageType.Bitmap)); image.Save(outputFile, ImageFormat.Png); }
+                else if (fileFormat == ReportFileFormats.Image) { HelperMethods.CombinePageImages(doc.SaveToImages(Spire.Doc.Documents.ImageType.Bitmap)).Save(outputFile, ImageFormat.Png); }
                 doc.Close();
 
                 #endregion

@@ -97,8 +97,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks {
                         } else if (fileFormat == ReportFileFormats.XPS) {
                             doc.SaveToFile(outputFile, FileFormat.XPS);
                         } else if (fileFormat == ReportFileFormats.Image) {
-                            System.Drawing.Image image = doc.SaveToImages(0, ImageType.Metafile);
-                            image.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                            doc.SaveToImages(0, ImageType.Metafile).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                         }
                         doc.Close();
                     }
@@ -112,8 +111,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks {
                     } else if (fileFormat == ReportFileFormats.XPS) {
                         doc.SaveToFile(outputFile, FileFormat.XPS);
                     } else if (fileFormat == ReportFileFormats.Image) {
-                        System.Drawing.Image image = HelperMethods.CombinePageImages(doc.SaveToImages(ImageType.Metafile));
-                        image.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                        HelperMethods.CombinePageImages(doc.SaveToImages(ImageType.Metafile)).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                     }
                     doc.Close();
                 }

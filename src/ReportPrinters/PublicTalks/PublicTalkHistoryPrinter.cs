@@ -143,8 +143,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                         break;
 
                     case Enums.ReportFileFormats.Image:
-                        var images = templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile);
-                        images.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                        templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                         break;
                 }
 

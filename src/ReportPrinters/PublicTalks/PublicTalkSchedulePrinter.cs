@@ -408,8 +408,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                 }
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    var imageStreams = printDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Bitmap);
-                    imageStreams.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                    printDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Bitmap).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                 }
 
                 printDocument.Close();
@@ -756,8 +755,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                 }
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    var imageStreams = printDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Bitmap);
-                    imageStreams.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                    printDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Bitmap).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                 }
 
                 printDocument.Close();

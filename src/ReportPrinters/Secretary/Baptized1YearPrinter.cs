@@ -115,8 +115,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                 }
                 else if (fileFormat == UI_Objects.Enums.ReportFileFormats.Image)
                 {
-                    var images = document.SaveToImages(0, ImageType.Bitmap);
-                    images.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                    document.SaveToImages(0, ImageType.Bitmap).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                 }
 
                 document.Close();

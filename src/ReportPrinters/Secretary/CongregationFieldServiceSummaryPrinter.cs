@@ -350,8 +350,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
         }
         else if (fileFormat == ReportFileFormats.Image)
         {
-          var imgs = WordDoc.SaveToImages(0, ImageType.Bitmap);
-          imgs.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+          WordDoc.SaveToImages(0, ImageType.Bitmap).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
         }
 
         WordDoc.Close();

@@ -154,8 +154,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                             }
                             else if (fileFormat == ReportFileFormats.Image)
                             {
-                                var imageStream = document.SaveToImages(0, ImageType.Bitmap);
-                                imageStream.Save(outputFile, ImageFormat.Png);
+                                document.SaveToImages(0, ImageType.Bitmap).Save(outputFile, ImageFormat.Png);
                             }
                         }
 
@@ -181,8 +180,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        var imageStream = HelperMethods.CombinePageImages(document.SaveToImages(ImageType.Bitmap));
-                        imageStream.Save(outputFile, ImageFormat.Png);
+                        HelperMethods.CombinePageImages(document.SaveToImages(ImageType.Bitmap)).Save(outputFile, ImageFormat.Png);
                     }
 
                     document.Close();

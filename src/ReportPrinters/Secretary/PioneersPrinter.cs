@@ -245,8 +245,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                 }
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    System.Drawing.Image image = document.SaveToImages(0, ImageType.Bitmap);
-                    image.Save(outputFile, ImageFormat.Png);
+                    document.SaveToImages(0, ImageType.Bitmap).Save(outputFile, ImageFormat.Png);
                 }
                 document.Close();
                 return true;

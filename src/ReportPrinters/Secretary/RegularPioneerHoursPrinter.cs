@@ -166,8 +166,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                 }
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    Image image = document.SaveToImages(0, ImageType.Metafile);
-                    image.Save(outputFile, ImageFormat.Png);
+                    document.SaveToImages(0, ImageType.Metafile).Save(outputFile, ImageFormat.Png);
                 }
 
                 document.Close();

@@ -147,8 +147,7 @@ namespace JW_Scheduler.ReportPrinters.Secretary
                     document.SaveToFile(outputFile, Spire.Doc.FileFormat.XPS);
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    Image image = document.SaveToImages(0, ImageType.Metafile);
-                    image.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                    document.SaveToImages(0, ImageType.Metafile).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                 }
 
 

@@ -232,8 +232,7 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
                                 }
                                 else if (fileFormat == ReportFileFormats.Image)
                                 {
-                                    Image image = templateDocument.SaveToImages(0, ImageType.Bitmap);
-                                    image.Save(outputFile, ImageFormat.Png); 
+                                    templateDocument.SaveToImages(0, ImageType.Bitmap).Save(outputFile, ImageFormat.Png); 
                                 }
                             }
                         }
@@ -258,8 +257,7 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
                     }
                     else if (fileFormat == ReportFileFormats.Image)
                     {
-                        Image image = HelperMethods.CombinePageImages(templateDocument.SaveToImages(ImageType.Bitmap));
-                        image.Save(outputFile, ImageFormat.Png);
+                        HelperMethods.CombinePageImages(templateDocument.SaveToImages(ImageType.Bitmap)).Save(outputFile, ImageFormat.Png);
                     }
                     templateDocument.Close();
                 }
