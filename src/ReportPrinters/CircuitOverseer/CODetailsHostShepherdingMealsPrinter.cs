@@ -153,8 +153,7 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                 }
 
                 //Removing unused bookmarks
-                Regex pattern = new Regex("<.*?>");
-                templateDocument.Replace(pattern, "");
+                templateDocument.Replace(new Regex("<.*?>"), "");
 
                 if (fileFormat == ReportFileFormats.Word)
                 {

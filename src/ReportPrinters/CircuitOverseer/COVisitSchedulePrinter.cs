@@ -157,8 +157,7 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
 					}
 				}
 
-				var regex = new System.Text.RegularExpressions.Regex("<.*?>");
-				templateDocument.Replace(regex, "");
+				templateDocument.Replace(new System.Text.RegularExpressions.Regex("<.*?>"), "");
 				if (fileFormat == UI_Objects.Enums.ReportFileFormats.Word) {
 					templateDocument.SaveToFile(outputFile, Spire.Doc.FileFormat.Docx);
 				} else if (fileFormat == UI_Objects.Enums.ReportFileFormats.PDF) {
@@ -324,8 +323,7 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
 					}
 				}
 
-				var regex = new System.Text.RegularExpressions.Regex("<.*?>");
-				templateDocument.Replace(regex, "");
+				templateDocument.Replace(new System.Text.RegularExpressions.Regex("<.*?>"), "");
 				if (fileFormat == UI_Objects.Enums.ReportFileFormats.Word) {
 					templateDocument.SaveToFile(outputFile, Spire.Doc.FileFormat.Docx);
 				} else if (fileFormat == UI_Objects.Enums.ReportFileFormats.PDF) {

@@ -280,8 +280,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                     #endregion
 
                     //Final check to remove unused placeholders.
-                    Regex regex = new Regex($"<.*?>");
-                    document.Replace(regex, "");
+                    document.Replace(new Regex($"<.*?>"), "");
 
                     //Save the file
                     if (fileFormat == ReportFileFormats.Word)

@@ -129,8 +129,7 @@ namespace JW_Scheduler.ReportPrinters.Congregation
                 document.Replace("<PRINTED_DATE>", JWSchedulerDataObject.CongregationLanguageUI.Printed + " " + DateTime.Now.ToString(JWSchedulerDataObject.Settings.DateFormat), true, true);
 
                 // Remove empty template texts
-                Regex re = new Regex("<.*?>");
-                document.Replace(re, "");
+                document.Replace(new Regex("<.*?>"), "");
 
                 // Save the output file
                 if (fileFormat == ReportFileFormats.Word) document.SaveToFile(outputFile, FileFormat.Docx);

@@ -105,8 +105,7 @@ namespace JW_Scheduler.ReportPrinters.FieldService
                         ProcessDay(table2, JWSchedulerDataObject.FieldServiceMeetingsList.Where(x => x.Date.Date == week.Date.Date.AddDays(5)).ToList(), includeTerritories, includeAddresses, simplifyGroupArrangements, hideGroupArrangements, isLandscape, nameFormat);
                         ProcessDay(table2, JWSchedulerDataObject.FieldServiceMeetingsList.Where(x => x.Date.Date == week.Date.Date.AddDays(6)).ToList(), includeTerritories, includeAddresses, simplifyGroupArrangements, hideGroupArrangements, isLandscape, nameFormat);
                     }
-                    Regex regex = new Regex("<.*?>");
-                    templateDocument.Replace(regex, "");
+                    templateDocument.Replace(new Regex("<.*?>"), "");
                 }
 
                 if (fileFormat == ReportFileFormats.Word) { templateDocument.SaveToFile(outputFile, FileFormat.Docx); }
@@ -366,8 +365,7 @@ namespace JW_Scheduler.ReportPrinters.FieldService
                 }
 
                 // Removes the remaining placeholders
-                Regex regex = new Regex("<.*?>");
-                templateDocument.Replace(regex, "");
+                templateDocument.Replace(new Regex("<.*?>"), "");
 
                 if (fileFormat == ReportFileFormats.Word) { templateDocument.SaveToFile(outputFile, FileFormat.Docx); }
                 else if (fileFormat == ReportFileFormats.PDF) { templateDocument.SaveToFile(outputFile, FileFormat.PDF); }

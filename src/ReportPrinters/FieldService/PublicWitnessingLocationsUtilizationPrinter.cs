@@ -81,8 +81,7 @@ namespace JW_Scheduler.ReportPrinters.FieldService
 
                 templateDocument.Replace("<PRINTED_DATE>", JWSchedulerDataObject.CongregationLanguageUI.Printed + " " + DateTime.Now.ToString(JWSchedulerDataObject.Settings.DateFormat), true, true);
 
-                Regex regex = new Regex("<.*?>");
-                templateDocument.Replace(regex, "");
+                templateDocument.Replace(new Regex("<.*?>"), "");
 
                 if (fileFormat == ReportFileFormats.Word) { templateDocument.SaveToFile(outputFile, FileFormat.Docx); }
                 else if (fileFormat == ReportFileFormats.PDF) { templateDocument.SaveToFile(outputFile, FileFormat.PDF); }

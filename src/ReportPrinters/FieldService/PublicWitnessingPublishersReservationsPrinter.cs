@@ -145,8 +145,7 @@ namespace JW_Scheduler.ReportPrinters.FieldService
                 templateDocument.Replace("<PRINTED_DATE>", JWSchedulerDataObject.CongregationLanguageUI.Printed + " " + DateTime.Now.ToString(JWSchedulerDataObject.Settings.DateFormat), true, true);
 
                 // Remove Empty bookmarks - 0 char
-                Regex regex = new Regex(@"\<.*?\>");
-                templateDocument.Replace(regex, @"");
+                templateDocument.Replace(new Regex(@"\<.*?\>"), @"");
 
                 if (fileFormat == ReportFileFormats.Word)
                 {

@@ -56,8 +56,7 @@ namespace JW_Scheduler.ReportPrinters.FieldService
                     ReplaceHeader(templateDocument, GetDateRangeText(week.Date, week.Date.AddDays(6)));
                     FillTable(templateDocument.Sections[iSection].Tables[1] as Table, Enumerable.Range(0, 7).Select(x => week.Date.Date.AddDays(x)).ToList(), showReservedShiftsOnly, nameFormat);
 
-                    Regex regex = new Regex("<.*?>");
-                    templateDocument.Replace(regex, "");
+                    templateDocument.Replace(new Regex("<.*?>"), "");
                 }
 
                 SaveDocument(templateDocument, outputFile, fileFormat);
@@ -103,8 +102,7 @@ namespace JW_Scheduler.ReportPrinters.FieldService
                 ReplaceHeader(templateDocument, dateRangeText);
                 FillTable(templateDocument.Sections[0].Tables[1] as Table, dates, showReservedShiftsOnly, nameFormat);
 
-                Regex regex = new Regex("<.*?>");
-                templateDocument.Replace(regex, "");
+                templateDocument.Replace(new Regex("<.*?>"), "");
 
                 SaveDocument(templateDocument, outputFile, fileFormat);
                 return (true, personsWithPart);

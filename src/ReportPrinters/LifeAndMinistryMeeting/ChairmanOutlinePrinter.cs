@@ -440,8 +440,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                 }
                             }
 
-                            System.Text.RegularExpressions.Regex regexText = new(@"<.*?>");
-                            templateDocument.Replace(regexText, "");
+                            templateDocument.Replace(new System.Text.RegularExpressions.Regex(@"<.*?>"), "");
 
                             if (sendIndividually && chairmanID != 0)
                             {

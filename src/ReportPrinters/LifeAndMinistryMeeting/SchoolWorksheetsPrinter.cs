@@ -248,8 +248,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                 templateDocument.Replace("<AP3_PERSONS>", ap3Persons, true, true);
                                 templateDocument.Replace("<AP4_PERSONS>", ap4Persons, true, true);
 
-                                Regex regexTag = new Regex("<.*?>");
-                                templateDocument.Replace(regexTag, "");
+                                templateDocument.Replace(new Regex("<.*?>"), "");
 
                                 if (sendIndividually && somethingToPrint)
                                 {

@@ -174,8 +174,7 @@ namespace JW_Scheduler.ReportPrinters.Persons
                         document.Replace("<EMERGENCY_CONTACT3>", GetEmergencyContactName(emergencyContacts[2]) + Environment.NewLine + GetEmergencyContactText(emergencyContacts[2]), true, true);
 
                     //Strip out any remaining unfilled placeholders, like <NAME_TEXT>
-                    Regex regex = new Regex("<.*?>");
-                    document.Replace(regex, "");
+                    document.Replace(new Regex("<.*?>"), "");
 
                     if (sendIndividually)
                     {

@@ -60,8 +60,7 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
                     }
                 }
 
-                Regex regex = new Regex("<.*?>");
-                document.Replace(regex, "");
+                document.Replace(new Regex("<.*?>"), "");
 
                 if (fileFormat == ReportFileFormats.Word)
                 { document.SaveToFile(outputFile, FileFormat.Docx); }

@@ -433,8 +433,7 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
 
 
 			//Clean up any bookmarks that were not used
-			Regex regExLine1 = new Regex("<.*?>");
-			templateDocument.Replace(regExLine1, "");
+			templateDocument.Replace(new Regex("<.*?>"), "");
 		}
 		#endregion
 	}

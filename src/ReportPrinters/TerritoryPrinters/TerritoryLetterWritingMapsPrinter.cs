@@ -295,8 +295,7 @@ namespace JW_Scheduler.ReportPrinters.TerritoryPrinters
                 templateDocument.Sections[0].HeadersFooters.Header.ChildObjects.RemoveAt(2);
             }
 
-            Regex rx = new Regex(@"\<.*?\>");
-            templateDocument.Replace(rx, "");
+            templateDocument.Replace(new Regex(@"\<.*?\>"), "");
         }
 
     }
