@@ -489,6 +489,18 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
         }
 
 
+        /// <summary>The six group panels show the groups anew after a group is added or deleted.</summary>
+        private void RefreshFieldServiceGroupPanels()
+        {
+            RaisePropertyChanged("SelectedFieldServiceGroup1");
+            RaisePropertyChanged("SelectedFieldServiceGroup2");
+            RaisePropertyChanged("SelectedFieldServiceGroup3");
+            RaisePropertyChanged("SelectedFieldServiceGroup4");
+            RaisePropertyChanged("SelectedFieldServiceGroup5");
+            RaisePropertyChanged("SelectedFieldServiceGroup6");
+            RefreshAllFieldServiceGroupPersons();
+        }
+
         private void RefreshAllFieldServiceGroupPersons()
         {
 
@@ -775,13 +787,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
             SelectedFieldServiceGroup = new FieldServiceGroup { ID = JWSchedulerDataObject.FieldServiceGroupsNextID(), Name = "<" + JWSchedulerDataObject.ProgramUI.Name + ">" };
             JWSchedulerDataObject.AddUpdateFieldServiceGroup(SelectedFieldServiceGroup, false);
             SetFieldServiceGroupIndexes();
-            RaisePropertyChanged("SelectedFieldServiceGroup1");
-            RaisePropertyChanged("SelectedFieldServiceGroup2");
-            RaisePropertyChanged("SelectedFieldServiceGroup3");
-            RaisePropertyChanged("SelectedFieldServiceGroup4");
-            RaisePropertyChanged("SelectedFieldServiceGroup5");
-            RaisePropertyChanged("SelectedFieldServiceGroup6");
-            RefreshAllFieldServiceGroupPersons();
+            RefreshFieldServiceGroupPanels();
         }
 
         public ICommand DeleteFieldServiceGroup
@@ -811,13 +817,7 @@ namespace JW_Scheduler.ViewModels.CongregationViewModels
 
                 JWSchedulerDataObject.DeleteFieldServiceGroup(SelectedFieldServiceGroup.ID);
                 SetFieldServiceGroupIndexes();
-                RaisePropertyChanged("SelectedFieldServiceGroup1");
-                RaisePropertyChanged("SelectedFieldServiceGroup2");
-                RaisePropertyChanged("SelectedFieldServiceGroup3");
-                RaisePropertyChanged("SelectedFieldServiceGroup4");
-                RaisePropertyChanged("SelectedFieldServiceGroup5");
-                RaisePropertyChanged("SelectedFieldServiceGroup6");
-                RefreshAllFieldServiceGroupPersons();
+                RefreshFieldServiceGroupPanels();
             }
         }
 
