@@ -81,16 +81,14 @@ namespace JW_Scheduler.ReportPrinters.FieldService
 
                 templateDocument.Replace("<PRINTED_DATE>", JWSchedulerDataObject.CongregationLanguageUI.Printed + " " + DateTime.Now.ToString(JWSchedulerDataObject.Settings.DateFormat), true, true);
 
-                Regex regex = new Regex("<.*?>");
-                templateDocument.Replace(regex, "");
+                templateDocument.Replace(new Regex("<.*?>"), "");
 
                 if (fileFormat == ReportFileFormats.Word) { templateDocument.SaveToFile(outputFile, FileFormat.Docx); }
                 else if (fileFormat == ReportFileFormats.PDF) { templateDocument.SaveToFile(outputFile, FileFormat.PDF); }
                 else if (fileFormat == ReportFileFormats.XPS) { templateDocument.SaveToFile(outputFile, FileFormat.XPS); }
                 else if (fileFormat == ReportFileFormats.Image)
                 {
-                    var images = templateDocument.SaveToImages(0, ImageType.Metafile);
-                    images.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                    templateDocument.SaveToImages(0, ImageType.Metafile).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                 }
                 templateDocument.Close();
 

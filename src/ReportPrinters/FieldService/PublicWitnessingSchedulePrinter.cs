@@ -56,8 +56,7 @@ namespace JW_Scheduler.ReportPrinters.FieldService
                     ReplaceHeader(templateDocument, GetDateRangeText(week.Date, week.Date.AddDays(6)));
                     FillTable(templateDocument.Sections[iSection].Tables[1] as Table, Enumerable.Range(0, 7).Select(x => week.Date.Date.AddDays(x)).ToList(), showReservedShiftsOnly, nameFormat);
 
-                    Regex regex = new Regex("<.*?>");
-                    templateDocument.Replace(regex, "");
+                    templateDocument.Replace(new Regex("<.*?>"), "");
                 }
 
                 SaveDocument(templateDocument, outputFile, fileFormat);
@@ -103,8 +102,7 @@ namespace JW_Scheduler.ReportPrinters.FieldService
                 ReplaceHeader(templateDocument, dateRangeText);
                 FillTable(templateDocument.Sections[0].Tables[1] as Table, dates, showReservedShiftsOnly, nameFormat);
 
-                Regex regex = new Regex("<.*?>");
-                templateDocument.Replace(regex, "");
+                templateDocument.Replace(new Regex("<.*?>"), "");
 
                 SaveDocument(templateDocument, outputFile, fileFormat);
                 return (true, personsWithPart);
@@ -227,8 +225,7 @@ namespace JW_Scheduler.ReportPrinters.FieldService
             else if (fileFormat == ReportFileFormats.XPS) { templateDocument.SaveToFile(outputFile, FileFormat.XPS); }
             else if (fileFormat == ReportFileFormats.Image)
             {
-                var images = HelperMethods.CombinePageImages(templateDocument.SaveToImages(ImageType.Metafile));
-                images.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                HelperMethods.CombinePageImages(templateDocument.SaveToImages(ImageType.Metafile)).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
             }
             templateDocument.Close();
         }

@@ -101,9 +101,9 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                         tableBlock.Rows[placeholderRowIndex].Cells[0].AddParagraph().Text = item.DisplayName;
 
                         // updated
-                        var c0 = tableBlock.Rows[placeholderRowIndex].Cells[1].AddParagraph();
-                        c0.Text = item.Updated;
-                        c0.Format.HorizontalAlignment = Spire.Doc.Documents.HorizontalAlignment.Right;
+                        var updatedParagraph = tableBlock.Rows[placeholderRowIndex].Cells[1].AddParagraph();
+                        updatedParagraph.Text = item.Updated;
+                        updatedParagraph.Format.HorizontalAlignment = Spire.Doc.Documents.HorizontalAlignment.Right;
                     }
 
                     placeholderRowIndex++;
@@ -112,11 +112,11 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                 var assignmentList = JWSchedulerDataObject.AssignmentsList.Where(x => x.Type == Enums.AssignmentTypes.LocalPublicTalk && x.LanguageGroupID == LanguageGroup.ID && x.Date.Year >= years.First()).ToList();
 
                 JWSchedulerDataObject.WaitingProgressPercent = 0;
-                var percentParAssignment = 100d / assignmentList.Count();
+                var percentPerAssignment = 100d / assignmentList.Count();
 
                 foreach (var assignment in assignmentList.OrderByDescending(x => x.Date))
                 {
-                    JWSchedulerDataObject.WaitingProgressPercent += percentParAssignment;
+                    JWSchedulerDataObject.WaitingProgressPercent += percentPerAssignment;
 
                     if (assignment.OutlineNumber == 1 && string.IsNullOrWhiteSpace(tableBlock.Rows[assignment.OutlineNumber].Cells[years.FindIndex(a => a == assignment.Date.Year) + 2].Paragraphs[0].Text))
                     {
@@ -143,8 +143,7 @@ namespace JW_Scheduler.ReportPrinters.PublicTalks
                         break;
 
                     case Enums.ReportFileFormats.Image:
-                        var images = templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile);
-                        images.Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
+                        templateDocument.SaveToImages(0, Spire.Doc.Documents.ImageType.Metafile).Save(outputFile, System.Drawing.Imaging.ImageFormat.Png);
                         break;
                 }
 
