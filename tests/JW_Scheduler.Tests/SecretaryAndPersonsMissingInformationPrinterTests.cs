@@ -233,6 +233,41 @@ namespace JW_Scheduler.Tests
             }
         }
 
+        [Fact]
+        public void UserAccess_ASharedPersonNoLongerInThePersons_KeepsTheOtherNamesAboveTheirOwnAccess()
+        {
+            var data = CreateDataObject();
+            data.Persons = new ObservableCollection<Person>
+            {
+                new Person { PersonID = 1, FirstName = "Anna", LastName = "Berg" },
+                new Person { PersonID = 2, FirstName = "Jonas", LastName = "Ek", Deleted = true },
+                new Person { PersonID = 3, FirstName = "Lena", LastName = "Holm" }
+            };
+            data.SharedPersons = new ObservableCollection<SharedPerson>
+            {
+                new SharedPerson { ID = 1, FullNameReverse = "Berg, Anna", UserAccess = new UserAccess() },
+                new SharedPerson { ID = 2, FullNameReverse = "Ek, Jonas", UserAccess = new UserAccess() },
+                new SharedPerson { ID = 3, FullNameReverse = "Holm, Lena", UserAccess = new UserAccess { CongregationSharingAccess = ViewAccessTypes.Edit } }
+            };
+            data.CongregationLanguageUI.Edit = "Edit";
+            data.CongregationLanguageUI.View = "View";
+            data.CongregationLanguageUI.None = "None";
+
+            string output = Path.Combine(folder, "UserAccessOut.docx");
+            Assert.True((bool)Save("JW_Scheduler.ReportPrinters.Persons.UserAccessPrinter", data,
+                NameFormats.FirstLastName, TestData.ShippedTemplate("UserAccess"), output, ReportFileFormats.Word));
+
+            using (WordprocessingDocument document = WordprocessingDocument.Open(output, false))
+            {
+                List<string[]> rows = document.MainDocumentPart.Document.Body.Descendants<W.Table>().ElementAt(1).Elements<W.TableRow>().Select(r => RowText(r).Split('|')).ToList();
+                // Jonas was deleted: his column keeps no name, and Lena's name stays above her own access
+                Assert.Equal("Anna Berg", rows[0][1]);
+                Assert.Equal("None", rows[1][1]);
+                Assert.Equal("Lena Holm", rows[0][3]);
+                Assert.Equal("Edit", rows[1][3]);
+            }
+        }
+
         #region Helpers
 
         /// <summary>Makes the internal printer with the data object and calls its SaveSchedule.</summary>

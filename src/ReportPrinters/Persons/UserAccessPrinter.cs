@@ -88,8 +88,8 @@ namespace JW_Scheduler.ReportPrinters.Persons
                         {
                             table.Rows[0].Cells[c].Paragraphs[0].Text = JWSchedulerDataObject.GetPersonName(person.PersonID, nameFormat);
                             table.Rows[0].Cells[c].Paragraphs[0].ApplyStyle(standardStyle.Name);
-                            c++;
                         }                        
+                        c++;
                     }
 
                     for (int x = 1; x < 8; x++)
