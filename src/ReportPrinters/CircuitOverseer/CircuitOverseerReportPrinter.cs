@@ -367,7 +367,7 @@ namespace JW_Scheduler.ReportPrinters.CircuitOverseer
                     textRange1.CharacterFormat.TextColor = GetTextColour(cmh6.Average(x => x.AverageWeekend.GetValueOrDefault(0) + x.AverageWeekendOnline.GetValueOrDefault(0)), cmh6.Average(x => x.AverageWeekend.GetValueOrDefault(0) + x.AverageWeekendOnline.GetValueOrDefault(0)));
                     textRange1.CharacterFormat.FontSize = 12f;
                 }
-                if (cmh12.Any())
+                if (cmh12.Any() && cmh6.Any())
                 {
                     string total = cmh12.Average(x => x.AverageWeekend.GetValueOrDefault(0) + x.AverageWeekendOnline.GetValueOrDefault(0)).ToString("0.0");
                     if (avg12FSR > 0)
