@@ -328,9 +328,9 @@ namespace JW_Scheduler.Helpers
             else if (notHomeDateFormat == 4)
                 dateString = "";
             if (notHomeTimeFormat == 0)
-                dateString += " " + JWSchedulerDataObject.ProgramUI.AM;
+                dateString += " " + (date.Hour < 12 ? JWSchedulerDataObject.ProgramUI.AM : JWSchedulerDataObject.ProgramUI.PM);
             else if (notHomeTimeFormat == 1)
-                dateString += " " + (JWSchedulerDataObject.Settings.UserTimeFormat == 1 ? date.ToString("HH") : date.ToString("hh") + JWSchedulerDataObject.ProgramUI.AM);
+                dateString += " " + (JWSchedulerDataObject.Settings.UserTimeFormat == 1 ? date.ToString("HH") : date.ToString("hh") + (date.Hour < 12 ? JWSchedulerDataObject.ProgramUI.AM : JWSchedulerDataObject.ProgramUI.PM));
             else if (notHomeTimeFormat == 2)
                 dateString += " " + date.ToString(JWSchedulerDataObject.Settings.TimeFormat);
             return dateString;

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using JW_Scheduler.DataConnection;
+using JW_Scheduler.Helpers;
 using JW_Scheduler.Models;
 using JW_Scheduler.UI_Objects.Enums;
 using Xunit;
@@ -151,6 +152,22 @@ namespace JW_Scheduler.Tests
             type.GetProperty("SelectedTerritoryStatusTypeFilterIndex").SetValue(viewModel, (int)TerritoryAddressStatusTypes.NotHome + 1);
 
             Assert.Equal(new[] { notHome }, (List<TerritoryAddress>)type.GetProperty("TerritoryAddressesFiltered").GetValue(viewModel));
+        }
+
+        [Fact]
+        public void GetTerritoryNotHomeDateString_TwelveHourTime_LabelsAnAfternoonVisitPM()
+        {
+            var dataObject = TestData.CreateDataObject();
+            dataObject.ProgramUI.AM = "AM";
+            dataObject.ProgramUI.PM = "PM";
+            dataObject.Settings.UserTimeFormat = 0;
+            var afternoon = new DateTime(2018, 1, 20, 15, 44, 0);
+            MethodInfo notHomeDateString = typeof(HelperMethods).GetMethod("GetTerritoryNotHomeDateString", BindingFlags.Static | BindingFlags.NonPublic);
+
+            // date format 4 shows no date; time format 0 is the AM/PM label alone, 1 the hour with it
+            Assert.Equal(" PM", notHomeDateString.Invoke(null, new object[] { dataObject, afternoon, 4, 0 }));
+            Assert.Equal(" 03PM", notHomeDateString.Invoke(null, new object[] { dataObject, afternoon, 4, 1 }));
+            Assert.Equal(" 10AM", notHomeDateString.Invoke(null, new object[] { dataObject, new DateTime(2018, 1, 20, 10, 44, 0), 4, 1 }));
         }
     }
 }
