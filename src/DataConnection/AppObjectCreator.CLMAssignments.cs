@@ -67,7 +67,7 @@ namespace JW_Scheduler.DataConnection
 
                     expando.ti = JWSchedulerDataObject.GetCLMPartTitle(cLMAssignment.Date, cLMAssignment.PartType, cLMAssignment.LanguageGroupID);
 
-                    expando.tp = HelperMethods.GetAppAssignmentType(AssignmentTypes.LocalPublicTalk);
+                    expando.tp = HelperMethods.GetAppAssignmentType(AssignmentTypes.CLMSchool, true);
                     expando.aTP = (int)cLMAssignment.PartType;
 
                     if (cLMAssignment.School != (int)Enums.Schools.None)

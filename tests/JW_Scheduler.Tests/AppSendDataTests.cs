@@ -165,6 +165,26 @@ namespace JW_Scheduler.Tests
         }
 
         [Fact]
+        public void CLMAssignments_AreTaggedAsMidweekAssignments_NotAsLocalPublicTalks()
+        {
+            var dataObject = CreateDataObject();
+            DateTime thisMonday = HelperMethods.GetNextWeekday(DateTime.Now.AddDays(-6), DayOfWeek.Monday).Date;
+            var assignments = new List<CLMAssignment>
+            {
+                new CLMAssignment { ID = 1, PersonID = 4, Date = thisMonday, PartType = PartTypes.TreasuresTalk, LanguageGroupID = -2 },
+            };
+            dataObject.CLMAssignments = new ObservableCollection<CLMAssignment>(assignments);
+            // (CongregationApp's constructor creates a WPF BrushConverter)
+            dataObject.CongregationApp = (CongregationApp)RuntimeHelpers.GetUninitializedObject(typeof(CongregationApp));
+
+            string data = AppObjectCreator.CreateCLMAssignmentsObject(dataObject, assignments, "4");
+
+            JToken sent = JToken.Parse(StringCompressor.DecompressGZip(StringCipher.DecryptAppDataLight(data, dataObject.AppPersonDataKey("4"))));
+            // the app's assignment types (HelperMethods.GetAppAssignmentType): 5 a midweek (CLM) assignment, 0 a local public talk
+            Assert.Equal(5, (int)sent[0]["tp"]);
+        }
+
+        [Fact]
         public async Task UpdateCongregationObject_WithoutConnection_ReportsAnError()
         {
             var dataObject = CreateDataObject();
