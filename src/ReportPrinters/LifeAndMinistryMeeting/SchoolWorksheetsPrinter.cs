@@ -164,7 +164,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                 {
                                     templateDocument.Replace("<SCHOOL>", currentUI.Main, true, true);
                                     templateDocument.Replace("<COUNSELOR_PERSON>", JWSchedulerDataObject.GetCLMAssignmentPersonName(cLMScheduleThisWeek.Date, PartTypes.Chairman, currentSchool, LanguageGroup.ID, nameFormat), true, true);
-                                    var assignment = JWSchedulerDataObject.CLMAssignmentsList.FirstOrDefault(x => x.Date.Date == cLMScheduleThisWeek.Date.Date && x.PartType == PartTypes.Chairman && x.School == 1);
+                                    var assignment = JWSchedulerDataObject.CLMAssignmentsList.FirstOrDefault(x => x.Date.Date == cLMScheduleThisWeek.Date.Date && x.PartType == PartTypes.Chairman && x.School == 1 && x.LanguageGroupID == LanguageGroup.ID);
                                     if (assignment != null)
                                     {
                                         personIfAny = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == assignment.PersonID);
@@ -176,7 +176,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                 {
                                     templateDocument.Replace("<SCHOOL>", currentUI.Auxiliary1Short, true, true);
                                     templateDocument.Replace("<COUNSELOR_PERSON>", JWSchedulerDataObject.GetCLMAssignmentPersonName(cLMScheduleThisWeek.Date, PartTypes.AuxiliaryClassroomCounselor, currentSchool, LanguageGroup.ID, nameFormat), true, true);
-                                    var assignment = JWSchedulerDataObject.CLMAssignmentsList.FirstOrDefault(x => x.Date.Date == cLMScheduleThisWeek.Date.Date && x.PartType == PartTypes.AuxiliaryClassroomCounselor && x.School == 2);
+                                    var assignment = JWSchedulerDataObject.CLMAssignmentsList.FirstOrDefault(x => x.Date.Date == cLMScheduleThisWeek.Date.Date && x.PartType == PartTypes.AuxiliaryClassroomCounselor && x.School == 2 && x.LanguageGroupID == LanguageGroup.ID);
                                     if (assignment != null)
                                     {
                                         personIfAny = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == assignment.PersonID);
@@ -188,7 +188,7 @@ namespace JW_Scheduler.ReportPrinters.LifeAndMinistryMeeting
                                 {
                                     templateDocument.Replace("<SCHOOL>", currentUI.Auxiliary2Short, true, true);
                                     templateDocument.Replace("<COUNSELOR_PERSON>", JWSchedulerDataObject.GetCLMAssignmentPersonName(cLMScheduleThisWeek.Date, PartTypes.AuxiliaryClassroomCounselor, currentSchool, LanguageGroup.ID, nameFormat), true, true);
-                                    var assignment = JWSchedulerDataObject.CLMAssignmentsList.FirstOrDefault(x => x.Date.Date == cLMScheduleThisWeek.Date.Date && x.PartType == PartTypes.AuxiliaryClassroomCounselor && x.School == 3);
+                                    var assignment = JWSchedulerDataObject.CLMAssignmentsList.FirstOrDefault(x => x.Date.Date == cLMScheduleThisWeek.Date.Date && x.PartType == PartTypes.AuxiliaryClassroomCounselor && x.School == 3 && x.LanguageGroupID == LanguageGroup.ID);
                                     if (assignment != null)
                                     {
                                         personIfAny = JWSchedulerDataObject.PersonsListHere.FirstOrDefault(x => x.PersonID == assignment.PersonID);
