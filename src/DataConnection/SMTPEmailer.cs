@@ -109,7 +109,6 @@ namespace JW_Scheduler.DataConnection
             message.Subject = subject;
             message.Body = body;
             message.From = new MailAddress(fromAddress, fromDisplayName);
-            message.To.Add(new MailAddress(to));
 
             using (SmtpClient client = new SmtpClient(server, port))
             {
@@ -118,6 +117,7 @@ namespace JW_Scheduler.DataConnection
                 client.Timeout = 20000;
                 try
                 {
+                    message.To.Add(new MailAddress(to));
                     client.Send(message);
 
                     SMTPEmailResult result = new SMTPEmailResult();
@@ -153,9 +153,6 @@ namespace JW_Scheduler.DataConnection
                 Body = body
             };
 
-            message.ReplyToList.Add(fromEmail);
-            message.To.Add(to);
-
             foreach (EmailAttachment attachment in attachments)
             {
                 if (File.Exists(attachment.FilePath))
@@ -175,6 +172,8 @@ namespace JW_Scheduler.DataConnection
                     client.Timeout = 20000;
                     try
                     {
+                        message.ReplyToList.Add(fromEmail);
+                        message.To.Add(to);
                         client.Send(message);
 
                         SMTPEmailResult result = new SMTPEmailResult();

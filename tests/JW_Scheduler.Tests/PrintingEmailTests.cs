@@ -15,7 +15,7 @@ using Xunit;
 namespace JW_Scheduler.Tests
 {
     /// <summary>
-    /// E-mail: the Gmail message GoogleEmailer sends.
+    /// E-mail: the Gmail message GoogleEmailer sends, and SMTPEmailer's sends to a malformed address.
     /// </summary>
     public class PrintingEmailTests
     {
@@ -49,6 +49,19 @@ namespace JW_Scheduler.Tests
 
             Assert.Equal(EmailResultTypes.Error, result.ResultType);
             Assert.Equal("Email Address Not Valid.", result.ErrorMessage);
+        }
+
+        // SMTPEmailer: an address the e-mail check lets through but MailAddress refuses
+        [Fact]
+        public void SmtpBetaReportAndPasswordReset_ToAMalformedAddress_ReturnAnError()
+        {
+            SMTPEmailResult betaResult = SMTPEmailer.SendBetaReportEmail("smtp.example.org", "sender@example.org", "password", 587,
+                "Anna", "anna@example..org", "Problems", "Comments", new List<EmailAttachment>());
+            SMTPEmailResult resetResult = SMTPEmailer.SendResetPasswordEmail("smtp.example.org", "sender@example.org", "password", 587,
+                "anna@example..org", "newpassword");
+
+            Assert.Equal(EmailResultTypes.Error, betaResult.ResultType);
+            Assert.Equal(EmailResultTypes.Error, resetResult.ResultType);
         }
     }
 }
