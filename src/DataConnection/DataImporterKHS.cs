@@ -2265,6 +2265,7 @@ namespace JW_Scheduler.DataConnection
                                         if (cleaningSchedule.CleaningT1G1Name.Trim().ToLower() == JWSchedulerDataObject.Congregation.Name.Trim().ToLower())
                                         {
                                             returnMessage += "   - Cleaning Type 1 Group 1 (My Congregation): " + cleaningSchedule.CleaningT1G1Name + Environment.NewLine;
+                                            returnMessage += RemoveExistingDuty(JWSchedulerDataObject, weekDate, DutyTypes.CleaningType1U1);
                                             Duty cleaningDuty = new Duty()
                                             {
                                                 ID = JWSchedulerDataObject.DutyNextID(),
@@ -2279,6 +2280,7 @@ namespace JW_Scheduler.DataConnection
                                         else if (psc != null)
                                         {
                                             returnMessage += "   - Cleaning Type 1 Group 1 (Neighbor Congregation): " + cleaningSchedule.CleaningT1G1Name + Environment.NewLine;
+                                            returnMessage += RemoveExistingDuty(JWSchedulerDataObject, weekDate, DutyTypes.CleaningType1U1);
                                             Duty cleaningDuty = new Duty()
                                             {
                                                 ID = JWSchedulerDataObject.DutyNextID(),
@@ -2300,6 +2302,7 @@ namespace JW_Scheduler.DataConnection
                                         if (fsg != null)
                                         {
                                             returnMessage += "   - Cleaning Type 1 Group 1: " + fsg.Name + Environment.NewLine;
+                                            returnMessage += RemoveExistingDuty(JWSchedulerDataObject, weekDate, DutyTypes.CleaningType1U1);
                                             Duty cleaningDuty = new Duty()
                                             {
                                                 ID = JWSchedulerDataObject.DutyNextID(),
@@ -2321,6 +2324,7 @@ namespace JW_Scheduler.DataConnection
                                         if (cleaningSchedule.CleaningT1G2Name.Trim().ToLower() == JWSchedulerDataObject.Congregation.Name.Trim().ToLower())
                                         {
                                             returnMessage += "   - Cleaning Type 1 Group 2 (My Congregation): " + cleaningSchedule.CleaningT1G2Name + Environment.NewLine;
+                                            returnMessage += RemoveExistingDuty(JWSchedulerDataObject, weekDate, DutyTypes.CleaningType1U2);
                                             Duty cleaningDuty = new Duty()
                                             {
                                                 ID = JWSchedulerDataObject.DutyNextID(),
@@ -2335,6 +2339,7 @@ namespace JW_Scheduler.DataConnection
                                         else if (psc != null)
                                         {
                                             returnMessage += "   - Cleaning Type 1 Group 2 (Neighbor Congregation): " + cleaningSchedule.CleaningT1G2Name + Environment.NewLine;
+                                            returnMessage += RemoveExistingDuty(JWSchedulerDataObject, weekDate, DutyTypes.CleaningType1U2);
                                             Duty cleaningDuty = new Duty()
                                             {
                                                 ID = JWSchedulerDataObject.DutyNextID(),
@@ -2356,6 +2361,7 @@ namespace JW_Scheduler.DataConnection
                                         if (fsg != null)
                                         {
                                             returnMessage += "   - Cleaning Type 1 Group 2: " + fsg.Name + Environment.NewLine;
+                                            returnMessage += RemoveExistingDuty(JWSchedulerDataObject, weekDate, DutyTypes.CleaningType1U2);
                                             Duty cleaningDuty = new Duty()
                                             {
                                                 ID = JWSchedulerDataObject.DutyNextID(),
@@ -2377,6 +2383,7 @@ namespace JW_Scheduler.DataConnection
                                         if (cleaningSchedule.CleaningT2G1Name.Trim().ToLower() == JWSchedulerDataObject.Congregation.Name.Trim().ToLower())
                                         {
                                             returnMessage += "   - Cleaning Type 2 Group 1 (My Congregation): " + cleaningSchedule.CleaningT2G1Name + Environment.NewLine;
+                                            returnMessage += RemoveExistingDuty(JWSchedulerDataObject, weekDate, DutyTypes.CleaningType2U1);
                                             Duty cleaningDuty = new Duty()
                                             {
                                                 ID = JWSchedulerDataObject.DutyNextID(),
@@ -2391,6 +2398,7 @@ namespace JW_Scheduler.DataConnection
                                         else if (psc != null)
                                         {
                                             returnMessage += "   - Cleaning Type 2 Group 1 (Neighbor Congregation): " + cleaningSchedule.CleaningT2G1Name + Environment.NewLine;
+                                            returnMessage += RemoveExistingDuty(JWSchedulerDataObject, weekDate, DutyTypes.CleaningType2U1);
                                             Duty cleaningDuty = new Duty()
                                             {
                                                 ID = JWSchedulerDataObject.DutyNextID(),
@@ -2412,6 +2420,7 @@ namespace JW_Scheduler.DataConnection
                                         if (fsg != null)
                                         {
                                             returnMessage += "   - Cleaning Type 2 Group 1: " + fsg.Name + Environment.NewLine;
+                                            returnMessage += RemoveExistingDuty(JWSchedulerDataObject, weekDate, DutyTypes.CleaningType2U1);
                                             Duty cleaningDuty = new Duty()
                                             {
                                                 ID = JWSchedulerDataObject.DutyNextID(),
@@ -2433,6 +2442,7 @@ namespace JW_Scheduler.DataConnection
                                         if (cleaningSchedule.CleaningT2G2Name.Trim().ToLower() == JWSchedulerDataObject.Congregation.Name.Trim().ToLower())
                                         {
                                             returnMessage += "   - Cleaning Type 2 Group 2 (My Congregation): " + cleaningSchedule.CleaningT2G2Name + Environment.NewLine;
+                                            returnMessage += RemoveExistingDuty(JWSchedulerDataObject, weekDate, DutyTypes.CleaningType2U2);
                                             Duty cleaningDuty = new Duty()
                                             {
                                                 ID = JWSchedulerDataObject.DutyNextID(),
@@ -2447,6 +2457,7 @@ namespace JW_Scheduler.DataConnection
                                         else if (psc != null)
                                         {
                                             returnMessage += "   - Cleaning Type 2 Group 2 (Neighbor Congregation): " + cleaningSchedule.CleaningT2G2Name + Environment.NewLine;
+                                            returnMessage += RemoveExistingDuty(JWSchedulerDataObject, weekDate, DutyTypes.CleaningType2U2);
                                             Duty cleaningDuty = new Duty()
                                             {
                                                 ID = JWSchedulerDataObject.DutyNextID(),
@@ -2468,6 +2479,7 @@ namespace JW_Scheduler.DataConnection
                                         if (fsg != null)
                                         {
                                             returnMessage += "   - Cleaning Type 2 Group 2: " + fsg.Name + Environment.NewLine;
+                                            returnMessage += RemoveExistingDuty(JWSchedulerDataObject, weekDate, DutyTypes.CleaningType2U2);
                                             Duty cleaningDuty = new Duty()
                                             {
                                                 ID = JWSchedulerDataObject.DutyNextID(),
