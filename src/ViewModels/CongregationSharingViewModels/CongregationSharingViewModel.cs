@@ -1419,7 +1419,7 @@ namespace JW_Scheduler.ViewModels.CongregationSharingViewModels
 
             if (resetUserAccessView.ShowDialog() == true)
             {
-                if (ResetUserAccessCode == DateTime.Now.ToString("MM55yy", CultureInfo.InvariantCulture))
+                if (JWSchedulerDataObject.UserAccess.CongregationSharingAccess == ViewAccessTypes.Edit && ResetUserAccessCode == DateTime.Now.ToString("MM55yy", CultureInfo.InvariantCulture))
                 {
                     JWSchedulerDataObject.UserAccess.UnlockAll();
                     CustomMessageInformationSmallView informationView = new CustomMessageInformationSmallView(JWSchedulerDataObject.ProgramUI.Confirmed + ". Please close PELDENOR Scheduler and re-open.")
